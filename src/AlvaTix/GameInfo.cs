@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+namespace AlvaTix
+{
+    /// <summary>
+    /// Holds no state; only the default constructor.
+    /// </summary>
+    public class GameInfo
+    {
+        public GameInfo()
+        {
+        }
+    }
+}

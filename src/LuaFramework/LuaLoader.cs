@@ -1,0 +1,10 @@
+using UnityEngine;
+using LuaInterface;
+
+namespace LuaFramework {
+    /// <summary>
+    /// Has no members; instances carry no state.
+    /// </summary>
+    public class LuaLoader {
+    }
+}

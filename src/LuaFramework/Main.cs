@@ -1,0 +1,12 @@
+using UnityEngine;
+using LuaInterface;
+
+namespace LuaFramework {
+    public class Main : MonoBehaviour {
+        /// <summary>
+        /// Empty, so attaching this component has no startup effect.
+        /// </summary>
+        void Awake() {
+        }
+    }
+}

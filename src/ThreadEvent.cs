@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using MyClass;
+using UnityEngine;
+
+//************************************************************************
+/// <summary>
+/// 线程事件类
+/// </summary>
+public class ThreadEvent
+{
+    public string Key;
+    /// <summary>
+    /// Created empty so parameters can be added without a null check.
+    /// </summary>
+    public List<object> evParams = new List<object>();
+}
