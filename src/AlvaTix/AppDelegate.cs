@@ -1,25 +1,9 @@
 using System.Collections.Generic;
-using ZoneMatching;
 using IFix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ZoneRequestHandling;
-using ZoneResponseHandling;
-using ZoneResponsePacketHandleing;
-using PathologicalGames;
 using DG.Tweening;
-using PureMVC.Interfaces;
-using PureMVC.Patterns;
-using AlvaTix.biz;
-using AlvaTix.con;
-using AlvaTix.cfg.json;
-using HBFWFramework.Base.log;
-using AlvaTix.cfg;
-using UnityEngine.UI.Extensions;
-using ConchCat.WWW;
-using AlvaTix.pd;
-using AlvaTix.thirdParty;
 
 namespace AlvaTix
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Timer = LuaInterface.Timer;
 
 namespace AlvaTix
 {

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Timer = LuaInterface.Timer;
 
 namespace AlvaTix
 {

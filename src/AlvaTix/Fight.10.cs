@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Com.Game.Data;
-using Com.Game.Module;
-using team;
 
 namespace AlvaTix {   
 	public partial class Fight : GameItemCs {

@@ -3,7 +3,6 @@ using LuaFramework;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DG;
 
 namespace AlvaTix
 {

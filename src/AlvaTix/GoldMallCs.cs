@@ -1,6 +1,4 @@
-using Com.Game.Data;
 using System.Collections.Generic;
-using Com.Game.Utils;
 namespace AlvaTix {
 	public class GoldMallCs {
 		public int iId;

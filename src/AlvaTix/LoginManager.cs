@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using MessageIdentifiers;
-using uLink;
 using UnityEngine.SceneManagement;
 using LuaFramework;
 using AdUnion;

@@ -2,14 +2,10 @@ using LuaFramework;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Code.Common.Extension;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using MiniJSON;
-using Assets.Scripts.GameSystem;
-using Assets.Scripts.Data;
 namespace AlvaTix
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using LitJson;
-using ICSharpCode.SharpZipLib.Zip;
 
 namespace AlvaTix
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LuaInterface;
 namespace AlvaTix
 {
 	public class RegManager : MonoBehaviour {

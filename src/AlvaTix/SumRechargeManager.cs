@@ -1,4 +1,3 @@
-using MobileChinese;
 using UnityEngine;
 using UnityEngine.UI;
 using LuaFramework;
