@@ -120,7 +120,7 @@ namespace AlvaTix
 
             // With iSort 1, 2 or 3 this gives weapon ids 38, 39 or 40; doShot treats 38 and 39 as
             // the twin rocket weapons.
-            weaponCs = Weapon.getWeaponById(37 + iSort);
+            weaponCs = Weapon.getWeaponById(37 + iSort, null);
 
             playerUi = AppFacade.panelMgr.InitUIPrefebByName("Role/PlayerUI", GameObject.Find("/UIPanel").transform).transform;
             playerUi.SetAsFirstSibling();

@@ -193,7 +193,7 @@ namespace AlvaTix
             {
                 // Converts the server cooldown from seconds into fixed steps. For example, 120 s
                 // becomes 6000 steps.
-                arrFrameTime[i] = 50 * AppDelegate.sharedApplication().homeManager.roleInfo.arrCDTime[i];
+                arrFrameTime[i] = 50u * AppDelegate.sharedApplication().homeManager.roleInfo.arrCDTime[i];
 
                 Transform obj = transform.Find("Layer/Image" + i);
                 obj.Find("TextCount").GetComponent<Text>().text = "（" + AppDelegate.sharedApplication().homeManager.roleInfo.arrFinishCount[i] + "/" + arrMaxLookCount[i] + "）";

@@ -33,6 +33,7 @@ namespace AlvaTix
         void Start()
         {
             instance = this;
+            AppDelegate.sharedApplication().loginManager = this;
             Init();
         }
         public void GetStart()

@@ -316,7 +316,7 @@ namespace AlvaTix {
 					updateRoomList ();
 					// The friend list is redrawn so that players who just joined the room no
 					// longer show an invite entry.
-					updateFriendList (friendList);
+					updateFriendList (this.friendList);
 					break;
 				case 41009:
 					manager.doDeLoading ();

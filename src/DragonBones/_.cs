@@ -406,7 +406,8 @@ namespace AlvaTix
         // Token: 0x040000BB RID: 187
         Skill3,
         // Token: 0x040000BC RID: 188
-        Skill4
+        Skill4,
+        Q
     }
 }
 // ==========AlvaTix.SKILL_BUFFKEY==========

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base of the framework's views and managers.
+/// </summary>
+public class Base : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a class as a manager kept by AppFacade.
+/// </summary>
+public interface IManager
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A framework message passed to views and commands.
+/// </summary>
+public interface IMessage
+{
+}

@@ -1,0 +1,103 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using GameServer = server::AlvaTix.Server.GameServer;
+using ServerOptions = server::AlvaTix.Server.ServerOptions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AlvaTix.Tests
+{
+	/// <summary>
+	/// Starts the server stand-in on free loopback ports, loads scene 0 with the engine stand-in,
+	/// and drives the game as a player would: frames, clicks, typing.
+	/// </summary>
+	public sealed class Game : IDisposable
+	{
+		public static readonly string Root = FindRoot();
+		public readonly GameServer Server;
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "alvatix-" + Guid.NewGuid().ToString("N"));
+
+		public Game(Action<ServerOptions> configure = null)
+		{
+			ResetStatics();
+			var options = new ServerOptions { WebPort = 0, LobbyPort = 0, BattlePort = 0, DataFile = Path.Combine(Root, "stubs", "GameServer", "data.json") };
+			if (configure != null) configure(options);
+			Server = new GameServer(options);
+			Server.Start();
+			Environment.SetEnvironmentVariable("ALVATIX_WEB", Server.WebAddress);
+			Directory.CreateDirectory(Data);
+			Host.Init(Path.Combine(Root, "src", "Resources"), Path.Combine(Root, "src", "Scenes"), Data);
+			SceneManager.LoadScene(0);
+		}
+
+		/// <summary>Steps frames until the condition holds; replies come in real time, so each frame waits a little.</summary>
+		public void Until(Func<bool> condition, double seconds = 20, string what = null)
+		{
+			for (int i = 0; i < seconds * 60; i++)
+			{
+				if (condition()) return;
+				Host.Step();
+				Thread.Sleep(1);
+			}
+			Assert.Fail("timed out waiting for " + (what ?? "a condition"));
+		}
+
+		public void Wait(double seconds)
+		{
+			for (int i = 0; i < seconds * 60; i++) { Host.Step(); Thread.Sleep(1); }
+		}
+
+		public GameObject Find(string path) { return Host.Find(path); }
+
+		public bool Shown(string path)
+		{
+			GameObject go = Host.Find(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		public string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
+
+		public void Click(string path)
+		{
+			GameObject go = Host.Find(path);
+			Assert.True(go != null, "no object " + path);
+			Host.Click(go);
+			Host.Step();
+		}
+
+		public void Type(string path, string text) { Host.Find(path).GetComponent<InputField>().text = text; }
+
+		public void Dispose()
+		{
+			Server.Stop();
+			try { Directory.Delete(Data, true); } catch (IOException) { }
+		}
+
+		// The game keeps its state in statics; each test starts from their initial values.
+		static void ResetStatics()
+		{
+			foreach (Assembly a in new[] { typeof(AppDelegate).Assembly, typeof(DG.Tweening.DOTween).Assembly })
+				foreach (Type t in a.GetTypes())
+				{
+					if (t.ContainsGenericParameters) continue;
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				}
+		}
+
+		static string FindRoot()
+		{
+			string dir = AppContext.BaseDirectory;
+			while (dir != null && !File.Exists(Path.Combine(dir, "AlvaTix.sln"))) dir = Path.GetDirectoryName(dir);
+			return dir;
+		}
+	}
+}
