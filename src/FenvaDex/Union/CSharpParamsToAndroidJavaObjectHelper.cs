@@ -67,11 +67,14 @@ namespace FenvaDex.Union
             resultJavaObject.Set<AndroidJavaObject>("context", AndroidObjectFactory.GetActivity());
             resultJavaObject.Set<string>("codeID", baseConfigAdDto.codeId);
             // Built through the Java constructor taking width, then height, in that order.
-            AndroidJavaObject expectedImageSizeJavaObject =
-                new AndroidJavaObject(
-                    "com.ss.union.sdk.ad_mediation.dto.LGMediationAdBaseConfigAdDTO$ExpectedImageSize",
-                    baseConfigAdDto.expectedImageSize.Width, baseConfigAdDto.expectedImageSize.Height);
-            resultJavaObject.Set<AndroidJavaObject>("expectedImageSize", expectedImageSizeJavaObject);
+            if (baseConfigAdDto.expectedImageSize != null)
+            {
+                AndroidJavaObject expectedImageSizeJavaObject =
+                    new AndroidJavaObject(
+                        "com.ss.union.sdk.ad_mediation.dto.LGMediationAdBaseConfigAdDTO$ExpectedImageSize",
+                        baseConfigAdDto.expectedImageSize.Width, baseConfigAdDto.expectedImageSize.Height);
+                resultJavaObject.Set<AndroidJavaObject>("expectedImageSize", expectedImageSizeJavaObject);
+            }
             resultJavaObject.Set<bool>("supDeepLink", baseConfigAdDto.supDeepLink);
             resultJavaObject.Set<int>("requestAdCount", baseConfigAdDto.requestAdCount);
             resultJavaObject.Set<int>("videoPlayOrientation", baseConfigAdDto.videoPlayOrientation);
