@@ -31,16 +31,23 @@ static class Player
 		while (!Host.QuitRequested)
 		{
 			string line;
-			if (lines.TryTake(out line))
+			if (frames >= resumeAt)
 			{
-				if (!Run(line.Trim())) break;
-				Print();
+				if (resumeAt > 0) { resumeAt = 0; Print(); }
+				else if (lines.TryTake(out line))
+				{
+					if (!Run(line.Trim())) break;
+					if (resumeAt > 0) resumeAt += frames; else Print();
+				}
+				else if (lines.IsCompleted) break;
 			}
-			else if (lines.IsCompleted) break;
 			while (frames < clock.ElapsedMilliseconds * 60 / 1000) { Host.Step(); frames++; }
 			Thread.Sleep(5);
 		}
 	}
+
+	// A wait goes on in real time: no command is taken before this frame.
+	static long resumeAt;
 
 	static bool Run(string line)
 	{
@@ -70,10 +77,7 @@ static class Player
 				AlvaTix.JoyStick stick = UnityEngine.Object.FindObjectOfType<AlvaTix.JoyStick>();
 				if (stick != null) stick.pushStick(x, y); else Console.WriteLine("no joystick");
 				break;
-			case "wait":
-				int n = (int)(float.Parse(p[1]) * 60);
-				for (int i = 0; i < n; i++) Host.Step();
-				break;
+			case "wait": resumeAt = (long)(float.Parse(p[1]) * 60); return true;
 			default: Console.WriteLine("unknown command " + p[0]); break;
 		}
 		Host.Step();

@@ -96,6 +96,7 @@ namespace UnityEngine
 				if (handled)
 					return;
 			}
+			Console.Error.WriteLine("Host: no " + typeof(T).Name + " on " + go.name + " or its parents");
 		}
 
 		// Seen by Input.GetKey/GetKeyDown/GetKeyUp from the next Step.
@@ -196,6 +197,7 @@ namespace UnityEngine
 			Debug.unityLogger.logEnabled = true;
 			Application.targetFrameRate = -1;
 			SystemInfo.Reset();
+			Random.InitState(0);
 		}
 
 		internal static void Forget(Transform t)
@@ -328,6 +330,9 @@ namespace UnityEngine
 				return;
 			foreach (Component c in go.m_Components.ToArray())
 			{
+				// an Awake may have turned the object off again
+				if (go.m_Destroyed || !go.activeInHierarchy)
+					return;
 				if (!c.m_Destroyed && c is MonoBehaviour mb)
 					Awaken(mb);
 			}
@@ -445,18 +450,22 @@ namespace UnityEngine
 			obj.m_Destroyed = true;
 		}
 
+		// OnDestroy on the whole tree while it is still whole, then everything in it equals null
 		static void DestroyTree(Transform t)
 		{
-			GameObject go = t.gameObject;
-			go.m_Destroyed = true;
-			foreach (Component c in go.m_Components.ToArray())
+			EndTree(t);
+			Forget(t);
+		}
+
+		static void EndTree(Transform t)
+		{
+			foreach (Component c in t.gameObject.m_Components.ToArray())
 			{
 				if (c is MonoBehaviour mb && !mb.m_Destroyed)
 					EndBehaviour(mb);
-				c.m_Destroyed = true;
 			}
 			foreach (Transform child in t.m_Children.ToArray())
-				DestroyTree(child);
+				EndTree(child);
 		}
 
 		static void EndBehaviour(MonoBehaviour mb)
@@ -737,28 +746,26 @@ namespace UnityEngine
 		// Follows a path down from one of `level`; a name may itself hold '/'.
 		internal static Transform FindPath(IList<Transform> level, string path, bool activeOnly)
 		{
-			foreach (Transform t in level.ToArray())
+			for (int i = 0; i < level.Count; i++)
 			{
+				Transform t = level[i];
 				if (activeOnly && !t.gameObject.m_ActiveSelf)
 					continue;
-				string n = t.gameObject.name ?? "";
-				if (path == n)
-					return t;
-				if (path.Length > n.Length && path[n.Length] == '/' && path.StartsWith(n, StringComparison.Ordinal))
-				{
-					Transform r = FindPath(t.m_Children, path.Substring(n.Length + 1), activeOnly);
-					if ((object)r != null)
-						return r;
-				}
+				Transform r = MatchFrom(t, path, activeOnly);
+				if ((object)r != null)
+					return r;
 			}
 			return null;
 		}
 
-		static T[] ToArray<T>(this IList<T> list)
+		static Transform MatchFrom(Transform t, string path, bool activeOnly)
 		{
-			var a = new T[list.Count];
-			list.CopyTo(a, 0);
-			return a;
+			string n = t.gameObject.name ?? "";
+			if (path == n)
+				return t;
+			if (path.Length > n.Length && path[n.Length] == '/' && path.StartsWith(n, StringComparison.Ordinal))
+				return FindPath(t.m_Children, path.Substring(n.Length + 1), activeOnly);
+			return null;
 		}
 
 		// GameObject.Find: an active object of that name anywhere, or a path starting anywhere ("/..." at a root).
@@ -779,12 +786,13 @@ namespace UnityEngine
 		{
 			if (!t.gameObject.m_ActiveSelf)
 				return null;
-			Transform r = FindPath(new[] { t }, path, true);
+			Transform r = MatchFrom(t, path, true);
 			if ((object)r != null)
 				return r;
-			foreach (Transform child in t.m_Children.ToArray())
+			List<Transform> children = t.m_Children;
+			for (int i = 0; i < children.Count; i++)
 			{
-				r = FindActiveBelow(child, path);
+				r = FindActiveBelow(children[i], path);
 				if ((object)r != null)
 					return r;
 			}
