@@ -36,6 +36,7 @@ public class HeroInfo
     /// </summary>
     public HeroInfo()
     {
+        UnlockCs.GetUnlockCsByIdSelf(1);
         // The byte cast wraps if the table ever holds more than 255 heroes.
         iAllHeroNum = (byte) UnlockCs.arrUnlockCs.Count;
         iHeroNum = iAllHeroNum;

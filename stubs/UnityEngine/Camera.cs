@@ -6,22 +6,30 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float orthographicSize = 5f;
 
+		static Camera s_Main;
+
 		// the Camera on the active object tagged MainCamera, else on the active object named "Main Camera"
+		// (kept while it stays so, since the battle asks for it many times a frame)
 		public static Camera main
 		{
 			get
 			{
+				if (s_Main != null && s_Main.isActiveAndEnabled && (s_Main.gameObject.tag == "MainCamera" || s_Main.gameObject.name == "Main Camera"))
+					return s_Main;
+				s_Main = null;
 				foreach (GameObject go in Runtime.AllActive())
 				{
 					if (go.tag == "MainCamera")
 					{
 						Camera c = go.GetComponent<Camera>();
 						if (c.enabled)
-							return c;
+							return s_Main = c;
 					}
 				}
 				GameObject named = GameObject.Find("Main Camera");
-				return (object)named == null ? null : named.GetComponent<Camera>();
+				if ((object)named != null)
+					s_Main = named.GetComponent<Camera>();
+				return s_Main;
 			}
 		}
 

@@ -30,17 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -79,16 +68,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return m_GameObject.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
 		}
 	}
 

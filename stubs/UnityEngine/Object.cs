@@ -258,13 +258,30 @@ namespace UnityEngine
 			}
 		}
 
+		// Unity's rule for what a field may hold and still be serialized
+		static bool IsSerialized(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+				return true;
+			if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer || t.IsInterface || t == typeof(object))
+				return false;
+			if (t.IsArray)
+				return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerialized(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return IsSerialized(t.GetGenericArguments()[0]);
+			if (t.IsValueType)
+				return true;
+			bool system = t.Namespace != null && t.Namespace.StartsWith("System");
+			return (t.IsDefined(typeof(SerializableAttribute), false) && !system) || t.Assembly == EngineAssembly;
+		}
+
 		static bool TryCopyValue(object value, Type declared, Dictionary<Object, Object> map, int depth, out object copy)
 		{
 			copy = null;
-			if (typeof(Delegate).IsAssignableFrom(declared) || declared.IsPointer)
+			if (!IsSerialized(declared) || depth > 7)
 				return false;
 			if (value == null)
-				return !declared.IsInterface && declared != typeof(object);
+				return true;
 			if (value is Object o)
 			{
 				Object mapped;
@@ -277,13 +294,9 @@ namespace UnityEngine
 				copy = value;
 				return true;
 			}
-			if (depth >= 7 || declared.IsInterface || declared == typeof(object))
-				return false;
 			if (value is Array array)
 			{
-				if (array.Rank != 1)
-					return false;
-				Type et = vt.GetElementType();
+				Type et = declared.GetElementType();
 				Array na = Array.CreateInstance(et, array.Length);
 				for (int i = 0; i < array.Length; i++)
 				{
@@ -294,11 +307,11 @@ namespace UnityEngine
 				copy = na;
 				return true;
 			}
-			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+			if (value is IList list && declared.IsGenericType)
 			{
-				Type et = vt.GetGenericArguments()[0];
-				IList nl = (IList)Activator.CreateInstance(vt);
-				foreach (object item in (IList)value)
+				Type et = declared.GetGenericArguments()[0];
+				IList nl = (IList)Activator.CreateInstance(declared);
+				foreach (object item in list)
 				{
 					object e;
 					nl.Add(TryCopyValue(item, et, map, depth + 1, out e) ? e : null);
@@ -306,15 +319,12 @@ namespace UnityEngine
 				copy = nl;
 				return true;
 			}
-			bool system = vt.Namespace != null && vt.Namespace.StartsWith("System");
-			if ((vt.IsDefined(typeof(SerializableAttribute), false) && !system) || vt.Assembly == EngineAssembly)
-			{
-				object nv = Activator.CreateInstance(vt, true);
-				CopyFields(value, nv, map, depth + 1);
-				copy = nv;
-				return true;
-			}
-			return false;
+			if (!IsSerialized(vt))
+				return false;
+			object nv = Activator.CreateInstance(vt, true);
+			CopyFields(value, nv, map, depth + 1);
+			copy = nv;
+			return true;
 		}
 	}
 }

@@ -19,7 +19,8 @@
 //     VALUE is read by the member's type:
 //       number 3, -2.5 | bool true, false | enum member name | string "text" (escapes \" \\ \n), or bare text
 //       vector, colour, rect...: numbers joined by ',' (the struct's constructor taking that many floats): 1,2,3
-//       GameObject, Transform or a component: the PATH of an object of this view (its component of that type),
+//       GameObject, Transform or a component: the PATH of an object this view makes (an error if there is none)
+//         (the object's component of that type),
 //         or  res PATH  for Resources.Load(PATH) (a prefab, or an asset such as a Sprite); null
 //       array or List: [v1, v2, ...]; in a path, a name holding ',' or ']' is quoted; a vector element is written (1,2,3)
 //
@@ -29,11 +30,13 @@
 //       Canvas/TopPanel/GameApplyDialog [inactive]
 //       Canvas/main/Scroll View/Content [size=0,400] : Image
 //       Main Camera [tag=MainCamera pos=0,0,-45] : Camera, AudioListener, CameFollow
+//       Canvas/gameUIPanel [inactive] : UIPanelMgr
+//       Canvas/main/title : Text
+//           text = "大厅"
 //       HomeManager : HomeManager
 //           tempMainGame = res Prefabs/MainGame
 //           gameUIPanel = Canvas/gameUIPanel
-//           loading = Canvas/TopPanel/loading
-//           arrSpeed = [1, 2.5, 4]
+//   and field values of other kinds:   count = 3   speeds = [1, 2.5, 4]   points = [(0,1,0), (2,0,0)]   icon = res images/head_1
 using System;
 using System.Collections;
 using System.Collections.Generic;
