@@ -76,6 +76,7 @@ namespace AlvaTix.Tests
 
 		public void Dispose()
 		{
+			if (AppFacade.netMgr != null) AppFacade.netMgr.doDestory();
 			Server.Stop();
 			try { Directory.Delete(Data, true); } catch (IOException) { }
 		}
@@ -93,11 +94,9 @@ namespace AlvaTix.Tests
 				}
 		}
 
-		static string FindRoot()
+		static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
 		{
-			string dir = AppContext.BaseDirectory;
-			while (dir != null && !File.Exists(Path.Combine(dir, "AlvaTix.sln"))) dir = Path.GetDirectoryName(dir);
-			return dir;
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 		}
 	}
 }
