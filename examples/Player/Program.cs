@@ -53,6 +53,8 @@ static class Player
 	{
 		if (line.Length == 0 || line.StartsWith("#")) return true;
 		string[] p = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		// a path may hold spaces ("Mode1/Scroll View/..."): for these commands it is the rest of the line
+		if (p.Length > 2 && (p[0] == "click" || p[0] == "press" || p[0] == "release" || p[0] == "toggle")) p = new[] { p[0], p[1] + " " + p[2] };
 		GameObject go = p.Length > 1 ? Host.Find(p[1]) : null;
 		if (p.Length > 1 && go == null && p[0] != "wait" && p[0] != "key" && p[0] != "stick")
 		{

@@ -512,6 +512,10 @@ namespace AlvaTix
             if (bBiaojiTimes > 0)
             {
                 bBiaojiTimes--;
+                if (bBiaojiTimes == 0)
+                {
+                    removeBiaoji();
+                }
             }
 
             if (bWasBorn == false)

@@ -61,6 +61,7 @@ namespace AlvaTix
 			this.addToFight = addToFight;
 			this.weapon = Weapon.getWeaponById(buildInfo.weaponId, this.belongFight);
 			this.iCdTimes = 150;
+			this.bDead = false;
 		}
 
 		/// <summary>
@@ -2858,8 +2859,8 @@ namespace AlvaTix
 				{
 					Vector3 vector = (this.anchorTrans.iRealPosition - this.iRealPosition).normalized;
                     vector = new Vector3((float) castFloatToInt(vector.x * 10000f) / 10000f, (float) castFloatToInt(vector.y * 10000f) / 10000f, vector.z);
-					int num2 = castFloatToInt(vector.x * (float)(num - 0.5f) * 10000f);
-					int num3 = castFloatToInt(vector.y * (float)(num - 0.5f) * 10000f);
+					int num2 = castFloatToInt(vector.x * (float)(num - 0.5f) * 100f);
+					int num3 = castFloatToInt(vector.y * (float)(num - 0.5f) * 100f);
 					this.iPosX += num2;
 					this.iPosY += num3;
 					this.iRealPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);

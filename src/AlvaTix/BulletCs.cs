@@ -779,7 +779,7 @@ namespace AlvaTix
                         {
                             // Unowned buildings and other teams' buildings can be hit. The
                             // shooter's own team's cannot.
-                            if (build.belongFight == null || build.belongFight.iPlayerTeam != belongFight.iPlayerTeam)
+                            if (build.belongFight == null || build.belongFight.iPlayerTeam != iTeamId)
                             {
                                 // Range is explode * 100 fixed units. For example, explode 50
                                 // covers 5000, which is 0.5 world units.
@@ -803,7 +803,7 @@ namespace AlvaTix
                     Fight fight = mainGameManger.arrPlayerController[i];
                     // Players riding a tower are skipped here, and so are their pets, because the
                     // pet loop is inside this check.
-                    if (!fight.bDead && fight.iPlayerTeam != belongFight.iPlayerTeam && fight.rideTower == null)
+                    if (!fight.bDead && fight.iPlayerTeam != iTeamId && fight.rideTower == null)
                     {
                         if (!arrHaveHitFight.Contains(fight))
                         {
@@ -852,7 +852,7 @@ namespace AlvaTix
                     BuildCs build = mainGameManger.arrOtherBuild[i];
                     if (!arrHaveHitFight.Contains(build))
                     {
-                        if (build.belongFight == null || build.belongFight.iPlayerTeam != belongFight.iPlayerTeam)
+                        if (build.belongFight == null || build.belongFight.iPlayerTeam != iTeamId)
                         {
                             if (castFloatToInt(Vector2.Distance(new Vector2(build.iPosX, build.iPosY), new Vector2(iPosX, iPosY))) <= weapon.explode * 100)
                             {
@@ -881,7 +881,7 @@ namespace AlvaTix
                     for (int j = 0; j < tempArrBuild.Count; j++)
                     {
                         BuildCs build = tempArrBuild[j];
-                        if (build.belongFight == null || build.belongFight.iPlayerTeam != belongFight.iPlayerTeam)
+                        if (build.belongFight == null || build.belongFight.iPlayerTeam != iTeamId)
                         {
                             if (castFloatToInt(Vector2.Distance(new Vector2(build.iPosX, build.iPosY), new Vector2(iPosX, iPosY))) <= weapon.explode * 100)
                             {
@@ -899,7 +899,7 @@ namespace AlvaTix
                 for (int i = 0; i < mainGameManger.arrPlayerController.Count; i++)
                 {
                     Fight fight = mainGameManger.arrPlayerController[i];
-                    if (!fight.bDead && fight.iPlayerTeam != belongFight.iPlayerTeam && fight.rideTower == null)
+                    if (!fight.bDead && fight.iPlayerTeam != iTeamId && fight.rideTower == null)
                     {
                         if (castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(iPosX, iPosY))) <= weapon.explode * 100)
                         {
@@ -934,7 +934,7 @@ namespace AlvaTix
                 for (int i = 0; i < mainGameManger.arrOtherBuild.Count; i++)
                 {
                     BuildCs build = mainGameManger.arrOtherBuild[i];
-                    if (build.belongFight == null || build.belongFight.iPlayerTeam != belongFight.iPlayerTeam)
+                    if (build.belongFight == null || build.belongFight.iPlayerTeam != iTeamId)
                     {
                         if (castFloatToInt(Vector2.Distance(new Vector2(build.iPosX, build.iPosY), new Vector2(iPosX, iPosY))) <= weapon.explode * 100)
                         {

@@ -276,6 +276,7 @@ namespace AlvaTix
 
             if (addBuild != null && addBuild.updateByFight())
             {
+                addBuild = null;
                 addEffect("Effect/P_qibaofu");
                 PlaySounds("baozha");
             }

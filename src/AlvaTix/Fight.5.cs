@@ -433,10 +433,10 @@ namespace AlvaTix
                 // bDead is set after that, so an update that reenters here returns early.
                 iDeadNum++;
                 updateKillInfo();
+                doBoomSelf();
                 doResetInfo();
                 bDead = true;
                 dropQizi();
-                doBoomSelf();
                 chgUIShow(false);
                 resetAnim("Behit1");
                 man_ani.SetFloat("speed", 0f);
@@ -869,9 +869,12 @@ namespace AlvaTix
                 playerUi.Find("M_L").gameObject.SetActive(show);
             }
         }
-        private void OnDestory()
+        private void OnDestroy()
         {
-            AppFacade.panelMgr.doDesPoolGameObject(playerUi.gameObject);
+            if (playerUi != null)
+            {
+                AppFacade.panelMgr.doDesPoolGameObject(playerUi.gameObject);
+            }
         }
 
         /// <summary>

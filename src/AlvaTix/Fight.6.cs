@@ -883,6 +883,8 @@ namespace AlvaTix
         }
         public void setAi(System.Random aiRandom, bool bInit = true)
         {
+            ai = m_trans.gameObject.AddComponent<PlayerAi>();
+            ai.init(aiRandom);
         }
         public void doAiDes()
         {

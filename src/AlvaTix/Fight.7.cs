@@ -266,6 +266,11 @@ namespace AlvaTix
             }
             else
             {
+                if (iHp - damage <= 0 && cs.belongFight != null)
+                {
+                    // The drop rate becomes 100 plus the killer's buff 128, before the death drop.
+                    iBaoLv = 100 + cs.belongFight.arrBuffKey[128];
+                }
                 iHp -= damage;
                 updateHealth(false);
             }
@@ -303,8 +308,6 @@ namespace AlvaTix
             if (iHp <= 0 && cs.belongFight != null)
             {
                 cs.belongFight.doAddKill(this, killSort);
-                // The drop rate becomes 100 plus the killer's buff 128.
-                iBaoLv = 100 + cs.belongFight.arrBuffKey[128];
             }
         }
 
@@ -380,13 +383,16 @@ namespace AlvaTix
             }
             else
             {
+                if (iHp - hurt <= 0 && attackFight != null)
+                {
+                    iBaoLv = 100 + attackFight.arrBuffKey[128];
+                }
                 iHp -= hurt;
                 updateHealth(false);
             }
             if (iHp <= 0 && attackFight != null)
             {
                 attackFight.doAddKill(this, iKillSort);
-                iBaoLv = 100 + attackFight.arrBuffKey[128];
             }
         }
 

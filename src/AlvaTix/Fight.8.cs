@@ -390,7 +390,8 @@ namespace AlvaTix
 			// This toggles the AI: it destroys an existing AI, or creates one if there is none.
 			if (this.ai != null)
 			{
-				UnityEngine.Object.Destroy(this.ai.gameObject);
+				UnityEngine.Object.Destroy(this.ai);
+				this.ai = null;
 				return;
 			}
 			this.setAi();

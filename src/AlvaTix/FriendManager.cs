@@ -334,6 +334,13 @@ namespace AlvaTix
                             AppFacade.netMgr.popMsg(messageid);
                         }
                         break;
+                    case MessageIdentifiers.MessageHeader.FRIEND_UNLOCK:
+                        {
+                            bitStream.ReadByte();
+                            manager.doDeLoading();
+                            getFriendList();
+                            AppFacade.netMgr.popMsg(messageid);
+                        }break;
                     case MessageIdentifiers.MessageHeader.FRIEND_APPLY:
                         {
                             // The result byte is read to consume the payload. The search row

@@ -233,12 +233,12 @@ namespace AlvaTix {
 							roleInfo.diamond -= (uint)SkinCs.GetSkinCsByIdSelf (iSelectSkin).diamond;
 							manager.ShowGetHeroOrSkin (iSelectSkin, 2);
 							Debug.LogError (iSelectSkin);
+							// UpdateSkinList (also run by updateRoleInfo) resets the toggles to the
+							// remembered last skin. The slot is saved first so the newly unlocked
+							// skin can be re-selected afterwards.
+							byte skinNum = iSkinNum;
 							AppDelegate.sharedApplication ().homeManager.updateRoleInfo ();
 							UpdateMoneyAndDiamond ();
-							// UpdateSkinList resets the toggles to the remembered last skin. The
-							// slot is saved first so the newly unlocked skin can be re-selected
-							// afterwards.
-							byte skinNum = iSkinNum;
 							UpdateSkinList ();
 							transform.Find ("Mode2/sc/Viewport/Content/Toggle/Toggle" + skinNum).GetComponent<Toggle> ().isOn = true;
 						}
@@ -365,7 +365,7 @@ namespace AlvaTix {
 			} else if (go.name.Equals ("Start")) {
 				manager.popPanel (gameObject);
 				if (AppDelegate.sharedApplication ().homeManager.bDanji) {
-					AppDelegate.sharedApplication ().homeManager.startSoloGame (iSelectRole, 1);
+					AppDelegate.sharedApplication ().homeManager.startSoloGame (iSelectRole, iSkinNum);
 				} else {
 					// The chosen skin slot is saved per player and hero before the selection is
 					// sent. GetLastSkinNum reads this value back the next time the hero is

@@ -826,6 +826,13 @@ namespace AlvaTix
                             bGonggaoShow = true;
                             break;
                         }
+                    case 10004:
+                        {
+                            // The name reply is read and popped by PlayerInfoManager; here only the
+                            // loading overlay of doSubName is cleared.
+                            manager.doDeLoading();
+                            break;
+                        }
                 }
             }
         }
@@ -1218,8 +1225,8 @@ namespace AlvaTix
             NetBitStream bitStream = new NetBitStream();
             bitStream.BeginWrite(10004);
             bitStream.WriteString(name);
-            // The local name changes before the server confirms it. The reply is not handled in
-            // this class.
+            // The local name changes before the server confirms it. The reply only clears the
+            // loading overlay in this class.
             userSName = name;
             AppFacade.netMgr.Send(bitStream);
         }
@@ -1544,12 +1551,10 @@ namespace AlvaTix
                     // open when this purchase completes.
                     GameObject.Find("MarketPanel").GetComponent<MarketManager>().bShowCard = false;
                     GameObject.Find("MarketPanel").GetComponent<MarketManager>().bUpdateCard = false;
-                    // Card packs are fetched once right away, then polled again. The Invoke here
-                    // starts a one-second chain, and GetMarketCard keeps re-invoking itself until
-                    // getCardTimes reaches 5. Resetting getCardTimes to 0 first gives each
-                    // purchase a fresh count.
+                    // Card packs are fetched once right away, then GetMarketCard keeps
+                    // re-invoking itself one second apart until getCardTimes reaches 5. Resetting
+                    // getCardTimes to 0 first gives each purchase a fresh count.
                     GetMarketCard();
-                    Invoke("GetMarketCard", 1f);
                 }
                 else if (iIndex == 8)
                 {
@@ -1632,7 +1637,6 @@ namespace AlvaTix
                     GameObject.Find("MarketPanel").GetComponent<MarketManager>().bShowCard = false;
                     GameObject.Find("MarketPanel").GetComponent<MarketManager>().bUpdateCard = false;
                     GetMarketCard();
-                    Invoke("GetMarketCard", 1f);
                 }
                 else if (AppDelegate.sharedApplication().reChangeNum == 5)
                 {

@@ -739,6 +739,7 @@ namespace AlvaTix
             arrTrapCs = new List<TrapCs>();
             arrPlayerController = new List<Fight>();
             arrMoguCs = new List<MoguCs>();
+            arrOtherBuild = new List<BuildCs>();
             // Starting offset into the shared name table. Each bot then advances it by 1–5, so
             // names stay identical on every client.
             iRandomNamePos = nameRandom.Next() % 450;
@@ -818,7 +819,7 @@ namespace AlvaTix
                 }
                 else if (one.playerId > 2100000000)
                 {
-                    string name = TitleInfo.arrRandomName[iRandomNamePos];
+                    string name = RandomName.arrName[iRandomNamePos % (RandomName.arrName.Length - 1)];
                     iRandomNamePos += nameRandom.Next() % 5 + 1;
                     int aiAnchor = aiRandom.Next() % 3 + 1;
                     fight.initInfo(i + 1, one.iRoleId, false, name, one.playerId, one.bJiRen, (byte)aiAnchor, one.iSkin, new byte[] { one.build1, one.build2, one.build3 });
@@ -1648,6 +1649,11 @@ namespace AlvaTix
                     {
                         iDir = 360 - iDir;
                     }
+                    // 0 means stop, so straight up is sent as 360 (the same direction).
+                    if (iDir == 0)
+                    {
+                        iDir = 360;
+                    }
                 }
                 doSendAction(Fight_Action.ACTION_MOVE, 1, (ushort)iDir);
                 dir = dir_new;
@@ -1703,49 +1709,6 @@ namespace AlvaTix
             {
                 iChatSendCd--;
             }
-            if (m_fight != null)
-            {
-                if (m_fight.bDead)
-                {
-                    return;
-                }
-            }
-
-            //游戏快捷键
-            if (Input.GetKeyDown(KeyCode.Space))
-            {
-                bAttack = true;
-            }
-            if (Input.GetKeyDown(KeyCode.Z))
-            {
-                bTool = true;
-            }
-            if (Input.GetKeyDown(KeyCode.X))
-            {
-                bRun = true;
-            }
-            // Space sets both attack and skill slot 5.
-            if (Input.GetKeyDown(KeyCode.Space))
-            {
-                bSkill = 5;
-            }
-            if (Input.GetKeyDown(KeyCode.Alpha2))
-            {
-                bSkill = 1;
-            }
-            if (Input.GetKeyDown(KeyCode.Alpha1))
-            {
-                bSkill = 2;
-            }
-            if (Input.GetKeyDown(KeyCode.Alpha3))
-            {
-                bSkill = 3;
-            }
-            if (Input.GetKeyDown(KeyCode.F4))
-            {
-                bSkill = 4;
-            }
-
             // Counts render frames. When it reaches 0, another first-spawn request is allowed.
             if (iSendBornTime > 0)
             {
@@ -1789,6 +1752,49 @@ namespace AlvaTix
                 {
                     uiPanel.Find("Liansha").gameObject.SetActive(false);
                 }
+            }
+
+            if (m_fight != null)
+            {
+                if (m_fight.bDead)
+                {
+                    return;
+                }
+            }
+
+            //游戏快捷键
+            if (Input.GetKeyDown(KeyCode.Space))
+            {
+                bAttack = true;
+            }
+            if (Input.GetKeyDown(KeyCode.Z))
+            {
+                bTool = true;
+            }
+            if (Input.GetKeyDown(KeyCode.X))
+            {
+                bRun = true;
+            }
+            // Space sets both attack and skill slot 5.
+            if (Input.GetKeyDown(KeyCode.Space))
+            {
+                bSkill = 5;
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha2))
+            {
+                bSkill = 1;
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha1))
+            {
+                bSkill = 2;
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha3))
+            {
+                bSkill = 3;
+            }
+            if (Input.GetKeyDown(KeyCode.F4))
+            {
+                bSkill = 4;
             }
         }
         /// <summary>
@@ -3473,7 +3479,7 @@ namespace AlvaTix
                 checkAddAi(2, true, 5);
                 kuang2.beAttackByBuild(10000, arrPlayerController[1], false, 0);
                 BuildInfo infoTemp = BuildInfo.getBuildInfoByIdCopy(4, null);
-                GameObject tempBuild = AppFacade.panelMgr.InitUIPrefebByName(infoTemp.path, this.transform.parent, new Vector3(6.26f, 0.55f, 0), -1);
+                GameObject tempBuild = AppFacade.panelMgr.InitUIPrefebByName(infoTemp.path, this.transform, new Vector3(6.26f, 0.55f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(0f, -90, 90);
                 BuildCs build = tempBuild.GetComponent<BuildCs>();
                 int iPosition = getInputBuildNum(62600, 5500);
@@ -3938,10 +3944,6 @@ namespace AlvaTix
             if (toBuild % 5 != 4)
             {
                 arrTag.Add(toBuild + 1);
-                if (toBuild / 5 != 0)
-                {
-                    arrTag.Add(toBuild - 4);
-                }
             }
             if (toBuild % 5 != 0)
             {

@@ -11,6 +11,11 @@ namespace AlvaTix
     public class RechangeJiangliManager : MonoBehaviour
     {
         private TopPanelManager manager;
+        void Awake()
+        {
+            EventTriggerListener.Get(transform.Find("back").gameObject).onClick = doButton;
+        }
+
         void Start()
         {
             // Nothing is fetched without role info, so the text keeps its prefab value.

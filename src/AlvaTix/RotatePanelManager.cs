@@ -250,7 +250,7 @@ namespace AlvaTix
 
         void DesResult()
         {
-            transform.parent.Find("TopPanel_GiftReward").gameObject.SetActive(false);
+            transform.parent.Find("TopPanel/GiftReward").gameObject.SetActive(false);
         }
 
         void OnDestroy()
@@ -348,16 +348,16 @@ namespace AlvaTix
                                 AppDelegate.sharedApplication().homeManager.roleInfo.diamond -= diamondCost * upGiftMultple;
                             }
                         }
-                        else if(sendState == 3 || sendState == 2)
+                        else if(sendState == 1 || sendState == 2)
                         {
                             manager.addRemindDialog(arrSendState[sendState]);
+                            bStartRotateGift = false;
+                            bEndPlan = false;
+                            startRotateGiftFrame = 0;
+                            transform.Find("load_bg").gameObject.SetActive(false);
                             if (upGiftType == RotaryCs.RotaryType_Gift)
                             {
                                 Debug.LogError("进入这里");
-                                bStartRotateGift = false;
-                                bEndPlan = false;
-                                startRotateGiftFrame = 0;
-                                transform.Find("load_bg").gameObject.SetActive(false);
                                 // The toggle is switched off and then on so that onValueChanged
                                 // fires even if Toggle1 was already on. This reruns the multiplier
                                 // handler and rebuilds the wheel for the free type.
@@ -406,6 +406,7 @@ namespace AlvaTix
                     // is applied.
                     upGiftType = getGiftType;
                     upGiftMultple = getGiftMultple;
+                    targetToggleNum = 0;
                     SendGetGiftAward();
                     startRotateGiftFrame = 0;
                     bStartRotateGift = true;
@@ -488,6 +489,7 @@ namespace AlvaTix
                 }
                 upGiftType = getGiftType;
                 upGiftMultple = getGiftMultple;
+                targetToggleNum = 0;
                 SendGetGiftAward();
                 bStartRotateGift = true;
                 transform.Find("load_bg").gameObject.SetActive(true);

@@ -13,7 +13,7 @@ namespace AlvaTix {
 		public static string[] arrKj = new string[]{"来个肉盾","来个输出","快点开始吧,我好急","我们最强"};
 		TopPanelManager manager;
 		FriendList friendList;
-		List<RoomItem> arrTeamInfo;
+		List<RoomItem> arrTeamInfo = new List<RoomItem>();
 		public uint iTeamId;
 		bool bCaptain;
 		bool stMatch;

@@ -692,7 +692,7 @@ namespace AlvaTix
                     }
                     else if (AppDelegate.sharedApplication().lookAdType == 1) //任务广告
                     {
-                        this.popPanel(GameObject.Find("Panel_AdAwardMoney"));  //这里要直接关闭panel 不等返回消息了
+                        this.popPanel(GameObject.Find("AdAwardMoneyPanel"));  //这里要直接关闭panel 不等返回消息了
                         GameObject.Find("MissionPanel").GetComponent<MissionManager>().SendMissionAwardTouSer(upMultiple);
                     }
                     else if (AppDelegate.sharedApplication().lookAdType == 2) //关卡广告

@@ -31,6 +31,8 @@ namespace AlvaTix.Server
         public void Start()
         {
             Battle.Start(Options.BattlePort);
+            Battle.Lobby = Lobby;
+            Lobby.Battle = Battle;
             Lobby.BattlePort = Battle.Port;
             Lobby.Start(Options.LobbyPort);
             Web.LobbyPort = Lobby.Port;

@@ -46,12 +46,15 @@ namespace AlvaTix.Server
             {
                 return;
             }
-            List<Hero> heroes = s.Account.Heroes;
-            NetBitStream r = Msg(10007, (byte)heroes.Count);
-            foreach (Hero h in heroes)
+            // every hero of the unlock table: the client lists only the first n of its own entries
+            Account a = s.Account;
+            NetBitStream r = Msg(10007, (byte)HeroTables.Heroes.Count);
+            foreach (HeroRow row in HeroTables.Heroes.Values)
             {
+                Hero h = a.GetHero(row.Id);
+                List<Skin> skins = h.Skins.FindAll(k => Array.IndexOf(row.Skins, k.Id) >= 0);
                 r.WriteByte((byte)h.Id);
-                r.WriteByte((byte)(h.Unlocked ? 1 : 0));
+                r.WriteByte((byte)(a.OwnsHero(h.Id) ? 1 : 0));
                 for (int i = 0; i < 3; i++)
                 {
                     r.WriteByte((byte)h.Build[i]);
@@ -61,8 +64,8 @@ namespace AlvaTix.Server
                     r.WriteUInt(h.Cards[i]);
                 }
                 r.WriteByte((byte)h.Trials);
-                r.WriteByte((byte)h.Skins.Count);
-                foreach (Skin k in h.Skins)
+                r.WriteByte((byte)skins.Count);
+                foreach (Skin k in skins)
                 {
                     r.WriteUShort((ushort)k.Id);
                     r.WriteByte((byte)(k.Unlocked ? 1 : 0));

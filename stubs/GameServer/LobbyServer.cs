@@ -162,6 +162,9 @@ namespace AlvaTix.Server
             }
         }
 
+        // Daily counters start again on a new day, before any message reads them (Lobby.Shop.cs).
+        partial void DailyReset(Account a);
+
         void Dispatch(Session s, NetBitStream msg)
         {
             Action<Session, NetBitStream> handler;
@@ -174,6 +177,10 @@ namespace AlvaTix.Server
             {
                 try
                 {
+                    if (s.Account != null)
+                    {
+                        DailyReset(s.Account);
+                    }
                     handler(s, msg);
                 }
                 catch (Exception e)

@@ -1,7 +1,10 @@
 extern alias server;
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,7 +29,7 @@ namespace AlvaTix.Tests
 
 		public Game(Action<ServerOptions> configure = null)
 		{
-			ResetStatics();
+			FreshStatics.Put();
 			var options = new ServerOptions { WebPort = 0, LobbyPort = 0, BattlePort = 0, DataFile = Path.Combine(Root, "stubs", "GameServer", "data.json") };
 			if (configure != null) configure(options);
 			Server = new GameServer(options);
@@ -81,22 +84,46 @@ namespace AlvaTix.Tests
 			try { Directory.Delete(Data, true); } catch (IOException) { }
 		}
 
-		// The game keeps its state in statics; each test starts from their initial values.
-		static void ResetStatics()
+		static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
+		}
+	}
+	/// <summary>
+	/// The game keeps its state in statics, and a type initialiser runs only once in a process: the values
+	/// every static had when the test assembly loaded are kept, and each new Game gets fresh copies of them.
+	/// </summary>
+	static class FreshStatics
+	{
+		static readonly List<KeyValuePair<FieldInfo, object>> s_Initial = new List<KeyValuePair<FieldInfo, object>>();
+
+		[ModuleInitializer]
+		internal static void Take()
 		{
 			foreach (Assembly a in new[] { typeof(AppDelegate).Assembly, typeof(DG.Tweening.DOTween).Assembly })
 				foreach (Type t in a.GetTypes())
 				{
 					if (t.ContainsGenericParameters) continue;
+					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+						if (!f.IsLiteral && !f.IsInitOnly) s_Initial.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
 				}
 		}
 
-		static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+		public static void Put()
 		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
+			foreach (KeyValuePair<FieldInfo, object> p in s_Initial)
+			{
+				object v = p.Value;
+				if (v is Array arr) v = arr.Clone();
+				else if (v is IList || v is IDictionary)
+				{
+					v = Activator.CreateInstance(v.GetType());
+					if (v is IList list) foreach (object o in (IList)p.Value) list.Add(o);
+					else foreach (DictionaryEntry e in (IDictionary)p.Value) ((IDictionary)v).Add(e.Key, e.Value);
+				}
+				p.Key.SetValue(null, v);
+			}
 		}
 	}
 }
