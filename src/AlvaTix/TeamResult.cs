@@ -65,7 +65,8 @@ namespace AlvaTix
 
 		void subAddFriend(uint iId)
 		{
-			// The loading indicator stays up until doDeLoading runs on the FRIEND_APPLY reply.
+			// The loading indicator stays up until doDeLoading runs on the SYS_FRIEND_APPLY_REPLY
+			// message.
 			manager.doAddLoading();
 			NetBitStream bitStream = new NetBitStream();
 			bitStream.BeginWrite(MessageIdentifiers.MessageHeader.FRIEND_APPLY);//请求加好友                    
@@ -118,7 +119,7 @@ namespace AlvaTix
                 int Id = bitStream.MsgId;
                 switch (Id)
                 {
-                    case (int)MessageIdentifiers.MessageHeader.FRIEND_APPLY://请求加好友的回复
+                    case (int)MessageIdentifiers.MessageHeader.SYS_FRIEND_APPLY_REPLY://同意玩家A的申请          通知玩家B
                         byte res = bitStream.ReadByte();
 					manager.doDeLoading();
                         Debug.LogError("收到了添加回复");

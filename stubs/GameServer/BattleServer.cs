@@ -17,7 +17,7 @@ namespace AlvaTix.Server
     /// sends the next frame (REMOTE_ACTION) with the ACTION_INFO bytes received since the last one, unchanged, to the
     /// players that joined it; RECONNECT_GAME_FRAME gets the frames in between again. After Options.MatchFrames frames,
     /// or on SHUIJING_BOOM, REMOTE_GAME_END; the first GAME_RESULT goes into the accounts (gold, games, history, tier with
-    /// the 46012 push) and 46013 tells each player which of the others may be asked for friendship.
+    /// the 46012 push) and 46013 tells each player which of the others may be asked for friendship (0: neither lists the other).
     /// </summary>
     public class BattleServer
     {
@@ -386,8 +386,9 @@ namespace AlvaTix.Server
                 {
                     if (other != p)
                     {
+                        Account b = state.FindById(other.Id);
                         marks.WriteUInt(other.Id);
-                        marks.WriteByte((byte)(a.Friends.Contains(other.Id) ? 1 : 0));
+                        marks.WriteByte((byte)(a.Friends.Contains(other.Id) || (b != null && b.Friends.Contains(a.PlayerId)) ? 1 : 0));
                     }
                 }
                 lobby.Send(marks);

@@ -33,10 +33,11 @@ namespace AlvaTix.Server
                 return;
             }
             byte ret = MatchCheck(s.Account);
+            Team t = ret == 0 ? state.CreateTeam(s.Account.PlayerId) : null;
             s.Send(Msg(MessageHeader.CREATE_TEAM, ret));
-            if (ret == 0)
+            if (t != null)
             {
-                SendTeam(state.CreateTeam(s.Account.PlayerId));
+                SendTeam(t);
             }
         }
 

@@ -1,4 +1,5 @@
 extern alias server;
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,13 +25,29 @@ namespace AlvaTix.Tests
 			return g;
 		}
 
-		// Logs in as a new guest from scene 0 and waits until the lobby has its role and hero list.
-		static Game Lobby(bool tutorialDone = true)
+		// Logs in as a new guest (tutorial done, then setUp) from scene 0 and waits until the lobby has
+		// its role and hero list.
+		static Game Lobby(Action<Account> setUp = null)
 		{
 			var g = New();
-			g.Server.State.NewAccount.TutorialDone = tutorialDone;
+			g.Server.State.NewAccount.TutorialDone = true;
+			if (setUp != null) setUp(g.Server.State.NewAccount);
 			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 			g.Click("Canvas/Youke");
+			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
+			return g;
+		}
+
+		// Logs in with a stored account through the login scene's RegPanel.
+		static Game LobbyAs(string account, string password)
+		{
+			var g = New();
+			g.Until(() => g.Shown("Canvas/Login"), what: "the login buttons");
+			g.Click("Canvas/Login");
+			g.Find("Canvas/RegPanel/Toggle/Toggle1").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+			g.Type("Canvas/RegPanel/Login/Account", account);
+			g.Type("Canvas/RegPanel/Login/Password", password);
+			g.Click("Canvas/RegPanel/Sure");
 			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
 			return g;
 		}
@@ -72,6 +89,8 @@ namespace AlvaTix.Tests
 				Assert.Equal(g.Server.State.Notice, g.Text(Main + "gg/info"));
 				Assert.True(g.Find(Main + "gg").activeSelf);
 				Assert.True(g.Find(Main + "buquan_btn").activeSelf);
+				Assert.True(g.Find(Main + "freeMarket_btn/baoxiang/baoxiang/hongdian").activeSelf);
+				Assert.True(g.Find(Main + "rotate_btn/baoxiang/baoxiang/xdian").activeSelf);
 				Assert.Equal(1, Home().heroInfo.arrHeroList[0].iHeroUnlock);
 			}
 		}
@@ -85,14 +104,8 @@ namespace AlvaTix.Tests
 		[InlineData(90, 9, "duan_7", true)]
 		public void HeaderShowsTierAndRelaxLock(int level, int games, string sprite, bool relaxOpen)
 		{
-			using (var g = New())
+			using (var g = Lobby(a => { a.Tier = level; a.GameTimes = games; }))
 			{
-				g.Server.State.NewAccount.TutorialDone = true;
-				g.Server.State.NewAccount.Tier = level;
-				g.Server.State.NewAccount.GameTimes = games;
-				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-				g.Click("Canvas/Youke");
-				g.Until(() => Home() != null && Home().heroInfo != null, what: "the lobby");
 				Assert.Equal(sprite, g.Find(Main + "name/lv").GetComponent<UnityEngine.UI.Image>().sprite.name);
 				Assert.Equal(relaxOpen, g.Shown(Main + "Mode1/Start/Image"));
 				Assert.Equal(!relaxOpen, g.Shown(Main + "Mode1/Start/Image1"));
@@ -284,6 +297,27 @@ namespace AlvaTix.Tests
 			}
 		}
 
+		// A paid hero pack polls its cards once a second while the market stays open, six requests at
+		// most (one polling chain, not two).
+		[Fact]
+		public void PaidCardPackPollsSixTimesAtMost()
+		{
+			using (var g = LobbyAs("tester01", "secret01"))
+			{
+				int replies = 0;
+				AppFacade.netMgr.AddMessageDelegate(b => { if (b.MsgId == 11006) replies++; });
+				g.Click(Main + "market_btn");
+				g.Until(() => g.Find(Top + "Loading") == null, what: "the market");
+				int hero = g.Find("HomeManager/Canvas/MarketPanel").GetComponent<MarketManager>().arrHeroID[0];
+				lock (g.Server.State) { Me(g).MarketBought.Add(hero); }
+				UnityEngine.AndroidBilling.PayNextForTest();
+				g.Click("HomeManager/Canvas/MarketPanel/Layer/Image1/buy1");
+				g.Click("HomeManager/Canvas/RechargePanel/chongzhi1");
+				g.Wait(8);
+				Assert.Equal(6, replies);
+			}
+		}
+
 		// H8: the switches are kept in PlayerPrefs and applied at the next start; the lobby panel closes
 		// with Quit2.
 		[Fact]
@@ -316,6 +350,30 @@ namespace AlvaTix.Tests
 				g.Click(Set + "Quit2");
 				g.Wait(0.1);
 				Assert.Null(g.Find(Set.TrimEnd('/')));
+			}
+		}
+
+		// H8: in a match the settings panel offers Quit ("退出战斗"), which ends the match and brings the
+		// lobby back.
+		[Fact]
+		public void QuitAMatchFromSettings()
+		{
+			using (var g = Lobby())
+			{
+				g.Click(Main + "Solo");
+				g.Click("HomeManager/Canvas/HeroPanel/Mode2/Start");
+				g.Until(() => g.Shown("UIPanel/Back"), what: "the match");
+				Assert.False(g.Shown("HomeManager"));
+				g.Click("UIPanel/Back");
+				g.Wait(0.1);
+				Assert.Equal("退出战斗", g.Text("UIPanel/SettingPanel/Quit/Text"));
+				Assert.True(g.Shown("UIPanel/SettingPanel/queren"));
+				Assert.False(g.Shown("UIPanel/SettingPanel/Quit2"));
+				g.Click("UIPanel/SettingPanel/Quit");
+				g.Wait(0.1);
+				Assert.True(g.Shown("HomeManager"));
+				Assert.False(g.Shown("UIPanel"));
+				Assert.False(AppDelegate.sharedApplication().bInGame);
 			}
 		}
 	}

@@ -18,9 +18,6 @@ namespace AlvaTix.Tests
 	/// </summary>
 	public class OnlineTests
 	{
-		readonly Xunit.Abstractions.ITestOutputHelper output;
-		public OnlineTests(Xunit.Abstractions.ITestOutputHelper output) { this.output = output; }
-
 		const string Main = "HomeManager/Canvas/main/";
 		const string Top = "HomeManager/Canvas/TopPanel/";
 		const string Room = "HomeManager/Canvas/TeamGamePanel/";
@@ -41,6 +38,12 @@ namespace AlvaTix.Tests
 		static Game Lobby(string account, string password, int matchFrames = 3000)
 		{
 			var g = new Game(o => o.MatchFrames = matchFrames);
+			LogIn(g, account, password);
+			return g;
+		}
+
+		static void LogIn(Game g, string account, string password)
+		{
 			g.Until(() => g.Shown("Canvas/Login"), what: "the Login button");
 			g.Click("Canvas/Login");
 			g.Click("Canvas/RegPanel/Toggle/Toggle1");
@@ -48,7 +51,6 @@ namespace AlvaTix.Tests
 			g.Type("Canvas/RegPanel/Login/Password", password);
 			g.Click("Canvas/RegPanel/Sure");
 			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
-			return g;
 		}
 
 		static Account Acc(Game g, uint id)
@@ -56,26 +58,325 @@ namespace AlvaTix.Tests
 			return g.Server.State.FindById(id);
 		}
 
+		static string Seat(int i)
+		{
+			return Room + "Mode1/Info/tx" + i + "/";
+		}
+
+		// S13: create a room, pick a hero, invite an online friend (a raw client) who joins, chat both ways, start
+		// refused until the friend is ready, kick, leave.
+		[Fact]
+		public void TeamRoomInviteChatReadyKickLeave()
+		{
+			using (var g = Lobby("tester01", "secret01"))
+			using (var friend = Raw.Lobby(g, "device-tester02"))
+			{
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Seat(0) + "self_name") && g.Shown(Room + "Mode1/start"), what: "the room");
+				Assert.Equal("测试员一号", g.Text(Seat(0) + "self_name"));
+				string row = Room + "Mode2/friendList/ScrollRect/Viewport/Content/friendItem1/";
+				Assert.Equal("测试员二号", g.Text(row + "name"));
+
+				g.Find(Room + "Mode1/ScrollView/Viewport/Content/Toggle/Toggle2").GetComponent<Toggle>().isOn = true;
+				g.Until(() => g.Server.State.FindTeamOf(10001).Seat(10001).Hero == 2, what: "the hero pick");
+
+				g.Click(row + "apply");
+				NetBitStream invite = friend.Next(g, 41001, "the invitation");
+				uint team = invite.ReadUInt();
+				Assert.Equal(10001u, invite.ReadUInt());
+				Assert.Equal("测试员一号", invite.ReadString());
+				friend.Send(41002, team);
+				Assert.Equal(0, friend.Next(g, 41002).ReadByte());
+				friend.Send(41003, (byte)1, (byte)1);
+				g.Until(() => g.Shown(Seat(1) + "img") && g.Text(Seat(1) + "self_name") == "测试员二号", what: "the friend's seat");
+				Assert.True(g.Shown(Seat(1) + "ti"));
+				Assert.Null(g.Find(row));
+
+				g.Type(Room + "Mode3/InputField", "hello");
+				g.Click(Room + "Mode3/send");
+				NetBitStream chat = friend.Next(g, 41006, "the chat");
+				Assert.Equal(10001u, chat.ReadUInt());
+				Assert.Equal("测试员一号", chat.ReadString());
+				Assert.Equal("hello", chat.ReadString());
+				friend.Send(41006, "hi");
+				Transform lines = g.Find(Room + "Liaotian/Viewport/Content").transform;
+				g.Until(() => lines.childCount == 2 && lines.GetChild(0).GetComponent<Text>().text == "测试员二号:hi", what: "the chat lines");
+
+				g.Click(Room + "Mode1/start");
+				g.Until(() => g.Find(Toast) != null, what: "a toast");
+				Assert.Equal("所有玩家就绪才能开启游戏", g.Text(Toast));
+				friend.Send(41007);
+				g.Until(() => g.Shown(Seat(1) + "ok"), what: "the ready mark");
+
+				g.Click(Seat(1) + "ti");
+				Assert.Equal(10002u, friend.Next(g, 41005, "the kick").ReadUInt());
+				g.Until(() => !g.Shown(Seat(1) + "self_name"), what: "the empty seat");
+				Assert.Null(g.Server.State.FindTeamOf(10002));
+
+				g.Click(Room + "back");
+				g.Until(() => g.Find("HomeManager/Canvas/TeamGamePanel") == null, what: "the room to close");
+				Assert.Empty(g.Server.State.Teams);
+			}
+		}
+
+		// H6 (server part): an invitation from a friend's room, accepted, puts the player in that room with its leader.
+		[Fact]
+		public void AcceptedInvitationJoinsTheRoom()
+		{
+			using (var g = Lobby("tester01", "secret01"))
+			using (var friend = Raw.Lobby(g, "device-tester02"))
+			{
+				friend.Send(41000);
+				Assert.Equal(0, friend.Next(g, 41000).ReadByte());
+				friend.Send(41003, (byte)1, (byte)1);
+				friend.Send(41001, 10001u);
+				g.Until(() => g.Shown(Top + "GameApplyDialog"), what: "the invitation");
+				Assert.Equal("玩家:测试员二号正在邀请您", g.Text(Top + "GameApplyDialog/name"));
+				g.Click(Top + "GameApplyDialog/agree");
+				g.Until(() => g.Shown(Seat(1) + "self_name") && g.Shown(Room + "Mode1/ready"), what: "the room");
+				Assert.Equal("测试员二号", g.Text(Seat(0) + "self_name"));
+				Assert.Equal("测试员一号", g.Text(Seat(1) + "self_name"));
+				Assert.False(g.Shown(Room + "Mode1/start"));
+				g.Click(Room + "Mode1/ready");
+				g.Until(() => g.Shown(Seat(1) + "ok") && !g.Shown(Room + "Mode1/ready"), what: "ready");
+				Assert.True(g.Server.State.FindTeamOf(10002).Seat(10001).Ready);
+			}
+		}
+
+		// S12 + B4: casual mode, hero pick, matchmaking, battle-server login, frames to the server's end, the result in the
+		// account and the tier push.
 		[Fact]
 		public void CasualMatchFromPickToServerEnd()
 		{
 			using (var g = Lobby("tester01", "secret01", 60))
 			{
+				Account me = Acc(g, 10001);
+				int tier = me.Tier, games = me.GameTimes;
+				uint gold = me.Gold;
 				g.Click(Main + "Mode1/Start");
 				g.Until(() => g.Shown("HomeManager/Canvas/RelaxModePanel"), what: "the casual modes");
 				g.Click("HomeManager/Canvas/RelaxModePanel/Mode1/Taotai_Start");
 				g.Until(() => g.Shown("HomeManager/Canvas/HeroPanel"), what: "the hero pick");
 				g.Click("HomeManager/Canvas/HeroPanel/Mode2/Start");
-				g.Until(() => Match() != null, what: "the match");
-				g.Until(() => Match().iSerFrame > 5, what: "frames");
-				try { g.Until(() => g.Server.State.FindById(10001).MatchState == 0, 60, "the end"); }
+				g.Until(() => Match() != null && Match().iSerFrame > 5, what: "the match");
+				Match m = g.Server.State.FindMatchOf(10001);
+				Assert.Equal(2, m.Sort);
+				Assert.Equal(1, me.MatchState);
+				g.Until(() => me.MatchState == 0 && g.Find("HomeManager/Canvas/LevelUpPanel") != null, 600, "the end and the tier push");
+				Assert.Equal(60, m.Frames.Count);
+				Assert.Equal(2, me.History.Last().Sort);
+				Assert.Equal(1, me.History.Last().Place);
+				Assert.Equal(tier + 1, me.Tier);
+				Assert.Equal(games + 1, me.GameTimes);
+				Assert.Equal(gold + 100, me.Gold);
+			}
+		}
+
+		// B4: a ranked match of a team of two (the mate a raw client, not a friend): matchmaking, battle-server login,
+		// both players' actions relayed unchanged in frames without gaps, resends, the timed end, both results and tier
+		// pushes, and the team result's friend request answered.
+		[Fact]
+		public void RankedTeamMatchRelaysFramesAndRecordsBothResults()
+		{
+			using (var g = Lobby("tester01", "secret01", 150))
+			using (var mate = Raw.Lobby(g, "raw-mate"))
+			{
+				Account mateAcc = g.Server.State.FindByDevice("raw-mate");
+				mateAcc.Friends.Clear();
+				uint mateId = mateAcc.PlayerId;
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Room + "Mode1/start"), what: "the room");
+				mate.Send(41002, g.Server.State.FindTeamOf(10001).Id);
+				mate.Send(41003, (byte)1, (byte)1);
+				mate.Send(41007);
+				g.Until(() => g.Shown(Seat(1) + "ok"), what: "the mate ready");
+				g.Click(Room + "Mode1/start");
+				Assert.Equal(0, mate.Next(g, 41009, "matching").ReadByte());
+				NetBitStream address = mate.Next(g, 41011, "the battle server");
+				Assert.Equal("127.0.0.1", address.ReadString());
+				using (var war = new Raw(address.ReadUShort()))
+				{
+					war.Send(60011, mateId);
+					war.Next(g, 60011, "the battle login");
+					war.Send(46009);
+					NetBitStream setup = war.Next(g, 46009, "the match setup");
+					Assert.Equal(0, setup.ReadByte());
+					Assert.Equal(1, setup.ReadByte());
+					setup.ReadUShort();
+					Assert.Equal(2, setup.ReadByte());
+					Assert.Equal(10001u, setup.ReadUInt());
+					g.Until(() => Match() != null && Match().m_fight != null && !g.Shown("UIPanel/Loading"), what: "the match");
+					GameObject sure = Enumerable.Range(1, 3).Select(i => g.Find("UIPanel/remind/model" + i + "/sure")).First(x => x.activeInHierarchy);
+					g.Click(PathOf(sure));
+					war.Send(46001, new byte[] { 25, 1, 1 });
+					Fight mine = Match().m_fight, theirs = Match().arrPlayerController[1];
+					g.Until(() => mine.bFirstBorn && theirs.bFirstBorn, what: "both heroes");
+
+					// frames arrive numbered without gaps, each action as it was sent; a resend gives the same frames
+					var frames = new List<byte[]>();
+					for (NetBitStream f; (f = war.Take(46002)) != null;) frames.Add(f.Payload);
+					int first = frames[0][0] | frames[0][1] << 8;
+					for (int i = 0; i < frames.Count; i++)
+						Assert.Equal(first + i, frames[i][0] | frames[i][1] << 8);
+					Assert.Contains(frames, f => Contains(f, new byte[] { 15, 1, 1 }));
+					Assert.Contains(frames, f => Contains(f, new byte[] { 25, 1, 1 }));
+					war.Send(46003, (ushort)(first + frames.Count), (ushort)(first - 1));
+					NetBitStream again = war.Next(g, 46004, "the resent frames");
+					Assert.Equal(frames.Count, again.ReadByte());
+					Assert.Equal(frames.SelectMany(f => f), again.Payload.Skip(1));
+
+					Account me = Acc(g, 10001), other = Acc(g, mateId);
+					int myTier = me.Tier, otherTier = other.Tier;
+					g.Until(() => me.MatchState == 0, 600, "the result");
+					Assert.Equal(2, g.Server.State.Matches.Values.Last().Results.Count);
+					int place = me.History.Last().Place;
+					Assert.Equal(place, other.History.Last().Place);
+					Assert.Equal(myTier + (place == 1 ? 1 : -1), me.Tier);
+					Assert.Equal(Math.Max(0, otherTier + (place == 1 ? 1 : -1)), other.Tier);
+					Assert.Equal((ushort)other.Tier, mate.Next(g, 46012, "the mate's tier push").ReadUShort());
+					NetBitStream marks = mate.Next(g, 46013, "the friend marks");
+					Assert.Equal(1, marks.ReadByte());
+					Assert.Equal(10001u, marks.ReadUInt());
+					Assert.Equal(0, marks.ReadByte());
+				}
+
+				// the team result: the mate may be asked for friendship; the request's answer clears the overlay
+				g.Until(() => g.Find("HomeManager/Canvas/LevelUpPanel") != null && g.Shown("OtherPanel/bg/quit"), what: "the podium");
+				g.Click("OtherPanel/bg/quit");
+				g.Until(() => g.Shown(Main + "result_team"), what: "the team result");
+				int slot = Array.IndexOf(g.Find(Main + "result_team").GetComponent<TeamResult>().playerId, mateId);
+				string add = Main + "result_team/ScrollView/Viewport/Content/Item" + (slot / 3 + 1) + "/item" + (slot % 3 + 1) + "/add";
+				Assert.True(g.Shown(add));
+				g.Wait(1); // the replies to the lobby's requests after the match come first: each clears the overlay
+				g.Click(add);
+				g.Until(() => g.Server.State.FindById(mateId).FriendRequests.Contains(10001), what: "the friend request");
+				g.Until(() => g.Find(Top + "Loading") == null, 3, "the answer to clear the overlay (the 5 s watchdog would drop the connection)");
+			}
+		}
+
+		// H7: a player who left the client during a match logs in again: Team_Start offers the reconnect (41000 [1]), the
+		// match loads and replays the frames it missed; a dropped battle connection in the match catches up the same way.
+		[Fact]
+		public void LeftMatchIsRejoinedAndCaughtUp()
+		{
+			using (var g = new Game(o => o.MatchFrames = 1000))
+			{
+				Match m;
+				using (var before = Raw.Lobby(g, "device-tester01"))
+				{
+					before.Send(10003, (byte)1, (byte)1);
+					Assert.Equal(0, before.Next(g, 10003).ReadByte());
+					before.Send(41009, (byte)2);
+					NetBitStream adr = before.Next(g, 41011, "the battle server");
+					adr.ReadString();
+					var w = new Raw(adr.ReadUShort());
+					w.Send(60011, 10001u); w.Next(g, 60011); w.Send(46009); w.Next(g, 46009);
+					w.Send(46001, new byte[] { 15, 1, 1 });
+					g.Wait(1);
+					w.Dispose();
+					m = g.Server.State.FindMatchOf(10001);
+				}
+				g.Until(() => m.Frames.Count > 300, 6000, "frames going on without the player");
+				LogIn(g, "tester01", "secret01");
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Top + "RemindAgreeDialog"), what: "the reconnect offer");
+				Assert.Equal("是否重连会上一局?", g.Text(Top + "RemindAgreeDialog/name"));
+				int missed = m.Frames.Count;
+				g.Click(Top + "RemindAgreeDialog/dialogAgree");
+				try { g.Until(() => Match() != null && Match().iNowFrame > missed, 600, "the missed frames replayed"); }
 				finally
 				{
-					var m = g.Server.State.Matches.Values.First();
-					output.WriteLine("server frames " + m.Frames.Count + " ended " + m.Ended + " fin " + m.Finished + " client now " + (Match() == null ? -1 : Match().iNowFrame) + " ser " + (Match() == null ? -1 : Match().iSerFrame));
-					foreach (var e in Host.Exceptions.Take(10)) output.WriteLine(e.ToString());
+					System.Console.Error.WriteLine("DBG missed " + missed + " now " + (Match()==null?-1:Match().iNowFrame) + " ser " + (Match()==null?-1:Match().iSerFrame) + " server " + m.Frames.Count);
+					foreach (var e in Host.Exceptions.Take(5)) System.Console.Error.WriteLine("DBG " + e);
 				}
+				Assert.Equal(2, Match().iGameSort);
+
+				MainGameManager game = Match();
+				Home().warNetWorkManager.disConnect();
+				int dropped = m.Frames.Count;
+				g.Until(() => game.iNowFrame > dropped + 20, 600, "the frames after the drop");
+				Assert.Same(game, Match());
 			}
+		}
+
+		// H7: an unfinished match the battle server no longer has: joining fails and the player is free to play again.
+		[Fact]
+		public void GoneMatchCannotBeRejoined()
+		{
+			using (var g = Lobby("rejoin01", "secret03"))
+			{
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Top + "RemindAgreeDialog"), what: "the reconnect offer");
+				g.Click(Top + "RemindAgreeDialog/dialogAgree");
+				g.Until(() => g.Find(Toast) != null, what: "a toast");
+				Assert.Equal("加入游戏失败", g.Text(Toast));
+				Assert.Equal(0, Acc(g, 10003).MatchState);
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Room + "Mode1/start"), what: "the room");
+			}
+		}
+
+		// The room's rules: only the leader kicks and starts, and only with every other member ready and with a hero; a
+		// room holds three; the next member leads when the leader leaves; a hero the player can't play is refused.
+		[Fact]
+		public void RoomRulesRefuseWhatTheClientMustNotDo()
+		{
+			using (var g = new Game())
+			using (var a = Raw.Lobby(g, "device-tester02"))
+			using (var b = Raw.Lobby(g, "rule-b"))
+			using (var c = Raw.Lobby(g, "rule-c"))
+			using (var d = Raw.Lobby(g, "rule-d"))
+			{
+				uint bId = g.Server.State.FindByDevice("rule-b").PlayerId;
+				a.Send(41000);
+				Assert.Equal(0, a.Next(g, 41000).ReadByte());
+				uint team = g.Server.State.FindTeamOf(10002).Id;
+				a.Send(41003, (byte)1, (byte)1);
+				foreach (Raw r in new[] { b, c })
+				{
+					r.Send(41002, team);
+					Assert.Equal(0, r.Next(g, 41002).ReadByte());
+				}
+				d.Send(41002, team);
+				Assert.Equal(1, d.Next(g, 41002, "the full room's refusal").ReadByte());
+
+				b.Send(41005, 10002u);
+				b.Send(41009, (byte)1);
+				Assert.Equal(3, b.Next(g, 41009, "a member's start refused").ReadByte());
+				a.Send(41009, (byte)1);
+				Assert.Equal(3, a.Next(g, 41009, "the start refused while no one is ready").ReadByte());
+				b.Send(41003, (byte)1, (byte)1);
+				b.Send(41007);
+				c.Send(41007);
+				a.Send(41009, (byte)1);
+				Assert.Equal(3, a.Next(g, 41009, "the start refused for a member with no hero").ReadByte());
+				Assert.Equal(3, g.Server.State.FindTeamOf(10002).Members.Count);
+
+				a.Send(41004);
+				Assert.Equal(0, a.Next(g, 41004).ReadByte());
+				NetBitStream list;
+				while ((list = c.Next(g, 41003, "the list with the next leader")).ReadUInt() != bId) { }
+				Assert.Equal(2, list.ReadByte());
+
+				b.Send(10003, (byte)2, (byte)1);
+				Assert.Equal(1, b.Next(g, 10003, "a locked hero refused").ReadByte());
+				b.Send(10003, (byte)1, (byte)1);
+				Assert.Equal(0, b.Next(g, 10003).ReadByte());
+			}
+		}
+
+		static bool Contains(byte[] frame, byte[] action)
+		{
+			for (int i = 3; i + action.Length <= frame.Length - 1; i++)
+				if (frame.Skip(i).Take(action.Length).SequenceEqual(action)) return true;
+			return false;
+		}
+
+		static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+			return path;
 		}
 	}
 
