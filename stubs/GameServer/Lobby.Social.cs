@@ -476,6 +476,18 @@ namespace AlvaTix.Server
         }
 
         /// <summary>
+        /// A solo result (recorded by Lobby.Battle.cs) ends the match here: its result does not say the game type (sort 0).
+        /// </summary>
+        partial void AfterMessage(Session s, NetBitStream msg)
+        {
+            if (msg.MsgId == MessageHeader.SOLO_GAME_RESULT && s.Account != null && s.Account.SoloResults.Count > 0)
+            {
+                SoloResult r = s.Account.SoloResults[s.Account.SoloResults.Count - 1];
+                EndOfMatch(s.Account.PlayerId, 0, r.TeamRank, r.Kills, r.Assists, r.Deaths, r.Hero, r.Mvp == 1, r.Gold);
+            }
+        }
+
+        /// <summary>
         /// Mission types: 1 and 2 casual matches (sort 2, 3), 3 ranked matches, 4 ranked wins, 6 ranked matches with the
         /// mission hero, 7 ranked MVPs, 8 kills, 9 assists. Type 5 (captures, buildings) is not in a result.
         /// </summary>

@@ -165,6 +165,9 @@ namespace AlvaTix.Server
         // Daily counters start again on a new day, before any message reads them (Lobby.Shop.cs).
         partial void DailyReset(Account a);
 
+        // What follows a handled message (Lobby.Social.cs: the tier change after a solo result).
+        partial void AfterMessage(Session s, NetBitStream msg);
+
         void Dispatch(Session s, NetBitStream msg)
         {
             Action<Session, NetBitStream> handler;
@@ -182,6 +185,7 @@ namespace AlvaTix.Server
                         DailyReset(s.Account);
                     }
                     handler(s, msg);
+                    AfterMessage(s, msg);
                 }
                 catch (Exception e)
                 {

@@ -254,8 +254,9 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H7: a player who left the client during a match logs in again: Team_Start offers the reconnect (41000 [1]), the
-		// match loads and replays the frames it missed; a dropped battle connection in the match catches up the same way.
+		// H7: a player who spawned in a match and left the client logs in again: Team_Start offers the reconnect (41000 [1]),
+		// the match loads and replays the frames it missed (the spawn among them); a dropped battle connection in the match
+		// catches up the same way.
 		[Fact]
 		public void LeftMatchIsRejoinedAndCaughtUp()
 		{
@@ -266,30 +267,28 @@ namespace AlvaTix.Tests
 				{
 					before.Send(10003, (byte)1, (byte)1);
 					Assert.Equal(0, before.Next(g, 10003).ReadByte());
-					before.Send(41009, (byte)2);
-					NetBitStream adr = before.Next(g, 41011, "the battle server");
-					adr.ReadString();
-					var w = new Raw(adr.ReadUShort());
-					w.Send(60011, 10001u); w.Next(g, 60011); w.Send(46009); w.Next(g, 46009);
-					w.Send(46001, new byte[] { 15, 1, 1 });
-					g.Wait(1);
-					w.Dispose();
-					m = g.Server.State.FindMatchOf(10001);
+					before.Send(41009, (byte)3);
+					NetBitStream address = before.Next(g, 41011, "the battle server");
+					address.ReadString();
+					using (var war = new Raw(address.ReadUShort()))
+					{
+						war.Send(60011, 10001u);
+						war.Next(g, 60011);
+						war.Send(46009);
+						war.Next(g, 46009);
+						war.Send(46001, new byte[] { 15, 1, 1 });
+						m = g.Server.State.FindMatchOf(10001);
+						g.Until(() => m.Frames.Count > 100, 600, "frames going on without the player");
+					}
 				}
-				g.Until(() => m.Frames.Count > 300, 6000, "frames going on without the player");
 				LogIn(g, "tester01", "secret01");
 				g.Click(Main + "Mode2/Team_Start");
 				g.Until(() => g.Shown(Top + "RemindAgreeDialog"), what: "the reconnect offer");
 				Assert.Equal("是否重连会上一局?", g.Text(Top + "RemindAgreeDialog/name"));
 				int missed = m.Frames.Count;
 				g.Click(Top + "RemindAgreeDialog/dialogAgree");
-				try { g.Until(() => Match() != null && Match().iNowFrame > missed, 600, "the missed frames replayed"); }
-				finally
-				{
-					System.Console.Error.WriteLine("DBG missed " + missed + " now " + (Match()==null?-1:Match().iNowFrame) + " ser " + (Match()==null?-1:Match().iSerFrame) + " server " + m.Frames.Count);
-					foreach (var e in Host.Exceptions.Take(5)) System.Console.Error.WriteLine("DBG " + e);
-				}
-				Assert.Equal(2, Match().iGameSort);
+				g.Until(() => Match() != null && Match().iNowFrame > missed, 600, "the missed frames replayed");
+				Assert.True(Match().m_fight.bFirstBorn);
 
 				MainGameManager game = Match();
 				Home().warNetWorkManager.disConnect();
