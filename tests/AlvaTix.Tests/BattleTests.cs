@@ -173,6 +173,7 @@ namespace AlvaTix.Tests
 				Fight enemy = Enemy(m);
 				enemy.iPosX = me.iPosX + 10000;
 				enemy.iPosY = me.iPosY;
+				enemy.iRealPosition = new Vector3(enemy.iPosX / 10000f, enemy.iPosY / 10000f, 0);
 				enemy.resetLocalPos();
 				Frames(20);
 				g.Click("UIPanel/Attack");
@@ -234,6 +235,119 @@ namespace AlvaTix.Tests
 				Run(() => !me.bDead, 60, "the relive");
 				Assert.Equal(me.getMaxHp(), me.iHp);
 				Assert.Equal(1, me.iDeadNum);
+			}
+		}
+
+		// ---------- B5 ----------
+
+		// Waits for the tutorial's bubble to let the player click on, and clicks.
+		static void Next(Game g, MainGameManager m)
+		{
+			HelpShowCs help = g.Find("UIPanel/Help").GetComponent<HelpShowCs>();
+			Run(() => g.Shown("UIPanel/Help/Button") && Field<int>(help, "iShowTimes") == 0, 600, "the tutorial bubble at step " + m.iHelpNum);
+			g.Click("UIPanel/Help/Button");
+		}
+
+		static void Step(MainGameManager m, int n, int maxFrames = 6000)
+		{
+			Run(() => m.iHelpNum >= n, maxFrames, "tutorial step " + n + " (at " + m.iHelpNum + ")");
+		}
+
+		// Walks the hero along x with the stick until it passes x.
+		static void WalkTo(Game g, MainGameManager m, int x)
+		{
+			JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
+			int dir = m.m_fight.iPosX < x ? 1 : -1;
+			stick.pushStick(dir, 0);
+			Run(() => (m.m_fight.iPosX - x) * dir >= 0, 3000, "the hero at x " + x + " (at " + m.m_fight.iPosX + ")");
+			stick.pushStick(0, 0);
+		}
+
+		// B5: a first login runs the tutorial match: pick up resources, walk through the gates, capture the
+		// lumber camp, build a tower, beat the bots and the stone giant, ride the mammoth, take the mine; at
+		// the end the lobby server is told (MSG_ENDHELP) and the start button leads to the team room.
+		[Fact]
+		public void FirstLoginTutorialRunsToItsEndMessage()
+		{
+			using (var g = Lobby(false))
+			{
+				Run(() => Match() != null && Match().m_fight != null, 600, "the tutorial match");
+				MainGameManager m = Match();
+				Assert.Equal(1, m.iHelpNum);
+				Assert.False(g.Shown("UIPanel/Skill1"));
+				Step(m, 2);
+				Assert.Equal("使用摇杆移动角色,拾取地上的所有资源", g.Text("UIPanel/Help/paopao/Text"));
+				Next(g, m);
+				WalkTo(g, m, -100000);          // five pickups by the start
+				Step(m, 4);
+				Next(g, m);
+				WalkTo(g, m, -50000);           // through the first gate
+				Step(m, 6);
+				Next(g, m);
+				WalkTo(g, m, -40000);           // by the lumber camp: auto attack takes it
+				Step(m, 8);
+				Next(g, m);
+				Step(m, 9);
+				g.Click("UIPanel/Skill1");      // the arrow tower
+				Step(m, 10);
+				for (int n = 11; n <= 15; n++)  // an enemy comes and dies at the tower; trophies
+				{
+					Next(g, m);
+					Step(m, n);
+				}
+				Next(g, m);
+				WalkTo(g, m, 10000);            // through the second gate to the stone giant
+				Step(m, 17);
+				Next(g, m);
+				Step(m, 19);
+				g.Click("UIPanel/Skill");
+				Step(m, 21);                    // the giant falls and drops resources
+				Next(g, m);
+				Step(m, 22);
+				Next(g, m);
+				WalkTo(g, m, 43000);            // through the third gate
+				Step(m, 24);
+				Next(g, m);
+				Step(m, 25);
+				g.Click("UIPanel/Skill3");      // the mammoth
+				Step(m, 26);
+				Assert.NotNull(m.m_fight.mount);
+				Next(g, m);
+				WalkTo(g, m, 70000);            // the mine
+				Step(m, 28);
+				Next(g, m);
+				Step(m, 29);
+				Next(g, m);
+				Step(m, 34, 40000);             // two more enemies, then the trophies reach the end
+				Assert.True(g.Shown("UIPanel/Help1/Start"));
+				g.Until(() => Me(g).TutorialDone, what: "MSG_ENDHELP");
+				Assert.False(Home().bHelp);
+				g.Click("UIPanel/Help1/Start");
+				g.Until(() => g.Shown(Room + "Mode1/start"), what: "the team room");
+				Assert.Null(Match());
+			}
+		}
+
+		// ---------- B6 ----------
+
+		// B6: the settings panel in a match quits it: back in the lobby, nothing reported.
+		[Fact]
+		public void SettingsPanelQuitsTheMatch()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Spawn(g, m);
+				Frames(60);
+				g.Click("UIPanel/Back");
+				Assert.True(g.Shown("UIPanel/Panel_SettingPanel/Quit"));
+				g.Click("UIPanel/Panel_SettingPanel/Quit");
+				Frames(2);
+				Assert.Null(Match());
+				Assert.True(g.Shown(Main + "Mode2/Team_Start"));
+				Assert.False(g.Shown("UIPanel"));
+				g.Wait(0.5);
+				Assert.Empty(Me(g).SoloResults);
 			}
 		}
 	}

@@ -29,7 +29,6 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> setup)
 		{
 			var g = new Game();
-			FreshStatics.Put();
 			lock (g.Server.State)
 			{
 				g.Server.State.NewAccount.TutorialDone = true;

@@ -17,19 +17,11 @@ namespace AlvaTix.Tests
 		const string Top = "HomeManager/Canvas/TopPanel/";
 		const string Toast = Top + "RemindInfo/info_con";
 
-		// A new game whose statics are fresh (LoginTests' FreshStatics: Harness.ResetStatics can't rerun type initialisers).
-		static Game New()
-		{
-			var g = new Game();
-			FreshStatics.Put();
-			return g;
-		}
-
 		// Logs in as a new guest (tutorial done, then setUp) from scene 0 and waits until the lobby has
 		// its role and hero list.
 		static Game Lobby(Action<Account> setUp = null)
 		{
-			var g = New();
+			var g = new Game();
 			g.Server.State.NewAccount.TutorialDone = true;
 			if (setUp != null) setUp(g.Server.State.NewAccount);
 			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
@@ -41,7 +33,7 @@ namespace AlvaTix.Tests
 		// Logs in with a stored account through the login scene's RegPanel.
 		static Game LobbyAs(string account, string password)
 		{
-			var g = New();
+			var g = new Game();
 			g.Until(() => g.Shown("Canvas/Login"), what: "the login buttons");
 			g.Click("Canvas/Login");
 			g.Find("Canvas/RegPanel/Toggle/Toggle1").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
@@ -76,7 +68,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void NewPlayerSeesRoleAndNoticeThenTheTutorialStarts()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 				g.Click("Canvas/Youke");
@@ -323,7 +315,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void SettingsSwitchesAreKeptAndApplied()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				g.Server.State.NewAccount.TutorialDone = true;
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");

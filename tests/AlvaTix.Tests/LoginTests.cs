@@ -25,7 +25,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void StartUpOnNewDeviceOffersLoginAndGuest()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 				Assert.True(g.Shown("Canvas/Login"));
@@ -44,7 +44,7 @@ namespace AlvaTix.Tests
 		[InlineData(1, 0, true, "检查更新失败,点击确定重试。", true)]
 		public void UpdateCheckRefusalShowsDialog(int canConnect, int force, bool webDown, string text, bool quits)
 		{
-			using (var g = New(o => { o.CanConnect = canConnect; o.ForceUpdate = force; }))
+			using (var g = new Game(o => { o.CanConnect = canConnect; o.ForceUpdate = force; }))
 			{
 				if (webDown) g.Server.Web.Stop();
 				g.Until(() => g.Shown("Canvas/GameApplyDialog"), what: "the dialog");
@@ -68,7 +68,7 @@ namespace AlvaTix.Tests
 			Action<server::AlvaTix.Server.ServerOptions> cfg = o => { o.ResourceVersion = 5; o.UpdateDir = dir; };
 			try
 			{
-				var g = New(cfg);
+				var g = new Game(cfg);
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 				Assert.Equal("one", File.ReadAllText(Path.Combine(g.Data, "res", "a.txt")));
 				Assert.Equal("two", File.ReadAllText(Path.Combine(g.Data, "res", "sub", "b.txt")));
@@ -95,7 +95,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void NoticeShownOnFirstConnectAndClosed()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				g.Until(() => g.Shown("Canvas/web") && g.Text("Canvas/web/Text") != "", what: "the notice");
 				Assert.Equal(g.Server.State.Notice, g.Text("Canvas/web/Text"));
@@ -108,7 +108,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void GuestLoginCreatesDeviceAccountAndLoadsLobby()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 				int before = g.Server.State.Accounts.Count;
@@ -124,7 +124,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void QuickStartLogsInStoredDevice()
 		{
-			var g = New();
+			var g = new Game();
 			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 			g.Click("Canvas/Youke");
 			g.Until(() => LobbyAsked(g), what: "the lobby");
@@ -146,7 +146,7 @@ namespace AlvaTix.Tests
 		[InlineData(true)]
 		public void QuickStartWithStoredAccount(bool passwordChanged)
 		{
-			Game g = New();
+			Game g = new Game();
 			LogInAccount(g, "tester01", "secret01");
 			using (g = Restart(g))
 			{
@@ -171,7 +171,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void StaleVersionReturnsToLoginScene()
 		{
-			using (var g = New(o => o.AppVersion = 14))
+			using (var g = new Game(o => o.AppVersion = 14))
 			{
 				g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
 				g.Click("Canvas/Youke");
@@ -185,7 +185,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void AccountLoginStoresAccountAndLoadsLobby()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				LogInAccount(g, "tester01", "secret01");
 				Assert.NotNull(g.Server.Lobby.FindSession(10001));
@@ -201,7 +201,7 @@ namespace AlvaTix.Tests
 		[InlineData("tester01", "wrong001", "账号或密码错误")]
 		public void AccountLoginRefusals(string account, string password, string toast)
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				OpenPanel(g);
 				g.Click("Canvas/RegPanel/Toggle/Toggle1");
@@ -219,7 +219,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void RegisterCreatesAccountAndLoadsLobby()
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				OpenPanel(g);
 				Assert.True(g.Shown("Canvas/RegPanel/Zhuce"));
@@ -245,7 +245,7 @@ namespace AlvaTix.Tests
 		[InlineData("tester01", "pass1234", "pass1234", "李四", "44030419851231002x", "用户名已存在")]
 		public void RegisterRefusals(string account, string password, string again, string name, string idCard, string toast)
 		{
-			using (var g = New())
+			using (var g = new Game())
 			{
 				OpenPanel(g);
 				FillRegister(g, account, password, again, name, idCard);
@@ -262,7 +262,7 @@ namespace AlvaTix.Tests
 		[Fact]
 		public void LogoutForgetsStoredAccount()
 		{
-			Game g = New();
+			Game g = new Game();
 			LogInAccount(g, "tester01", "secret01");
 			using (g = Restart(g))
 			{
@@ -323,7 +323,7 @@ namespace AlvaTix.Tests
 		// A second start on the same device: a new game (and server) whose data folder holds the old one's files.
 		static Game Restart(Game old, Action<server::AlvaTix.Server.ServerOptions> configure = null)
 		{
-			var g = New(configure);
+			var g = new Game(configure);
 			foreach (string f in Directory.GetFiles(old.Data, "*", SearchOption.AllDirectories))
 			{
 				string to = Path.Combine(g.Data, Path.GetRelativePath(old.Data, f));
@@ -331,14 +331,6 @@ namespace AlvaTix.Tests
 				File.Copy(f, to, true);
 			}
 			old.Dispose();
-			return g;
-		}
-
-		// new Game() whose game statics hold the values they had when the test assembly loaded (see FreshStatics).
-		static Game New(Action<server::AlvaTix.Server.ServerOptions> configure = null)
-		{
-			var g = new Game(configure);
-			FreshStatics.Put();
 			return g;
 		}
 

@@ -24,7 +24,6 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> setup = null)
 		{
 			var g = new Game();
-			FreshStatics.Put();
 			lock (g.Server.State)
 			{
 				g.Server.State.NewAccount.TutorialDone = true;

@@ -340,12 +340,10 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// A new guest (tutorial done, so no first match) in the lobby, with its hero list and no overlay. The game's statics
-		// are fresh (LoginTests' FreshStatics).
+		// A new guest (tutorial done, so no first match) in the lobby, with its hero list and no overlay.
 		static Game Lobby(Action<Account> seed = null)
 		{
 			var g = new Game();
-			FreshStatics.Put();
 			lock (g.Server.State)
 			{
 				g.Server.State.NewAccount.TutorialDone = true;
