@@ -2,9 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using AlvaTix;
 using MessageIdentifiers;
@@ -19,58 +16,36 @@ namespace AlvaTix.Server
     /// or on SHUIJING_BOOM, REMOTE_GAME_END; the first GAME_RESULT goes into the accounts (gold, games, history, tier with
     /// the 46012 push) and 46013 tells each player which of the others may be asked for friendship (0: neither lists the other).
     /// </summary>
-    public class BattleServer
+    public class BattleServer : SessionServer
     {
         public const int FrameMs = 60;
         /// <summary>An ended match with no GAME_RESULT this long after its end is given up (its players are free again).</summary>
         public const int ResultWaitMs = 10000;
 
-        readonly GameState state;
-        readonly ServerOptions options;
-        readonly List<Session> sessions = new List<Session>();
         /// <summary>Sessions that asked for their match (RECONNECT_GAME answered 0): they get its frames.</summary>
         readonly Dictionary<Session, Match> joined = new Dictionary<Session, Match>();
         readonly Stopwatch clock = Stopwatch.StartNew();
         readonly Random random = new Random();
-        TcpListener listener;
         volatile bool running;
 
-        public int Port;
         /// <summary>The lobby, for the end of a match (history, tier push, friend marks).</summary>
         public LobbyServer Lobby;
 
-        public BattleServer(GameState state, ServerOptions options)
+        public BattleServer(GameState state, ServerOptions options) : base("battle", state, options)
         {
-            this.state = state;
-            this.options = options;
         }
 
-        public void Start(int port)
+        public override void Start(int port)
         {
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             running = true;
-            Thread t = new Thread(AcceptLoop);
-            t.IsBackground = true;
-            t.Start();
-            Thread ticker = new Thread(TickLoop);
-            ticker.IsBackground = true;
-            ticker.Start();
+            base.Start(port);
+            Background(TickLoop);
         }
 
-        public void Stop()
+        public override void Stop()
         {
             running = false;
-            listener.Stop();
-            lock (sessions)
-            {
-                foreach (Session s in sessions)
-                {
-                    s.Tcp.Close();
-                }
-                sessions.Clear();
-            }
+            base.Stop();
         }
 
         /// <summary>
@@ -101,75 +76,15 @@ namespace AlvaTix.Server
             }
         }
 
-        void AcceptLoop()
+        protected override void Closed(Session s)
         {
-            while (true)
-            {
-                TcpClient tcp;
-                try
-                {
-                    tcp = listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                tcp.NoDelay = true;
-                Session s = new Session();
-                s.Tcp = tcp;
-                s.Stream = tcp.GetStream();
-                lock (sessions)
-                {
-                    sessions.Add(s);
-                }
-                Thread t = new Thread(() => ReadLoop(s));
-                t.IsBackground = true;
-                t.Start();
-            }
-        }
-
-        void ReadLoop(Session s)
-        {
-            try
-            {
-                while (true)
-                {
-                    NetBitStream msg = NetBitStream.ReadFrom(s.Stream);
-                    if (msg == null)
-                    {
-                        break;
-                    }
-                    lock (state)
-                    {
-                        try
-                        {
-                            Handle(s, msg);
-                        }
-                        catch (Exception e)
-                        {
-                            Console.Error.WriteLine("battle: message " + msg.MsgId + " failed: " + e.Message);
-                        }
-                    }
-                }
-            }
-            catch (IOException)
-            {
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            s.Tcp.Close();
             lock (state)
             {
                 joined.Remove(s);
             }
-            lock (sessions)
-            {
-                sessions.Remove(s);
-            }
         }
 
-        void Handle(Session s, NetBitStream m)
+        protected override void Handle(Session s, NetBitStream m)
         {
             Match match;
             joined.TryGetValue(s, out match);
@@ -178,7 +93,7 @@ namespace AlvaTix.Server
                 case MessageHeader.WAR_SER_LOGIN:
                     {
                         s.Account = state.FindById(m.ReadUInt());
-                        s.Send(LobbyServer.Msg(MessageHeader.WAR_SER_LOGIN, (byte)(s.Account != null ? 0 : 1)));
+                        s.Send(Msg(MessageHeader.WAR_SER_LOGIN, (byte)(s.Account != null ? 0 : 1)));
                         break;
                     }
                 case MessageHeader.RECONNECT_GAME:
@@ -241,11 +156,11 @@ namespace AlvaTix.Server
                     // the match it was in is gone: nothing to go back to
                     s.Account.MatchState = 0;
                 }
-                s.Send(LobbyServer.Msg(MessageHeader.RECONNECT_GAME, (byte)1));
+                s.Send(Msg(MessageHeader.RECONNECT_GAME, (byte)1));
                 return;
             }
             MatchPlayer me = match.Players.Find(p => p.Id == s.Account.PlayerId);
-            NetBitStream r = LobbyServer.Msg(MessageHeader.RECONNECT_GAME, (byte)0, (byte)match.Sort, match.Seed, (byte)match.Players.Count);
+            NetBitStream r = Msg(MessageHeader.RECONNECT_GAME, (byte)0, (byte)match.Sort, match.Seed, (byte)match.Players.Count);
             foreach (MatchPlayer p in match.Players)
             {
                 r.WriteUInt(p.Id);
@@ -262,7 +177,7 @@ namespace AlvaTix.Server
             r.WriteByte((byte)me.Team);
             r.WriteByte((byte)match.Map);
             s.Send(r);
-            s.Send(LobbyServer.Msg((int)ERemote.UPDATE_GAME_END, (ushort)options.MatchFrames));
+            s.Send(Msg((int)ERemote.UPDATE_GAME_END, (ushort)options.MatchFrames));
             joined[s] = match;
         }
 
@@ -381,7 +296,7 @@ namespace AlvaTix.Server
                 {
                     continue;
                 }
-                NetBitStream marks = LobbyServer.Msg(46013, (byte)(match.Players.Count - 1));
+                NetBitStream marks = Msg(46013, (byte)(match.Players.Count - 1));
                 foreach (MatchPlayer other in match.Players)
                 {
                     if (other != p)
@@ -404,15 +319,20 @@ namespace AlvaTix.Server
             }
             match.Ended = true;
             match.EndMs = clock.ElapsedMilliseconds;
-            NetBitStream end = LobbyServer.Msg((int)ERemote.REMOTE_GAME_END);
+            SendToJoined(match, Msg((int)ERemote.REMOTE_GAME_END));
+            SetState(match, 2);
+        }
+
+        /// <summary>To the sessions that joined the match.</summary>
+        void SendToJoined(Match match, NetBitStream msg)
+        {
             foreach (KeyValuePair<Session, Match> j in joined)
             {
                 if (j.Value == match)
                 {
-                    j.Key.Send(end);
+                    j.Key.Send(msg);
                 }
             }
-            SetState(match, 2);
         }
 
         void Finish(Match match)
@@ -478,13 +398,7 @@ namespace AlvaTix.Server
             f.WriteByte(0);
             match.Pending.RemoveRange(0, n);
             match.Frames.Add(f.Payload);
-            foreach (KeyValuePair<Session, Match> j in joined)
-            {
-                if (j.Value == match)
-                {
-                    j.Key.Send(f);
-                }
-            }
+            SendToJoined(match, f);
             if (match.Frames.Count >= options.MatchFrames)
             {
                 End(match);

@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: heroes, skins and cards of an account, priced by the game's own tables (unlock, skin, evolve).
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace AlvaTix.Server
 {
@@ -56,7 +55,7 @@ namespace AlvaTix.Server
     }
 
     /// <summary>
-    /// The game's tables the lobby prices heroes, skins and cards by: copies of src/Resources/Csv beside the program.
+    /// The game's tables the lobby prices heroes, skins and cards by (GameState.Table).
     /// </summary>
     public static class HeroTables
     {
@@ -78,7 +77,7 @@ namespace AlvaTix.Server
                 if (heroes == null)
                 {
                     heroes = new SortedDictionary<int, HeroRow>();
-                    foreach (string[] c in Rows("unlock"))
+                    foreach (string[] c in GameState.Table("unlock"))
                     {
                         HeroRow h = new HeroRow();
                         h.Id = int.Parse(c[0]);
@@ -104,7 +103,7 @@ namespace AlvaTix.Server
             if (skins == null)
             {
                 skins = new Dictionary<int, SkinRow>();
-                foreach (string[] c in Rows("skin"))
+                foreach (string[] c in GameState.Table("skin"))
                 {
                     SkinRow k = new SkinRow();
                     k.Id = int.Parse(c[0]);
@@ -139,25 +138,13 @@ namespace AlvaTix.Server
                 if (cards == null)
                 {
                     cards = new List<int>();
-                    foreach (string[] c in Rows("evolve"))
+                    foreach (string[] c in GameState.Table("evolve"))
                     {
                         cards.Add(int.Parse(c[0]));
                     }
                 }
                 return cards;
             }
-        }
-
-        // As the client reads them: header row and the last (empty) line skipped, columns split on ','.
-        static List<string[]> Rows(string table)
-        {
-            string[] lines = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Csv", table + ".txt")).Replace("\r", "").Split('\n');
-            List<string[]> rows = new List<string[]>();
-            for (int i = 1; i < lines.Length - 1; i++)
-            {
-                rows.Add(lines[i].Split(','));
-            }
-            return rows;
         }
     }
 }

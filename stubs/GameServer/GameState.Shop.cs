@@ -107,15 +107,7 @@ namespace AlvaTix.Server
         /// <summary>Gives fragments of a skin to the hero whose skin it is.</summary>
         public void AddSkinFragments(int skinId, int count)
         {
-            Hero h = GetHero(HeroTables.HeroOfSkin(skinId).Id);
-            Skin k = h.Skins.Find(x => x.Id == skinId);
-            if (k == null)
-            {
-                k = new Skin();
-                k.Id = skinId;
-                h.Skins.Add(k);
-            }
-            k.Fragments += count;
+            GetSkin(HeroTables.HeroOfSkin(skinId).Id, skinId).Fragments += count;
         }
     }
 }

@@ -14,10 +14,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.CARD_COLLECT)]
         void OnCardCollect(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             List<KeyValuePair<int, uint>> held = new List<KeyValuePair<int, uint>>();
             foreach (Hero h in a.Heroes)
@@ -63,10 +59,6 @@ namespace AlvaTix.Server
 
         void DrawGold(Session s, NetBitStream m, int msgId, int count, uint price)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte costType = m.ReadByte();
             if (costType != 1)
@@ -95,10 +87,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.NEW_CHOUKA)]
         void OnDrawDiamond(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte sort = m.ReadByte();
             byte pool = m.ReadByte();
@@ -139,7 +127,7 @@ namespace AlvaTix.Server
                     continue;
                 }
                 int card = cards[n];
-                a.GetHero((card - 1) / 3 + 1).Cards[(card - 1) % 3]++;
+                a.AddCard(card, 1);
                 drawn.Add(card);
             }
             return drawn;
@@ -151,10 +139,6 @@ namespace AlvaTix.Server
         [Msg(SendType.UNLOCK_ROLE)]
         void OnUnlockHero(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte heroId = m.ReadByte();
             byte costType = m.ReadByte();
@@ -199,10 +183,6 @@ namespace AlvaTix.Server
         [Msg(SendType.UNLOCK_SKIN)]
         void OnUnlockSkin(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte skinId = m.ReadByte();
             byte type = m.ReadByte();
@@ -253,10 +233,6 @@ namespace AlvaTix.Server
         [Msg(11001)]
         void OnUpgradeBuilding(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte heroId = m.ReadByte();
             byte build = m.ReadByte();

@@ -14,10 +14,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.ROLE_INFO)]
         void OnRoleInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             long now = GameState.Now();
             NetBitStream r = Msg(MessageHeader.ROLE_INFO,
@@ -42,10 +38,6 @@ namespace AlvaTix.Server
         [Msg(10007)]
         void OnHeroInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             // every hero of the unlock table: the client lists only the first n of its own entries
             Account a = s.Account;
             NetBitStream r = Msg(10007, (byte)HeroTables.Heroes.Count);
@@ -88,10 +80,6 @@ namespace AlvaTix.Server
         [Msg(10011)]
         void OnRedDots(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             byte mail = 0, mission = 0, qiandao = 0, xinshou = 0, sumRecharge = 0;
             MailRed(s.Account, ref mail);
             MissionRed(s.Account, ref mission);
@@ -104,7 +92,7 @@ namespace AlvaTix.Server
         /// <summary>
         /// Lobby notice: 60000 [string notice].
         /// </summary>
-        [Msg(MessageHeader.GONGAO)]
+        [Msg(MessageHeader.GONGAO, BeforeLogin = true)]
         void OnNotice(Session s, NetBitStream m)
         {
             s.Send(Msg(MessageHeader.GONGAO, state.Notice));
@@ -116,10 +104,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.CHG_NAME)]
         void OnChangeName(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             string name = m.ReadString();
             byte ret = 0;
             foreach (string w in state.BannedWords)
@@ -147,10 +131,6 @@ namespace AlvaTix.Server
         [Msg(10006)]
         void OnGiftCode(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             string text = m.ReadString().Trim();
             Account a = s.Account;
             GiftCode code = state.GiftCodes.Find(c => c.Code == text);
@@ -188,21 +168,11 @@ namespace AlvaTix.Server
             }
             else if (code.Type == 6)
             {
-                // card id = (hero - 1) * 3 + slot (1-3)
-                int card = (int)code.Value - 1;
-                a.GetHero(card / 3 + 1).Cards[card % 3] += 3;
+                a.AddCard((int)code.Value, 3);
             }
             else if (code.Type == 7)
             {
-                Hero h = a.GetHero(code.Hero);
-                Skin k = h.Skins.Find(x => x.Id == code.Value);
-                if (k == null)
-                {
-                    k = new Skin();
-                    k.Id = (int)code.Value;
-                    h.Skins.Add(k);
-                }
-                k.Unlocked = true;
+                a.GetSkin(code.Hero, (int)code.Value).Unlocked = true;
             }
             s.Send(Msg(10006, ret, (byte)code.Type, code.Value));
         }
@@ -214,10 +184,6 @@ namespace AlvaTix.Server
         [Msg(10013)]
         void OnAntiAddiction(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             bool limited = !a.Bound || a.Age < 18;
             bool timeUp = (DateTime.UtcNow - s.LoginTime).TotalMinutes >= state.AntiAddictionMinutes;

@@ -12,7 +12,7 @@ namespace AlvaTix.Server
         /// <summary>
         /// Device (guest) login: [byte version][string deviceId][ushort resource version]. A new device id gets a new guest account.
         /// </summary>
-        [Msg(60003)]
+        [Msg(60003, BeforeLogin = true)]
         void OnDeviceLogin(Session s, NetBitStream m)
         {
             byte version = m.ReadByte();
@@ -39,7 +39,7 @@ namespace AlvaTix.Server
         /// <summary>
         /// Account login: [byte version][string account][string password][ushort resource version].
         /// </summary>
-        [Msg((int)MsgID.EN_X_LOGIN_C2S_REQ)]
+        [Msg((int)MsgID.EN_X_LOGIN_C2S_REQ, BeforeLogin = true)]
         void OnAccountLogin(Session s, NetBitStream m)
         {
             byte version = m.ReadByte();
@@ -67,7 +67,7 @@ namespace AlvaTix.Server
         /// Register: [byte version][string account][string password][string idCard][string realName][ushort resource version].
         /// Creates the account and logs it in.
         /// </summary>
-        [Msg((int)MsgID.EN_X_REGISTER_C2S_REQ)]
+        [Msg((int)MsgID.EN_X_REGISTER_C2S_REQ, BeforeLogin = true)]
         void OnRegister(Session s, NetBitStream m)
         {
             byte version = m.ReadByte();
@@ -97,10 +97,6 @@ namespace AlvaTix.Server
         [Msg((int)MsgID.EN_X_LOGIN_REGISTER_UPDATE_C2S_REQ)]
         void OnBind(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             string name = m.ReadString();
             string password = m.ReadString();
             string idCard = m.ReadString();

@@ -60,10 +60,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.DIAMONT_TO_MONEY)]
         void OnDiamondToGold(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             uint gold = m.ReadUInt();
             uint cost = (gold + 4) / 5;
@@ -90,10 +86,6 @@ namespace AlvaTix.Server
         [Msg(11005)]
         void OnMarketInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             NetBitStream r = Msg(11005);
             foreach (int hero in state.MarketHeroes)
             {
@@ -112,10 +104,6 @@ namespace AlvaTix.Server
         [Msg(11006)]
         void OnMarketCards(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int hero = m.ReadByte();
             if (!state.MarketHeroes.Contains(hero) || a.MarketBought.Contains(hero))
@@ -146,10 +134,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.GET_AD_AWARD_MARKET)]
         void OnFreeMarketAward(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte type = m.ReadByte();
             int slot = type == 1 ? 0 : type == 2 ? 1 : type == 3 || type == 4 ? 2 : type == 7 ? 3 : -1;
@@ -200,10 +184,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.GET_AD_AWARD_AFTER_GAME)]
         void OnMatchAdAward(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte multiplier = m.ReadByte();
             if (a.SoloResults.Count == a.MatchAdTaken || multiplier < 2 || multiplier > 10)
@@ -222,10 +202,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEHUILINGQU)]
         void OnCardClaim(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             byte card = m.ReadByte();
             int cardState = card == 1 ? a.WeekCard : card == 2 ? a.MonthCard : 0;
@@ -259,10 +235,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEHUI_HERO)]
         void OnTehuiInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             NetBitStream r = Msg(MessageHeader.TEHUI_HERO);
             foreach (int hero in state.TehuiHeroes)
             {
@@ -283,10 +255,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEHUI_HERO_BUY)]
         void OnTehuiBuy(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int hero = m.ReadByte();
             int slot = m.ReadByte();
@@ -326,10 +294,6 @@ namespace AlvaTix.Server
         [Msg(51009)]
         void OnSumRechargeInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             NetBitStream r = Msg(51009, a.RechargeDiamonds, (byte)a.SumRechargeGot.Length);
             foreach (bool got in a.SumRechargeGot)
@@ -346,10 +310,6 @@ namespace AlvaTix.Server
         [Msg(51010)]
         void OnSumRechargeClaim(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int tier = m.ReadByte();
             string[] row = GameState.Row("rechargeAward", tier);
@@ -396,10 +356,6 @@ namespace AlvaTix.Server
         [Msg(51007)]
         void OnRotaryInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             s.Send(Msg(51007, (byte)7,
                 RotaryGift(a, 2, 9), RotaryGift(a, 2, 10), RotaryGift(a, 2, 13), RotaryGift(a, 2, 14),
@@ -414,10 +370,6 @@ namespace AlvaTix.Server
         [Msg(51008)]
         void OnRotarySpin(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int type = m.ReadByte();
             uint multiplier = m.ReadByte();
@@ -479,8 +431,7 @@ namespace AlvaTix.Server
             }
             else if (item == 6)
             {
-                a.AddSkinFragments(gift, 0);
-                a.GetHero(HeroTables.HeroOfSkin(gift).Id).Skins.Find(k => k.Id == gift).Unlocked = true;
+                a.GetSkin(HeroTables.HeroOfSkin(gift).Id, gift).Unlocked = true;
             }
             else
             {
@@ -552,10 +503,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.QIANDAO_INFO)]
         void OnSignInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             long now = GameState.Now();
             NetBitStream r = Msg(MessageHeader.QIANDAO_INFO, (byte)SignDay(a), (byte)a.SignedDays.Count);
@@ -579,10 +526,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.DO_QIANDAO)]
         void OnSign(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int day = m.ReadByte();
             int today = SignDay(a);
@@ -649,10 +592,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.XINSHOU_LIBAO_LINGQU)]
         void OnBeginnerPack(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             int p = m.ReadByte();
             long now = GameState.Now();

@@ -21,10 +21,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.MAIL_INFO)]
         void OnMailInfo(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             List<Mail> mails = s.Account.Mails;
             NetBitStream r = Msg(MessageHeader.MAIL_INFO, (byte)mails.Count);
             foreach (Mail mail in mails)
@@ -51,10 +47,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.MAIL_GET_AWARD)]
         void OnMailGetAward(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             uint id = m.ReadUInt();
             Account a = s.Account;
             Mail mail = a.Mails.Find(x => x.Id == id);
@@ -76,7 +68,7 @@ namespace AlvaTix.Server
                 }
                 else if (w.Type == 3)
                 {
-                    a.GetHero((w.Id - 1) / 3 + 1).Cards[(w.Id - 1) % 3] += w.Num;
+                    a.AddCard(w.Id, w.Num);
                 }
                 else if (w.Type == 4)
                 {
@@ -116,10 +108,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.MISSION_DAILY)]
         void OnMissionDaily(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             List<MissionProgress> open = new List<MissionProgress>();
             foreach (string[] row in GameState.Table("mission"))
@@ -147,10 +135,6 @@ namespace AlvaTix.Server
         [Msg(51001)]
         void OnMissionAward(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             int id = m.ReadByte();
             uint multiple = m.ReadByte();
             Account a = s.Account;
@@ -180,19 +164,12 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.RANK_WORLD)]
         void OnRankWorld(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             List<Account> all = ByTier(state.Accounts);
             int n = Math.Min(all.Count, WorldRankSize);
             NetBitStream r = Msg(MessageHeader.RANK_WORLD, (uint)(all.IndexOf(s.Account) + 1), (ushort)s.Account.Tier, (byte)n);
             for (int i = 0; i < n; i++)
             {
-                r.WriteUInt(all[i].PlayerId);
-                r.WriteString(all[i].Nickname);
-                r.WriteByte((byte)all[i].Head);
-                r.WriteUShort((ushort)all[i].Tier);
+                WritePlayer(r, all[i]);
             }
             s.Send(r);
         }
@@ -203,19 +180,12 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.RANK_FREND)]
         void OnRankFriend(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             List<Account> list = new List<Account> { s.Account };
             list.AddRange(Players(s.Account.Friends));
             NetBitStream r = Msg(MessageHeader.RANK_FREND, (byte)list.Count);
             foreach (Account a in list)
             {
-                r.WriteUInt(a.PlayerId);
-                r.WriteString(a.Nickname);
-                r.WriteByte((byte)a.Head);
-                r.WriteUShort((ushort)a.Tier);
+                WritePlayer(r, a);
                 r.WriteUInt((uint)a.TierTime);
             }
             s.Send(r);
@@ -251,22 +221,24 @@ namespace AlvaTix.Server
             NetBitStream r = Msg(msgId, (byte)players.Count);
             foreach (Account a in players)
             {
-                r.WriteUInt(a.PlayerId);
-                r.WriteString(a.Nickname);
-                r.WriteByte((byte)a.Head);
-                r.WriteUShort((ushort)a.Tier);
+                WritePlayer(r, a);
                 r.WriteByte((byte)(FindSession(a.PlayerId) != null ? 1 : 0));
             }
             return r;
         }
 
+        /// <summary>A player in the rank and friend lists: [uint id][string name][byte head][ushort tier].</summary>
+        static void WritePlayer(NetBitStream r, Account a)
+        {
+            r.WriteUInt(a.PlayerId);
+            r.WriteString(a.Nickname);
+            r.WriteByte((byte)a.Head);
+            r.WriteUShort((ushort)a.Tier);
+        }
+
         [Msg(MessageHeader.FRIEND_LIST)]
         void OnFriendList(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             s.Send(FriendListMsg(MessageHeader.FRIEND_LIST, Players(s.Account.Friends)));
         }
 
@@ -274,10 +246,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.FRIEND_SQ_LIST)]
         void OnFriendRequests(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             s.Send(FriendListMsg(MessageHeader.FRIEND_SQ_LIST, Players(s.Account.FriendRequests)));
         }
 
@@ -287,10 +255,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.FRIEND_SEARCH)]
         void OnFriendSearch(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             string text = m.ReadString().Trim();
             List<Account> found = state.Accounts.FindAll(a => a != s.Account
                 && (a.Nickname.Contains(text) || a.PlayerId.ToString() == text));
@@ -308,10 +272,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.FRIEND_APPLY)]
         void OnFriendApply(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             Account to = state.FindById(m.ReadUInt());
             if (to == null || to == a || to.Friends.Contains(a.PlayerId))
@@ -338,10 +298,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.FRIEND_AGREE)]
         void OnFriendAgree(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             uint id = m.ReadUInt();
             byte ok = m.ReadByte();
@@ -369,10 +325,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.FRIEND_UNLOCK)]
         void OnFriendDelete(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = s.Account;
             uint id = m.ReadUInt();
             byte ret = (byte)(a.Friends.Remove(id) ? 0 : 1);
@@ -390,10 +342,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.CHG_HEAD)]
         void OnChangeHead(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             byte head = m.ReadByte();
             byte ret = (byte)(head >= 1 && head <= 5 ? 0 : 1);
             if (ret == 0)
@@ -410,10 +358,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.PVP_HISTORY)]
         void OnPvpHistory(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Account a = state.FindById(m.ReadUInt());
             List<MatchRecord> list = a == null ? new List<MatchRecord>() : new List<MatchRecord>(a.History);
             list.Reverse();

@@ -28,10 +28,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.CREATE_TEAM)]
         void OnCreateTeam(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             byte ret = MatchCheck(s.Account);
             Team t = ret == 0 ? state.CreateTeam(s.Account.PlayerId) : null;
             s.Send(Msg(MessageHeader.CREATE_TEAM, ret));
@@ -47,17 +43,13 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.CHECK_IN_GAME)]
         void OnCheckInGame(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             s.Send(Msg(MessageHeader.CHECK_IN_GAME, MatchCheck(s.Account)));
         }
 
         /// <summary>
         /// Battle server address: [string ip][ushort port].
         /// </summary>
-        [Msg(MessageHeader.WAR_SER_INFO)]
+        [Msg(MessageHeader.WAR_SER_INFO, BeforeLogin = true)]
         void OnWarServerInfo(Session s, NetBitStream m)
         {
             s.Send(Msg(MessageHeader.WAR_SER_INFO, "127.0.0.1", (ushort)BattlePort));
@@ -70,10 +62,6 @@ namespace AlvaTix.Server
         [Msg(41002)]
         void OnAcceptInvitation(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             uint teamId = m.ReadUInt();
             Team t;
             byte ret = 1;
@@ -121,10 +109,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_APPLY_SEND)]
         void OnInvite(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             uint friendId = m.ReadUInt();
             Team t = state.FindTeamOf(s.Account.PlayerId);
             if (t != null && !t.Members.Contains(friendId) && s.Account.Friends.Contains(friendId))
@@ -140,10 +124,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_CHG_ROLE)]
         void OnTeamPick(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             int hero = m.ReadByte();
             int skin = m.ReadByte();
             Team t = state.FindTeamOf(s.Account.PlayerId);
@@ -165,10 +145,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_READY)]
         void OnTeamReady(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Team t = state.FindTeamOf(s.Account.PlayerId);
             if (t == null)
             {
@@ -186,10 +162,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_EXPEL_TEAM_PLAYER)]
         void OnTeamExpel(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             uint id = m.ReadUInt();
             Team t = state.FindTeamOf(s.Account.PlayerId);
             if (t == null || t.LeaderId != s.Account.PlayerId || id == t.LeaderId || !t.Members.Contains(id))
@@ -204,10 +176,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_MSG)]
         void OnTeamChat(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             string text = m.ReadString();
             Team t = state.FindTeamOf(s.Account.PlayerId);
             if (t != null)
@@ -223,10 +191,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_QUIT)]
         void OnTeamQuit(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             Team t = state.FindTeamOf(s.Account.PlayerId);
             if (t != null && t.Started)
             {
@@ -244,10 +208,6 @@ namespace AlvaTix.Server
         [Msg(SendType.SELECT_ROLE)]
         void OnSelectRole(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             int hero = m.ReadByte();
             int skin = m.ReadByte();
             byte ret = 1;
@@ -269,10 +229,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.TEAM_GAME_BEGIN)]
         void OnBegin(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             int sort = m.ReadByte();
             Team t = state.FindTeamOf(s.Account.PlayerId);
             List<MatchPlayer> players = new List<MatchPlayer>();

@@ -1,65 +1,27 @@
 // Stand-in for the game's web servers (version page, notices, resource update files, stats pings): a small HTTP server.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace AlvaTix.Server
 {
     /// <summary>
     /// Answers GET requests by path; one request per connection (Connection: close).
     /// </summary>
-    public class WebServer
+    public class WebServer : TcpService
     {
-        readonly GameState state;
-        readonly ServerOptions options;
-        TcpListener listener;
-
-        public int Port;
         /// <summary>Lobby port written into the version page.</summary>
         public int LobbyPort;
 
-        public WebServer(GameState state, ServerOptions options)
+        public WebServer(GameState state, ServerOptions options) : base(state, options)
         {
-            this.state = state;
-            this.options = options;
         }
 
-        public void Start(int port)
+        protected override void Accept(TcpClient tcp)
         {
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Thread t = new Thread(AcceptLoop);
-            t.IsBackground = true;
-            t.Start();
-        }
-
-        public void Stop()
-        {
-            listener.Stop();
-        }
-
-        void AcceptLoop()
-        {
-            while (true)
-            {
-                TcpClient tcp;
-                try
-                {
-                    tcp = listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                Thread t = new Thread(() => Serve(tcp));
-                t.IsBackground = true;
-                t.Start();
-            }
+            Background(() => Serve(tcp));
         }
 
         void Serve(TcpClient tcp)
