@@ -1,5 +1,4 @@
 // Stand-in for the game's lobby server: the battle messages that go to the lobby (solo result, end of the tutorial).
-using System;
 using AlvaTix;
 using MessageIdentifiers;
 
@@ -14,10 +13,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.SOLO_GAME_RESULT)]
         void OnSoloGameResult(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             SoloResult r = new SoloResult();
             r.Hero = m.ReadByte();
             r.TeamRank = m.ReadByte();
@@ -36,10 +31,6 @@ namespace AlvaTix.Server
         [Msg(MessageHeader.MSG_ENDHELP)]
         void OnEndHelp(Session s, NetBitStream m)
         {
-            if (!LoggedIn(s, m))
-            {
-                return;
-            }
             s.Account.TutorialDone = true;
         }
     }

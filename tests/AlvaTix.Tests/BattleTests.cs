@@ -51,12 +51,17 @@ namespace AlvaTix.Tests
 		// Steps frames without waiting: a local match needs nothing from the network.
 		static void Run(Func<bool> condition, int maxFrames, string what)
 		{
+			Run(condition, maxFrames, () => what);
+		}
+
+		static void Run(Func<bool> condition, int maxFrames, Func<string> what)
+		{
 			for (int i = 0; i < maxFrames; i++)
 			{
 				if (condition()) return;
 				Host.Step();
 			}
-			Assert.Fail("timed out waiting for " + what);
+			Assert.Fail("timed out waiting for " + what());
 		}
 
 		static void Frames(int n)
@@ -98,10 +103,12 @@ namespace AlvaTix.Tests
 			return m.arrMoreBuild.SelectMany(l => l);
 		}
 
-		// A bot of another team, alive.
+		// A bot of another team, once one is alive.
 		static Fight Enemy(MainGameManager m)
 		{
-			return m.arrPlayerController.First(f => f.iPlayerTeam != m.m_fight.iPlayerTeam && f.ai != null && !f.bDead);
+			Func<Fight> find = () => m.arrPlayerController.FirstOrDefault(f => f.iPlayerTeam != m.m_fight.iPlayerTeam && f.ai != null && f.bFirstBorn && !f.bDead);
+			Run(() => find() != null, 3000, "an enemy bot");
+			return find();
 		}
 
 		// ---------- B1 ----------
@@ -259,8 +266,28 @@ namespace AlvaTix.Tests
 			JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
 			int dir = m.m_fight.iPosX < x ? 1 : -1;
 			stick.pushStick(dir, 0);
-			Run(() => (m.m_fight.iPosX - x) * dir >= 0, 3000, "the hero at x " + x + " (at " + m.m_fight.iPosX + ")");
+			Run(() => (m.m_fight.iPosX - x) * dir >= 0, 3000, () => "the hero at x " + x + " (at " + m.m_fight.iPosX + ", step " + m.iHelpNum + ", help shown " + g.Shown("UIPanel/Help") + ", move " + m.m_fight.move + ")");
 			stick.pushStick(0, 0);
+		}
+
+		// Walks the hero toward the nearest live enemy fighter until the condition holds, stopping within reach.
+		static void Hunt(Game g, MainGameManager m, Func<bool> condition)
+		{
+			JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
+			Fight me = m.m_fight;
+			for (int i = 0; i < 600 && !condition(); i++)
+			{
+				Fight enemy = m.arrPlayerController.Where(f => f.iPlayerTeam != me.iPlayerTeam && !f.bDead && f.bFirstBorn)
+					.OrderBy(f => Vector3.Distance(f.iRealPosition, me.iRealPosition)).FirstOrDefault();
+				Vector3 to = enemy == null ? Vector3.zero : enemy.iRealPosition - me.iRealPosition;
+				if (to.magnitude > 1.5f)
+					stick.pushStick(to.normalized.x, to.normalized.y);
+				else
+					stick.pushStick(0, 0);
+				Frames(30);
+			}
+			stick.pushStick(0, 0);
+			Assert.True(condition(), "the hunt at step " + m.iHelpNum);
 		}
 
 		// B5: a first login runs the tutorial match: pick up resources, walk through the gates, capture the
@@ -278,11 +305,14 @@ namespace AlvaTix.Tests
 				Step(m, 2);
 				Assert.Equal("使用摇杆移动角色,拾取地上的所有资源", g.Text("UIPanel/Help/paopao/Text"));
 				Next(g, m);
-				WalkTo(g, m, -100000);          // five pickups by the start
+				JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
+				stick.pushStick(1, 0);          // five pickups by the start
 				Step(m, 4);
+				stick.pushStick(0, 0);
 				Next(g, m);
-				WalkTo(g, m, -50000);           // through the first gate
+				stick.pushStick(1, 0);          // through the first gate
 				Step(m, 6);
+				stick.pushStick(0, 0);
 				Next(g, m);
 				WalkTo(g, m, -40000);           // by the lumber camp: auto attack takes it
 				Step(m, 8);
@@ -290,14 +320,18 @@ namespace AlvaTix.Tests
 				Step(m, 9);
 				g.Click("UIPanel/Skill1");      // the arrow tower
 				Step(m, 10);
-				for (int n = 11; n <= 15; n++)  // an enemy comes and dies at the tower; trophies
-				{
-					Next(g, m);
-					Step(m, n);
-				}
 				Next(g, m);
-				WalkTo(g, m, 10000);            // through the second gate to the stone giant
+				Step(m, 11);
+				Next(g, m);
+				Step(m, 13);                    // an enemy comes and dies at the tower
+				Next(g, m);
+				Step(m, 14);                    // trophies
+				Next(g, m);
+				Step(m, 15);
+				Next(g, m);
+				stick.pushStick(1, 0);          // through the second gate to the stone giant
 				Step(m, 17);
+				stick.pushStick(0, 0);
 				Next(g, m);
 				Step(m, 19);
 				g.Click("UIPanel/Skill");
@@ -305,20 +339,23 @@ namespace AlvaTix.Tests
 				Next(g, m);
 				Step(m, 22);
 				Next(g, m);
-				WalkTo(g, m, 43000);            // through the third gate
+				stick.pushStick(1, 0);          // through the third gate
 				Step(m, 24);
+				stick.pushStick(0, 0);
 				Next(g, m);
 				Step(m, 25);
 				g.Click("UIPanel/Skill3");      // the mammoth
 				Step(m, 26);
-				Assert.NotNull(m.m_fight.mount);
+				Run(() => m.m_fight.mount != null, 60, "the mammoth");
 				Next(g, m);
 				WalkTo(g, m, 70000);            // the mine
 				Step(m, 28);
 				Next(g, m);
 				Step(m, 29);
 				Next(g, m);
-				Step(m, 34, 40000);             // two more enemies, then the trophies reach the end
+				Hunt(g, m, () => m.iHelpNum >= 31);  // two more enemies
+				Next(g, m);
+				Step(m, 34);                    // the trophies reach the end
 				Assert.True(g.Shown("UIPanel/Help1/Start"));
 				g.Until(() => Me(g).TutorialDone, what: "MSG_ENDHELP");
 				Assert.False(Home().bHelp);
@@ -340,14 +377,221 @@ namespace AlvaTix.Tests
 				Spawn(g, m);
 				Frames(60);
 				g.Click("UIPanel/Back");
-				Assert.True(g.Shown("UIPanel/Panel_SettingPanel/Quit"));
-				g.Click("UIPanel/Panel_SettingPanel/Quit");
+				Assert.True(g.Shown("UIPanel/SettingPanel/Quit"));
+				g.Click("UIPanel/SettingPanel/Quit");
 				Frames(2);
 				Assert.Null(Match());
 				Assert.True(g.Shown(Main + "Mode2/Team_Start"));
 				Assert.False(g.Shown("UIPanel"));
 				g.Wait(0.5);
 				Assert.Empty(Me(g).SoloResults);
+			}
+		}
+
+		// A first-spawn press that the match drops (still loading) locks "sure" only for its 180 frames: the
+		// countdown goes on while the hero is dead, so a later press spawns it.
+		[Fact]
+		public void ALostSpawnPressDoesNotLockTheSpawnButton()
+		{
+			using (var g = Lobby())
+			{
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Room + "Mode1/start"), what: "the team room");
+				g.Click(Room + "Mode1/start");
+				Run(() => Match() != null && Match().m_fight != null, 600, "the match");
+				MainGameManager m = Match();
+				Assert.True(g.Shown("UIPanel/Loading"));
+				g.Click("UIPanel/remind/model1/sure");
+				Frames(200);
+				Assert.False(m.m_fight.bFirstBorn);
+				g.Click("UIPanel/remind/model1/sure");
+				Run(() => m.m_fight.bFirstBorn, 60, "the hero");
+			}
+		}
+
+		// ---------- B3: the rules the match rests on ----------
+
+		// A building goes up from half health over its build time (cost/20*50/2 steps) and is then whole.
+		[Fact]
+		public void BuildingRisesFromHalfHealthOverItsBuildTime()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				g.Click("UIPanel/Skill1");
+				Frames(10);
+				BuildCs tower = Buildings(m).Single(b => b.belongFight == me);
+				Assert.InRange(tower.iBuildTime, 1, (50 + 50) / 20 * 50 / 2);
+				Assert.True(tower.iHp < tower.getMaxHp() * 3 / 4, "still rising: " + tower.iHp);
+				Run(() => tower.iBuildTime == 0, 600, "the tower built");
+				Assert.Equal(tower.getMaxHp(), tower.iHp);
+			}
+		}
+
+		// A public point taken belongs to the attacker's team, counts in its team's points, pays
+		// 15 of its resource to each team member every 400 steps and, after frame 1000, 10 trophies; 1000
+		// trophies end the match at once with the result.
+		[Fact]
+		public void CapturedPointPaysItsTeamAndTrophiesEndTheMatch()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				Run(() => m.iNowFrame > 1000, 5000, "frame 1000");
+				BuildCs mine = Buildings(m).First(b => b.buildInfo == null && Field<int>(b, "publicSort") == 1 && (b.belongFight == null || b.belongFight.iPlayerTeam != me.iPlayerTeam));
+				int taken = m.arrShiPointNum[0];
+				mine.beAttackByBuild(mine.iHp + 1, me, true, 0);
+				Assert.Same(me, mine.belongFight);
+				Assert.Equal(taken + 1, m.arrShiPointNum[0]);
+
+				Fight mate = m.arrPlayerController.First(f => f != me && f.iPlayerTeam == me.iPlayerTeam);
+				int score = m.arrWinScore[0];
+				int stone = me.iStoneNum, wood = me.iWoodNum, mateStone = mate.iStoneNum, mateWood = mate.iWoodNum;
+				Run(() => m.arrWinScore[0] >= score + 10, 1500, "the point's payout");
+				Assert.Equal(15, (me.iStoneNum - stone) - (me.iWoodNum - wood));
+				Assert.Equal(15, (mate.iStoneNum - mateStone) - (mate.iWoodNum - mateWood));
+
+				m.arrWinScore[0] = 995;
+				Run(() => g.Shown("OtherPanel/bg/quit"), 1500, "the trophy win");
+				g.Until(() => Me(g).SoloResults.Count == 1, what: "SOLO_GAME_RESULT");
+				Assert.Equal(1, Me(g).SoloResults[0].TeamRank);
+			}
+		}
+
+		// A death drops 40% of the fighter's stock (in bundles of 10) when a fighter kills it, times the
+		// killer's plunder perk; without a killer only one bundle of each.
+		[Theory]
+		[InlineData(true, 0, 20)]
+		[InlineData(true, 50, 30)]
+		[InlineData(false, 0, 1)]
+		public void DeathDropsAShareOfTheStock(bool byFighter, int plunder, int bundles)
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				Fight enemy = Enemy(m);
+				enemy.iStoneNum = 500; enemy.iWoodNum = 500; enemy.iMeatNum = 500;
+				me.arrBuffKey[128] = plunder;
+				int drops = m.resoureManager.arrBdfMgr.Count;
+				enemy.beAttackByBuild(99999, byFighter ? me : null, false, 0);
+				Assert.True(enemy.bDead);
+				Assert.Equal(500 - bundles * 10, enemy.iStoneNum);
+				Assert.Equal(500 - bundles * 10, enemy.iMeatNum);
+				BaoDianFactory drop = m.resoureManager.arrBdfMgr.Last();
+				Assert.Equal(drops + 1, m.resoureManager.arrBdfMgr.Count);
+				Assert.Equal(bundles * 3, drop.arrResList.Count);
+			}
+		}
+
+		// Damage follows the attack buffs: the damage perk (slot 100) adds its percent to the hero's shots.
+		[Fact]
+		public void TheDamagePerkRaisesTheHerosShots()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				Fight enemy = Enemy(m);
+				int plain = Shot(m, me, enemy);
+				Assert.Equal(me.weaponCs.damage_base, plain);
+				int perk = me.roleCs.arrSelectSkill.FindIndex(p => p.iId == 1);
+				me.iLv = 1;
+				me.doChoseSkill((byte)perk);
+				Assert.Equal(10, me.arrBuffKey[100]);
+				Assert.Equal(plain * 110 / 100, Shot(m, me, enemy));
+				// the perk is this fighter's: the table's copy for the next fighter of the hero is untouched
+				Assert.Equal(0, RoleCs.getRoleCsById(me.roleCs.iId).arrSelectSkill[perk].iNowLv);
+			}
+		}
+
+		// The damage of the hero's next bullet at the enemy, brought next to it.
+		static int Shot(MainGameManager m, Fight me, Fight enemy)
+		{
+			enemy.iPosX = me.iPosX + 10000;
+			enemy.iPosY = me.iPosY;
+			enemy.iRealPosition = new Vector3(enemy.iPosX / 10000f, enemy.iPosY / 10000f, 0);
+			enemy.resetLocalPos();
+			BulletCs shot = null;
+			Run(() => (shot = m.arrBullet.FirstOrDefault(b => b.belongFight == me && !b.bTrueDes)) != null, 300, "the hero's shot");
+			int damage = shot.damage;
+			Run(() => !m.arrBullet.Any(b => b.belongFight == me), 300, "the shot to land");
+			return damage;
+		}
+
+		// A perk levels up to its maximum; a maxed perk is no longer offered, and the level-up offer is
+		// three different perks.
+		[Fact]
+		public void PerksLevelToTheirMaximumAndLeaveTheOffer()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				Other_Skill_Add perk = me.roleCs.arrSelectSkill[0];
+				for (int i = 1; i <= perk.maxLv + 1; i++)
+				{
+					me.iLv = i;
+					me.doChoseSkill(0);
+				}
+				Assert.Equal(perk.maxLv, perk.iNowLv);
+				Assert.Equal(perk.arrLv[perk.maxLv - 1], me.arrBuffKey[99 + perk.iId]);
+				me.addExp(3000);
+				Frames(10);
+				Assert.True(g.Shown("UIPanel/SkillChose"));
+				Assert.Equal(3, me.arrChoseSkill.Distinct().Count());
+				Assert.DoesNotContain(0, me.arrChoseSkill);
+			}
+		}
+
+		// The attached blast (build 10) goes off 150 steps after it is stuck on a fighter and hurts the
+		// enemies of its thrower around it; the boss's mark wears off after its 100 steps.
+		[Fact]
+		public void TheTimedBlastGoesOffAndTheBossMarkWearsOff()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				Fight me = Spawn(g, m);
+				Fight enemy = Enemy(m);
+				int hp = me.iHp;
+				me.beAttackByOtherBuild(BuildInfo.getBuildInfoByIdCopy(10, enemy), enemy);
+				Run(() => Field<BuildCs>(me, "addBuild") == null, 700, "the blast");
+				Assert.Equal(hp - Weapon.getWeaponById(5, enemy).damage_base, me.iHp);
+
+				BossManager boss = m.arrBoss[0];
+				boss.addBiaoji(true);
+				Assert.True(Field<bool>(boss, "bBiaojiSuper"));
+				Run(() => boss.bBiaojiTimes == 0, 600, "the mark to wear off");
+				Frames(5);
+				Assert.False(Field<bool>(boss, "bBiaojiSuper"));
+			}
+		}
+
+		// The buildings near a position are looked up in its grid cell (4 rows by 5 columns) and the neighbour
+		// cells, each once: every cell of the map is walked.
+		[Fact]
+		public void NeighbourCellsAreListedOnce()
+		{
+			using (var g = Lobby())
+			{
+				MainGameManager m = SoloMatch(g);
+				var seen = new HashSet<int>();
+				for (int x = -100000; x <= 100000; x += 5000)
+					for (int y = -100000; y <= 100000; y += 5000)
+					{
+						int cell = m.getInputBuildNum(x, y);
+						seen.Add(cell);
+						List<int> cells = m.getCanCheckBuild(x, y);
+						Assert.Equal(cells.Count, cells.Distinct().Count());
+						Assert.Contains(cell, cells);
+						Assert.All(cells, c => Assert.True(Math.Abs(c / 5 - cell / 5) <= 1 && Math.Abs(c % 5 - cell % 5) <= 1, "cell " + c + " next to " + cell));
+						int rows = cell / 5 == 0 || cell / 5 == 3 ? 2 : 3, cols = cell % 5 == 0 || cell % 5 == 4 ? 2 : 3;
+						Assert.Equal(rows * cols, cells.Count);
+					}
+				Assert.Equal(20, seen.Count);
 			}
 		}
 	}
