@@ -25,7 +25,7 @@ namespace AlvaTix.Server
         /// <summary>Sessions that asked for their match (RECONNECT_GAME answered 0): they get its frames.</summary>
         readonly Dictionary<Session, Match> joined = new Dictionary<Session, Match>();
         readonly Stopwatch clock = Stopwatch.StartNew();
-        readonly Random random = new Random();
+        readonly Random random;
         volatile bool running;
 
         /// <summary>The lobby, for the end of a match (history, tier push, friend marks).</summary>
@@ -33,6 +33,7 @@ namespace AlvaTix.Server
 
         public BattleServer(GameState state, ServerOptions options) : base("battle", state, options)
         {
+            random = options.Seed >= 0 ? new Random(options.Seed) : new Random();
         }
 
         public override void Start(int port)

@@ -27,6 +27,7 @@ namespace AlvaTix.Server
                     case "--force": o.ForceUpdate = int.Parse(v); break;
                     case "--appver": o.AppVersion = int.Parse(v); break;
                     case "--frames": o.MatchFrames = int.Parse(v); break;
+                    case "--seed": o.Seed = int.Parse(v); break;
                     default:
                         Console.Error.WriteLine("unknown setting " + args[i]);
                         return 2;

@@ -30,5 +30,8 @@ namespace AlvaTix.Server
 
         /// <summary>Frames after which a battle ends (used by the battle server).</summary>
         public int MatchFrames = 3000;
+
+        /// <summary>Seeds the battle server's draws (match seed and map) so that runs repeat; below 0: a new seed each run.</summary>
+        public int Seed = -1;
     }
 }

@@ -37,7 +37,8 @@ namespace AlvaTix.Tests
 		// Logs an account in from scene 0 (Login, account tab) and waits for the lobby with its hero list.
 		static Game Lobby(string account, string password, int matchFrames = 3000)
 		{
-			var g = new Game(o => o.MatchFrames = matchFrames);
+			// A fixed seed, so the bots and so a casual match's winner (its top scorer) repeat.
+			var g = new Game(o => { o.MatchFrames = matchFrames; o.Seed = 1; });
 			LogIn(g, account, password);
 			return g;
 		}
