@@ -25,10 +25,7 @@ namespace AlvaTix.Tests
 		static Game Lobby(bool tutorialDone = true)
 		{
 			var g = new Game();
-			g.Server.State.NewAccount.TutorialDone = tutorialDone;
-			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-			g.Click("Canvas/Youke");
-			g.Until(() => Home() != null && Home().heroInfo != null && g.Find("HomeManager/Canvas/TopPanel/Loading") == null, what: "the lobby");
+			g.GuestToLobby(null, tutorialDone);
 			return g;
 		}
 

@@ -57,6 +57,38 @@ namespace AlvaTix.Tests
 			for (int i = 0; i < seconds * 60; i++) { Host.Step(); Thread.Sleep(1); }
 		}
 
+		/// <summary>Logs a new guest in from scene 0 (its account set up first) and waits for the lobby.</summary>
+		public void GuestToLobby(Action<server::AlvaTix.Server.Account> setup = null, bool tutorialDone = true)
+		{
+			lock (Server.State)
+			{
+				Server.State.NewAccount.TutorialDone = tutorialDone;
+				if (setup != null) setup(Server.State.NewAccount);
+			}
+			Until(() => Shown("Canvas/Youke"), what: "the login buttons");
+			Click("Canvas/Youke");
+			UntilLobby();
+		}
+
+		/// <summary>Logs an account in through the login scene's RegPanel and waits for the lobby.</summary>
+		public void AccountToLobby(string account, string password)
+		{
+			Until(() => Shown("Canvas/Login"), what: "the Login button");
+			Click("Canvas/Login");
+			Click("Canvas/RegPanel/Toggle/Toggle1");
+			Type("Canvas/RegPanel/Login/Account", account);
+			Type("Canvas/RegPanel/Login/Password", password);
+			Click("Canvas/RegPanel/Sure");
+			UntilLobby();
+		}
+
+		// The lobby has its role and hero list, and no loading overlay.
+		void UntilLobby()
+		{
+			Until(() => AppDelegate.sharedApplication().homeManager != null && AppDelegate.sharedApplication().homeManager.heroInfo != null
+				&& Find("HomeManager/Canvas/TopPanel/Loading") == null, what: "the lobby");
+		}
+
 		public GameObject Find(string path) { return Host.Find(path); }
 
 		public bool Shown(string path)

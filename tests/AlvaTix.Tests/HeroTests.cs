@@ -29,14 +29,7 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> setup)
 		{
 			var g = new Game();
-			lock (g.Server.State)
-			{
-				g.Server.State.NewAccount.TutorialDone = true;
-				setup(g.Server.State.NewAccount);
-			}
-			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-			g.Click("Canvas/Youke");
-			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
+			g.GuestToLobby(setup);
 			return g;
 		}
 

@@ -22,11 +22,7 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> setUp = null)
 		{
 			var g = new Game();
-			g.Server.State.NewAccount.TutorialDone = true;
-			if (setUp != null) setUp(g.Server.State.NewAccount);
-			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-			g.Click("Canvas/Youke");
-			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
+			g.GuestToLobby(setUp);
 			return g;
 		}
 
@@ -34,13 +30,7 @@ namespace AlvaTix.Tests
 		static Game LobbyAs(string account, string password)
 		{
 			var g = new Game();
-			g.Until(() => g.Shown("Canvas/Login"), what: "the login buttons");
-			g.Click("Canvas/Login");
-			g.Find("Canvas/RegPanel/Toggle/Toggle1").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-			g.Type("Canvas/RegPanel/Login/Account", account);
-			g.Type("Canvas/RegPanel/Login/Password", password);
-			g.Click("Canvas/RegPanel/Sure");
-			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
+			g.AccountToLobby(account, password);
 			return g;
 		}
 

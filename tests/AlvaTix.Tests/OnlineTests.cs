@@ -39,19 +39,8 @@ namespace AlvaTix.Tests
 		{
 			// A fixed seed, so the bots and so a casual match's winner (its top scorer) repeat.
 			var g = new Game(o => { o.MatchFrames = matchFrames; o.Seed = 1; });
-			LogIn(g, account, password);
+			g.AccountToLobby(account, password);
 			return g;
-		}
-
-		static void LogIn(Game g, string account, string password)
-		{
-			g.Until(() => g.Shown("Canvas/Login"), what: "the Login button");
-			g.Click("Canvas/Login");
-			g.Click("Canvas/RegPanel/Toggle/Toggle1");
-			g.Type("Canvas/RegPanel/Login/Account", account);
-			g.Type("Canvas/RegPanel/Login/Password", password);
-			g.Click("Canvas/RegPanel/Sure");
-			g.Until(() => Home() != null && Home().heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
 		}
 
 		static Account Acc(Game g, uint id)
@@ -282,7 +271,7 @@ namespace AlvaTix.Tests
 						g.Until(() => m.Frames.Count > 100, 600, "frames going on without the player");
 					}
 				}
-				LogIn(g, "tester01", "secret01");
+				g.AccountToLobby("tester01", "secret01");
 				g.Click(Main + "Mode2/Team_Start");
 				g.Until(() => g.Shown(Top + "RemindAgreeDialog"), what: "the reconnect offer");
 				Assert.Equal("是否重连会上一局?", g.Text(Top + "RemindAgreeDialog/name"));

@@ -24,14 +24,8 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> setup = null)
 		{
 			var g = new Game();
-			lock (g.Server.State)
-			{
-				g.Server.State.NewAccount.TutorialDone = true;
-				if (setup != null) setup(g.Server.State.NewAccount);
-			}
-			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-			g.Click("Canvas/Youke");
-			g.Until(() => g.Shown(Main + "/store_btn") && Me(g) != null && g.Find(Top + "/Loading") == null, what: "the lobby");
+			g.GuestToLobby(setup);
+			g.Until(() => g.Shown(Main + "/store_btn") && Me(g) != null, what: "the store button");
 			g.Wait(0.5);
 			Quiet(g);
 			return g;

@@ -344,15 +344,8 @@ namespace AlvaTix.Tests
 		static Game Lobby(Action<Account> seed = null)
 		{
 			var g = new Game();
-			lock (g.Server.State)
-			{
-				g.Server.State.NewAccount.TutorialDone = true;
-				if (seed != null) seed(g.Server.State.NewAccount);
-			}
-			g.Until(() => g.Shown("Canvas/Youke"), what: "the login buttons");
-			g.Click("Canvas/Youke");
-			g.Until(() => g.Shown(Main + "name") && AppDelegate.sharedApplication().homeManager != null
-				&& AppDelegate.sharedApplication().homeManager.heroInfo != null && g.Find(Top + "Loading") == null, what: "the lobby");
+			g.GuestToLobby(seed);
+			g.Until(() => g.Shown(Main + "name"), what: "the role header");
 			return g;
 		}
 
