@@ -22,6 +22,8 @@ static class Player
 		Directory.CreateDirectory(data);
 		Console.OutputEncoding = Encoding.UTF8;
 		Host.Init(Path.Combine(root, "src", "Resources"), Path.Combine(root, "src", "Scenes"), data);
+		// the Unity player seeds Random anew at each launch
+		UnityEngine.Random.InitState(Environment.TickCount);
 		SceneManager.LoadScene(0);
 
 		var lines = new BlockingCollection<string>();
@@ -77,7 +79,9 @@ static class Player
 			case "stick":
 				float x = float.Parse(p[1]), y = float.Parse(p.Length > 2 ? p[2] : "0");
 				AlvaTix.JoyStick stick = UnityEngine.Object.FindObjectOfType<AlvaTix.JoyStick>();
-				if (stick != null) stick.pushStick(x, y); else Console.WriteLine("no joystick");
+				if (stick == null) Console.WriteLine("no joystick");
+				else if (x == 0 && y == 0) Host.Release(stick.gameObject);
+				else { Host.Press(stick.gameObject); Host.Drag(stick.gameObject, new Vector2(x, y) * stick.fRadius); }
 				break;
 			case "wait": resumeAt = (long)(float.Parse(p[1]) * 60); return true;
 			default: Console.WriteLine("unknown command " + p[0]); break;

@@ -45,6 +45,10 @@ namespace AlvaTix {
 		/// when the reply arrives, to pick the message and the currency to deduct.
 		/// </summary>
 		byte costType;
+		/// <summary>
+		/// Payment chosen for the pending skin unlock: 1 is diamonds, 2 is fragments.
+		/// </summary>
+		byte skinCostType;
 		PanelManager panelManager;
 		HeroInfo heroInfo;
 
@@ -228,9 +232,9 @@ namespace AlvaTix {
 						string[] arrStr = { "解锁成功", "碎片不足", "此皮肤已解锁", "钻石不足", "数据异常" };
 						if (result == 0) {
 							skinItem.iSkinUnlock = 1;
-							// Diamonds are deducted on every success, including a fragment unlock
-							// (type 2), because the reply does not say which payment was used.
-							roleInfo.diamond -= (uint)SkinCs.GetSkinCsByIdSelf (iSelectSkin).diamond;
+							if (skinCostType == 1) {
+								roleInfo.diamond -= (uint)SkinCs.GetSkinCsByIdSelf (iSelectSkin).diamond;
+							}
 							manager.ShowGetHeroOrSkin (iSelectSkin, 2);
 							Debug.LogError (iSelectSkin);
 							// UpdateSkinList (also run by updateRoleInfo) resets the toggles to the
@@ -897,6 +901,7 @@ namespace AlvaTix {
 			// The payload is the skin id (not the slot) then the payment type.
 			netBitStream.WriteByte (iSelectSkin);
 			netBitStream.WriteByte (type);
+			skinCostType = type;
 			AppFacade.netMgr.Send (netBitStream);
 		}
 		/// <summary>

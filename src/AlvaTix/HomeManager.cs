@@ -828,9 +828,19 @@ namespace AlvaTix
                         }
                     case 10004:
                         {
-                            // The name reply is read and popped by PlayerInfoManager; here only the
-                            // loading overlay of doSubName is cleared.
+                            // The name reply of doSubName: result 0 takes the name sent, 1 and 2 are refusals.
                             manager.doDeLoading();
+                            AppFacade.netMgr.popMsg(bitStream.MsgId);
+                            byte bResult = bitStream.ReadByte();
+                            if (bResult == 0)
+                            {
+                                roleInfo.name = userSName;
+                                updateRoleInfo();
+                            }
+                            else
+                            {
+                                manager.addRemindDialog(bResult == 1 ? "该玩家名已存在" : "该玩家名存在屏蔽字");
+                            }
                             break;
                         }
                 }
@@ -1225,8 +1235,7 @@ namespace AlvaTix
             NetBitStream bitStream = new NetBitStream();
             bitStream.BeginWrite(10004);
             bitStream.WriteString(name);
-            // The local name changes before the server confirms it. The reply only clears the
-            // loading overlay in this class.
+            // The name sent is kept until the reply (10004) confirms it.
             userSName = name;
             AppFacade.netMgr.Send(bitStream);
         }

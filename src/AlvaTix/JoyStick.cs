@@ -43,16 +43,7 @@ namespace AlvaTix
             touchedAxis = Vector2.zero;
         }
 
-        /// <summary>
-        /// For the host: pushes the stick to (x, y), each -1..1 (a full push has length 1), as a
-        /// drag that far from the centre would. (0, 0) centres it.
-        /// </summary>
-        public void pushStick(float x, float y)
-        {
-            moveStick(new Vector2(x, y) * fRadius);
-        }
-
-        // The one place a drag or a host push sets the stick: clamped to fRadius, then scaled to 1.
+        // The one place a drag sets the stick: clamped to fRadius, then scaled to 1.
         private void moveStick(Vector2 offset)
         {
             if (offset.magnitude > fRadius)

@@ -65,6 +65,12 @@ namespace UnityEngine
 			Pointer<IPointerUpHandler>(go, (h, e) => h.OnPointerUp(e));
 		}
 
+		// A press is at (0, 0); a drag moves the pointer to position.
+		public static void Drag(GameObject go, Vector2 position)
+		{
+			Pointer<IDragHandler>(go, (h, e) => { e.position = position; h.OnDrag(e); });
+		}
+
 		static void Pointer<T>(GameObject go, Action<T, PointerEventData> call) where T : class
 		{
 			if (Object.IsNull(go) || !go.activeInHierarchy)
