@@ -162,14 +162,13 @@ namespace AlvaTix.Tests
 			{
 				MainGameManager m = SoloMatch(g);
 				Fight me = Spawn(g, m);
-				JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
 
 				// move: straight up is a move (not the stop code 0), then the stick is let go
 				int y = me.iPosY;
-				stick.pushStick(0, 1);
+				g.Stick(0, 1);
 				Frames(60);
 				Assert.True(me.iPosY > y + 10000, "the hero walks up");
-				stick.pushStick(0, 0);
+				g.Stick(0, 0);
 				Frames(10);
 				Assert.False(me.move);
 
@@ -260,17 +259,15 @@ namespace AlvaTix.Tests
 		// Walks the hero along x with the stick until it passes x.
 		static void WalkTo(Game g, MainGameManager m, int x)
 		{
-			JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
 			int dir = m.m_fight.iPosX < x ? 1 : -1;
-			stick.pushStick(dir, 0);
+			g.Stick(dir, 0);
 			Run(() => (m.m_fight.iPosX - x) * dir >= 0, 3000, () => "the hero at x " + x + " (at " + m.m_fight.iPosX + ", step " + m.iHelpNum + ", help shown " + g.Shown("UIPanel/Help") + ", move " + m.m_fight.move + ")");
-			stick.pushStick(0, 0);
+			g.Stick(0, 0);
 		}
 
 		// Walks the hero toward the nearest live enemy fighter until the condition holds, stopping within reach.
 		static void Hunt(Game g, MainGameManager m, Func<bool> condition)
 		{
-			JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
 			Fight me = m.m_fight;
 			for (int i = 0; i < 600 && !condition(); i++)
 			{
@@ -278,12 +275,12 @@ namespace AlvaTix.Tests
 					.OrderBy(f => Vector3.Distance(f.iRealPosition, me.iRealPosition)).FirstOrDefault();
 				Vector3 to = enemy == null ? Vector3.zero : enemy.iRealPosition - me.iRealPosition;
 				if (to.magnitude > 1.5f)
-					stick.pushStick(to.normalized.x, to.normalized.y);
+					g.Stick(to.normalized.x, to.normalized.y);
 				else
-					stick.pushStick(0, 0);
+					g.Stick(0, 0);
 				Frames(30);
 			}
-			stick.pushStick(0, 0);
+			g.Stick(0, 0);
 			Assert.True(condition(), "the hunt at step " + m.iHelpNum);
 		}
 
@@ -302,14 +299,13 @@ namespace AlvaTix.Tests
 				Step(m, 2);
 				Assert.Equal("使用摇杆移动角色,拾取地上的所有资源", g.Text("UIPanel/Help/paopao/Text"));
 				Next(g, m);
-				JoyStick stick = g.Find("UIPanel/Joystick").GetComponent<JoyStick>();
-				stick.pushStick(1, 0);          // five pickups by the start
+				g.Stick(1, 0);          // five pickups by the start
 				Step(m, 4);
-				stick.pushStick(0, 0);
+				g.Stick(0, 0);
 				Next(g, m);
-				stick.pushStick(1, 0);          // through the first gate
+				g.Stick(1, 0);          // through the first gate
 				Step(m, 6);
-				stick.pushStick(0, 0);
+				g.Stick(0, 0);
 				Next(g, m);
 				WalkTo(g, m, -40000);           // by the lumber camp: auto attack takes it
 				Step(m, 8);
@@ -326,9 +322,9 @@ namespace AlvaTix.Tests
 				Next(g, m);
 				Step(m, 15);
 				Next(g, m);
-				stick.pushStick(1, 0);          // through the second gate to the stone giant
+				g.Stick(1, 0);          // through the second gate to the stone giant
 				Step(m, 17);
-				stick.pushStick(0, 0);
+				g.Stick(0, 0);
 				Next(g, m);
 				Step(m, 19);
 				g.Click("UIPanel/Skill");
@@ -336,9 +332,9 @@ namespace AlvaTix.Tests
 				Next(g, m);
 				Step(m, 22);
 				Next(g, m);
-				stick.pushStick(1, 0);          // through the third gate
+				g.Stick(1, 0);          // through the third gate
 				Step(m, 24);
-				stick.pushStick(0, 0);
+				g.Stick(0, 0);
 				Next(g, m);
 				Step(m, 25);
 				g.Click("UIPanel/Skill3");      // the mammoth
@@ -364,7 +360,8 @@ namespace AlvaTix.Tests
 
 		// ---------- B6 ----------
 
-		// B6: the settings panel in a match quits it: back in the lobby, nothing reported.
+		// B6 (and H8's quit): the settings panel in a match offers Quit ("退出战斗") and queren in place of Quit2; Quit
+		// ends the match: back in the lobby, nothing reported.
 		[Fact]
 		public void SettingsPanelQuitsTheMatch()
 		{
@@ -375,11 +372,15 @@ namespace AlvaTix.Tests
 				Frames(60);
 				g.Click("UIPanel/Back");
 				Assert.True(g.Shown("UIPanel/SettingPanel/Quit"));
+				Assert.Equal("退出战斗", g.Text("UIPanel/SettingPanel/Quit/Text"));
+				Assert.True(g.Shown("UIPanel/SettingPanel/queren"));
+				Assert.False(g.Shown("UIPanel/SettingPanel/Quit2"));
 				g.Click("UIPanel/SettingPanel/Quit");
 				Frames(2);
 				Assert.Null(Match());
 				Assert.True(g.Shown(Main + "Mode2/Team_Start"));
 				Assert.False(g.Shown("UIPanel"));
+				Assert.False(AppDelegate.sharedApplication().bInGame);
 				g.Wait(0.5);
 				Assert.Empty(Me(g).SoloResults);
 			}

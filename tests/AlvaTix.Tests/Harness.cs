@@ -109,6 +109,15 @@ namespace AlvaTix.Tests
 
 		public void Type(string path, string text) { Host.Find(path).GetComponent<InputField>().text = text; }
 
+		/// <summary>The on-screen stick as the event system drives it: a press, then a drag to (x, y) of a full push; (0, 0) lets go.</summary>
+		public void Stick(float x, float y)
+		{
+			GameObject stick = Host.Find("UIPanel/Joystick");
+			if (x == 0 && y == 0) { Host.Release(stick); return; }
+			Host.Press(stick);
+			Host.Drag(stick, new Vector2(x, y) * stick.GetComponent<JoyStick>().fRadius);
+		}
+
 		public void Dispose()
 		{
 			if (AppFacade.netMgr != null) AppFacade.netMgr.doDestory();

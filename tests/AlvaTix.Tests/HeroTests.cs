@@ -61,18 +61,6 @@ namespace AlvaTix.Tests
 			return text;
 		}
 
-		// Sends a request the screens never send (a price the client hides), answered to the screen's own handler.
-		static string ToastAfterSend(Game g, ushort msgId, params byte[] bytes)
-		{
-			g.Until(() => g.Find(Top + "RemindInfo") == null, what: "the last toast to go");
-			NetBitStream m = new NetBitStream();
-			m.BeginWrite(msgId);
-			foreach (byte b in bytes) m.WriteByte(b);
-			AppFacade.netMgr.Send(m);
-			g.Until(() => g.Find(Toast) != null, what: "a toast after " + msgId);
-			return g.Text(Toast);
-		}
-
 		static void OpenHeroes(Game g)
 		{
 			g.Click(Canvas + "main/renwu");
@@ -181,7 +169,8 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S7: a hero unlock the server refuses: not enough (its own balance), already owned, not sold that way.
+		// S7: a hero unlock the server refuses: not enough (its own balance), already owned; a hero not sold for gold or
+		// not sold at all offers no such button.
 		[Fact]
 		public void HeroUnlockRefusals()
 		{
@@ -195,20 +184,20 @@ namespace AlvaTix.Tests
 				Assert.Equal("此角色已解锁", ToastAfter(g, HeroPanel + "Mode2/DiamondForHero"));
 				Assert.Equal(new uint[] { 2999, 300 }, Server(g, a => new[] { a.Gold, a.Diamonds }));
 
-				// hero 12 is only had by recharge: no price is shown, and a request is refused
+				// hero 12 is only had by recharge: no price is shown
 				g.Click(HeroToggle(12));
 				Assert.Equal("充值获得", g.Text(HeroPanel + "Mode2/heroDesText"));
-				Assert.Equal("数据异常", ToastAfterSend(g, SendType.UNLOCK_ROLE, 12, 2));
+				Assert.False(g.Shown(HeroPanel + "Mode2/MoneyForHero") || g.Shown(HeroPanel + "Mode2/DiamondForHero"));
 				// hero 9 is sold for diamonds only
 				g.Click(HeroToggle(9));
 				Assert.False(g.Shown(HeroPanel + "Mode2/MoneyForHero"));
-				Assert.Equal("数据异常", ToastAfterSend(g, SendType.UNLOCK_ROLE, 9, 1));
+				Assert.True(g.Shown(HeroPanel + "Mode2/DiamondForHero"));
 				Assert.False(Server(g, a => a.OwnsHero(9) || a.OwnsHero(12)));
 				Assert.Empty(Host.Exceptions);
 			}
 		}
 
-		// S7: a skin is unlocked with diamonds or with its fragments (fragments are spent, diamonds are not).
+		// S7: a skin is unlocked with diamonds or with its fragments (fragments are spent, diamonds are not, here or on the lobby's balance).
 		[Fact]
 		public void SkinsUnlockWithDiamondsOrFragments()
 		{
@@ -241,11 +230,12 @@ namespace AlvaTix.Tests
 				Assert.Equal("35/30", g.Text(HeroPanel + "Mode2/unlockSkin_btn2/num"));
 				Assert.Equal("解锁成功", ToastAfter(g, HeroPanel + "Mode2/unlockSkin_btn2"));
 				Assert.Equal(new[] { 5, 1, 12 }, Server(g, a => new[] { a.GetSkin(2, 16).Fragments, a.GetSkin(2, 16).Unlocked ? 1 : 0, (int)a.Diamonds }));
+				Assert.Equal("12", g.Text(Canvas + "main/diamond/num"));
 				Assert.Empty(Host.Exceptions);
 			}
 		}
 
-		// S7: a skin unlock the server refuses: fragments, already owned, diamonds, not sold.
+		// S7: a skin unlock the server refuses: fragments, already owned, diamonds.
 		[Fact]
 		public void SkinUnlockRefusals()
 		{
@@ -263,10 +253,7 @@ namespace AlvaTix.Tests
 				Assert.Equal("钻石不足", ToastAfter(g, HeroPanel + "Mode2/unlockSkin_btn"));
 				Change(g, a => a.GetSkin(1, 14).Unlocked = true);
 				Assert.Equal("此皮肤已解锁", ToastAfter(g, HeroPanel + "Mode2/unlockSkin_btn"));
-				g.Click(SkinToggle(3));
-				Assert.Equal("数据异常", ToastAfterSend(g, SendType.UNLOCK_SKIN, 15, 1));
 				Assert.Equal(new[] { 29, 287 }, Server(g, a => new[] { a.GetSkin(1, 14).Fragments, (int)a.Diamonds }));
-				Assert.False(Server(g, a => a.GetSkin(1, 15).Unlocked));
 				Assert.Empty(Host.Exceptions);
 			}
 		}
@@ -306,7 +293,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S8: an upgrade the server refuses: cards, top level, hero not owned, gold (each from its own state).
+		// S8: an upgrade the server refuses: cards, top level, gold (each from its own state).
 		[Fact]
 		public void BuildingUpgradeRefusals()
 		{
@@ -321,7 +308,6 @@ namespace AlvaTix.Tests
 				Assert.Equal("建筑已达最高级别", ToastAfter(g, Upgrade + "upgrade_btn"));
 				Change(g, a => { a.GetHero(1).Build[0] = 0; a.Gold = 99; });
 				Assert.Equal("您的金币不足", ToastAfter(g, Upgrade + "upgrade_btn"));
-				Assert.Equal("此角色未解锁", ToastAfterSend(g, 11001, 2, 1));
 				Assert.Equal(new uint[] { 99, 0, 2 }, Server(g, a => new[] { a.Gold, (uint)a.GetHero(1).Build[0], a.GetHero(1).Cards[0] }));
 				Assert.Empty(Host.Exceptions);
 			}

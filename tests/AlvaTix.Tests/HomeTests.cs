@@ -102,14 +102,17 @@ namespace AlvaTix.Tests
 		{
 			using (var g = Lobby())
 			{
-				foreach (var c in new[] { ("测试员一号", false), ("gm小助手", false), ("新的名字", true) })
+				string before = g.Text(Main + "name/string");
+				foreach (var c in new[] { ("测试员一号", "该玩家名已存在"), ("gm小助手", "该玩家名存在屏蔽字") })
 				{
-					string before = Me(g).Nickname;
 					g.Type(Main + "chgName/mingzi", c.Item1);
-					g.Click(Main + "chgName/chgName_Btn");
-					g.Until(() => g.Find(Top + "Loading") == null, what: "the reply");
-					Assert.Equal(c.Item2 ? c.Item1 : before, Me(g).Nickname);
+					Assert.Equal(c.Item2, ToastAfter(g, Main + "chgName/chgName_Btn"));
+					Assert.Equal(before, g.Text(Main + "name/string"));
 				}
+				g.Type(Main + "chgName/mingzi", "新的名字");
+				g.Click(Main + "chgName/chgName_Btn");
+				g.Until(() => g.Text(Main + "name/string") == "新的名字", what: "the new name in the lobby header");
+				Assert.Equal("新的名字", Me(g).Nickname);
 			}
 		}
 
@@ -219,8 +222,8 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H6: an invitation shows who invites; unagree hides it, agree joins the team, and a team that has
-		// started refuses.
+		// H6: an invitation shows who invites; unagree hides it, a team that has started refuses, and agree joins the
+		// team room, where the player gets ready (S13).
 		[Fact]
 		public void TeamInvitation()
 		{
@@ -244,9 +247,17 @@ namespace AlvaTix.Tests
 				g.Server.PushInvitation(me, 10001);
 				g.Until(() => g.Shown(Top + "GameApplyDialog"), what: "the invitation");
 				g.Click(Top + "GameApplyDialog/agree");
-				g.Until(() => g.Shown("HomeManager/Canvas/TeamGamePanel"), what: "the team room");
+				const string Room = "HomeManager/Canvas/TeamGamePanel/Mode1/";
+				g.Until(() => g.Shown(Room + "Info/tx1/self_name") && g.Shown(Room + "ready"), what: "the team room");
 				Assert.False(g.Shown(Top + "GameApplyDialog"));
 				Assert.Contains(me, g.Server.State.FindTeamOf(10001).Members);
+				Assert.Equal("测试员一号", g.Text(Room + "Info/tx0/self_name"));
+				Assert.False(g.Shown(Room + "start"));
+
+				// a member of the room gets ready
+				g.Click(Room + "ready");
+				g.Until(() => g.Shown(Room + "Info/tx1/ok") && !g.Shown(Room + "ready"), what: "ready");
+				Assert.True(g.Server.State.FindTeamOf(10001).Seat(me).Ready);
 			}
 		}
 
@@ -332,30 +343,6 @@ namespace AlvaTix.Tests
 				g.Click(Set + "Quit2");
 				g.Wait(0.1);
 				Assert.Null(g.Find(Set.TrimEnd('/')));
-			}
-		}
-
-		// H8: in a match the settings panel offers Quit ("退出战斗"), which ends the match and brings the
-		// lobby back.
-		[Fact]
-		public void QuitAMatchFromSettings()
-		{
-			using (var g = Lobby())
-			{
-				g.Click(Main + "Solo");
-				g.Click("HomeManager/Canvas/HeroPanel/Mode2/Start");
-				g.Until(() => g.Shown("UIPanel/Back"), what: "the match");
-				Assert.False(g.Shown("HomeManager"));
-				g.Click("UIPanel/Back");
-				g.Wait(0.1);
-				Assert.Equal("退出战斗", g.Text("UIPanel/SettingPanel/Quit/Text"));
-				Assert.True(g.Shown("UIPanel/SettingPanel/queren"));
-				Assert.False(g.Shown("UIPanel/SettingPanel/Quit2"));
-				g.Click("UIPanel/SettingPanel/Quit");
-				g.Wait(0.1);
-				Assert.True(g.Shown("HomeManager"));
-				Assert.False(g.Shown("UIPanel"));
-				Assert.False(AppDelegate.sharedApplication().bInGame);
 			}
 		}
 	}

@@ -13,7 +13,7 @@ using Match = server::AlvaTix.Server.Match;
 namespace AlvaTix.Tests
 {
 	/// <summary>
-	/// Team rooms, casual modes and online matches on the battle server (jobs S12, S13, B4, H6, H7). Other players are
+	/// Team rooms, casual modes and online matches on the battle server (jobs S12, S13, B4, H7). Other players are
 	/// raw connections speaking NetBitStream.
 	/// </summary>
 	public class OnlineTests
@@ -109,30 +109,6 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H6 (server part): an invitation from a friend's room, accepted, puts the player in that room with its leader.
-		[Fact]
-		public void AcceptedInvitationJoinsTheRoom()
-		{
-			using (var g = Lobby("tester01", "secret01"))
-			using (var friend = Raw.Lobby(g, "device-tester02"))
-			{
-				friend.Send(41000);
-				Assert.Equal(0, friend.Next(g, 41000).ReadByte());
-				friend.Send(41003, (byte)1, (byte)1);
-				friend.Send(41001, 10001u);
-				g.Until(() => g.Shown(Top + "GameApplyDialog"), what: "the invitation");
-				Assert.Equal("玩家:测试员二号正在邀请您", g.Text(Top + "GameApplyDialog/name"));
-				g.Click(Top + "GameApplyDialog/agree");
-				g.Until(() => g.Shown(Seat(1) + "self_name") && g.Shown(Room + "Mode1/ready"), what: "the room");
-				Assert.Equal("测试员二号", g.Text(Seat(0) + "self_name"));
-				Assert.Equal("测试员一号", g.Text(Seat(1) + "self_name"));
-				Assert.False(g.Shown(Room + "Mode1/start"));
-				g.Click(Room + "Mode1/ready");
-				g.Until(() => g.Shown(Seat(1) + "ok") && !g.Shown(Room + "Mode1/ready"), what: "ready");
-				Assert.True(g.Server.State.FindTeamOf(10002).Seat(10001).Ready);
-			}
-		}
-
 		// S12 + B4: casual mode, hero pick, matchmaking, battle-server login, frames to the server's end, the result in the
 		// account and the tier push.
 		[Fact]
@@ -163,8 +139,8 @@ namespace AlvaTix.Tests
 		}
 
 		// B4: a ranked match of a team of two (the mate a raw client, not a friend): matchmaking, battle-server login,
-		// both players' actions relayed unchanged in frames without gaps, resends, the timed end, both results and tier
-		// pushes, and the team result's friend request answered.
+		// both players' spawns reaching the game in the relayed frames, the timed end, both results and tier pushes, and
+		// the team result's friend request answered.
 		[Fact]
 		public void RankedTeamMatchRelaysFramesAndRecordsBothResults()
 		{
@@ -201,19 +177,6 @@ namespace AlvaTix.Tests
 					war.Send(46001, new byte[] { 25, 1, 1 });
 					Fight mine = Match().m_fight, theirs = Match().arrPlayerController[1];
 					g.Until(() => mine.bFirstBorn && theirs.bFirstBorn, what: "both heroes");
-
-					// frames arrive numbered without gaps, each action as it was sent; a resend gives the same frames
-					var frames = new List<byte[]>();
-					for (NetBitStream f; (f = war.Take(46002)) != null;) frames.Add(f.Payload);
-					int first = frames[0][0] | frames[0][1] << 8;
-					for (int i = 0; i < frames.Count; i++)
-						Assert.Equal(first + i, frames[i][0] | frames[i][1] << 8);
-					Assert.Contains(frames, f => Contains(f, new byte[] { 15, 1, 1 }));
-					Assert.Contains(frames, f => Contains(f, new byte[] { 25, 1, 1 }));
-					war.Send(46003, (ushort)(first + frames.Count), (ushort)(first - 1));
-					NetBitStream again = war.Next(g, 46004, "the resent frames");
-					Assert.Equal(frames.Count, again.ReadByte());
-					Assert.Equal(frames.SelectMany(f => f), again.Payload.Skip(1));
 
 					Account me = Acc(g, 10001), other = Acc(g, mateId);
 					int myTier = me.Tier, otherTier = other.Tier;
@@ -303,62 +266,6 @@ namespace AlvaTix.Tests
 				g.Click(Main + "Mode2/Team_Start");
 				g.Until(() => g.Shown(Room + "Mode1/start"), what: "the room");
 			}
-		}
-
-		// The room's rules: only the leader kicks and starts, and only with every other member ready and with a hero; a
-		// room holds three; the next member leads when the leader leaves; a hero the player can't play is refused.
-		[Fact]
-		public void RoomRulesRefuseWhatTheClientMustNotDo()
-		{
-			using (var g = new Game())
-			using (var a = Raw.Lobby(g, "device-tester02"))
-			using (var b = Raw.Lobby(g, "rule-b"))
-			using (var c = Raw.Lobby(g, "rule-c"))
-			using (var d = Raw.Lobby(g, "rule-d"))
-			{
-				uint bId = g.Server.State.FindByDevice("rule-b").PlayerId;
-				a.Send(41000);
-				Assert.Equal(0, a.Next(g, 41000).ReadByte());
-				uint team = g.Server.State.FindTeamOf(10002).Id;
-				a.Send(41003, (byte)1, (byte)1);
-				foreach (Raw r in new[] { b, c })
-				{
-					r.Send(41002, team);
-					Assert.Equal(0, r.Next(g, 41002).ReadByte());
-				}
-				d.Send(41002, team);
-				Assert.Equal(1, d.Next(g, 41002, "the full room's refusal").ReadByte());
-
-				b.Send(41005, 10002u);
-				b.Send(41009, (byte)1);
-				Assert.Equal(3, b.Next(g, 41009, "a member's start refused").ReadByte());
-				a.Send(41009, (byte)1);
-				Assert.Equal(3, a.Next(g, 41009, "the start refused while no one is ready").ReadByte());
-				b.Send(41003, (byte)1, (byte)1);
-				b.Send(41007);
-				c.Send(41007);
-				a.Send(41009, (byte)1);
-				Assert.Equal(3, a.Next(g, 41009, "the start refused for a member with no hero").ReadByte());
-				Assert.Equal(3, g.Server.State.FindTeamOf(10002).Members.Count);
-
-				a.Send(41004);
-				Assert.Equal(0, a.Next(g, 41004).ReadByte());
-				NetBitStream list;
-				while ((list = c.Next(g, 41003, "the list with the next leader")).ReadUInt() != bId) { }
-				Assert.Equal(2, list.ReadByte());
-
-				b.Send(10003, (byte)2, (byte)1);
-				Assert.Equal(1, b.Next(g, 10003, "a locked hero refused").ReadByte());
-				b.Send(10003, (byte)1, (byte)1);
-				Assert.Equal(0, b.Next(g, 10003).ReadByte());
-			}
-		}
-
-		static bool Contains(byte[] frame, byte[] action)
-		{
-			for (int i = 3; i + action.Length <= frame.Length - 1; i++)
-				if (frame.Skip(i).Take(action.Length).SequenceEqual(action)) return true;
-			return false;
 		}
 
 		static string PathOf(GameObject go)

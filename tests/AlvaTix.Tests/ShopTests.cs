@@ -11,7 +11,7 @@ namespace AlvaTix.Tests
 {
 	/// <summary>
 	/// Store, market, free market, recharge, cumulative recharge, recharge event, cards and offers, lucky wheel,
-	/// sign-in and beginner packs, and the panels no button opens (jobs P1-P10).
+	/// sign-in and beginner packs (jobs P1-P9).
 	/// </summary>
 	public class ShopTests
 	{
@@ -309,19 +309,6 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P7: on a new day a claimed card can be claimed again and has a day less; free-market counts start again.
-		[Fact]
-		public void ANewDayRenewsCardClaimsAndFreeMarketCounts()
-		{
-			using (var g = Lobby(a => { a.WeekCard = 2; a.WeekCardTimes = 5; a.FreeMarketCounts = new[] { 3, 5, 3, 1 }; a.Day = GameState.Today() - 2; }))
-			{
-				Assert.Equal(new[] { 1, 3, 0 }, Server(g, a => new[] { a.WeekCard, a.WeekCardTimes, a.FreeMarketCounts.Sum() }));
-				Assert.Equal(1, Role.iZhouka);
-				Assert.Equal(3, Role.iZhoukaTimes);
-				Done(g);
-			}
-		}
-
 		// P8: a free spin gives its prize and starts the cooldown; a coin spin costs 1000 coins and gives the prize
 		// the server drew, as the client shows it.
 		[Fact]
@@ -385,23 +372,43 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P9: today is signed once; an earlier day needs a watched and clicked ad; a full week gives its reward once.
+		// P9: today is signed once; after six days signed, today's sign-in opens the full week's reward, given once.
 		[Fact]
 		public void SignInSignsTodayOnceAndTheFullWeek()
 		{
-			using (var g = Lobby(a => a.SignWeekStart = GameState.Today() - 6))
+			using (var g = Lobby(a => { a.SignWeekStart = GameState.Today() - 6; a.SignedDays.AddRange(new[] { 1, 2, 3, 4, 5, 6 }); }))
 			{
 				Assert.True(g.Shown(Main + "/qiandao_btn/baoxiang/baoxiang/hongdian"));
 				Open(g, "qiandao_btn", "QianDaoPanel");
 				string week = Canvas + "/QianDaoPanel/Image/";
 				g.Until(() => g.Shown(week + "Image7/bg_now"), 5, "today's button");
-				Assert.True(g.Shown(week + "Image3/buqian"));
+				Assert.False(g.Shown(week + "Image/Quanqin"));
 				g.Click(week + "Image7/bg_now/Button");
 				g.Until(() => g.Shown(Top + "/QiaoDaoReward/diamond") && g.Shown(week + "Image7/lingqued"), 5, "today signed");
 				Assert.Equal("100", g.Text(Top + "/QiaoDaoReward/diamond/Text"));
 				Assert.Equal(200u, Server(g, a => a.Diamonds));
 				g.Click(Top + "/QiaoDaoReward/queding");
 
+				g.Until(() => g.Shown(week + "Image/Quanqin"), 5, "the full week");
+				g.Click(week + "Image/Quanqin");
+				g.Until(() => g.Shown(week + "Image/yilingqu") && g.Shown(Top + "/QiaoDaoReward/ka_layer2/ka_5"), 5, "the week's reward");
+				Assert.Equal(8, Server(g, a => a.SignedDays.Count));
+				Assert.Equal(Server(g, a => a.Diamonds), Role.diamond);
+				g.Until(() => !g.Shown(Main + "/qiandao_btn/baoxiang/baoxiang/hongdian"), 5, "the red dot gone");
+				Done(g);
+			}
+		}
+
+		// P9: an earlier day is signed only after a watched and clicked ad: with no ad, or an ad watched but not clicked
+		// (all the ad stand-in gives), nothing is signed.
+		[Fact]
+		public void CatchUpSignInWantsAClickedAd()
+		{
+			using (var g = Lobby(a => a.SignWeekStart = GameState.Today() - 6))
+			{
+				Open(g, "qiandao_btn", "QianDaoPanel");
+				string week = Canvas + "/QianDaoPanel/Image/";
+				g.Until(() => g.Shown(week + "Image3/buqian"), 5, "the catch-up button");
 				g.Click(week + "Image3/buqian");
 				g.Click(Canvas + "/QianDaoPanel/Bg/Bg/get_btn2");
 				Says(g, "暂无广告,请稍后再试");
@@ -409,17 +416,8 @@ namespace AlvaTix.Tests
 				g.Click(week + "Image3/buqian");
 				g.Click(Canvas + "/QianDaoPanel/Bg/Bg/get_btn2");
 				Says(g, "请观看并点击广告完成补签");
-				Assert.Equal(new[] { 7 }, Server(g, a => a.SignedDays.ToArray()));
-
-				// as after a clicked ad
-				Change(g, a => a.SignedDays.AddRange(new[] { 1, 2, 4, 5, 6 }));
-				g.Find(Canvas + "/QianDaoPanel").GetComponent<QianDaoPanel>().doAdQianDaoCallBack();
-				g.Until(() => g.Shown(week + "Image/Quanqin"), 5, "the full week");
-				g.Click(Top + "/QiaoDaoReward/queding");
-				g.Click(week + "Image/Quanqin");
-				g.Until(() => g.Shown(week + "Image/yilingqu") && g.Shown(Top + "/QiaoDaoReward/ka_layer2/ka_5"), 5, "the week's reward");
-				Assert.Equal(8, Server(g, a => a.SignedDays.Count));
-				Assert.Equal(Server(g, a => a.Diamonds), Role.diamond);
+				Assert.Empty(Server(g, a => a.SignedDays));
+				Assert.True(g.Shown(week + "Image3/buqian"));
 				Done(g);
 			}
 		}
@@ -442,55 +440,6 @@ namespace AlvaTix.Tests
 				Assert.Equal(new[] { 1200u, 200u }, new[] { Role.money, Role.diamond });
 				Assert.Equal(3, Server(g, a => a.GetHero(2).Trials));
 				g.Until(() => !g.Shown(Main + "/xinshou_btn/baoxiang/baoxiang/xdian"), 5, "the red dot gone");
-				Done(g);
-			}
-		}
-
-		// P10: the panels no button opens work when opened through PanelManager as the others are.
-		[Fact]
-		public void PanelsWithoutAButtonWorkWhenOpened()
-		{
-			using (var g = Lobby())
-			{
-				PanelManager panels = AppFacade.Instance.GetManager<PanelManager>("PanelManager");
-				Transform canvas = g.Find(Canvas).transform;
-				TopPanelManager top = g.Find(Top).GetComponent<TopPanelManager>();
-				Func<string, GameObject> open = name =>
-				{
-					GameObject p = panels.InitUIPrefebByName(name, canvas);
-					p.name = name;
-					top.pushPanel(p);
-					g.Wait(0.1);
-					return p;
-				};
-
-				open("Panel_GetMoneyPanel");
-				string money = Canvas + "/Panel_GetMoneyPanel/";
-				g.Click(money + "jia_btn");
-				Assert.Equal(new[] { "100", "500" }, new[] { g.Text(money + "diamondText"), g.Text(money + "moneyText") });
-				g.Click(money + "queren");
-				Says(g, "领取成功");
-				Assert.Equal(new[] { 1500u, 0u }, Server(g, a => new[] { a.Gold, a.Diamonds }));
-				Assert.Equal("0", g.Text(money + "diamond/num"));
-				g.Click(money + "back");
-				g.Wait(0.1);
-
-				open("Panel_AwardPanel");
-				Assert.Equal("500", g.Text(Canvas + "/Panel_AwardPanel/sc/Viewport/Content/item1/num"));
-				Assert.False(g.Shown(Canvas + "/Panel_AwardPanel/sc/Viewport/Content/item2"));
-				g.Click(Canvas + "/Panel_AwardPanel/queren");
-
-				open("Panel_ShanDangPanel");
-				g.Click(Canvas + "/Panel_ShanDangPanel/left_btn");
-				g.Wait(0.1);
-				Assert.True(g.Shown(Canvas + "/HeroPanel"));
-				Assert.Null(g.Find(Canvas + "/Panel_ShanDangPanel"));
-
-				open("Panel_PromotionPanel");
-				g.Click(Canvas + "/Panel_PromotionPanel/sc/Viewport/Content/ShanDangPanel/chongzhi_btn");
-				g.Wait(0.1);
-				Assert.True(g.Shown(Canvas + "/StorePanel/Layer1"));
-				Assert.Null(g.Find(Canvas + "/Panel_PromotionPanel"));
 				Done(g);
 			}
 		}

@@ -26,11 +26,14 @@ namespace AlvaTix.Tests
 		const string Info = Canvas + "PlayerInfoManager/";
 
 		// S1: the newest mail is shown first; claiming pays its awards (balance in the lobby), a mail without awards has
-		// no button, the server refuses a second claim, and the lobby's mail dot goes once every award is taken.
+		// no button, the claim of a mail claimed already (on another device, after this list came) is refused, and the
+		// lobby's mail dot goes once every award is taken.
 		[Fact]
 		public void MailClaimPaysOnceAndRefusesTheSecondClaim()
 		{
-			using (var g = Lobby())
+			var old = new server::AlvaTix.Server.Mail { Id = 4, Time = 1735400000, Title = "补偿" };
+			old.Awards.Add(new server::AlvaTix.Server.MailAward { Type = 1, Num = 100 });
+			using (var g = Lobby(a => a.Mails.Add(old)))
 			{
 				Account me = Me(g);
 				g.Until(() => g.Shown(Main + "mail_btn/hongdian"), what: "the mail dot");
@@ -53,8 +56,11 @@ namespace AlvaTix.Tests
 				Assert.Equal("服务器维护已完成，感谢耐心等待。", g.Text(Mail + "letterText"));
 				Assert.False(g.Shown(Mail + "getAward_btn") || g.Shown(Mail + "getFinish_btn"));
 
-				g.Find(Canvas + "MailPanel").GetComponent<MailManager>().SendGetMailAwardToSer(1);
+				lock (g.Server.State) me.Mails.Find(m => m.Id == 4).Claimed = true;
+				g.Click(list + "Toggle4");
+				g.Click(Mail + "getAward_btn");
 				Assert.Equal("领取失败", Toast(g));
+				Assert.True(g.Shown(Mail + "getAward_btn"));
 				Assert.Equal(1500u, me.Gold);
 
 				Assert.True(g.Shown(Main + "mail_btn/hongdian"));
@@ -89,11 +95,12 @@ namespace AlvaTix.Tests
 		}
 
 		// S2: the VIP button (shown when there are no ads) pays ×2 with a weekly card; a watched ad pays ×3 and closes the
-		// popup itself (TopPanelManager looked for a wrong name); the server refuses a claimed and an unfinished mission.
+		// popup itself (TopPanelManager looked for a wrong name); the server refuses a mission the list still offers that
+		// was claimed (on another device) or is no longer done (a new day).
 		[Fact]
 		public void MissionClaimByVipOrAdMultipliesAndServerRefusesTheRest()
 		{
-			using (var g = Lobby(a => a.WeekCard = 1))
+			using (var g = Lobby(a => { a.WeekCard = 1; a.GetMission(5).Done = 1; }))
 			{
 				Account me = Me(g);
 				Contans.hasGameAndMissionAd = false;
@@ -111,20 +118,26 @@ namespace AlvaTix.Tests
 				g.Until(() => g.Shown(Award + "Mode2/getmoney_btn2"), what: "the ad offer");
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("暂无广告,请稍后再试", Toast(g));
-				TopPanelManager top = g.Find(Canvas + "TopPanel").GetComponent<TopPanelManager>();
-				top.AdCallBack(6);
-				top.AdCallBack(5);
-				Host.Step();
-				Assert.Null(g.Find(Canvas + "AdAwardMoneyPanel"));
+				FenvaDex.Union.SDK.PlayNextAdForTest();
+				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("领取成功，获得300金币", Toast(g));
+				Assert.Null(g.Find(Canvas + "AdAwardMoneyPanel"));
 				Assert.Equal(1500u, me.Gold);
 
-				MissionManager missions = g.Find(Canvas + "MissionPanel").GetComponent<MissionManager>();
-				missions.SendMissionAwardTouSer(1);
-				Assert.Equal("已领取", Toast(g));
-				missions.iMissionId = 2;
-				missions.SendMissionAwardTouSer(1);
-				Assert.Equal("您还未完成该任务", Toast(g));
+				g.Until(() => MissionRow(g, 16) == null && g.Find(Top + "Loading") == null, what: "the list without mission 16");
+				Func<int, string> claim = id =>
+				{
+					ClickMission(g, id, "getAward_btn");
+					g.Until(() => g.Shown(Award + "queding1"), what: "the reward popup");
+					g.Click(Award + "queding1");
+					return Toast(g);
+				};
+				lock (g.Server.State) me.GetMission(11).Claimed = true;
+				Assert.Equal("已领取", claim(11));
+				g.Until(() => MissionRow(g, 11) == null && g.Find(Top + "Loading") == null, what: "the list without mission 11");
+				Assert.Null(g.Find(Canvas + "AdAwardMoneyPanel"));
+				lock (g.Server.State) me.GetMission(5).Done = 0;
+				Assert.Equal("您还未完成该任务", claim(5));
 				Assert.Equal(1500u, me.Gold);
 			}
 		}
@@ -234,47 +247,47 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S10: at a match's end the server moves the tier and pushes 46012: the tier panel shows the rise and the gold; its
-		// button offers the ad, and a watched ad pays the match gold again ×6 in all.
+		// S10: a match run to its end (a local one, on the engine's simulated time) reports its result; the server moves
+		// the tier and pushes 46012: the tier panel shows the change and the match gold; its button offers the ad, and a
+		// watched ad pays the match gold again ×6 in all.
 		[Fact]
 		public void TierChangeAfterMatchShowsPanelAndDoublesByAd()
 		{
-			using (var g = Lobby())
+			using (var g = Lobby(a => a.Tier = 5))
 			{
 				Account me = Me(g);
-				NetBitStream result = new NetBitStream();
-				result.BeginWrite(MessageIdentifiers.MessageHeader.SOLO_GAME_RESULT);
-				result.WriteByte(1);
-				result.WriteByte(1);
-				result.WriteUShort(4);
-				result.WriteUShort(2);
-				result.WriteUShort(1);
-				result.WriteByte(1);
-				AppFacade.netMgr.Send(result);
+				g.Click(Main + "Mode2/Team_Start");
+				g.Until(() => g.Shown(Canvas + "TeamGamePanel/Mode1/start"), what: "the team room");
+				g.Click(Canvas + "TeamGamePanel/Mode1/start");
+				// the solo match of a player new to ranked games: local frames, stepped without waiting to the timer's end
+				for (int i = 0; i < 40000 && !g.Shown("OtherPanel/bg/quit"); i++) Host.Step();
+				Assert.True(g.Shown("OtherPanel/bg/quit"), "the podium at the timer's end");
+				bool won = GameObject.Find("MainGame").GetComponent<MainGameManager>().m_fight.teamRank == 1;
+				uint gold = won ? 100u : 50u;
+				g.Click("OtherPanel/bg/quit");
 				g.Until(() => g.Shown(Canvas + "LevelUpPanel/queding1"), what: "the tier panel");
-				Assert.Equal("段位提升", g.Text(Canvas + "LevelUpPanel/chouduan/Text"));
-				Assert.Equal("青铜 III", g.Text(Canvas + "LevelUpPanel/lvTxt"));
-				Assert.Equal("+100", g.Text(Canvas + "LevelUpPanel/money/num"));
-				Assert.Equal(1, me.Tier);
-				Assert.Equal("1100", g.Text(Main + "money/num"));
+				Assert.Equal(won ? "段位提升" : "段位降低", g.Text(Canvas + "LevelUpPanel/chouduan/Text"));
+				Assert.Equal("青铜 II", g.Text(Canvas + "LevelUpPanel/lvTxt"));
+				Assert.Equal("+" + gold, g.Text(Canvas + "LevelUpPanel/money/num"));
+				Assert.Equal(won ? 6 : 4, me.Tier);
+				Assert.Equal((1000 + gold).ToString(), g.Text(Main + "money/num"));
 				Assert.Equal(3, me.History.Count);
 
 				g.Click(Canvas + "LevelUpPanel/queding1");
 				g.Until(() => g.Shown(Award + "Mode2/getmoney_btn2"), what: "the ad offer");
-				Assert.Equal("100", g.Text(Award + "money/num"));
+				Assert.Equal(gold.ToString(), g.Text(Award + "money/num"));
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("暂无广告,请稍后再试", Toast(g));
-				TopPanelManager top = g.Find(Canvas + "TopPanel").GetComponent<TopPanelManager>();
-				top.AdCallBack(6);
-				top.AdCallBack(5);
-				Assert.Equal("额外获得金币500", Toast(g));
-				Assert.Equal(1600u, me.Gold);
+				FenvaDex.Union.SDK.PlayNextAdForTest();
+				g.Click(Award + "Mode2/getmoney_btn2");
+				Assert.Equal("额外获得金币" + gold * 5, Toast(g));
+				Assert.Equal(1000 + gold * 6, me.Gold);
 				Assert.Null(g.Find(Canvas + "AdAwardMoneyPanel"));
 			}
 		}
 
-		// S11: the profile shows name and id; a new name and avatar are taken; the tier tab browses the season rewards; the
-		// history tab lists the matches, newest first.
+		// S11: the profile shows name and id; an empty name is stopped by the client; a new name and avatar are taken; the
+		// tier tab browses the season rewards; the history tab lists the matches, newest first.
 		[Fact]
 		public void ProfileChangesNameAndAvatarAndShowsTiersAndHistory()
 		{
@@ -286,6 +299,10 @@ namespace AlvaTix.Tests
 				Assert.Equal("玩家ID: " + me.PlayerId, g.Text(Info + "Layer1/ID"));
 
 				g.Click(Info + "Layer1/chgName");
+				g.Type(Info + "chgName/xx/xx", "");
+				g.Click(Info + "chgName/xx/sure");
+				Assert.Equal("请输入游戏名", Toast(g));
+				Assert.True(g.Shown(Info + "chgName"));
 				g.Type(Info + "chgName/xx/xx", "新的名字");
 				g.Click(Info + "chgName/xx/sure");
 				Assert.Equal("修改成功", Toast(g));
@@ -315,28 +332,6 @@ namespace AlvaTix.Tests
 				Assert.Equal("失败", newest.Find("win").GetComponent<Text>().text);
 				Assert.Equal("击杀:2", newest.Find("kill").GetComponent<Text>().text);
 				Assert.Equal("胜利", g.Find(his).transform.GetChild(1).Find("win").GetComponent<Text>().text);
-			}
-		}
-
-		// S11: an empty name is stopped by the client; a taken name and one with a banned word are refused by the server.
-		[Theory]
-		[InlineData("", "请输入游戏名")]
-		[InlineData("测试员一号", "该玩家名已存在")]
-		[InlineData("我是GM", "该玩家名存在屏蔽字")]
-		public void ProfileNameRefusals(string name, string toast)
-		{
-			using (var g = Lobby())
-			{
-				Account me = Me(g);
-				string before = me.Nickname;
-				g.Click(Main + "name");
-				g.Click(Info + "Layer1/chgName");
-				g.Type(Info + "chgName/xx/xx", name);
-				g.Click(Info + "chgName/xx/sure");
-				Assert.Equal(toast, Toast(g));
-				Assert.Equal(before, me.Nickname);
-				Assert.Equal(before, g.Text(Info + "Layer1/name"));
-				Assert.True(g.Shown(Info + "chgName"));
 			}
 		}
 
