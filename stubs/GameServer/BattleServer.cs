@@ -119,7 +119,6 @@ namespace AlvaTix.Server
                 case MessageHeader.SHUIJING_BOOM:
                     if (match != null && !match.Ended)
                     {
-                        match.BoomFrame = match.Frames.Count;
                         End(match);
                     }
                     break;

@@ -86,8 +86,6 @@ namespace AlvaTix.Server
         public long EndMs;
         /// <summary>The results are in the accounts (or were given up on); the players are free.</summary>
         public bool Finished;
-        /// <summary>Frame at which a client reported a team at 1000 trophies (SHUIJING_BOOM); 0 none.</summary>
-        public int BoomFrame;
         /// <summary>The last SEND_VALINFO: trophies of teams 1-3 and its frame.</summary>
         public int[] TeamScores = new int[3];
         public int ValFrame;

@@ -68,16 +68,8 @@ namespace FenvaDex.Union
 	public class AdSlot
 	{
 		internal string codeId;
-		internal bool supportDeepLink;
-		internal int imageWidth;
-		internal int imageHeight;
-		internal float expressWidth;
-		internal float expressHeight;
 		internal string rewardName;
 		internal int rewardAmount;
-		internal string userId;
-		internal string mediaExtra;
-		internal AdOrientation orientation;
 
 		public class Builder
 		{
@@ -91,21 +83,16 @@ namespace FenvaDex.Union
 
 			public Builder SetSupportDeepLink(bool support)
 			{
-				slot.supportDeepLink = support;
 				return this;
 			}
 
 			public Builder SetImageAcceptedSize(int width, int height)
 			{
-				slot.imageWidth = width;
-				slot.imageHeight = height;
 				return this;
 			}
 
 			public Builder SetExpressViewAcceptedSize(float width, float height)
 			{
-				slot.expressWidth = width;
-				slot.expressHeight = height;
 				return this;
 			}
 
@@ -123,19 +110,16 @@ namespace FenvaDex.Union
 
 			public Builder SetUserID(string userId)
 			{
-				slot.userId = userId;
 				return this;
 			}
 
 			public Builder SetMediaExtra(string extra)
 			{
-				slot.mediaExtra = extra;
 				return this;
 			}
 
 			public Builder SetOrientation(AdOrientation orientation)
 			{
-				slot.orientation = orientation;
 				return this;
 			}
 
@@ -200,8 +184,6 @@ namespace FenvaDex.Union
 
 		void OnRewardVideoAdLoad(RewardVideoAd ad);
 
-		void OnExpressRewardVideoAdLoad(ExpressRewardVideoAd ad);
-
 		void OnRewardVideoCached();
 	}
 
@@ -209,13 +191,9 @@ namespace FenvaDex.Union
 	{
 		void OnAdShow();
 
-		void OnAdVideoBarClick();
-
 		void OnAdClose();
 
 		void OnVideoComplete();
-
-		void OnVideoError();
 
 		void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName);
 	}

@@ -20,11 +20,8 @@ namespace IFix.Core
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class IDTagAttribute : Attribute
 	{
-		public readonly int Id;
-
 		public IDTagAttribute(int id)
 		{
-			Id = id;
 		}
 	}
 }
@@ -56,10 +53,6 @@ namespace IFix
 	// object). None is ever handed out, since no method is patched.
 	public sealed class ILFixDynamicMethodWrapper
 	{
-		private ILFixDynamicMethodWrapper()
-		{
-		}
-
 		public void __Gen_Wrap_1(object P0)
 		{
 			throw NoPatch();

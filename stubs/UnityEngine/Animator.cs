@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator, AnimatorStateInfo, Animation. No clips run; the states played and the parameters set are kept.
+// Stand-in for the Unity engine: Animator, AnimatorStateInfo, Animation. No clips run; the states played and the bool and float parameters set are kept.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		[System.NonSerialized] Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		[System.NonSerialized] Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		[System.NonSerialized] Dictionary<string, int> m_Ints = new Dictionary<string, int>();
-		[System.NonSerialized] Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
 		// per layer: the state last played and where in it
 		[System.NonSerialized] Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
 
@@ -63,8 +61,8 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public void SetInteger(string name, int value) { m_Ints[name] = value; }
-		public void SetLayerWeight(int layerIndex, float weight) { m_LayerWeights[layerIndex] = weight; }
+		public void SetInteger(string name, int value) { }
+		public void SetLayerWeight(int layerIndex, float weight) { }
 
 		public bool GetBool(string name)
 		{
@@ -77,40 +75,18 @@ namespace UnityEngine
 			float v;
 			return m_Floats.TryGetValue(name, out v) ? v : 0F;
 		}
-
-		public int GetInteger(string name)
-		{
-			int v;
-			return m_Ints.TryGetValue(name, out v) ? v : 0;
-		}
-
-		// layer 0 weighs 1, the others 0 until set
-		public float GetLayerWeight(int layerIndex)
-		{
-			float v;
-			return m_LayerWeights.TryGetValue(layerIndex, out v) ? v : (layerIndex == 0 ? 1F : 0F);
-		}
 	}
 
-	// The legacy animation component: plays its default clip. No clip runs, so it plays until Stop.
+	// The legacy animation component: no clip runs, so playing and stopping change nothing.
 	public class Animation : Behaviour
 	{
-		[System.NonSerialized] bool m_Playing;
-
-		public bool isPlaying
-		{
-			get { return m_Playing; }
-		}
-
 		public bool Play()
 		{
-			m_Playing = true;
 			return true;
 		}
 
 		public void Stop()
 		{
-			m_Playing = false;
 		}
 	}
 }

@@ -6,15 +6,8 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17,
 	}
 
 	public static class Application
@@ -38,16 +31,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform
 		{
 			get { return RuntimePlatform.Android; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
-		public static string version
-		{
-			get { return "1.0"; }
 		}
 
 		public static int targetFrameRate { get; set; } = -1;

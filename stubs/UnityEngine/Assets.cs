@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: the art assets src/ handles (Sprite, Texture, Texture2D, Material, CombineInstance). The art itself is missing: blank assets keep what is set on them.
-using System.Collections.Generic;
+// Stand-in for the Unity engine: the art assets src/ handles (Sprite, Texture, Texture2D, Material, CombineInstance). The art itself is missing: the assets are blank.
 using System.IO;
 using System.IO.Compression;
 
@@ -11,8 +10,6 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get { return 0; } }
-		public virtual int height { get { return 0; } }
 	}
 
 	public enum TextureFormat
@@ -36,9 +33,6 @@ namespace UnityEngine
 			m_Height = height;
 			m_Pixels = new Color32[width * height];
 		}
-
-		public override int width { get { return m_Width; } }
-		public override int height { get { return m_Height; } }
 
 		// Copies the screen area into the texture at (destX, destY). Nothing is drawn here, so the screen is black.
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -119,34 +113,12 @@ namespace UnityEngine
 		}
 	}
 
-	// Keeps the shader properties set on it; nothing is drawn.
+	// Nothing is drawn, so the shader properties set on it change nothing.
 	public class Material : Object
 	{
-		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-
-		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public void SetColor(string name, Color value) { m_Colors[name] = value; }
-		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-
-		public float GetFloat(string name)
-		{
-			float v;
-			return m_Floats.TryGetValue(name, out v) ? v : 0F;
-		}
-
-		public Color GetColor(string name)
-		{
-			Color v;
-			return m_Colors.TryGetValue(name, out v) ? v : new Color(0F, 0F, 0F, 0F);
-		}
-
-		public Texture GetTexture(string name)
-		{
-			Texture v;
-			return m_Textures.TryGetValue(name, out v) ? v : null;
-		}
+		public void SetFloat(string name, float value) { }
+		public void SetColor(string name, Color value) { }
+		public void SetTexture(string name, Texture value) { }
 	}
 
 	// a mesh part to combine (only named by DragonBones' types here)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the script attributes (SerializeField is honoured by Instantiate; the others only mark the code).
+// Stand-in for the Unity engine: the script attribute SerializeField (honoured by Instantiate).
 using System;
 
 namespace UnityEngine
@@ -6,74 +6,5 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : Attribute
-	{
-		public readonly string header;
-
-		public HeaderAttribute(string header)
-		{
-			this.header = header;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public readonly float min;
-		public readonly float max;
-
-		public RangeAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute
-	{
-		public readonly string tooltip;
-
-		public TooltipAttribute(string tooltip)
-		{
-			this.tooltip = tooltip;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-
-		public RequireComponent(Type requiredComponent)
-		{
-			m_Type0 = requiredComponent;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName)
-		{
-		}
 	}
 }

@@ -3,9 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		public float orthographicSize = 5f;
-
 		static Camera s_Main;
 
 		// the Camera on the active object tagged MainCamera, else on the active object named "Main Camera"
@@ -34,11 +31,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return position;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			return position;
 		}

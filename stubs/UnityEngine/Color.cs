@@ -32,15 +32,6 @@ namespace UnityEngine
 		public static Color yellow { get { return new Color(1F, 0.92156863F, 0.015686275F, 1F); } }
 		public static Color grey { get { return new Color(0.5F, 0.5F, 0.5F, 1F); } }
 
-		// Unity compares colors as 4-vectors: nearly equal counts as equal.
-		public static bool operator ==(Color lhs, Color rhs)
-		{
-			float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
-			return dr * dr + dg * dg + db * db + da * da < 1e-10F;
-		}
-
-		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
-
 		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
 		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }

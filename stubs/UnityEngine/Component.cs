@@ -35,39 +35,14 @@ namespace UnityEngine
 			return m_GameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return m_GameObject.GetComponents<T>();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return m_GameObject.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_GameObject.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return m_GameObject.GetComponentInParent<T>();
 		}
 	}
 
@@ -106,10 +81,9 @@ namespace UnityEngine
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
-			return Runtime.StartCoroutine(this, routine, null);
+			return Runtime.StartCoroutine(this, routine);
 		}
 
-		// by name, so StopCoroutine(methodName) can stop it
 		public Coroutine StartCoroutine(string methodName)
 		{
 			var m = Runtime.FindMethod(GetType(), methodName, 0);
@@ -119,27 +93,7 @@ namespace UnityEngine
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)Runtime.Call(this, m, null);
-			return Runtime.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Runtime.StopCoroutines(this, c => c.m_Routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Runtime.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Runtime.StopCoroutines(this, c => c.m_MethodName == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Runtime.StopCoroutines(this, c => true);
+			return Runtime.StartCoroutine(this, routine);
 		}
 
 		public void Invoke(string methodName, float time)
@@ -152,29 +106,9 @@ namespace UnityEngine
 			Runtime.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke()
-		{
-			Runtime.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Runtime.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Runtime.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Runtime.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

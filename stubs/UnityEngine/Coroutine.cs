@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Coroutine and the yield instructions (WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, AsyncOperation).
+// Stand-in for the Unity engine: Coroutine and the yield instructions (WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation).
 using System;
 using System.Collections;
 
@@ -19,10 +19,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 
@@ -63,17 +59,14 @@ namespace UnityEngine
 		}
 
 		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { Frame, FixedUpdate, EndOfFrame }
+		internal enum Wait { Frame, EndOfFrame }
 
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;
-		internal readonly string m_MethodName;
 		internal bool m_Done;
 
 		Wait m_Phase;
@@ -81,11 +74,10 @@ namespace UnityEngine
 		double m_Until;       // WaitForSeconds: game time to wait for
 		Func<bool> m_Until2;  // AsyncOperation, WWW, nested routine: resumes when true
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
 			m_Routine = routine;
-			m_MethodName = methodName;
 		}
 
 		internal void SetWait(object y)
@@ -98,8 +90,6 @@ namespace UnityEngine
 				m_Until = Runtime.time + w.m_Seconds;
 			else if (y is WaitForEndOfFrame)
 				m_Phase = Wait.EndOfFrame;
-			else if (y is WaitForFixedUpdate)
-				m_Phase = Wait.FixedUpdate;
 			else if (y is AsyncOperation op)
 				m_Until2 = () => op.isDone;
 			else if (y is Coroutine other)
@@ -108,7 +98,7 @@ namespace UnityEngine
 				m_Until2 = () => !custom.keepWaiting;
 			else if (y is IEnumerator nested)
 			{
-				Coroutine child = Runtime.StartCoroutine(m_Owner, nested, null);
+				Coroutine child = Runtime.StartCoroutine(m_Owner, nested);
 				m_Until2 = () => child == null || child.m_Done;
 			}
 		}

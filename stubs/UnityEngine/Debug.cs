@@ -6,7 +6,6 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4,
@@ -40,29 +39,14 @@ namespace UnityEngine
 			unityLogger.Log(LogType.Log, message);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			unityLogger.Log(LogType.Log, string.Format(format, args));
-		}
-
 		public static void LogWarning(object message)
 		{
 			unityLogger.Log(LogType.Warning, message);
 		}
 
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			unityLogger.Log(LogType.Warning, string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			unityLogger.Log(LogType.Error, message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			unityLogger.Log(LogType.Error, string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception)

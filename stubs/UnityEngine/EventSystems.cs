@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
 	// the scene's event system; the host plays its part (Host.Click/Press/Release)
 	public class EventSystem : MonoBehaviour
 	{
-		public static EventSystem current { get; set; }
+		public static EventSystem current { get; }
 	}
 
 	public class BaseEventData
@@ -43,16 +43,13 @@ namespace UnityEngine.EventSystems
 		public enum InputButton
 		{
 			Left = 0,
-			Right = 1,
-			Middle = 2,
 		}
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 		}
 
-		public GameObject pointerPress { get; set; }
 		public Vector2 position { get; set; }
-		public InputButton button { get; set; }
+		public InputButton button { get; }
 	}
 }

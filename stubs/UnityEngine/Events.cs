@@ -18,18 +18,6 @@ namespace UnityEngine.Events
 			if (d != null)
 				m_Listeners.Add(d);
 		}
-
-		protected void Remove(Delegate d)
-		{
-			int i = m_Listeners.LastIndexOf(d);
-			if (i >= 0)
-				m_Listeners.RemoveAt(i);
-		}
-
-		public void RemoveAllListeners()
-		{
-			m_Listeners.Clear();
-		}
 	}
 
 	[Serializable]
@@ -38,11 +26,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			Remove(call);
 		}
 
 		public void Invoke()
@@ -58,11 +41,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Remove(call);
 		}
 
 		public void Invoke(T0 arg0)

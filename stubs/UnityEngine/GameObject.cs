@@ -16,19 +16,8 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
-			Runtime.EnterScene(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 			Runtime.EnterScene(this);
 		}
 
@@ -83,11 +72,6 @@ namespace UnityEngine
 			bool was = activeInHierarchy;
 			m_ActiveSelf = value;
 			Runtime.ActiveChanged(this, was);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -146,19 +130,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			if (all.Length > 0)
-				return all[0];
-			return (T)(object)GetComponent(typeof(T));
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
@@ -185,25 +156,7 @@ namespace UnityEngine
 				CollectInChildren(child, includeInactive, list);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				foreach (Component c in t.m_GameObject.m_Components)
-				{
-					if (!c.m_Destroyed && c is T x)
-						return x;
-				}
-			}
-			return default(T);
-		}
-
 		// Calls the method of that name on every script of this object (native callbacks arrive this way).
-		public void SendMessage(string methodName)
-		{
-			Send(methodName, false, null);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			Send(methodName, true, value);
@@ -245,11 +198,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
 		}
 	}
 }

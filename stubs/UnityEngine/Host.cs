@@ -79,7 +79,6 @@ namespace UnityEngine
 				return;
 			}
 			var data = new PointerEventData(EventSystem.current);
-			data.pointerPress = go;
 			for (Transform t = go.transform; (object)t != null; t = t.parent)
 			{
 				bool handled = false;
@@ -105,18 +104,13 @@ namespace UnityEngine
 			Console.Error.WriteLine("Host: no " + typeof(T).Name + " on " + go.name + " or its parents");
 		}
 
-		// Seen by Input.GetKey/GetKeyDown/GetKeyUp from the next Step.
+		// Seen by Input.GetKey/GetKeyDown from the next Step.
 		public static void SetKey(KeyCode key, bool down)
 		{
 			if (down)
 				Input.s_Pending.Add(key);
 			else
 				Input.s_Pending.Remove(key);
-		}
-
-		public static int FrameCount
-		{
-			get { return Runtime.frame; }
 		}
 
 		// Application.Quit was called.
@@ -160,7 +154,6 @@ namespace UnityEngine
 		internal static bool inFixed;
 		internal static bool quitRequested;
 		internal static int sceneIndex = -1;
-		internal static string sceneName = "";
 
 		internal static double time
 		{
@@ -196,7 +189,6 @@ namespace UnityEngine
 			inFixed = false;
 			quitRequested = false;
 			sceneIndex = -1;
-			sceneName = "";
 			Input.Reset();
 			PlayerPrefs.Reset();
 			Resources.Reset();
@@ -237,7 +229,6 @@ namespace UnityEngine
 				{
 					fixedSteps++;
 					CallAll("FixedUpdate");
-					ResumeCoroutines(Coroutine.Wait.FixedUpdate);
 				}
 				inFixed = false;
 				RunStarts();
@@ -514,7 +505,7 @@ namespace UnityEngine
 				return;
 			object result = Call(b, m, null);
 			if (result is IEnumerator routine && !b.m_Destroyed && b.gameObject.activeInHierarchy)
-				StartCoroutine(b, routine, null);
+				StartCoroutine(b, routine);
 		}
 
 		// A method by name on the type chain, private ones too; with overloads, the one with `preferredArgs` parameters.
@@ -568,7 +559,7 @@ namespace UnityEngine
 
 		// ---------- coroutines ----------
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -577,7 +568,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(owner, routine, methodName);
+			var c = new Coroutine(owner, routine);
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -641,11 +632,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(e => (object)e.owner == owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => (object)e.owner == owner && (method == null || e.method == method));
 		}
 
 		static void RunInvokes()
@@ -716,8 +702,6 @@ namespace UnityEngine
 					DestroyNow(go);
 			}
 			sceneIndex = index;
-			string fileName = System.IO.Path.GetFileNameWithoutExtension(file);
-			sceneName = fileName.Substring(fileName.IndexOf('-') + 1);
 			List<GameObject> built = ViewLoader.Load(file, true);
 			foreach (GameObject go in built)
 			{

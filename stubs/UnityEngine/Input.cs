@@ -35,24 +35,9 @@ namespace UnityEngine
 			return s_Down.Contains(key) && !s_Previous.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !s_Down.Contains(key) && s_Previous.Contains(key);
-		}
-
 		public static bool GetMouseButton(int button)
 		{
 			return GetKey(KeyCode.Mouse0 + button);
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return GetKeyDown(KeyCode.Mouse0 + button);
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return GetKeyUp(KeyCode.Mouse0 + button);
 		}
 
 		public static Vector3 mousePosition

@@ -103,19 +103,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, false, false, default(Vector3), default(Quaternion));
-		}
-
 		public static Object Instantiate(Object original, Transform parent)
 		{
 			return Cloner.Instantiate(original, parent, false, false, default(Vector3), default(Quaternion));
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, default(Vector3), default(Quaternion));
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -123,34 +113,14 @@ namespace UnityEngine
 			return Cloner.Instantiate(original, null, false, true, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Instantiate((Object)original);
-		}
-
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Instantiate((Object)original, parent);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 	}
 

@@ -24,11 +24,6 @@ namespace UnityEngine
 			get { return !loop && m_State != State.Stopped && elapsed >= duration; }
 		}
 
-		public bool isPlaying
-		{
-			get { return m_State == State.Playing && !Ended; }
-		}
-
 		public bool isStopped
 		{
 			get { return m_State == State.Stopped || Ended; }
@@ -43,12 +38,6 @@ namespace UnityEngine
 				return;
 			m_StartTime = Time.time - m_Elapsed;
 			m_State = State.Playing;
-		}
-
-		public void Stop()
-		{
-			m_State = State.Stopped;
-			m_Elapsed = 0F;
 		}
 
 		// Restarts and runs t seconds at once, then pauses there (Unity's default arguments).

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		// key -> [kind ("int", "float", "string"), value]
+		// key -> [kind ("int", "string"), value]
 		static Dictionary<string, string[]> s_Values;
 
 		internal static void Reset()
@@ -63,22 +63,6 @@ namespace UnityEngine
 			return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v = Get(key, "float");
-			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, "string", value ?? "");
@@ -92,23 +76,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue)
 		{
 			return Get(key, "string") ?? defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 
 		public static void Save()

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 0.000001F;
-
 		public float x;
 		public float y;
 		public float z;
@@ -58,7 +56,6 @@ namespace UnityEngine
 				}
 				return new Vector3(MakePositive(ex * Mathf.Rad2Deg), MakePositive(ey * Mathf.Rad2Deg), MakePositive(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float MakePositive(float deg)
@@ -77,95 +74,6 @@ namespace UnityEngine
 			if (n == 0F)
 				return identity;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-		public static Quaternion Normalize(Quaternion q)
-		{
-			float mag = (float)Math.Sqrt(Dot(q, q));
-			if (mag < Mathf.Epsilon)
-				return identity;
-			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
-		}
-
-		// t is clamped to [0, 1]; takes the short way and normalizes the result.
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0F)
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-
-		// t is clamped to [0, 1]; spherical, the short way.
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float cos = Dot(a, b);
-			if (cos < 0F)
-			{
-				cos = -cos;
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			}
-			if (cos > 0.9995F)
-				return Lerp(a, b, t);
-			double theta = Math.Acos(cos);
-			double sin = Math.Sin(theta);
-			float wa = (float)(Math.Sin((1 - t) * theta) / sin);
-			float wb = (float)(Math.Sin(t * theta) / sin);
-			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		// Turns +z to forward, keeping +y as near to upwards as it can; a zero forward gives identity.
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward.normalized;
-			if (f == Vector3.zero)
-				return identity;
-			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r == Vector3.zero)
-				return FromTo(Vector3.forward, f);
-			Vector3 u = Vector3.Cross(f, r);
-			// rotation matrix columns r, u, f
-			float m00 = r.x, m01 = u.x, m02 = f.x;
-			float m10 = r.y, m11 = u.y, m12 = f.y;
-			float m20 = r.z, m21 = u.z, m22 = f.z;
-			float trace = m00 + m11 + m22;
-			Quaternion q;
-			if (trace > 0F)
-			{
-				float s = (float)Math.Sqrt(trace + 1F) * 2F;
-				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25F * s);
-			}
-			else if (m00 > m11 && m00 > m22)
-			{
-				float s = (float)Math.Sqrt(1F + m00 - m11 - m22) * 2F;
-				q = new Quaternion(0.25F * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-			}
-			else if (m11 > m22)
-			{
-				float s = (float)Math.Sqrt(1F + m11 - m00 - m22) * 2F;
-				q = new Quaternion((m01 + m10) / s, 0.25F * s, (m12 + m21) / s, (m02 - m20) / s);
-			}
-			else
-			{
-				float s = (float)Math.Sqrt(1F + m22 - m00 - m11) * 2F;
-				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25F * s, (m10 - m01) / s);
-			}
-			return Normalize(q);
-		}
-
-		// Shortest rotation from one unit vector to another (used when forward is parallel to up).
-		static Quaternion FromTo(Vector3 from, Vector3 to)
-		{
-			float d = Vector3.Dot(from, to);
-			if (d < -0.999999F)
-				return AngleAxis(180F, Vector3.up);
-			Vector3 c = Vector3.Cross(from, to);
-			return Normalize(new Quaternion(c.x, c.y, c.z, 1F + d));
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -198,10 +106,6 @@ namespace UnityEngine
 			res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1F - (xx + yy)) * point.z;
 			return res;
 		}
-
-		// Unity treats rotations whose dot is nearly 1 as equal.
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 1.0F - kEpsilon; }
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
 		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
 		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }

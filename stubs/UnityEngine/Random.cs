@@ -29,12 +29,6 @@ namespace UnityEngine
 			return s3;
 		}
 
-		// In [0, 1], both ends included.
-		public static float value
-		{
-			get { return (Next() & 0x007FFFFFU) * (1.0F / 8388607.0F); }
-		}
-
 		// max is excluded (when min < max).
 		public static int Range(int min, int max)
 		{
@@ -43,13 +37,6 @@ namespace UnityEngine
 			if (min > max)
 				return min - (int)(Next() % (uint)(min - max));
 			return min;
-		}
-
-		// Both ends included.
-		public static float Range(float min, float max)
-		{
-			float t = value;
-			return min * t + (1.0F - t) * max;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Renderer and its kinds (MeshRenderer, SkinnedMeshRenderer, TrailRenderer). Nothing is drawn; materials keep their properties.
+// Stand-in for the Unity engine: Renderer and its kinds (MeshRenderer, SkinnedMeshRenderer, TrailRenderer). Nothing is drawn.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -17,7 +17,6 @@ namespace UnityEngine
 					m_Material = new Material();
 				return m_Material;
 			}
-			set { m_Material = value; }
 		}
 	}
 

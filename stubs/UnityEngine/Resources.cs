@@ -13,23 +13,13 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this("")
+		public TextAsset() : this(new byte[0])
 		{
-		}
-
-		public TextAsset(string text)
-		{
-			m_Bytes = Encoding.UTF8.GetBytes(text ?? "");
 		}
 
 		internal TextAsset(byte[] bytes)
 		{
 			m_Bytes = bytes;
-		}
-
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
 		}
 
 		public string text
@@ -69,11 +59,6 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return (T)Load(path, typeof(T));
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -134,10 +119,6 @@ namespace UnityEngine
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			return o;
-		}
-
-		public static void UnloadUnusedAssets()
-		{
 		}
 	}
 

@@ -4,19 +4,13 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public int buildIndex { get; internal set; }
-		public string name { get; internal set; }
-
-		public bool IsValid()
-		{
-			return buildIndex >= 0;
-		}
 	}
 
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene()
 		{
-			return new Scene { buildIndex = Runtime.sceneIndex, name = Runtime.sceneName };
+			return new Scene { buildIndex = Runtime.sceneIndex };
 		}
 
 		// Inside a frame the scene is replaced at the end of the frame; between frames (the host's first load) at once.

@@ -8,11 +8,6 @@ namespace UnityEngine
 			get { return Runtime.inFixed ? fixedDeltaTime : 1f / 60f; }
 		}
 
-		public static float unscaledDeltaTime
-		{
-			get { return 1f / 60f; }
-		}
-
 		public static float fixedDeltaTime
 		{
 			get { return 0.02f; }
@@ -21,16 +16,6 @@ namespace UnityEngine
 		public static float time
 		{
 			get { return (float)(Runtime.inFixed ? Runtime.fixedTime : Runtime.time); }
-		}
-
-		public static float realtimeSinceStartup
-		{
-			get { return (float)Runtime.time; }
-		}
-
-		public static int frameCount
-		{
-			get { return Runtime.frame; }
 		}
 	}
 }

@@ -139,12 +139,6 @@ namespace UnityEngine
 			set { m_LocalPosition = value; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; }
-		}
-
 		public Vector3 localScale
 		{
 			get { return m_LocalScale; }
@@ -172,7 +166,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -226,11 +219,6 @@ namespace UnityEngine
 			set { m_SizeDelta = value; }
 		}
 
-		public Vector2 pivot
-		{
-			get { return new Vector2(0.5f, 0.5f); }
-		}
-
 		// as Unity computes them, with the pivot at the centre
 		public Vector2 offsetMin
 		{
@@ -252,11 +240,6 @@ namespace UnityEngine
 				m_SizeDelta += offset;
 				anchoredPosition += offset * 0.5f;
 			}
-		}
-
-		public Rect rect
-		{
-			get { return new Rect(-m_SizeDelta.x * 0.5f, -m_SizeDelta.y * 0.5f, m_SizeDelta.x, m_SizeDelta.y); }
 		}
 	}
 

@@ -52,12 +52,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] bool m_Interactable = true;
 
-		public bool interactable
-		{
-			get { return m_Interactable; }
-			set { m_Interactable = value; }
-		}
-
 		public virtual bool IsInteractable()
 		{
 			return m_Interactable;
@@ -76,7 +70,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return m_OnClick; }
-			set { m_OnClick = value; }
 		}
 
 		// a left click on an active, enabled, interactable button invokes onClick
@@ -113,7 +106,7 @@ namespace UnityEngine.UI
 		}
 
 		// Raises onValueChanged only on a change. In a group, turning one on turns the others off;
-		// turning off the last one on stays on (and raises true) unless the group allows switch off.
+		// turning off the last one on stays on (and raises true).
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -124,7 +117,7 @@ namespace UnityEngine.UI
 				m_IsOn = value;
 				if ((object)m_Group != null && isActiveAndEnabled)
 				{
-					if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+					if (m_IsOn || !m_Group.AnyTogglesOn())
 					{
 						m_IsOn = true;
 						m_Group.NotifyToggleOn(this);
@@ -170,16 +163,8 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : MonoBehaviour
 	{
-		[SerializeField] bool m_AllowSwitchOff;
-
 		// the active toggles of this group, in the order they joined
 		[NonSerialized] List<Toggle> m_Toggles = new List<Toggle>();
-
-		public bool allowSwitchOff
-		{
-			get { return m_AllowSwitchOff; }
-			set { m_AllowSwitchOff = value; }
-		}
 
 		public void RegisterToggle(Toggle toggle)
 		{

@@ -77,11 +77,6 @@ namespace UnityEngine
 			get { return m_Url; }
 		}
 
-		public bool isDone
-		{
-			get { return m_Reply != null; }
-		}
-
 		public float progress
 		{
 			get { return m_Reply != null ? 1f : 0f; }
