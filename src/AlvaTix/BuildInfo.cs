@@ -120,6 +120,7 @@ namespace AlvaTix{
 			buildInfoCopy.add2 = buildInfoTemp1.add2;
 			buildInfoCopy.hpPosFix = buildInfoTemp1.hpPosFix;
 			buildInfoCopy.buildnum = buildInfoTemp1.buildnum;
+			buildInfoCopy.type = buildInfoTemp1.type;
             buildInfoCopy.costAdd = buildInfoTemp1.costAdd;
 			buildInfoCopy.sound1 = buildInfoTemp1.sound1;
 			buildInfoCopy.sound2 = buildInfoTemp1.sound2;
