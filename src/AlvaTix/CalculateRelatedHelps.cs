@@ -92,9 +92,9 @@ namespace AlvaTix
         public static bool IsParallel(Vector3 lhs, Vector3 rhs)
         {
 
-            // Exact float equality, so nearly parallel vectors whose dot product rounds to 0.9999
-            // return false. Zero vectors normalize to zero and give 0.
-            if (Mathf.Abs(Vector3.Dot(lhs.normalized, rhs.normalized)) == 1)
+            // Compared with Mathf.Approximately, so small rounding error in the dot product of
+            // parallel vectors is tolerated. Zero vectors normalize to zero and give 0.
+            if (Mathf.Approximately(Mathf.Abs(Vector3.Dot(lhs.normalized, rhs.normalized)), 1f))
             {
                 return true;
             }

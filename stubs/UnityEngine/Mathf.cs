@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		// Equal within a millionth of the larger magnitude, or a few float epsilons near zero.
+		public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1E-06F * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8); }
 
 		public static float Clamp(float value, float min, float max)
 		{
