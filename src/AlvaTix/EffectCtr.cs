@@ -60,6 +60,7 @@ namespace AlvaTix
             ss.Simulate(0.01f);
 
             ss.Play();
+            iAutoDisTimes = 0;
             if (bDesAuto)
             {
                 iAutoDisTimes = time;
