@@ -69,7 +69,7 @@ namespace AlvaTix
             {
                 EvolveCs cs = arrEvolveCs[iEvolveId];
                 // Returns a new object so callers can change fields without touching the cache.
-                // value1, value2, iLv and bAwake are not copied and stay default. The int arrays
+                // iLv and bAwake are not copied and stay default. The int arrays
                 // are shared with the cache.
                 return
                     new EvolveCs()
@@ -78,7 +78,9 @@ namespace AlvaTix
                         roleId = cs.roleId,
                         buildName = cs.buildName,
                         perk1 = cs.perk1,
+                        value1 = cs.value1,
                         perk2 = cs.perk2,
+                        value2 = cs.value2,
                         awake = cs.awake,
                         valueList1 = cs.valueList1,
                         valueList2 = cs.valueList2
