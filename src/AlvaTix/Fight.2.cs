@@ -690,8 +690,8 @@ namespace AlvaTix
         //死亡快速击退
         public void BeDeadMove()
         {
-            // The death knock-back moves at twice the hit speed and is clamped to 0..320000, not
-            // to the ±BIANJIE bounds used for normal movement.
+            // The death knock-back moves at twice the hit speed and is clamped to the same
+            // ±BIANJIE bounds used for normal movement.
             if (iDeadMoveTime > 0 && bDead)
             {
                 iDeadMoveTime--;
@@ -706,14 +706,14 @@ namespace AlvaTix
                 iPosX += iRoteX;
                 iPosY += iRoteY;
 
-                if (iPosX < 0)
-                    iPosX = 0;
-                if (iPosX > 320000)
-                    iPosX = 320000;
-                if (iPosY < 0)
-                    iPosY = 0;
-                if (iPosY > 320000)
-                    iPosY = 320000;
+                if (iPosX < -Contans.BIANJIE_X)
+                    iPosX = -Contans.BIANJIE_X;
+                if (iPosX > Contans.BIANJIE_X)
+                    iPosX = Contans.BIANJIE_X;
+                if (iPosY < -Contans.BIANJIE_Y)
+                    iPosY = -Contans.BIANJIE_Y;
+                if (iPosY > Contans.BIANJIE_Y)
+                    iPosY = Contans.BIANJIE_Y;
                 iRealPosition = new Vector3(iPosX / 10000f, iPosY / 10000f, 0);
             }
         }
@@ -736,14 +736,14 @@ namespace AlvaTix
                 iMPosX += iRoteX;
                 iMPosY += iRoteY;
 
-                if (iMPosX < 0)
-                    iMPosX = 0;
-                if (iMPosX > 320000)
-                    iMPosX = 320000;
-                if (iMPosY < 0)
-                    iMPosY = 0;
-                if (iMPosY > 320000)
-                    iMPosY = 320000;
+                if (iMPosX < -Contans.BIANJIE_X)
+                    iMPosX = -Contans.BIANJIE_X;
+                if (iMPosX > Contans.BIANJIE_X)
+                    iMPosX = Contans.BIANJIE_X;
+                if (iMPosY < -Contans.BIANJIE_Y)
+                    iMPosY = -Contans.BIANJIE_Y;
+                if (iMPosY > Contans.BIANJIE_Y)
+                    iMPosY = Contans.BIANJIE_Y;
 
                 Vector3 _oldPos = new Vector3(iMPosX, iMPosY, 0);
                 Vector3 _newPos = new Vector3(iPosX, iPosY, 0);
