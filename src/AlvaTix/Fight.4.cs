@@ -437,14 +437,13 @@ namespace AlvaTix{
                                 // hit; allied ones are skipped.
                                 if (Fight.castFloatToInt(num8) <= (num6 + buildCs2.iBeAttackDis) * 1000)
                                 {
+                                    int num15 = num7;
                                     if (buildCs2.bNeedBuild && this.arrBuffKey[125] != 0)
                                     {
-                                        // The buff-125 bonus is added to num7 itself, so it
-                                        // accumulates: every later victim in this swing, including
-                                        // players and bosses, takes each bonus already added.
-                                        num7 += Fight.castFloatToInt((float)this.weaponCs.damage_base * ((float)this.arrBuffKey[125] / 100f));
+                                        // The buff-125 bonus applies only to this building's hit.
+                                        num15 += Fight.castFloatToInt((float)this.weaponCs.damage_base * ((float)this.arrBuffKey[125] / 100f));
                                     }
-                                    buildCs2.beAttackByBuild(num7, this, true, 0);
+                                    buildCs2.beAttackByBuild(num15, this, true, 0);
                                 }
                             }
                         }
