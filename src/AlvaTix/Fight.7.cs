@@ -121,6 +121,7 @@ namespace AlvaTix
                 if (damageHp > iAddHp)
                 {
                     iHp = iHp + iAddHp;
+                    iAddHp = 0;
                 }
                 else
                 {

@@ -197,6 +197,12 @@ namespace AlvaTix.Tests
 				Frames(10);
 				Assert.NotNull(me.mount);
 				Assert.Equal(52, me.mountInfo.iId);
+				// a heal spent on the hero leaves the mount's health as it was
+				me.iHp = 500;
+				me.iMountHp = me.getMaxMountHp() - 100;
+				me.doHealthChg(300);
+				Assert.Equal(new[] { 800, me.getMaxMountHp() - 100 }, new[] { me.iHp, me.iMountHp });
+				me.iMountHp = me.getMaxMountHp();
 				Assert.True(g.Shown("UIPanel/UI/sell"));
 				int wood = me.iWoodNum;
 				g.Click("UIPanel/UI/sell");
