@@ -182,9 +182,9 @@ namespace AlvaTix
 				return false;
 			}
 			iDuTimes = 25 * 30;
-			// fight is dereferenced here before the null check that follows, so a null fight never
-			// reaches that check.
-			if (fight.roleCs.iId == 10 && fight.arrExolveCs [1].bAwake) {
+			// A source of role iId 10 with its second evolve awake makes the poison super; fight
+			// may be null.
+			if (fight != null && fight.roleCs.iId == 10 && fight.arrExolveCs [1].bAwake) {
 				bSuperDu = true;
 			}
 			if (fight != null) {
