@@ -268,14 +268,14 @@ namespace AlvaTix {
         /// 计算成功后碰撞信息
         /// </summary>
         public static CollisionInfo ColCirRect(float iEr, int iCirX, int iCirY, int R, int iRectCenterX, int iRectCenterY, int iWidth, int iHeight) {
-            // x0, y0 转换后的圆心  ox = cosA*(x - px) - sinA*(y - py) + px; oy = sinA*(x - px) + cosA*(y - py) + py;
+            // x0, y0 转换后的圆心  ox = cosA*(x - px) + sinA*(y - py) + px; oy = -sinA*(x - px) + cosA*(y - py) + py;
             float newchao = 3.1415927f * iEr / 180;
             // The circle centre is rotated into the rectangle's local frame. Then the nearest
             // point on the axis-aligned box is found by clamping.
             int newX = iRectCenterX - iWidth / 2;
             int newY = iRectCenterY - iHeight / 2;
-            int iCirX2 = castFloatToInt(Mathf.Cos(newchao) * (iCirX - iRectCenterX) - Mathf.Sin(newchao) * (iCirY - iRectCenterY)) + iRectCenterX;
-            int iCirY2 = castFloatToInt(Mathf.Sin(newchao) * (iCirX - iRectCenterX) + Mathf.Cos(newchao) * (iCirY - iRectCenterY)) + iRectCenterY;
+            int iCirX2 = castFloatToInt(Mathf.Cos(newchao) * (iCirX - iRectCenterX) + Mathf.Sin(newchao) * (iCirY - iRectCenterY)) + iRectCenterX;
+            int iCirY2 = castFloatToInt(-Mathf.Sin(newchao) * (iCirX - iRectCenterX) + Mathf.Cos(newchao) * (iCirY - iRectCenterY)) + iRectCenterY;
             int x;
             if (iCirX2 < newX) {
                 x = newX;
@@ -302,9 +302,9 @@ namespace AlvaTix {
             if (distance < R) {
                 CollisionInfo cc = new CollisionInfo();
                 Vector3 d = new Vector3(iCirX2 - x, iCirY2 - y, 0);
-                // The push direction is rotated back to world space by the opposite angle, 360 -
+                // The push direction is rotated back to world space by the rectangle's angle,
                 // iEr.
-                cc.dir = Quaternion.AngleAxis(360 - iEr, new Vector3(0, 0, 1)) * d.normalized;
+                cc.dir = Quaternion.AngleAxis(iEr, new Vector3(0, 0, 1)) * d.normalized;
                 cc.iLen = R - distance;
                 return cc;
             } else {
@@ -325,8 +325,8 @@ namespace AlvaTix {
         /// <returns></returns>
         public static bool ColPointRect(float iEr, int PointX, int PointY, int iRectCenterX, int iRectCenterY, int iWidth, int iHeight) {
             float newchao = 3.1415927f * iEr / 180;
-            int iCirX2 = castFloatToInt(Mathf.Cos(newchao) * (PointX - iRectCenterX) - Mathf.Sin(newchao) * (PointY - iRectCenterY)) + iRectCenterX;
-            int iCirY2 = castFloatToInt(Mathf.Sin(newchao) * (PointX - iRectCenterX) + Mathf.Cos(newchao) * (PointY - iRectCenterY)) + iRectCenterY;
+            int iCirX2 = castFloatToInt(Mathf.Cos(newchao) * (PointX - iRectCenterX) + Mathf.Sin(newchao) * (PointY - iRectCenterY)) + iRectCenterX;
+            int iCirY2 = castFloatToInt(-Mathf.Sin(newchao) * (PointX - iRectCenterX) + Mathf.Cos(newchao) * (PointY - iRectCenterY)) + iRectCenterY;
             // Strict comparisons, so a point lying exactly on an edge is not inside.
             if (iCirX2 > iRectCenterX - iWidth / 2 && iCirX2 < iRectCenterX + iWidth / 2 && iCirY2 > iRectCenterY - iHeight / 2 && iCirY2 < iRectCenterY + iHeight / 2) {
                 return true;
