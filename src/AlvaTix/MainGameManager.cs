@@ -510,6 +510,8 @@ namespace AlvaTix
 
         //玩家点击训练营，在外面更新了玩家角色之后，生成角色和建筑等
         public void initGameWithAi() {
+            arrPlayerController = new List<Fight>();
+            arrBoss = new List<BossManager>();
             iMyTeam = 1;
             arrPlayerController.Add(transform.Find("Player").GetComponent<Fight>());
             resoureManager = GetComponent<ResManager>();
@@ -1968,7 +1970,10 @@ namespace AlvaTix
             }
             else if (go.name.Equals("AiAddAi"))
             {
-                checkAddAi();
+                if (bLocalGame)
+                {
+                    checkAddAi();
+                }
             }
             else if (go.name.Equals("btnAuto"))
             {
