@@ -115,7 +115,7 @@ namespace AlvaTix
         public void initHpUi(int iHp)
         {
             int keduCount = iHp / 200;
-            int keduSpace = 70 / keduCount;
+            int keduSpace = keduCount > 0 ? 70 / keduCount : 0;
             // Everything is hidden first so that ticks from a larger earlier hp don't stay
             // visible. Existing ticks are then found by name and reused instead of being created
             // again.
@@ -177,7 +177,7 @@ namespace AlvaTix
                 mountKeduBg.GetChild(i).gameObject.SetActive(false);
             }
             int keduCount = iHp / 200;
-            int keduSpace = 70 / keduCount;
+            int keduSpace = keduCount > 0 ? 70 / keduCount : 0;
             for (int i = 0; i < keduCount; i++)
             {
                 if (i % 4 == 0 && i != 0)
