@@ -145,7 +145,7 @@ namespace AlvaTix
                 // The arc starts at -(0.006*30/2 - 0.1/30), about -0.0867, and grows by 0.006 each
                 // frame. The child therefore rises at first, then falls as moveSpY turns positive,
                 // making a hop.
-                moveSpY = (moveSpYAdd * 30f / 2f - daiTrans.localPosition.y * -1f / 30f) * -1f;
+                moveSpY = (moveSpYAdd * 30f / 2f - daiTrans.localPosition.y / 30f) * -1f;
             }
         }
 
