@@ -25,6 +25,11 @@ namespace AlvaTix
             AppFacade.netMgr.AddMessageDelegate(ReceiveMessageDelegate);
         }
 
+        void OnDestroy()
+        {
+            AppFacade.netMgr.DelMessageDelegate(ReceiveMessageDelegate);
+        }
+
         void Update()
         {
         }
