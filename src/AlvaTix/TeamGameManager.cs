@@ -394,7 +394,7 @@ namespace AlvaTix
                 {
                     bool flag = true;
 
-                    for (int j = 0; j < arrTeamInfo.Count; j++)
+                    for (int j = 0; arrTeamInfo != null && j < arrTeamInfo.Count; j++)
                     {
                         if (arrTeamInfo[j].iPlayerId == friendList.arrFriend[i].iPlayerId)
                         {
