@@ -237,6 +237,12 @@ namespace AlvaTix
                 }
                 else
                 {
+                    if (!GetMD5HashFromBytes(loadInfo.bytes).Equals(tmpUpdateXml.sMd5))
+                    {
+                        Debug.LogError("update file hash mismatch: " + tmpUpdateXml.sName);
+                        resultDelegate(CheckUpdate_State_ERROR);
+                        yield break;
+                    }
                     iHaveCreateFile++;
                     AppDelegate.sharedApplication().bundleLoader.CreateFileToApp(tmpUpdateXml.sName, loadInfo.bytes);
                   
@@ -262,6 +268,17 @@ namespace AlvaTix
             string fullBase = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(path);
             return fullPath.StartsWith(fullBase, StringComparison.Ordinal);
+        }
+        private static string GetMD5HashFromBytes(byte[] data)
+        {
+            MD5 md5 = new MD5CryptoServiceProvider();
+            byte[] retVal = md5.ComputeHash(data);
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < retVal.Length; i++)
+            {
+                sb.Append(retVal[i].ToString("x2"));
+            }
+            return sb.ToString();
         }
         void Update()
         {
