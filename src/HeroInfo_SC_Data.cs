@@ -123,8 +123,12 @@ public class HeroInfo
                     iSkinUnit = bitStream.ReadUShort()
                 };
                 List<string> listSkins = UnlockCs.GetUnlockCsByIdSelf(heroInfoItem.iHeroId).arrSkins.ToList();
-                // IndexOf gives -1 for a skin missing from the table, and indexing with it throws.
+                // IndexOf gives -1 for a skin missing from the table; such a record is skipped.
                 int iIndex = listSkins.IndexOf(skinItem.iSkinId.ToString());
+                if (iIndex < 0)
+                {
+                    continue;
+                }
 
                 // A server value of 0 never relocks a skin, so the first skin stays unlocked.
                 if (skinItem.iSkinUnlock == 1)
