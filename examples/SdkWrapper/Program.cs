@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Text;
-using FenvaDex.Union;
+using ByteDance.Union;
 using UnityEngine;
 
-// An example of the SDK wrapper (src/FenvaDex/Union) called as a game script would: loads a reward video
+// An example of the SDK wrapper (src/ByteDance/Union) called as a game script would: loads a reward video
 // ad and a banner ad, inquires and confirms the redemption code given on the command line, steps frames
 // until the four answers have come through the wrapper's events and prints each as its event gave it.
 // Usage: SdkWrapper CODE

@@ -604,18 +604,18 @@ namespace AlvaTix
 
         public void Init()
         {
-            FenvaDex.Union.Log.D("CurrentSdkVersion : " + "1.7.0.3");
+            ByteDance.Union.Log.D("CurrentSdkVersion : " + "1.7.0.3");
             Debug.Log("Init Light Game SDK");
             string appId = "YOUR_APP_ID";
             string channel = "vapp";
             bool isDebug = false;
-            FenvaDex.Union.LightGameSDK.Init(new FenvaDex.Union.LightGameConfig.Builder().AppID(appId).AppName("兽人竞技场_android").AppCompanyName("示例科技有限公司").AppPrivacyTime(new FenvaDex.Union.PrivacyTime(2021, 5, 15), new FenvaDex.Union.PrivacyTime(2021, 5, 15)).AppCompanyRegisterAddress("示例市示例区").Channel(channel).Debug(isDebug).LoginMode(FenvaDex.Union.LightGameConfig.LoginMode.NO_USE_LOGIN).EnableFloatBall(false).ShowDefaultLogo(false).RequestNickSystem(false).Build());
-            FenvaDex.Union.LightGameSdkHelper.LightGameSDK.SetPrivacyPolicyCallback(new LGPrivacyPolicyCallback());
-            FenvaDex.Union.LightGameSdkHelper.LightGameSDK.AddSdkInitCallback(new SdkInitCallback());
+            ByteDance.Union.LightGameSDK.Init(new ByteDance.Union.LightGameConfig.Builder().AppID(appId).AppName("兽人竞技场_android").AppCompanyName("示例科技有限公司").AppPrivacyTime(new ByteDance.Union.PrivacyTime(2021, 5, 15), new ByteDance.Union.PrivacyTime(2021, 5, 15)).AppCompanyRegisterAddress("示例市示例区").Channel(channel).Debug(isDebug).LoginMode(ByteDance.Union.LightGameConfig.LoginMode.NO_USE_LOGIN).EnableFloatBall(false).ShowDefaultLogo(false).RequestNickSystem(false).Build());
+            ByteDance.Union.LightGameSdkHelper.LightGameSDK.SetPrivacyPolicyCallback(new LGPrivacyPolicyCallback());
+            ByteDance.Union.LightGameSdkHelper.LightGameSDK.AddSdkInitCallback(new SdkInitCallback());
             ApmAgent.Init();
         }
 
-        private sealed class LGPrivacyPolicyCallback : FenvaDex.Union.ILGPrivacyPolicyCallback
+        private sealed class LGPrivacyPolicyCallback : ByteDance.Union.ILGPrivacyPolicyCallback
         {
             public string[] onUserAgree()
             {
@@ -631,7 +631,7 @@ namespace AlvaTix
             }
         }
 
-        private sealed class SdkInitCallback : FenvaDex.Union.ILGSdkInitCallback
+        private sealed class SdkInitCallback : ByteDance.Union.ILGSdkInitCallback
         {
             public void OnInitSuccess()
             {

@@ -1,4 +1,4 @@
-using FenvaDex.Union;
+using ByteDance.Union;
 using UnityEngine;
 using UnityEngine.UI;
 using AlvaTix;

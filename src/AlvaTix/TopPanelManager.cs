@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
 using LuaFramework;
-using FenvaDex.Union;
+using ByteDance.Union;
 
 namespace AlvaTix
 {
@@ -44,7 +44,7 @@ namespace AlvaTix
         public string sUserName;
         public string sPassword;
 
-        FenvaDex.Union.AdNative adNative;              //头条
+        ByteDance.Union.AdNative adNative;              //头条
 
         public AudioSource audioSource;
         // Use this for initialization

@@ -1,7 +1,7 @@
-// Stand-in for the Pangle-style ad SDK under FenvaDex.Union that src/AlvaTix/MyVideoAdHelper uses: no ad is to be had, so every load answers OnError on a later frame, unless a test's own call asks for one ad.
+// Stand-in for the Pangle-style ad SDK under ByteDance.Union that src/AlvaTix/MyVideoAdHelper uses: no ad is to be had, so every load answers OnError on a later frame, unless a test's own call asks for one ad.
 using UnityEngine;
 
-namespace FenvaDex.Union
+namespace ByteDance.Union
 {
 	public static class SDK
 	{

@@ -1,7 +1,7 @@
-// Stand-in for the LightGame SDK's init settings that LoginManager builds (LightGameConfig and its Builder, LoginMode, PrivacyTime) and its log (Log.D); LightGameSDK itself is in src/FenvaDex/Union, beside the callback interfaces it takes.
+// Stand-in for the LightGame SDK's init settings that LoginManager builds (LightGameConfig and its Builder, LoginMode, PrivacyTime) and its log (Log.D); LightGameSDK itself is in src/ByteDance/Union, beside the callback interfaces it takes.
 using UnityEngine;
 
-namespace FenvaDex.Union
+namespace ByteDance.Union
 {
 	public static class Log
 	{

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using FenvaDex.Union;
+using ByteDance.Union;
 using UnityEngine;
 using Xunit;
 

@@ -166,7 +166,7 @@ namespace AlvaTix.Tests
 				Says(g, "暂无广告,请稍后再试");
 				Assert.Equal(1000u, Server(g, a => a.Gold));
 
-				FenvaDex.Union.SDK.PlayNextAdForTest();
+				ByteDance.Union.SDK.PlayNextAdForTest();
 				g.Click(slot + "get_btn1");
 				Says(g, "获得金币200");
 				Assert.Equal(1200u, Server(g, a => a.Gold));
@@ -174,7 +174,7 @@ namespace AlvaTix.Tests
 				Assert.False(g.Shown(slot + "get_btn1"));
 
 				// the diamond slot: a watched ad without a click gives the smaller reward, then the slot cools down
-				FenvaDex.Union.SDK.PlayNextAdForTest();
+				ByteDance.Union.SDK.PlayNextAdForTest();
 				g.Click(Canvas + "/FreeMarketPanel/Layer/Image2/get_btn2");
 				Says(g, "获得钻石10");
 				g.Until(() => g.Text(Canvas + "/FreeMarketPanel/Layer/Image2/lengque/lengqueText").StartsWith("冷却中 04:"), 5, "the cooldown");
@@ -412,7 +412,7 @@ namespace AlvaTix.Tests
 				g.Click(week + "Image3/buqian");
 				g.Click(Canvas + "/QianDaoPanel/Bg/Bg/get_btn2");
 				Says(g, "暂无广告,请稍后再试");
-				FenvaDex.Union.SDK.PlayNextAdForTest();
+				ByteDance.Union.SDK.PlayNextAdForTest();
 				g.Click(week + "Image3/buqian");
 				g.Click(Canvas + "/QianDaoPanel/Bg/Bg/get_btn2");
 				Says(g, "请观看并点击广告完成补签");

@@ -118,7 +118,7 @@ namespace AlvaTix.Tests
 				g.Until(() => g.Shown(Award + "Mode2/getmoney_btn2"), what: "the ad offer");
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("暂无广告,请稍后再试", Toast(g));
-				FenvaDex.Union.SDK.PlayNextAdForTest();
+				ByteDance.Union.SDK.PlayNextAdForTest();
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("领取成功，获得300金币", Toast(g));
 				Assert.Null(g.Find(Canvas + "AdAwardMoneyPanel"));
@@ -278,7 +278,7 @@ namespace AlvaTix.Tests
 				Assert.Equal(gold.ToString(), g.Text(Award + "money/num"));
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("暂无广告,请稍后再试", Toast(g));
-				FenvaDex.Union.SDK.PlayNextAdForTest();
+				ByteDance.Union.SDK.PlayNextAdForTest();
 				g.Click(Award + "Mode2/getmoney_btn2");
 				Assert.Equal("额外获得金币" + gold * 5, Toast(g));
 				Assert.Equal(1000 + gold * 6, me.Gold);
