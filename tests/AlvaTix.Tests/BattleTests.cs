@@ -10,7 +10,7 @@ using Account = server::AlvaTix.Server.Account;
 namespace AlvaTix.Tests
 {
 	/// <summary>
-	/// The battle (jobs B1-B3, B5, B6): a solo match started from the team room, the player's actions, the
+	/// The battle: a solo match started from the team room, the player's actions, the
 	/// world's rules, the tutorial of a first login and quitting from the settings panel. A match runs on
 	/// local frames, so the tests step it without waiting (Run); only the lobby's replies are waited for.
 	/// </summary>
@@ -108,9 +108,7 @@ namespace AlvaTix.Tests
 			return find();
 		}
 
-		// ---------- B1 ----------
-
-		// B1: the team room's start gives a local match; bots fill the three teams to three and play (move,
+		// The team room's start gives a local match; bots fill the three teams to three and play (move,
 		// build, fight); the timer ends it with the podium, whose quit shows the team result; the lobby
 		// server records SOLO_GAME_RESULT and pays the gold the screen shows.
 		[Fact]
@@ -150,9 +148,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// ---------- B2 ----------
-
-		// B2: after the first spawn the player moves with the stick (straight up too), attacks, builds from
+		// After the first spawn the player moves with the stick (straight up too), attacks, builds from
 		// the slots, rides and sells a mount, uses the hero skill, levels up and picks a perk, sends a quick
 		// chat, dies and relives.
 		[Fact]
@@ -247,8 +243,6 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// ---------- B5 ----------
-
 		// Waits for the tutorial's bubble to let the player click on, and clicks.
 		static void Next(Game g, MainGameManager m)
 		{
@@ -290,7 +284,7 @@ namespace AlvaTix.Tests
 			Assert.True(condition(), "the hunt at step " + m.iHelpNum);
 		}
 
-		// B5: a first login runs the tutorial match: pick up resources, walk through the gates, capture the
+		// A first login runs the tutorial match: pick up resources, walk through the gates, capture the
 		// lumber camp, build a tower, beat the bots and the stone giant, ride the mammoth, take the mine; at
 		// the end the lobby server is told (MSG_ENDHELP) and the start button leads to the team room.
 		[Fact]
@@ -364,9 +358,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// ---------- B6 ----------
-
-		// B6 (and H8's quit): the settings panel in a match offers Quit ("退出战斗") and queren in place of Quit2; Quit
+		// The settings panel in a match offers Quit ("退出战斗") and queren in place of Quit2; Quit
 		// ends the match: back in the lobby, nothing reported.
 		[Fact]
 		public void SettingsPanelQuitsTheMatch()
@@ -413,7 +405,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// ---------- B3: the rules the match rests on ----------
+		// ---------- the rules the match rests on ----------
 
 		// A building goes up from half health over its build time (cost/20*50/2 steps) and is then whole.
 		[Fact]

@@ -11,7 +11,7 @@ using Skin = server::AlvaTix.Server.Skin;
 namespace AlvaTix.Tests
 {
 	/// <summary>
-	/// Card collection, card draws, heroes and skins, building card upgrades and the new-hero bundle (jobs S5-S9).
+	/// Card collection, card draws, heroes and skins, building card upgrades and the new-hero bundle.
 	/// </summary>
 	public class HeroTests
 	{
@@ -72,7 +72,7 @@ namespace AlvaTix.Tests
 			return (uint)a.Heroes.Sum(h => h.Cards.Sum(c => (long)c)) + a.SpecialCards;
 		}
 
-		// S5: the collection lists the cards held, sorted by id, with the building's name or "特殊卡", and opens the draws.
+		// The collection lists the cards held, sorted by id, with the building's name or "特殊卡", and opens the draws.
 		[Fact]
 		public void CollectionListsCardsHeld()
 		{
@@ -93,7 +93,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S6: gold and diamond draws take their price and give the cards shown; too little of either is refused
+		// Gold and diamond draws take their price and give the cards shown; too little of either is refused
 		// by the server and changes nothing.
 		[Fact]
 		public void DrawsTakeThePriceAndGiveTheCards()
@@ -131,7 +131,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S7: the hero list shows every hero; a hero is unlocked with gold or with diamonds at the table's price.
+		// The hero list shows every hero; a hero is unlocked with gold or with diamonds at the table's price.
 		[Fact]
 		public void HeroesUnlockWithGoldOrDiamonds()
 		{
@@ -169,7 +169,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S7: a hero unlock the server refuses: not enough (its own balance), already owned; a hero not sold for gold or
+		// A hero unlock the server refuses: not enough (its own balance), already owned; a hero not sold for gold or
 		// not sold at all offers no such button.
 		[Fact]
 		public void HeroUnlockRefusals()
@@ -197,7 +197,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S7: a skin is unlocked with diamonds or with its fragments (fragments are spent, diamonds are not, here or on the lobby's balance).
+		// A skin is unlocked with diamonds or with its fragments (fragments are spent, diamonds are not, here or on the lobby's balance).
 		[Fact]
 		public void SkinsUnlockWithDiamondsOrFragments()
 		{
@@ -235,7 +235,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S7: a skin unlock the server refuses: fragments, already owned, diamonds.
+		// A skin unlock the server refuses: fragments, already owned, diamonds.
 		[Fact]
 		public void SkinUnlockRefusals()
 		{
@@ -258,7 +258,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S8: an upgrade takes the level's gold and cards; too few cards, too little gold and the top level
+		// An upgrade takes the level's gold and cards; too few cards, too little gold and the top level
 		// stop it on the screen.
 		[Fact]
 		public void BuildingUpgradeTakesGoldAndCards()
@@ -293,7 +293,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S8: an upgrade the server refuses: cards, top level, gold (each from its own state).
+		// An upgrade the server refuses: cards, top level, gold (each from its own state).
 		[Fact]
 		public void BuildingUpgradeRefusals()
 		{
@@ -313,7 +313,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S9: the new-hero bundle goes to the recharge panel; the payment is not made, so nothing is given.
+		// The new-hero bundle goes to the recharge panel; the payment is not made, so nothing is given.
 		[Fact]
 		public void NewHeroBundleUnpaidGivesNothing()
 		{

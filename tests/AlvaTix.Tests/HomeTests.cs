@@ -9,7 +9,7 @@ namespace AlvaTix.Tests
 {
 	/// <summary>
 	/// The lobby (scene 1): start, nickname, gift codes, side menu and notice, real-name binding and
-	/// anti-addiction, team invitations, the reconnect offer and the settings panel (jobs H1-H8).
+	/// anti-addiction, team invitations, the reconnect offer and the settings panel.
 	/// </summary>
 	public class HomeTests
 	{
@@ -53,7 +53,7 @@ namespace AlvaTix.Tests
 			return g.Text(Toast);
 		}
 
-		// H1: a new player's lobby shows the role header and the notice, loads the hero list and
+		// A new player's lobby shows the role header and the notice, loads the hero list and
 		// starts the tutorial match.
 		[Fact]
 		public void NewPlayerSeesRoleAndNoticeThenTheTutorialStarts()
@@ -77,7 +77,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H1: the tier sprite is one per 9 levels, level 0 is tier 1 and level 64 on is tier 7; relax mode
+		// The tier sprite is one per 9 levels, level 0 is tier 1 and level 64 on is tier 7; relax mode
 		// shows locked below 3 ranked games.
 		[Theory]
 		[InlineData(0, 0, "duan_1", false)]
@@ -95,7 +95,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H2: a new nickname is kept by the server; a taken one or one with a banned word is refused; each
+		// A new nickname is kept by the server; a taken one or one with a banned word is refused; each
 		// reply clears the loading overlay.
 		[Fact]
 		public void ChangeNicknameFromTheLobby()
@@ -116,7 +116,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H3: gift codes: every reply case, and the rewards credited.
+		// Gift codes: every reply case, and the rewards credited.
 		[Fact]
 		public void GiftCodeRepliesAndRewards()
 		{
@@ -153,7 +153,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H4: the side menu folds and unfolds its buttons; the notice opens and closes.
+		// The side menu folds and unfolds its buttons; the notice opens and closes.
 		[Fact]
 		public void SideMenuAndNotice()
 		{
@@ -178,7 +178,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H5: binding from buquan_btn: the client's checks, a taken account name, then success (stored
+		// Binding from buquan_btn: the client's checks, a taken account name, then success (stored
 		// account, button gone).
 		[Fact]
 		public void RealNameBinding()
@@ -207,7 +207,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H5: an unbound player is polled 10 s after the lobby starts; the remind offers binding.
+		// An unbound player is polled 10 s after the lobby starts; the remind offers binding.
 		[Fact]
 		public void AntiAddictionPollRemindsUnboundPlayer()
 		{
@@ -222,8 +222,8 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H6: an invitation shows who invites; unagree hides it, a team that has started refuses, and agree joins the
-		// team room, where the player gets ready (S13).
+		// An invitation shows who invites; unagree hides it, a team that has started refuses, and agree joins the
+		// team room, where the player gets ready.
 		[Fact]
 		public void TeamInvitation()
 		{
@@ -261,7 +261,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H7: an unfinished match is offered for reconnect; agree asks for the battle server and opens
+		// An unfinished match is offered for reconnect; agree asks for the battle server and opens
 		// the join screen; settling and maintenance answer with a toast.
 		[Fact]
 		public void ReconnectOfferAndRefusals()
@@ -311,7 +311,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H8: the switches are kept in PlayerPrefs and applied at the next start; the lobby panel closes
+		// The switches are kept in PlayerPrefs and applied at the next start; the lobby panel closes
 		// with Quit2.
 		[Fact]
 		public void SettingsSwitchesAreKeptAndApplied()

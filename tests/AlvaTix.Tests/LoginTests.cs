@@ -15,13 +15,13 @@ namespace AlvaTix.Tests
 {
 	/// <summary>
 	/// The login scene: start-up and update check, resource update, notice, guest / quick / account login,
-	/// register and logout (jobs L1-L8).
+	/// register and logout.
 	/// </summary>
 	public class LoginTests
 	{
 		const string Toast = "Canvas/Info_Remind/info_con";
 
-		// L1: a new device gets the first-run settings, passes the update check, connects and is offered Login and Youke.
+		// A new device gets the first-run settings, passes the update check, connects and is offered Login and Youke.
 		[Fact]
 		public void StartUpOnNewDeviceOffersLoginAndGuest()
 		{
@@ -34,7 +34,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L1: the version page's refusals and a web server that does not answer each end in their dialog; agree quits,
+		// The version page's refusals and a web server that does not answer each end in their dialog; agree quits,
 		// except on a new version, where it opens the download page.
 		[Theory]
 		[InlineData(2, 0, false, "当前服务器维护中,请稍后再试。", true)]
@@ -55,7 +55,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L2: a newer resource version downloads the listed files; the next start fetches only those whose MD5 differs.
+		// A newer resource version downloads the listed files; the next start fetches only those whose MD5 differs.
 		[Fact]
 		public void ResourceUpdateDownloadsListedFilesAndSkipsMatchingOnes()
 		{
@@ -91,7 +91,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L3: the first connection shows the server notice; web/close hides it.
+		// The first connection shows the server notice; web/close hides it.
 		[Fact]
 		public void NoticeShownOnFirstConnectAndClosed()
 		{
@@ -104,7 +104,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L4: Youke logs the device in (a new guest account) and loads the lobby.
+		// Youke logs the device in (a new guest account) and loads the lobby.
 		[Fact]
 		public void GuestLoginCreatesDeviceAccountAndLoadsLobby()
 		{
@@ -120,7 +120,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L5: after a guest login the next start offers Start and Zhuxiao; Start logs the same device in again.
+		// After a guest login the next start offers Start and Zhuxiao; Start logs the same device in again.
 		[Fact]
 		public void QuickStartLogsInStoredDevice()
 		{
@@ -139,7 +139,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L5: Start with a stored account logs that account in (60005); if the server refuses it, the account is
+		// Start with a stored account logs that account in (60005); if the server refuses it, the account is
 		// forgotten and Login / Youke come back.
 		[Theory]
 		[InlineData(false)]
@@ -167,7 +167,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L4/L5: a client whose version the server no longer takes is told so and sent back to a fresh login scene.
+		// A client whose version the server no longer takes is told so and sent back to a fresh login scene.
 		[Fact]
 		public void StaleVersionReturnsToLoginScene()
 		{
@@ -181,7 +181,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L6: Login opens the panel, its login tab with the right account and password enters the lobby and stores the account.
+		// Login opens the panel, its login tab with the right account and password enters the lobby and stores the account.
 		[Fact]
 		public void AccountLoginStoresAccountAndLoadsLobby()
 		{
@@ -194,7 +194,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L6: too short an account or password is refused before sending; a wrong password by the server.
+		// Too short an account or password is refused before sending; a wrong password by the server.
 		[Theory]
 		[InlineData("test1", "secret01", "账号长度为6-10")]
 		[InlineData("tester01", "secr1", "密码长度为6-10")]
@@ -215,7 +215,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L7: a new device opens the register tab; a valid form creates the account and enters the lobby.
+		// A new device opens the register tab; a valid form creates the account and enters the lobby.
 		[Fact]
 		public void RegisterCreatesAccountAndLoadsLobby()
 		{
@@ -235,7 +235,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L7: the form's checks in order (passwords, name, ID card: check digit, province, date), then a taken name.
+		// The form's checks in order (passwords, name, ID card: check digit, province, date), then a taken name.
 		[Theory]
 		[InlineData("newuser1", "pass1234", "pass4321", "李四", "44030419851231002x", "两次输入密码不同")]
 		[InlineData("newuser1", "pass1234", "pass1234", "", "44030419851231002x", "姓名格式错误")]
@@ -258,7 +258,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// L8: Zhuxiao forgets the stored account; Youke then logs the device in, not the account.
+		// Zhuxiao forgets the stored account; Youke then logs the device in, not the account.
 		[Fact]
 		public void LogoutForgetsStoredAccount()
 		{

@@ -13,7 +13,7 @@ using Match = server::AlvaTix.Server.Match;
 namespace AlvaTix.Tests
 {
 	/// <summary>
-	/// Team rooms, casual modes and online matches on the battle server (jobs S12, S13, B4, H7). Other players are
+	/// Team rooms, casual modes and online matches on the battle server. Other players are
 	/// raw connections speaking NetBitStream.
 	/// </summary>
 	public class OnlineTests
@@ -53,7 +53,7 @@ namespace AlvaTix.Tests
 			return Room + "Mode1/Info/tx" + i + "/";
 		}
 
-		// S13: create a room, pick a hero, invite an online friend (a raw client) who joins, chat both ways, start
+		// Create a room, pick a hero, invite an online friend (a raw client) who joins, chat both ways, start
 		// refused until the friend is ready, kick, leave.
 		[Fact]
 		public void TeamRoomInviteChatReadyKickLeave()
@@ -109,7 +109,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S12 + B4: casual mode, hero pick, matchmaking, battle-server login, frames to the server's end, the result in the
+		// Casual mode, hero pick, matchmaking, battle-server login, frames to the server's end, the result in the
 		// account and the tier push.
 		[Fact]
 		public void CasualMatchFromPickToServerEnd()
@@ -138,7 +138,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// B4: a ranked match of a team of two (the mate a raw client, not a friend): matchmaking, battle-server login,
+		// A ranked match of a team of two (the mate a raw client, not a friend): matchmaking, battle-server login,
 		// both players' spawns reaching the game in the relayed frames, the timed end, both results and tier pushes, and
 		// the team result's friend request answered.
 		[Fact]
@@ -207,7 +207,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H7: a player who spawned in a match and left the client logs in again: Team_Start offers the reconnect (41000 [1]),
+		// A player who spawned in a match and left the client logs in again: Team_Start offers the reconnect (41000 [1]),
 		// the match loads and replays the frames it missed (the spawn among them); a dropped battle connection in the match
 		// catches up the same way.
 		[Fact]
@@ -251,7 +251,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// H7: an unfinished match the battle server no longer has: joining fails and the player is free to play again.
+		// An unfinished match the battle server no longer has: joining fails and the player is free to play again.
 		[Fact]
 		public void GoneMatchCannotBeRejoined()
 		{

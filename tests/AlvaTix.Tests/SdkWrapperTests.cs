@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AlvaTix.Tests
 {
-	// W1: the wrapper's public calls run through the Android stand-in and answer through its events.
+	// The wrapper's public calls run through the Android stand-in and answer through its events.
 	public class SdkWrapperTests
 	{
 		static List<string> Start()

@@ -11,7 +11,7 @@ namespace AlvaTix.Tests
 {
 	/// <summary>
 	/// Store, market, free market, recharge, cumulative recharge, recharge event, cards and offers, lucky wheel,
-	/// sign-in and beginner packs (jobs P1-P9).
+	/// sign-in and beginner packs.
 	/// </summary>
 	public class ShopTests
 	{
@@ -90,7 +90,7 @@ namespace AlvaTix.Tests
 			a.IdCard = IdCard(30);
 		}
 
-		// P1: gold for diamonds (an offer the player can pay, one too dear), then a diamond pack that is not paid.
+		// Gold for diamonds (an offer the player can pay, one too dear), then a diamond pack that is not paid.
 		[Fact]
 		public void StoreSellsGoldForDiamondsAndDiamondPacksStayUnpaid()
 		{
@@ -122,7 +122,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P2: the market shows the three hero packs and the starter pack; an unpaid starter pack gives nothing, a paid
+		// The market shows the three hero packs and the starter pack; an unpaid starter pack gives nothing, a paid
 		// hero pack gives its 300 diamonds and five cards (popup), and is then shown bought.
 		[Fact]
 		public void MarketPacksGiveNothingUnpaidAndTheirCardsWhenPaid()
@@ -150,7 +150,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P3: with no ad nothing is given; a watched ad gives the slot's reward and starts its cooldown, and the last
+		// With no ad nothing is given; a watched ad gives the slot's reward and starts its cooldown, and the last
 		// reward of the day closes the slot.
 		[Fact]
 		public void FreeMarketGivesRewardsOnlyForWatchedAdsWithinLimits()
@@ -183,7 +183,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P4: the recharge panel opens only for a bound player old enough for the price and the month's total.
+		// The recharge panel opens only for a bound player old enough for the price and the month's total.
 		[Theory]
 		[InlineData(-1, 0, "buy4", "需实名认证才可充值")]
 		[InlineData(7, 0, "buy4", "8岁以下用户不允许充值")]
@@ -213,7 +213,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P4: a single payment above the age band's cap is refused too (the store's dearest pack for a 12-year-old).
+		// A single payment above the age band's cap is refused too (the store's dearest pack for a 12-year-old).
 		[Fact]
 		public void RechargeRefusesASinglePaymentAboveTheAgeCap()
 		{
@@ -228,7 +228,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P5: a reached tier is claimed once (gold, a building's cards, two skins' fragments); a tier not reached offers
+		// A reached tier is claimed once (gold, a building's cards, two skins' fragments); a tier not reached offers
 		// the store; the lobby's red dot shows while a reached tier waits.
 		[Fact]
 		public void CumulativeRechargeTiersAreClaimedOnceReached()
@@ -258,7 +258,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P6: the recharge event page shows the web server's text and closes with back.
+		// The recharge event page shows the web server's text and closes with back.
 		[Fact]
 		public void RechargeEventShowsTheWebText()
 		{
@@ -273,7 +273,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P7: a weekly card's diamonds are claimed once a day, a monthly card stays unpaid, discounted cards cost
+		// A weekly card's diamonds are claimed once a day, a monthly card stays unpaid, discounted cards cost
 		// 20 more each, and with too few diamonds none is sold.
 		[Fact]
 		public void CardsAreClaimedDailyAndDiscountCardsCostMoreEachTime()
@@ -309,7 +309,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P8: a free spin gives its prize and starts the cooldown; a coin spin costs 1000 coins and gives the prize
+		// A free spin gives its prize and starts the cooldown; a coin spin costs 1000 coins and gives the prize
 		// the server drew, as the client shows it.
 		[Fact]
 		public void WheelSpinsPayAndGiveThePrize()
@@ -345,7 +345,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P8: the client's own checks (cooldown, too few diamonds), and the server's refusals when the client thought
+		// The client's own checks (cooldown, too few diamonds), and the server's refusals when the client thought
 		// otherwise: the wheel stops, shows the refusal and no prize, and nothing is paid.
 		[Theory]
 		[InlineData(1, "正在CD中")]
@@ -372,7 +372,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P9: today is signed once; after six days signed, today's sign-in opens the full week's reward, given once.
+		// Today is signed once; after six days signed, today's sign-in opens the full week's reward, given once.
 		[Fact]
 		public void SignInSignsTodayOnceAndTheFullWeek()
 		{
@@ -399,7 +399,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P9: an earlier day is signed only after a watched and clicked ad: with no ad, or an ad watched but not clicked
+		// An earlier day is signed only after a watched and clicked ad: with no ad, or an ad watched but not clicked
 		// (all the ad stand-in gives), nothing is signed.
 		[Fact]
 		public void CatchUpSignInWantsAClickedAd()
@@ -422,7 +422,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// P9: the first beginner pack opens at once and is claimed once; the next waits a day.
+		// The first beginner pack opens at once and is claimed once; the next waits a day.
 		[Fact]
 		public void BeginnerPacksOpenDayByDay()
 		{

@@ -9,7 +9,7 @@ using Account = server::AlvaTix.Server.Account;
 namespace AlvaTix.Tests
 {
 	/// <summary>
-	/// Mail, daily missions, ranks, friends, the tier change after a match and the profile (jobs S1-S4, S10, S11).
+	/// Mail, daily missions, ranks, friends, the tier change after a match and the profile.
 	/// A new guest account starts from the data file's template: three mails, some missions done, friend 10001,
 	/// requests from 10002 and 10003, two matches in its history.
 	/// </summary>
@@ -25,7 +25,7 @@ namespace AlvaTix.Tests
 		const string Friend = Canvas + "Panel_FriendPanel/";
 		const string Info = Canvas + "PlayerInfoManager/";
 
-		// S1: the newest mail is shown first; claiming pays its awards (balance in the lobby), a mail without awards has
+		// The newest mail is shown first; claiming pays its awards (balance in the lobby), a mail without awards has
 		// no button, the claim of a mail claimed already (on another device, after this list came) is refused, and the
 		// lobby's mail dot goes once every award is taken.
 		[Fact]
@@ -72,7 +72,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S2: a done mission opens the reward popup with its gold; the plain claim pays it once and the list drops it.
+		// A done mission opens the reward popup with its gold; the plain claim pays it once and the list drops it.
 		[Fact]
 		public void MissionClaimPaysTheTableGold()
 		{
@@ -94,7 +94,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S2: the VIP button (shown when there are no ads) pays ×2 with a weekly card; a watched ad pays ×3 and closes the
+		// The VIP button (shown when there are no ads) pays ×2 with a weekly card; a watched ad pays ×3 and closes the
 		// popup itself (TopPanelManager looked for a wrong name); the server refuses a mission the list still offers that
 		// was claimed (on another device) or is no longer done (a new day).
 		[Fact]
@@ -142,7 +142,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S2: "go" closes the list and opens the mission's screen; a casual-mode mission before three games says it is locked.
+		// "Go" closes the list and opens the mission's screen; a casual-mode mission before three games says it is locked.
 		[Fact]
 		public void MissionGoOpensItsScreenUnlessCasualModeIsLocked()
 		{
@@ -161,7 +161,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S3: the friend rank holds the player and the friends, best tier first, the player's place in its own bar; the world
+		// The friend rank holds the player and the friends, best tier first, the player's place in its own bar; the world
 		// rank lists every player by tier and puts the player's place there.
 		[Fact]
 		public void RankShowsFriendsAndWorldWithOwnPlace()
@@ -184,7 +184,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S4: the friend list, deleting a friend (its reply clears the overlay and redraws the list), a search and a request.
+		// The friend list, deleting a friend (its reply clears the overlay and redraws the list), a search and a request.
 		[Fact]
 		public void FriendDeleteSearchAndRequest()
 		{
@@ -217,7 +217,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S4: accepting makes both friends (and counts for the add-a-friend mission), declining only drops the request;
+		// Accepting makes both friends (and counts for the add-a-friend mission), declining only drops the request;
 		// either way the request row goes.
 		[Fact]
 		public void FriendRequestsAcceptAndDeclineDropTheRow()
@@ -247,7 +247,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S10: a match run to its end (a local one, on the engine's simulated time) reports its result; the server moves
+		// A match run to its end (a local one, on the engine's simulated time) reports its result; the server moves
 		// the tier and pushes 46012: the tier panel shows the change and the match gold; its button offers the ad, and a
 		// watched ad pays the match gold again ×6 in all.
 		[Fact]
@@ -286,7 +286,7 @@ namespace AlvaTix.Tests
 			}
 		}
 
-		// S11: the profile shows name and id; an empty name is stopped by the client; a new name and avatar are taken; the
+		// The profile shows name and id; an empty name is stopped by the client; a new name and avatar are taken; the
 		// tier tab browses the season rewards; the history tab lists the matches, newest first.
 		[Fact]
 		public void ProfileChangesNameAndAvatarAndShowsTiersAndHistory()
