@@ -179,7 +179,7 @@ namespace AlvaTix
 
                         break;
                     }
-                case 10000:
+                case MessageHeader.ROLE_INFO:
                     {
                         RoleInfo roleInfo = new RoleInfo();
                         roleInfo.playerId = bitStream.ReadUInt();
@@ -229,7 +229,7 @@ namespace AlvaTix
                     iAction = 0;
                     doAddLoading();
                     NetBitStream bitStream = new NetBitStream();
-                    bitStream.BeginWrite((ushort)60005);
+                    bitStream.BeginWrite((ushort)MsgID.EN_X_LOGIN_C2S_REQ);
                     bitStream.WriteByte((byte)UpdateTools.APP_VERSION_CONTROL);
                     bitStream.WriteString(PlayerPrefs.GetString("USEERNAME"));
                     bitStream.WriteString(PlayerPrefs.GetString("PASSWORD"));

@@ -48,7 +48,7 @@ namespace AlvaTix
                 switch (messageId) {
                     // Mail list reply. The loading overlay from SendMailInfoToSer is cleared
                     // before parsing.
-                    case 21000:{
+                    case MessageIdentifiers.MessageHeader.MAIL_INFO:{
                         AppFacade.netMgr.popMsg(messageId);
                         manager.doDeLoading();
                         mailInfo = new MailInfo();
@@ -56,7 +56,7 @@ namespace AlvaTix
                         InitToggleList(mailInfo);
                     }
                         break;
-                    case 21001:
+                    case MessageIdentifiers.MessageHeader.MAIL_GET_AWARD:
                         {
                         AppFacade.netMgr.popMsg(messageId);
                         manager.doDeLoading();

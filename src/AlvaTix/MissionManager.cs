@@ -73,7 +73,7 @@ namespace AlvaTix
                 {
                     // Reply to SendDailyMissionTouSer. It ends the loading that request started,
                     // then rebuilds the list.
-                    case 51000:
+                    case MessageIdentifiers.MessageHeader.MISSION_DAILY:
 
                         manager.doDeLoading();
                         missionInfo = new MissionInfo();
@@ -418,7 +418,7 @@ namespace AlvaTix
 			Debug.Log("发送了51000");
             manager.doAddLoading();
             NetBitStream netBit = new NetBitStream();
-            netBit.BeginWrite((ushort)MessageIdentifiers.MessageHeader.MISSION_DAILY);
+            netBit.BeginWrite(MessageIdentifiers.MessageHeader.MISSION_DAILY);
             AppFacade._netWorkManager.Send(netBit);
         }
 		

@@ -73,7 +73,7 @@ namespace AlvaTix
                 int msgId = bitStream.MsgId;
                 switch (msgId)
                 {
-                    case 12001:
+                    case MessageIdentifiers.MessageHeader.RANK_FREND:
                         {
                             manager.doDeLoading();
                             FriendRank friendRank = new FriendRank();
@@ -82,7 +82,7 @@ namespace AlvaTix
                             AppFacade.netMgr.popMsg(msgId);
                             break;
                         }
-                    case 12000:
+                    case MessageIdentifiers.MessageHeader.RANK_WORLD:
                         {
                             manager.doDeLoading();
                             WorldRank worldRank = new WorldRank();

@@ -52,7 +52,7 @@ namespace AlvaTix
                 switch (iMsgId)
                 {
                     //申请添加好友消息
-                    case 20001:
+                    case MessageIdentifiers.MessageHeader.SYS_FRIEND_APPLY_REPLY:
                         // The one byte in the reply is read to consume it; its value does not
                         // change what happens.
                         bitStream.ReadByte();
