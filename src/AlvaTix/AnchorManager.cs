@@ -187,7 +187,7 @@ namespace AlvaTix
 				int msgId = bitStream.MsgId;
 				// 10005 is the unlock reply to SendUnlockRole; result 0 success, 1 already
 				// unlocked, 2 not enough coins, used as an index into str.
-				if(msgId == 10005)
+				if(msgId == (int)MsgID.S2C_UNLOCK_ROLE)
 				{
 					
 					RoleInfo info = AppDelegate.sharedApplication ().homeManager.roleInfo;
@@ -250,14 +250,14 @@ namespace AlvaTix
 
 			for (int i = 0; i < 3; i++)
 			{
-				var pos1 = pos.Find("Img"+(i + 1));
+				var slot = pos.Find("Img"+(i + 1));
 
 				BuildInfo build = BuildInfo.getBuildInfoByIdSelf(role.arrBuild[i]);
-				pos1.transform.Find("Text").GetComponent<Text>().text = build.name;
+				slot.transform.Find("Text").GetComponent<Text>().text = build.name;
 
-				Sprite sprite1 = Resources.Load("images/build_icon_"+build.iId, typeof(Sprite)) as Sprite;
+				Sprite iconSprite = Resources.Load("images/build_icon_"+build.iId, typeof(Sprite)) as Sprite;
 
-				pos1.transform.Find("icon").GetComponent<Image>().sprite = sprite1;
+				slot.transform.Find("icon").GetComponent<Image>().sprite = iconSprite;
 
 
 
@@ -314,7 +314,7 @@ namespace AlvaTix
 		{
 			manager.doAddLoading ();
 			NetBitStream bitStream = new NetBitStream();
-			bitStream.BeginWrite(10005);
+			bitStream.BeginWrite((ushort)MsgID.S2C_UNLOCK_ROLE);
 			bitStream.WriteByte(iSelectRole);
 			AppFacade.netMgr.Send(bitStream);
 		}
@@ -360,13 +360,13 @@ namespace AlvaTix
 		{
 			RoleCs cs = RoleCs.getRoleCsById(1);
 
-			var obj = transform.Find("Scroll View/Viewport/Content/Toggle");
+			var toggleGroup = transform.Find("Scroll View/Viewport/Content/Toggle");
 
 			// Listeners are added on each call, so calling this twice would fire doToggleButton
 			// twice per change.
 			for (var index = 0; index < RoleCs.roleCs.Count; index++)
 			{
-				var item = obj.Find("Toggle"+(index + 1));
+				var item = toggleGroup.Find("Toggle"+(index + 1));
 				Toggle toggle = item.GetComponent<Toggle>();
 
 				toggle.onValueChanged.AddListener(value =>
