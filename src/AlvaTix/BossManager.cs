@@ -659,12 +659,12 @@ namespace AlvaTix
             {
                 return;
             }
-            int distance1 = 0;
+            int minDistance = 0;
             int api1 = 0;
             attackTarget = null;
 
             // Start the search with a large maximum so any in-range target is closer.
-            distance1 = 65535;
+            minDistance = 65535;
 
 
             List<int> arrCheckBlock = mainGameManager.getCanCheckBuild(iPosX,iPosY);
@@ -686,13 +686,13 @@ namespace AlvaTix
                             //寻找最近的距离
                             bool bSuccess = false;
 
-                            if (iDis < distance1)
+                            if (iDis < minDistance)
                             {
                                 bSuccess = true;
                             }
                             if (bSuccess)
                             {
-                                distance1 = iDis;
+                                minDistance = iDis;
                                 api1 = p + 1;
                                 attackTarget = container.m_trans;
                             }
@@ -729,13 +729,13 @@ namespace AlvaTix
                                 //寻找最近的距离
                                 bool bSuccess = false;
 
-                                if (iDis < distance1)
+                                if (iDis < minDistance)
                                 {
                                     bSuccess = true;
                                 }
                                 if (bSuccess)
                                 {
-                                    distance1 = iDis;
+                                    minDistance = iDis;
                                     api1 = i + 1;
                                     attackTarget = container.m_trans;
 
@@ -748,14 +748,14 @@ namespace AlvaTix
                     int iDistance = castFloatToInt(Vector3.Distance(fight.iRealPosition, iRealPosition) * 10f);
 
                     //攻击距离大于离雷达距离，则可以观测到
-                    if (iDistance < distance1 && iDistance < weaponCs.range + iRadarLength)
+                    if (iDistance < minDistance && iDistance < weaponCs.range + iRadarLength)
                     {
                         //如果玩家是炮塔状态则不能直接滴
 
                         if (fight.rideTower == null)
                         {
 
-                            distance1 = iDistance;
+                            minDistance = iDistance;
                             api1 = i + 1;
                             attackTarget = fight.m_trans;
 
@@ -783,13 +783,13 @@ namespace AlvaTix
                         //寻找最近的距离
                         bool bSuccess = false;
 
-                        if (iDis < distance1)
+                        if (iDis < minDistance)
                         {
                             bSuccess = true;
                         }
                         if (bSuccess)
                         {
-                            distance1 = iDis;
+                            minDistance = iDis;
                             api1 = i + 1;
                             attackTarget = container.m_trans;
                         }
@@ -890,7 +890,7 @@ namespace AlvaTix
             int iPX = 0;
             int iPY = 0;
             int damage = weaponCs.damage_base;
-            GameObject prefabRoadDimond = AppFacade.panelMgr.InitUIPrefebByName(weaponCs.path,
+            GameObject bullet = AppFacade.panelMgr.InitUIPrefebByName(weaponCs.path,
                 base.transform.parent);
 
             Vector3 modelDirection = Vector3.zero;
@@ -909,7 +909,7 @@ namespace AlvaTix
                 modelDirection = new Vector3(castFloatToInt(modelDirection.x * 10000) / 10000f, castFloatToInt(modelDirection.y * 10000) / 10000f, 0);
                 float iLong = 0.3f;
                 Vector3 realPos = iRealPosition + modelDirection * iLong;
-                prefabRoadDimond.transform.localPosition = realPos;
+                bullet.transform.localPosition = realPos;
 
                 iPX = castFloatToInt(realPos.x * 10000);
                 iPY = castFloatToInt(realPos.y * 10000);
@@ -925,21 +925,19 @@ namespace AlvaTix
                 modelDirection = new Vector3(castFloatToInt(modelDirection.x * 10000) / 10000f, castFloatToInt(modelDirection.y * 10000) / 10000f, modelDirection.z);
                 float iLong = 0.75f;
                 Vector3 realPos = iRealPosition + modelDirection * iLong;
-                prefabRoadDimond.transform.localPosition = realPos;
+                bullet.transform.localPosition = realPos;
 
                 iPX = castFloatToInt(realPos.x * 10000);
                 iPY = castFloatToInt(realPos.y * 10000);
             }
 
-            prefabRoadDimond.GetComponent<BulletCs>().initBulletInfo(-1, -1, modelDirection, weaponCs, attackTarget, null, damage, iPX, iPY);
+            bullet.GetComponent<BulletCs>().initBulletInfo(-1, -1, modelDirection, weaponCs, attackTarget, null, damage, iPX, iPY);
 
 
-            int personalX = iPX;
-            int personalY = iPY;
-            prefabRoadDimond.transform.localPosition = new Vector3(personalX / 10000f, personalY / 10000f, 0);
+            bullet.transform.localPosition = new Vector3(iPX / 10000f, iPY / 10000f, 0);
 
             //保存
-            mainGameManager.arrBullet.Add(prefabRoadDimond.GetComponent<BulletCs>());
+            mainGameManager.arrBullet.Add(bullet.GetComponent<BulletCs>());
         }
 
         //海贼团 隐藏起来
