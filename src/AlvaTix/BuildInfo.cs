@@ -52,36 +52,36 @@ namespace AlvaTix{
 				for (int i = 1; i < arrString.Length - 1; i++)
 				{
 					string[] arrA = arrString[i].Split(',');
-					BuildInfo chongwuCsInfo = new BuildInfo();
-					chongwuCsInfo.iId = int.Parse(arrA[0]);
-					chongwuCsInfo.name = arrA[1];
-					chongwuCsInfo.speed = int.Parse(arrA[2]);
-					chongwuCsInfo.stoneCost = int.Parse(arrA[3]);
-					chongwuCsInfo.woodCost = int.Parse(arrA[4]);
-					chongwuCsInfo.meatCost = int.Parse(arrA[5]);
-					chongwuCsInfo.weaponId = int.Parse(arrA[6]);
-					chongwuCsInfo.hp = int.Parse(arrA[7]);
-					chongwuCsInfo.path = arrA[8];
-					chongwuCsInfo.skill = int.Parse(arrA[9]);
-					chongwuCsInfo.add1 = int.Parse(arrA[10]);
-					chongwuCsInfo.add2 = int.Parse(arrA[11]);
-					chongwuCsInfo.hpPosFix = int.Parse(arrA[12]);
-					chongwuCsInfo.buildnum = int.Parse(arrA[13]);
-					chongwuCsInfo.type = int.Parse(arrA[14]);
-					chongwuCsInfo.costAdd = int.Parse(arrA[15]);
-					chongwuCsInfo.sound1 = arrA[16];
-					chongwuCsInfo.sound2 = arrA[17];
-					chongwuCsInfo.high = int.Parse(arrA[18]);
-					chongwuCsInfo.run_anim = int.Parse(arrA[19]);
-					chongwuCsInfo.mount_attack = int.Parse(arrA[20]);
+					BuildInfo buildInfo = new BuildInfo();
+					buildInfo.iId = int.Parse(arrA[0]);
+					buildInfo.name = arrA[1];
+					buildInfo.speed = int.Parse(arrA[2]);
+					buildInfo.stoneCost = int.Parse(arrA[3]);
+					buildInfo.woodCost = int.Parse(arrA[4]);
+					buildInfo.meatCost = int.Parse(arrA[5]);
+					buildInfo.weaponId = int.Parse(arrA[6]);
+					buildInfo.hp = int.Parse(arrA[7]);
+					buildInfo.path = arrA[8];
+					buildInfo.skill = int.Parse(arrA[9]);
+					buildInfo.add1 = int.Parse(arrA[10]);
+					buildInfo.add2 = int.Parse(arrA[11]);
+					buildInfo.hpPosFix = int.Parse(arrA[12]);
+					buildInfo.buildnum = int.Parse(arrA[13]);
+					buildInfo.type = int.Parse(arrA[14]);
+					buildInfo.costAdd = int.Parse(arrA[15]);
+					buildInfo.sound1 = arrA[16];
+					buildInfo.sound2 = arrA[17];
+					buildInfo.high = int.Parse(arrA[18]);
+					buildInfo.run_anim = int.Parse(arrA[19]);
+					buildInfo.mount_attack = int.Parse(arrA[20]);
 					// Column 21 is never read, and effectDes comes from column 22, so every row
 					// needs at least 23 comma-separated fields or this throws
 					// IndexOutOfRangeException. A comma inside a text field shifts every later
 					// column.
-					chongwuCsInfo.effectDes=arrA[22];
+					buildInfo.effectDes=arrA[22];
 					// Dictionary.Add throws on a repeated id, so every iId in the table must be
 					// unique.
-					arrBuildInfo.Add(chongwuCsInfo.iId, chongwuCsInfo);
+					arrBuildInfo.Add(buildInfo.iId, buildInfo);
 				}
 			}
 			// This returns the shared cached instance, not a copy. Writing to it changes the
@@ -103,31 +103,31 @@ namespace AlvaTix{
 		/// </summary>
 		public static BuildInfo getBuildInfoByIdCopy(int iBuildId,Fight fight=null)
 		{
-			BuildInfo buildInfoTemp1 = getBuildInfoByIdSelf(iBuildId);
+			BuildInfo original = getBuildInfoByIdSelf(iBuildId);
 			BuildInfo buildInfoCopy = new BuildInfo();
 
-			buildInfoCopy.iId = buildInfoTemp1.iId;
-			buildInfoCopy.name = buildInfoTemp1.name;
-			buildInfoCopy.speed = buildInfoTemp1.speed;
-			buildInfoCopy.stoneCost = buildInfoTemp1.stoneCost;
-			buildInfoCopy.woodCost = buildInfoTemp1.woodCost;
-			buildInfoCopy.meatCost = buildInfoTemp1.meatCost;
-			buildInfoCopy.weaponId = buildInfoTemp1.weaponId;
-			buildInfoCopy.hp = buildInfoTemp1.hp;
-			buildInfoCopy.path = buildInfoTemp1.path;
-			buildInfoCopy.skill = buildInfoTemp1.skill;
-			buildInfoCopy.add1 = buildInfoTemp1.add1;
-			buildInfoCopy.add2 = buildInfoTemp1.add2;
-			buildInfoCopy.hpPosFix = buildInfoTemp1.hpPosFix;
-			buildInfoCopy.buildnum = buildInfoTemp1.buildnum;
-			buildInfoCopy.type = buildInfoTemp1.type;
-            buildInfoCopy.costAdd = buildInfoTemp1.costAdd;
-			buildInfoCopy.sound1 = buildInfoTemp1.sound1;
-			buildInfoCopy.sound2 = buildInfoTemp1.sound2;
-			buildInfoCopy.high = buildInfoTemp1.high;
-			buildInfoCopy.run_anim = buildInfoTemp1.run_anim;
-			buildInfoCopy.mount_attack = buildInfoTemp1.mount_attack;
-			buildInfoCopy.effectDes = buildInfoTemp1.effectDes;
+			buildInfoCopy.iId = original.iId;
+			buildInfoCopy.name = original.name;
+			buildInfoCopy.speed = original.speed;
+			buildInfoCopy.stoneCost = original.stoneCost;
+			buildInfoCopy.woodCost = original.woodCost;
+			buildInfoCopy.meatCost = original.meatCost;
+			buildInfoCopy.weaponId = original.weaponId;
+			buildInfoCopy.hp = original.hp;
+			buildInfoCopy.path = original.path;
+			buildInfoCopy.skill = original.skill;
+			buildInfoCopy.add1 = original.add1;
+			buildInfoCopy.add2 = original.add2;
+			buildInfoCopy.hpPosFix = original.hpPosFix;
+			buildInfoCopy.buildnum = original.buildnum;
+			buildInfoCopy.type = original.type;
+            buildInfoCopy.costAdd = original.costAdd;
+			buildInfoCopy.sound1 = original.sound1;
+			buildInfoCopy.sound2 = original.sound2;
+			buildInfoCopy.high = original.high;
+			buildInfoCopy.run_anim = original.run_anim;
+			buildInfoCopy.mount_attack = original.mount_attack;
+			buildInfoCopy.effectDes = original.effectDes;
 			// iHuiXueXishu is a percentage that starts at 100. Only id 5 changes it here: a buff
 			// value of 20 at key 114 gives 120.
 			buildInfoCopy.iHuiXueXishu = 100;
@@ -172,8 +172,7 @@ namespace AlvaTix{
 						// The flat hp is added after the cost cut and before buff 107 scales hp.
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[107] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[107] / 100.0f));
 
 				}                           //卫兵
 				else if (buildInfoCopy.iId == 53)
@@ -189,8 +188,7 @@ namespace AlvaTix{
                         }
                         buildInfoCopy.hp += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[113] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[113] / 100.0f));
 					// Buff 113 scales both hp and speed by the same percentage.
 					buildInfoCopy.speed = GameItemCs.castFloatToInt(buildInfoCopy.speed * (1 + fight.arrBuffKey[113] / 100.0f));
 
@@ -211,8 +209,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[114] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[114] / 100.0f));
 					// Key 114 raises hp by a percentage and also adds directly to iHuiXueXishu.
 					buildInfoCopy.iHuiXueXishu = buildInfoCopy.iHuiXueXishu + fight.arrBuffKey[114];
 				}
@@ -224,21 +221,18 @@ namespace AlvaTix{
 						{
 							// The 20% awakening increase is applied to hp once, and no hp buff
 							// follows it for this id.
-							int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1.2f));
-							buildInfoCopy.hp = iHp;
+							buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1.2f));
 						}
 						// For this id, buff 117 scales add1 instead of hp. The hero's flat add1
 						// bonus is added first, so the buff scales it too.
 						buildInfoCopy.add1 += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
-					int iHp1 = GameItemCs.castFloatToInt(buildInfoCopy.add1 * (1 + fight.arrBuffKey[117] / 100.0f));
-					buildInfoCopy.add1 = iHp1;
+					buildInfoCopy.add1 = GameItemCs.castFloatToInt(buildInfoCopy.add1 * (1 + fight.arrBuffKey[117] / 100.0f));
 				}
 				//护国神兽
 				else if (buildInfoCopy.iId == 50)
 				{
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[118] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[118] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 15)
 				{
@@ -254,8 +248,7 @@ namespace AlvaTix{
 							buildInfoCopy.meatCost = GameItemCs.castFloatToInt(buildInfoCopy.meatCost * 1.5f);
 						}
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[119] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[119] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 9)
 				{
@@ -269,13 +262,11 @@ namespace AlvaTix{
 						}
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList2[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[123] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[123] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 8)
 				{
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[122] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[122] / 100.0f));
 				}
 
 				else if (buildInfoCopy.iId == 16)
@@ -296,8 +287,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList2[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[127] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[127] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 20)
 				{
@@ -306,8 +296,7 @@ namespace AlvaTix{
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 						buildInfoCopy.add1 += fight.arrExolveCs[0].valueList2[fight.arrExolveCs[0].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[130] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[130] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 12)
 				{
@@ -315,8 +304,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[136] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[136] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 13)
 				{
@@ -324,8 +312,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[137] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[137] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 60)
 				{
@@ -333,8 +320,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[138] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[138] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 61)
 				{
@@ -348,8 +334,7 @@ namespace AlvaTix{
 						}
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[139] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[139] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 62)
 				{
@@ -357,8 +342,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[140] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[140] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 57)
 				{
@@ -372,8 +356,7 @@ namespace AlvaTix{
 							buildInfoCopy.stoneCost = GameItemCs.castFloatToInt(buildInfoCopy.stoneCost * 0.7f);
 						}
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[141] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[141] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 58)
 				{
@@ -394,8 +377,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[143] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[143] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 64)
 				{
@@ -403,8 +385,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[146] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[146] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 65)
 				{
@@ -412,8 +393,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[147] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[147] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 63)
 				{
@@ -421,8 +401,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[148] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[148] / 100.0f));
 				}
 				//骷髅射手
 				else if (buildInfoCopy.iId == 66)
@@ -431,8 +410,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[151] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[151] / 100.0f));
 				}
 				//骷髅卫兵
 				else if (buildInfoCopy.iId == 67)
@@ -441,8 +419,7 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[152] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[152] / 100.0f));
 				}
 				//纯阳钟
 				else if (buildInfoCopy.iId == 68)
@@ -451,13 +428,11 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[153] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[153] / 100.0f));
 				}
 				else if (buildInfoCopy.iId == 11)
 				{
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[135] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[135] / 100.0f));
 				}
 				//战狼
 				else if (buildInfoCopy.iId == 51)
@@ -489,15 +464,13 @@ namespace AlvaTix{
 					{
 						buildInfoCopy.hp += fight.arrExolveCs[2].valueList2[fight.arrExolveCs[2].iLv];
 					}
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[155] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[155] / 100.0f));
 				}
 
 				//雪狼卫兵
 				if (buildInfoCopy.iId == 70)
 				{
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[156] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[156] / 100.0f));
 				}
 
 				//雪刃兵
@@ -508,8 +481,7 @@ namespace AlvaTix{
 						buildInfoCopy.hp += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
 					}
 
-					int iHp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[157] / 100.0f));
-					buildInfoCopy.hp = iHp;
+					buildInfoCopy.hp = GameItemCs.castFloatToInt(buildInfoCopy.hp * (1 + fight.arrBuffKey[157] / 100.0f));
 				}
 
 				//熔岩废墟塔楼
