@@ -45,7 +45,7 @@ namespace AlvaTix
                 switch (iAction)
                 {
 
-                    case 11000:
+                    case MessageIdentifiers.MessageHeader.CARD_COLLECT:
                         {
                             manager.doDeLoading();
                             CardCollect cards = new CardCollect();
@@ -66,12 +66,12 @@ namespace AlvaTix
             }
             else if(go.name.Equals("toCard_btn"))
             {
-                var obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
-                int num = this.transform.parent.childCount;
-                obj.transform.SetSiblingIndex(num - 4);
-                obj.name = "GetCardPanel";
-                obj.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
-                manager.pushPanel(obj);
+                var getCardPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
+                int childCount = this.transform.parent.childCount;
+                getCardPanel.transform.SetSiblingIndex(childCount - 4);
+                getCardPanel.name = "GetCardPanel";
+                getCardPanel.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
+                manager.pushPanel(getCardPanel);
                 Destroy(this.gameObject);
             }
         }
@@ -81,7 +81,7 @@ namespace AlvaTix
             Debug.Log("发送了11000");
             manager.doAddLoading();
             NetBitStream bitStream = new NetBitStream();
-            bitStream.BeginWrite((ushort)MessageIdentifiers.MessageHeader.CARD_COLLECT);
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.CARD_COLLECT);
             AppFacade._netWorkManager.Send(bitStream);
         }
         public void updateCards(CardCollect cards)
@@ -104,21 +104,21 @@ namespace AlvaTix
             for (int i = 0; i < cards.iNum; i++)
             {
                 CardCollectItem item = cards.arrList[i];
-                GameObject obj = panelManager.InitUIPrefebByName("Item_card_item", transform.Find("sc/Viewport/Content"));
+                GameObject cardItem = panelManager.InitUIPrefebByName("Item_card_item", transform.Find("sc/Viewport/Content"));
                 Sprite sCards = Resources.Load("images/UI/UIDesign/kapai_" + item.iCardId, typeof(Sprite)) as Sprite;
-                obj.transform.GetComponent<Image>().sprite = sCards;
-                obj.transform.Find("num").GetComponent<Text>().text = item.iCardNum.ToString();
+                cardItem.transform.GetComponent<Image>().sprite = sCards;
+                cardItem.transform.Find("num").GetComponent<Text>().text = item.iCardNum.ToString();
                 // Card id 10000 has no EvolveCs entry and gets a fixed name.
                 if (item.iCardId == 10000)
                 {
-                    obj.transform.Find("name").GetComponent<Text>().text = "特殊卡";
+                    cardItem.transform.Find("name").GetComponent<Text>().text = "特殊卡";
                 }
                 else
                 {
                     EvolveCs evolveCs = EvolveCs.getEvolveCsByIdSelf(item.iCardId);
-                    obj.transform.Find("name").GetComponent<Text>().text = evolveCs.buildName;
+                    cardItem.transform.Find("name").GetComponent<Text>().text = evolveCs.buildName;
                 }
-                if (item.iCardNum == 0) obj.SetActive(true);
+                if (item.iCardNum == 0) cardItem.SetActive(true);
             }
             // This rounds up to full rows of seven. For example, 15 cards gives 3 rows and a
             // height of 3*166 = 498.
