@@ -45,17 +45,17 @@ namespace AlvaTix
                     cs.perk2 = AStr[5];
                     cs.value2 = int.Parse(AStr[6]);
                     cs.awake = AStr[7];
-                    string[] array1 = AStr[8].Split('|');
-                    cs.valueList1 = new int[array1.Length];
-                    for (int z = 0; z < array1.Length; z++)
+                    string[] valueStrs1 = AStr[8].Split('|');
+                    cs.valueList1 = new int[valueStrs1.Length];
+                    for (int z = 0; z < valueStrs1.Length; z++)
                     {
-                        cs.valueList1[z] = int.Parse(array1[z]);
+                        cs.valueList1[z] = int.Parse(valueStrs1[z]);
                     }
-                    string[] array2 = AStr[9].Split('|');
-                    cs.valueList2 = new int[array2.Length];
-                    for (int z = 0; z < array2.Length; z++)
+                    string[] valueStrs2 = AStr[9].Split('|');
+                    cs.valueList2 = new int[valueStrs2.Length];
+                    for (int z = 0; z < valueStrs2.Length; z++)
                     {
-                        cs.valueList2[z] = int.Parse(array2[z]);
+                        cs.valueList2[z] = int.Parse(valueStrs2[z]);
                     }
 
                     // A duplicate id makes Add throw and stops loading partway, leaving the cache
