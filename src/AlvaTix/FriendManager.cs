@@ -32,11 +32,11 @@ namespace AlvaTix
             // closed through add_btn and add_back instead.
             for (int i = 0; i < 2; i++)
             {
-                GameObject obj = transform.Find("Toggle/Toggle" + (i + 1)).gameObject;
-                obj.GetComponent<Toggle>().onValueChanged.AddListener
+                GameObject toggle = transform.Find("Toggle/Toggle" + (i + 1)).gameObject;
+                toggle.GetComponent<Toggle>().onValueChanged.AddListener
                     (
                         (value) => {
-                            doToggleButton(obj, value);
+                            doToggleButton(toggle, value);
                         }
                     );
             }
@@ -140,22 +140,22 @@ namespace AlvaTix
             // The last character of the toggle name picks the layer. "Toggle2" gives 2, which
             // refreshes the request list and shows Layer2. This only works while the toggles are
             // numbered with a single digit.
-            int num = int.Parse(go.name.Substring(go.name.Length-1, 1));
+            int layerNum = int.Parse(go.name.Substring(go.name.Length-1, 1));
             if (value)
             {
-                if (num == 1)
+                if (layerNum == 1)
                 {
                     getFriendList();
                 }
-                else if (num == 2)
+                else if (layerNum == 2)
                 {
                     getSqFriendList();
                 }
-                transform.Find("Layer" + num).gameObject.SetActive(true);
+                transform.Find("Layer" + layerNum).gameObject.SetActive(true);
             }
             else
             {
-                transform.Find("Layer" + num).gameObject.SetActive(false);
+                transform.Find("Layer" + layerNum).gameObject.SetActive(false);
             }
         }
         public void checkNeedInfo()
@@ -400,11 +400,11 @@ namespace AlvaTix
                 }
 
 
-                Sprite s = Resources.Load("images/head_" + (friendList.arrFriend[i].headId), typeof(Sprite)) as Sprite;
-                Sprite d = Resources.Load("images/duan_" + (iLv), typeof(Sprite)) as Sprite;
+                Sprite headSprite = Resources.Load("images/head_" + (friendList.arrFriend[i].headId), typeof(Sprite)) as Sprite;
+                Sprite lvSprite = Resources.Load("images/duan_" + (iLv), typeof(Sprite)) as Sprite;
 
-                rDesk.transform.Find("head/img").GetComponent<Image>().sprite = s;
-                rDesk.transform.Find("lv").GetComponent<Image>().sprite = d;
+                rDesk.transform.Find("head/img").GetComponent<Image>().sprite = headSprite;
+                rDesk.transform.Find("lv").GetComponent<Image>().sprite = lvSprite;
                 // The lambda captures rDesk for this iteration, so each row's delete button passes
                 // its own button to doButton.
                 rDesk.transform.Find("delete").GetComponent<Button>().onClick.AddListener(() =>
@@ -414,7 +414,7 @@ namespace AlvaTix
             }
             // Height assumes two items per 81-unit row. For example, 5 friends give CeilToInt(2.5)
             // = 3 rows, which is a height of 243.
-            transform.Find("Layer1/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 81 * Mathf.CeilToInt((float)(friendList.iNum / 2f)));
+            transform.Find("Layer1/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 81 * Mathf.CeilToInt(friendList.iNum / 2f));
             // The "remind" text appears only when the list is empty.
             if (friendList.iNum == 0)
             {
@@ -450,7 +450,7 @@ namespace AlvaTix
                 });
             }
             // Same two-per-row height rule as the friend list, but with a fixed width of 568.
-            transform.Find("Layer2/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(568, 81 * Mathf.CeilToInt((float)(friendListsq.iNum / 2f)));
+            transform.Find("Layer2/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(568, 81 * Mathf.CeilToInt(friendListsq.iNum / 2f));
             if (friendListsq.iNum == 0)
             {
                 transform.Find("Layer2/remind").gameObject.SetActive(true);
@@ -507,10 +507,10 @@ namespace AlvaTix
                     iLv = 7;
                 }
 
-                Sprite d = Resources.Load("images/duan_" + (iLv), typeof(Sprite)) as Sprite;
-                Sprite s = Resources.Load("images/head_" + (friendListsearch.arrFriend[i].headId), typeof(Sprite)) as Sprite;
-                rDesk.transform.Find("head/img").GetComponent<Image>().sprite = s;
-                rDesk.transform.Find("lv").GetComponent<Image>().sprite = d;
+                Sprite lvSprite = Resources.Load("images/duan_" + (iLv), typeof(Sprite)) as Sprite;
+                Sprite headSprite = Resources.Load("images/head_" + (friendListsearch.arrFriend[i].headId), typeof(Sprite)) as Sprite;
+                rDesk.transform.Find("head/img").GetComponent<Image>().sprite = headSprite;
+                rDesk.transform.Find("lv").GetComponent<Image>().sprite = lvSprite;
 
                 rDesk.transform.Find("add").GetComponent<Button>().onClick.AddListener(() =>
                 {
@@ -519,7 +519,7 @@ namespace AlvaTix
             }
             // Search results use one item per 81-unit row. For example, 3 results give a height of
             // 243.
-            transform.Find("Layer3/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 81 * Mathf.CeilToInt((float)(friendListsearch.iNum)));
+            transform.Find("Layer3/ScrollView/Viewport/Content").gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 81 * Mathf.CeilToInt(friendListsearch.iNum));
         }
     }
 }
