@@ -69,10 +69,10 @@ namespace AlvaTix {
 		//---修改  GameObjec的 layer
 		public static void chgGameObjectLayer(GameObject go, int iLayer){
 			for(int ia = 0; ia < go.transform.childCount; ia++){
-				GameObject gol = go.transform.GetChild(ia).gameObject;
-				gol.layer = iLayer;
-				if(gol.transform.childCount > 0){	// 如果有 子类
-					chgGameObjectLayer(gol, iLayer);}
+				GameObject child = go.transform.GetChild(ia).gameObject;
+				child.layer = iLayer;
+				if(child.transform.childCount > 0){	// 如果有 子类
+					chgGameObjectLayer(child, iLayer);}
 
 			}
 
@@ -263,9 +263,9 @@ namespace AlvaTix {
 		}
 		public static Transform getChInTrans(Transform ts,string name){
 			for(int iChei = 0 ; iChei < ts.childCount; iChei++){
-				Transform tsChe = ts.GetChild (iChei);
-				if (tsChe.name.Equals (name)) {
-					return tsChe;
+				Transform child = ts.GetChild (iChei);
+				if (child.name.Equals (name)) {
+					return child;
 				}
 			}
 			return null;
