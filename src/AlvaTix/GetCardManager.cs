@@ -116,7 +116,7 @@ namespace AlvaTix
             // true and no change event fires.
             for (int i = 0; i < 2; i++)
             {
-                Transform tempTransform = (Transform)ToggleTransform.Find("Toggle" + (i + 1));
+                Transform tempTransform = ToggleTransform.Find("Toggle" + (i + 1));
                 Toggle tempToggle = tempTransform.GetComponent<Toggle>();
                 tempToggle.onValueChanged.AddListener(delegate (bool value)
                 {
@@ -199,7 +199,7 @@ namespace AlvaTix
                 int msgId = bitStream.MsgId;
                 switch (msgId)
                 {
-                    case 50001:
+                    case MessageIdentifiers.MessageHeader.DANCHOU:
                         AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         byte status = bitStream.ReadByte();
@@ -236,7 +236,7 @@ namespace AlvaTix
                         }
                         break;
 
-                    case 50002:
+                    case MessageIdentifiers.MessageHeader.LIANCHOU:
                         AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         byte lianchouStatus = bitStream.ReadByte();
@@ -285,7 +285,7 @@ namespace AlvaTix
                             manager.addRemindDialog("抽卡失败");
                         }
                         break;
-                    case 50004:
+                    case MessageIdentifiers.MessageHeader.NEW_CHOUKA:
                         AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         byte newChoukaStatus = bitStream.ReadByte();
@@ -379,18 +379,18 @@ namespace AlvaTix
             {
                 // Takes the digit after the eight-letter "lianchou", so "lianchou3" gives 3. Only
                 // one digit is read, which allows pools 1 to 9.
-                byte num = byte.Parse(go.name.Substring(8, 1));
+                byte poolNum = byte.Parse(go.name.Substring(8, 1));
                 costType = 2;
                 // Diamond draws go through the combined request. The first byte is 2 for ten and 1
                 // for single, followed by the pool number.
-                sendChouka(2, num);
+                sendChouka(2, poolNum);
             }
             else if (go.name.Contains("chouka"))
             {
                 // Takes the digit after the six-letter "chouka", so "chouka4" gives 4.
-                byte num = byte.Parse(go.name.Substring(6, 1));
+                byte poolNum = byte.Parse(go.name.Substring(6, 1));
                 costType = 2;
-                sendChouka(1, num);
+                sendChouka(1, poolNum);
             }
             else if (go.name.Equals("back"))
             {
@@ -432,19 +432,19 @@ namespace AlvaTix
         public void sendChoukaTouSer(byte num)
         {
             manager.doAddLoading();
-            NetBitStream value = new NetBitStream();
-            value.BeginWrite(MessageIdentifiers.MessageHeader.DANCHOU);
-            value.WriteByte(num);
-            AppFacade._netWorkManager.Send(value);
+            NetBitStream bitStream = new NetBitStream();
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.DANCHOU);
+            bitStream.WriteByte(num);
+            AppFacade._netWorkManager.Send(bitStream);
         }
 
         public void sendLianchouTouSer(byte num)
         {
             manager.doAddLoading();
-            NetBitStream value = new NetBitStream();
-            value.BeginWrite(MessageIdentifiers.MessageHeader.LIANCHOU);
-            value.WriteByte(num);
-            AppFacade._netWorkManager.Send(value);
+            NetBitStream bitStream = new NetBitStream();
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.LIANCHOU);
+            bitStream.WriteByte(num);
+            AppFacade._netWorkManager.Send(bitStream);
         }
 
         /// <summary>
@@ -454,11 +454,11 @@ namespace AlvaTix
         public void sendChouka(byte iSort,byte iNum)
         {
             manager.doAddLoading();
-            NetBitStream value = new NetBitStream();
-            value.BeginWrite(MessageIdentifiers.MessageHeader.NEW_CHOUKA);
-            value.WriteByte(iSort);
-            value.WriteByte(iNum);
-            AppFacade._netWorkManager.Send(value);
+            NetBitStream bitStream = new NetBitStream();
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.NEW_CHOUKA);
+            bitStream.WriteByte(iSort);
+            bitStream.WriteByte(iNum);
+            AppFacade._netWorkManager.Send(bitStream);
         }
 
         #endregion
