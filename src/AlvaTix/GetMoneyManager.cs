@@ -63,7 +63,7 @@ namespace AlvaTix
                 int msgId = bitStream.MsgId;
                 switch (msgId)
                 {
-                    case 50003:
+                    case MessageIdentifiers.MessageHeader.DIAMONT_TO_MONEY:
                         AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         byte status = bitStream.ReadByte();
@@ -175,10 +175,10 @@ namespace AlvaTix
         {
             UnityEngine.Debug.Log("发送了50003");
             manager.doAddLoading();
-            NetBitStream value = new NetBitStream();
-            value.BeginWrite(MessageIdentifiers.MessageHeader.DIAMONT_TO_MONEY);
-            value.WriteUInt(coinNum);
-            AppFacade._netWorkManager.Send(value);
+            NetBitStream bitStream = new NetBitStream();
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.DIAMONT_TO_MONEY);
+            bitStream.WriteUInt(coinNum);
+            AppFacade._netWorkManager.Send(bitStream);
         }
 
         public void UpdateMoneyAndDiamond()
