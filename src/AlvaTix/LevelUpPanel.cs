@@ -25,16 +25,16 @@ namespace AlvaTix {
 		public void doButton(GameObject go){
 			manager = GameObject.Find ("TopPanel").GetComponent<TopPanelManager> ();
 			if (money != 0) {
-				GameObject obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_AdAwardMoneyPanel",this.transform.parent);
+				GameObject adPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_AdAwardMoneyPanel",this.transform.parent);
 				int index=this.transform.parent.childCount;
 				// childCount already includes the new panel, so this places it below the last
 				// three existing siblings.
-				obj.transform.SetSiblingIndex (index-4);
-				obj.name = "AdAwardMoneyPanel";
+				adPanel.transform.SetSiblingIndex (index-4);
+				adPanel.name = "AdAwardMoneyPanel";
 				AppDelegate.sharedApplication ().lookAdType = 2;
-				obj.GetComponent<AdAwardMoneyPanel> ().money = money;
-				obj.GetComponent<AdAwardMoneyPanel> ().UpdateLayer ();
-				manager.pushPanel (obj);
+				adPanel.GetComponent<AdAwardMoneyPanel> ().money = money;
+				adPanel.GetComponent<AdAwardMoneyPanel> ().UpdateLayer ();
+				manager.pushPanel (adPanel);
 			}
 			// This panel is closed in either case, after the ad panel, if any, has been pushed.
 			manager.popPanel (this.gameObject);
