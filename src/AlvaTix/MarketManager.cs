@@ -120,15 +120,15 @@ namespace AlvaTix
                             arrCardId = new byte[5];
                             AppDelegate.sharedApplication().homeManager.getCardTimes = 5;
                             bUpdateCard = true;
-                            byte num = 0;
+                            byte cardIndex = 0;
                             for (int i = 0; i < getRewardNum; ++i)
                             {
                                 byte cardId = bitStream.ReadByte();
                                 byte cardNum = bitStream.ReadByte();
                                 for (int j = 0; j < cardNum; ++j)
                                 {
-                                    arrCardId[num] = cardId;
-                                    num++;
+                                    arrCardId[cardIndex] = cardId;
+                                    cardIndex++;
                                 }
                                 
                             }
