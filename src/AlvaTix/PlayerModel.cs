@@ -34,15 +34,15 @@ namespace AlvaTix
         {
             iFrameNum = bitStream.ReadUShort();
             iActionNum = bitStream.ReadByte();
-            arrActionItem = new ActionItem[(int)iActionNum];
-            for ( int i = 0; i < (int)iActionNum; i++)
+            arrActionItem = new ActionItem[iActionNum];
+            for ( int i = 0; i < iActionNum; i++)
             {
                 ActionItem cs = new ActionItem();
                 // One byte packs two digits: the ones digit is the action type, the rest is
                 // iAction2. For example 37 gives type 7 and iAction2 3.
-                byte byte_1 = bitStream.ReadByte();
-                cs.iAction1 = (byte)(byte_1 % 10);
-                cs.iAction2 = (byte)(byte_1 / 10);
+                byte packed = bitStream.ReadByte();
+                cs.iAction1 = (byte)(packed % 10);
+                cs.iAction2 = (byte)(packed / 10);
                 // Type 1 uses three bytes after the packed byte (fixed iAction3, 16-bit value);
                 // every other type uses two single bytes.
                 if (cs.iAction1 == 1)
@@ -53,7 +53,7 @@ namespace AlvaTix
                 else
                 {
                     cs.iAction3 = bitStream.ReadByte();
-                    cs.iAction4 = (byte)bitStream.ReadByte();
+                    cs.iAction4 = bitStream.ReadByte();
                 }
                 arrActionItem[i] = cs;
             }
