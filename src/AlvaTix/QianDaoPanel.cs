@@ -234,24 +234,24 @@ namespace AlvaTix
 
                                 byte iHerolen = bitStream.ReadByte();
 
-                                byte[] temptempdd = new byte[iHerolen];
+                                byte[] cardIds = new byte[iHerolen];
 
                                 for (int i = 0; i < iHerolen; i++)
                                 {
-                                     temptempdd[i] = bitStream.ReadByte();
+                                     cardIds[i] = bitStream.ReadByte();
                                 }
 
                                 // A five-card reward also shows and adds a fixed 200 diamonds
                                 // locally, which the reply does not carry.
                                 if (iHerolen == 5)
                                 {
-                                     manager.ShowQianDaoJiangLi(temptempdd, 200, 0);
+                                     manager.ShowQianDaoJiangLi(cardIds, 200, 0);
                                     AppDelegate.sharedApplication().homeManager.roleInfo.diamond += 200;
                                     AppDelegate.sharedApplication().homeManager.updateRoleInfo();
                                 }
                                 else
                                 {
-                                     manager.ShowQianDaoJiangLi(temptempdd, 0, 0);
+                                     manager.ShowQianDaoJiangLi(cardIds, 0, 0);
                                 }
                             }     
                         }
