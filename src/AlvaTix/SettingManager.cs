@@ -18,36 +18,36 @@ namespace AlvaTix
         {
             // Toggle names must be "Toggle" plus a digit, because doToggleButton parses the text
             // after the sixth character as the switch number.
-            Toggle ts=transform.Find("Toggle1").GetComponent<Toggle>();
-			ts.onValueChanged.AddListener((value) => {doToggleButton(ts.gameObject,value);});
+            Toggle musicToggle=transform.Find("Toggle1").GetComponent<Toggle>();
+			musicToggle.onValueChanged.AddListener((value) => {doToggleButton(musicToggle.gameObject,value);});
             
-            Toggle ts1=transform.Find("Toggle2").GetComponent<Toggle>();
-            ts1.onValueChanged.AddListener((value) => {doToggleButton(ts1.gameObject,value);});
+            Toggle soundToggle=transform.Find("Toggle2").GetComponent<Toggle>();
+            soundToggle.onValueChanged.AddListener((value) => {doToggleButton(soundToggle.gameObject,value);});
 
             EventTriggerListener.Get(transform.Find("Quit").gameObject).onClick=doButton;
             EventTriggerListener.Get(transform.Find("queren").gameObject).onClick=doButton;
             EventTriggerListener.Get(transform.Find("Quit2").gameObject).onClick=doButton;
 
             // A missing key reads as 0, so on first launch both switches start off.
-            int i_1=PlayerPrefs.GetInt("Set1");
-            int i_2=PlayerPrefs.GetInt("Set2");
-            if(i_1==0)
+            int musicSet=PlayerPrefs.GetInt("Set1");
+            int soundSet=PlayerPrefs.GetInt("Set2");
+            if(musicSet==0)
             {
                 // Setting isOn raises onValueChanged, so restoring the saved state also re-applies
                 // music and sound through doToggleButton.
-                ts.isOn=false;
+                musicToggle.isOn=false;
             }
             else
             {
-                ts.isOn=true;
+                musicToggle.isOn=true;
             }
-            if(i_2==0)
+            if(soundSet==0)
             {
-                ts1.isOn=false;
+                soundToggle.isOn=false;
             }
             else
             {
-                ts1.isOn=true;
+                soundToggle.isOn=true;
             }
 
             // Renamed so other code can find the panel by a fixed name whatever the prefab clone
