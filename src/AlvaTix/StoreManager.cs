@@ -100,7 +100,7 @@ namespace AlvaTix
                 {
                     // Reply to the diamond-to-gold exchange; result 0 is success and 1 is not
                     // enough diamonds; any other value is out of range for strResults.
-                    case 50003:
+                    case MessageIdentifiers.MessageHeader.DIAMONT_TO_MONEY:
                         AppFacade.netMgr.popMsg(iMsgId);
                         manager.doDeLoading();
                         byte result = bitStream.ReadByte();
@@ -252,11 +252,11 @@ namespace AlvaTix
                 chargePanel.transform.SetSiblingIndex(children - 4);
                 chargePanel.name = "RechargePanel";
                 // mallCs must have been set by the buy button before this runs.
-                int sendType = AppDelegate.sharedApplication().mallCs.rmb;
-                chargePanel.GetComponent<RechargeManager>().iPrice = sendType.ToString();
+                int price = AppDelegate.sharedApplication().mallCs.rmb;
+                chargePanel.GetComponent<RechargeManager>().iPrice = price.ToString();
                 manager.pushPanel(chargePanel);
                 AppDelegate.sharedApplication().reChangeNum = 0;
-                chargePanel.GetComponent<RechargeManager>().valRechang(sendType);
+                chargePanel.GetComponent<RechargeManager>().valRechang(price);
             }
         }
 
