@@ -120,11 +120,11 @@ namespace AlvaTix
                         AppFacade.netMgr.popMsg(bitStream.MsgId);
                         manager.doDeLoading();
                         sumDiamond = bitStream.ReadUInt();
-                        byte num = bitStream.ReadByte();
+                        byte flagCount = bitStream.ReadByte();
                         // The server may send more or fewer flags than eight. Extra bytes are
                         // still read so the stream stays aligned, but only the first eight are
                         // stored. Missing ones keep their earlier values.
-                        for (byte i = 0; i < num; i++)
+                        for (byte i = 0; i < flagCount; i++)
                         {
                             if (i < arrIsGet.Length)
                                 arrIsGet[i] = bitStream.ReadByte();
@@ -279,8 +279,8 @@ namespace AlvaTix
             int index = transform.parent.childCount;
             panel.transform.SetSiblingIndex(index - 4);
             panel.name = "HeroPanel";
-            HeroManager panelingUp = panel.GetComponent<HeroManager>();
-            panelingUp.ChangeChooseHeroAndSkin(heroId, skinNum);
+            HeroManager heroManager = panel.GetComponent<HeroManager>();
+            heroManager.ChangeChooseHeroAndSkin(heroId, skinNum);
             manager.pushPanel(panel);
             manager.popPanel(this.gameObject);
         }
