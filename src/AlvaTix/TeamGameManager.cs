@@ -105,7 +105,7 @@ namespace AlvaTix
             int iMsgId = bitStream.MsgId;
             switch (iMsgId)
             {
-                case 20000://得到好友列表
+                case MessageIdentifiers.MessageHeader.FRIEND_LIST://得到好友列表
                     manager.doDeLoading();
                     FriendList fl = new FriendList();
                     fl.Analysis(bitStream);
@@ -116,14 +116,14 @@ namespace AlvaTix
                     // stay untouched in the default branch.
                     AppFacade.netMgr.popMsg(iMsgId);
                     break;
-                case 41001://加入房间ID
+                case MessageIdentifiers.MessageHeader.TEAM_GAME_APPLY_SEND://加入房间ID
                     manager.doDeLoading();
                     // The room id arrives in its own message and is kept public for other code to
                     // read.
                     iTeamId = bitStream.ReadUInt();
                     AppFacade.netMgr.popMsg(iMsgId);
                     break;
-                case 41004://开始比赛
+                case MessageIdentifiers.MessageHeader.TEAM_GAME_QUIT://开始比赛
                     manager.doDeLoading();
                     {
                         // 0 closes this panel. Any other value means the match has already started
@@ -137,7 +137,7 @@ namespace AlvaTix
                     
                     AppFacade.netMgr.popMsg(iMsgId);
                     break;
-                case 41003://得到房间成员列表
+                case MessageIdentifiers.MessageHeader.TEAM_GAME_CHG_ROLE://得到房间成员列表
                     manager.doDeLoading();
                     iCreatePlayerId = bitStream.ReadUInt();
                     byte iPayerNum = bitStream.ReadByte();
@@ -167,7 +167,7 @@ namespace AlvaTix
                     AppFacade.netMgr.popMsg(iMsgId);
     
                     break;
-                case 41009://开始匹配
+                case MessageIdentifiers.MessageHeader.TEAM_GAME_BEGIN://开始匹配
                     manager.doDeLoading();
                     byte iMatching = bitStream.ReadByte();
                     // 0 enters the waiting state and 3 leaves it. Other values are consumed
@@ -182,7 +182,7 @@ namespace AlvaTix
                     }
                     AppFacade.netMgr.popMsg(iMsgId);
                     break;
-                case 41006:
+                case MessageIdentifiers.MessageHeader.TEAM_GAME_MSG:
                     manager.doDeLoading();
                     RoomMsgInfo rmi = new RoomMsgInfo();
                     rmi.iPlayerId = bitStream.ReadUInt();
@@ -193,7 +193,7 @@ namespace AlvaTix
                     AppFacade.netMgr.popMsg(iMsgId);
                     break;
                 default:
-                    if (iMsgId == 41005)
+                    if (iMsgId == MessageIdentifiers.MessageHeader.TEAM_GAME_EXPEL_TEAM_PLAYER)
                     {
                         manager.doDeLoading();
                         // A removal message leaves the panel only when the removed id is this
@@ -392,29 +392,29 @@ namespace AlvaTix
                 // skipped as well.
                 if (friendList.arrFriend[i].isOn == 1)
                 {
-                    bool flag = true;
+                    bool notInRoom = true;
 
                     for (int j = 0; arrTeamInfo != null && j < arrTeamInfo.Count; j++)
                     {
                         if (arrTeamInfo[j].iPlayerId == friendList.arrFriend[i].iPlayerId)
                         {
-                            flag = false;
+                            notInRoom = false;
                         }
                     }
 
-                    if (flag)
+                    if (notInRoom)
                     {
                         GameObject room = panelMgr.InitUIPrefebByName("Item_game_friend_item", transform.Find("friendList/ScrollRect/Viewport/Content"));
                         room.transform.Find("name").gameObject.GetComponent<Text>().text = friendList.arrFriend[i].name;
                         room.name = "friendItem" + (i + 1);
-                        Sprite s = Resources.Load("images/head_" + friendList.arrFriend[i].headId,typeof(Sprite)) as Sprite;
+                        Sprite headSprite = Resources.Load("images/head_" + friendList.arrFriend[i].headId,typeof(Sprite)) as Sprite;
                         // The rank icon index is level / 12 + 1 using integer division. Level 30
                         // gives 30 / 12 = 2, plus 1, so it loads "duan_3". Levels 0 to 11 load
                         // "duan_1".
-                        Sprite s2 = Resources.Load("images/duan_" + (friendList.arrFriend[i].iLv / 12 + 1),typeof(Sprite)) as Sprite;
+                        Sprite lvSprite = Resources.Load("images/duan_" + (friendList.arrFriend[i].iLv / 12 + 1),typeof(Sprite)) as Sprite;
 
-                        room.transform.Find("head/img").GetComponent<Image>().sprite = s;
-                        room.transform.Find("lv").GetComponent<Image>().sprite = s2;
+                        room.transform.Find("head/img").GetComponent<Image>().sprite = headSprite;
+                        room.transform.Find("lv").GetComponent<Image>().sprite = lvSprite;
                         room.transform.Find("apply").GetComponent<Button>().onClick.AddListener(() => { doButton(room.transform.Find("apply").gameObject);});
                     }
                 }
