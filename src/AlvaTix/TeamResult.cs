@@ -80,14 +80,14 @@ namespace AlvaTix
 			// The slot index comes from the names: the fifth character of "itemN" gives the column
 			// and of "ItemN" gives the row, one digit each. For example, Item3/item2 gives
 			// (3-1)*3+(2-1) = 7.
-			int iTmp = int.Parse (go.transform.parent.name.Substring (4, 1));
-			int iTmp1 = (int.Parse (go.transform.parent.parent.name.Substring (4, 1)) - 1) * 3 + (iTmp - 1); 
+			int column = int.Parse (go.transform.parent.name.Substring (4, 1));
+			int slotIndex = (int.Parse (go.transform.parent.parent.name.Substring (4, 1)) - 1) * 3 + (column - 1); 
 			// The button is hidden even when no request goes out, so each slot can be pressed only
 			// once.
 			go.gameObject.SetActive (false);
 			// A request is sent only for ids below 2100000000.
-			if (playerId [iTmp1] < 2100000000) {
-				subAddFriend (playerId [iTmp1]);
+			if (playerId [slotIndex] < 2100000000) {
+				subAddFriend (playerId [slotIndex]);
 			}
 		}
 
@@ -116,15 +116,15 @@ namespace AlvaTix
         {
             if (bitStream != null)
             {
-                int Id = bitStream.MsgId;
-                switch (Id)
+                int msgId = bitStream.MsgId;
+                switch (msgId)
                 {
-                    case (int)MessageIdentifiers.MessageHeader.SYS_FRIEND_APPLY_REPLY://同意玩家A的申请          通知玩家B
+                    case MessageIdentifiers.MessageHeader.SYS_FRIEND_APPLY_REPLY://同意玩家A的申请          通知玩家B
                         byte res = bitStream.ReadByte();
 					manager.doDeLoading();
                         Debug.LogError("收到了添加回复");
 					// The message is popped only after its byte has been read.
-					AppFacade.netMgr.popMsg(Id);
+					AppFacade.netMgr.popMsg(msgId);
                         break;
                     default:
                         break;
