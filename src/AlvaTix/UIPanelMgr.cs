@@ -36,15 +36,15 @@ namespace AlvaTix
 			transform.Find ("wenzibg").gameObject.SetActive (false);
 			transform.Find ("Help1").gameObject.SetActive (false);
 
-			Transform tmpTrans;
+			Transform iconTrans;
 			// Clears the skill icons left over from the last match and leaves the slot buttons
 			// disabled until new icons are set.
 			for (int i = 0; i < 4; i++) {
 				transform.Find ("Skill" + (i + 1)).gameObject.SetActive (true);
-				tmpTrans = transform.Find ("Skill" + (i + 1) + "/Icon");
+				iconTrans = transform.Find ("Skill" + (i + 1) + "/Icon");
 				transform.Find ("Skill" + (i + 1)).GetComponent<Button> ().enabled=false;
-				if (tmpTrans != null) {
-					Destroy (tmpTrans.gameObject);
+				if (iconTrans != null) {
+					Destroy (iconTrans.gameObject);
 				}
 			}
 			// Slot 4 is shown by the loop above and then hidden again, so only Skill1 to Skill3
@@ -121,7 +121,7 @@ namespace AlvaTix
 			// Tutorial games always use tempMainGame1, whatever the map number is.
 			if(mainGameManager.bHelp)
 			{
-				mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGame1,Vector3.zero,mainGameManager.tempMainGame1.transform.rotation);
+				mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGame1,Vector3.zero,mainGameManager.tempMainGame1.transform.rotation);
 			}
 			else
 			{
@@ -129,17 +129,17 @@ namespace AlvaTix
 				// the lines below then work on that object.
 				if(mainGameManager.iNowMapNum == 0)
 				{
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGame,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGame,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 				else if(mainGameManager.iNowMapNum == 1)
 				{
 					// The rotation is taken from tempMainGame even when the tempMainGamexx1 or
 					// tempMainGamexx2 prefab is the one created.
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGamexx1,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGamexx1,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 				else if(mainGameManager.iNowMapNum == 2)
 				{
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGamexx2,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGamexx2,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 			}
 			mainGameManager.gamePanel.transform.parent=transform.parent;
@@ -171,21 +171,21 @@ namespace AlvaTix
 		{
 			if(mainGameManager.bHelp)
 			{
-				mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGame1,Vector3.zero,mainGameManager.tempMainGame1.transform.rotation);
+				mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGame1,Vector3.zero,mainGameManager.tempMainGame1.transform.rotation);
 			}
 			else
 			{
 				if(mainGameManager.iNowMapNum == 0)
 				{
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGame,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGame,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 				else if(mainGameManager.iNowMapNum == 1)
 				{
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGamexx1,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGamexx1,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 				else if(mainGameManager.iNowMapNum == 2)
 				{
-					mainGameManager.gamePanel=(GameObject)Instantiate(mainGameManager.tempMainGamexx2,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
+					mainGameManager.gamePanel=Instantiate(mainGameManager.tempMainGamexx2,Vector3.zero,mainGameManager.tempMainGame.transform.rotation);
 				}
 			}
 			mainGameManager.gamePanel.transform.parent=transform.parent;
@@ -223,13 +223,13 @@ namespace AlvaTix
 		/// </summary>
 		public void doDesPanelMgr()
 		{
-			Transform tmpTrans;
+			Transform iconTrans;
 			for (int i = 0; i < 4; i++) {
 				transform.Find ("Skill" + (i + 1)).gameObject.SetActive (true);
-				tmpTrans = transform.Find ("Skill" + (i + 1) + "/Icon");
+				iconTrans = transform.Find ("Skill" + (i + 1) + "/Icon");
 				transform.Find ("Skill" + (i + 1)).GetComponent<Button> ().enabled=false;
-				if (tmpTrans != null) {
-					Destroy (tmpTrans.gameObject);
+				if (iconTrans != null) {
+					Destroy (iconTrans.gameObject);
 				}
 			}
 
