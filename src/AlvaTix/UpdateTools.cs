@@ -169,11 +169,11 @@ namespace AlvaTix
                 {
 
                     string[] arrblock = sArrInfo[i].Split(',');
-                    UpdateXml tmp = new UpdateXml();
-                    tmp.sName = arrblock[0];
-                    tmp.sMd5 = arrblock[1];
-                    tmp.iKb = int.Parse(arrblock[2]);
-                    update_xml.Add(i + "", tmp);
+                    UpdateXml entry = new UpdateXml();
+                    entry.sName = arrblock[0];
+                    entry.sMd5 = arrblock[1];
+                    entry.iKb = int.Parse(arrblock[2]);
+                    update_xml.Add(i + "", entry);
                 } 
                 return update_xml;
             }
