@@ -59,27 +59,27 @@ namespace AlvaTix
                     // load.
                     string[] oneTxt = arrTxtWeapon[i].Split(',');
                     string id = oneTxt[0];
-                    Weapon tmp = new Weapon();
-                    tmp.iId = int.Parse(oneTxt[0]);
-                    tmp.name = oneTxt[1];
-                    tmp.range = int.Parse(oneTxt[2]);
-                    tmp.shotTimer = int.Parse(oneTxt[3]);
-                    tmp.speed = int.Parse(oneTxt[4]);
-                    tmp.damage_base = int.Parse(oneTxt[5]);
-                    tmp.target = int.Parse(oneTxt[6]);
-                    tmp.lockTarget = int.Parse(oneTxt[7]);
-                    tmp.parabola = int.Parse(oneTxt[8]);
-                    tmp.view = int.Parse(oneTxt[9]);
-                    tmp.path = oneTxt[10];
-                    tmp.release = int.Parse(oneTxt[11]);
-                    tmp.total = int.Parse(oneTxt[12]);
+                    Weapon row = new Weapon();
+                    row.iId = int.Parse(oneTxt[0]);
+                    row.name = oneTxt[1];
+                    row.range = int.Parse(oneTxt[2]);
+                    row.shotTimer = int.Parse(oneTxt[3]);
+                    row.speed = int.Parse(oneTxt[4]);
+                    row.damage_base = int.Parse(oneTxt[5]);
+                    row.target = int.Parse(oneTxt[6]);
+                    row.lockTarget = int.Parse(oneTxt[7]);
+                    row.parabola = int.Parse(oneTxt[8]);
+                    row.view = int.Parse(oneTxt[9]);
+                    row.path = oneTxt[10];
+                    row.release = int.Parse(oneTxt[11]);
+                    row.total = int.Parse(oneTxt[12]);
                     // The table value is scaled by ten on load; for example a cell of 15 gives
                     // explode 150.
-                    tmp.explode = int.Parse(oneTxt[13]) * 10;
-                    tmp.sounds = oneTxt[14];
-                    tmp.explode_effect = oneTxt[15];
+                    row.explode = int.Parse(oneTxt[13]) * 10;
+                    row.sounds = oneTxt[14];
+                    row.explode_effect = oneTxt[15];
                     // Add throws on a repeated id, so ids in the table must be unique.
-                    arrWeapon.Add(tmp.iId, tmp);
+                    arrWeapon.Add(row.iId, row);
                 }
             }
             if ( arrWeapon.ContainsKey( iRoleId ) )
@@ -123,8 +123,7 @@ namespace AlvaTix
                         }
                         // arrBuffKey values are whole percents: a value of 25 multiplies by 1.25.
                         // Rounding follows GameItemCs.castFloatToInt.
-                        int float_1 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[108] / 100f)));
-                        cs.damage_base = float_1;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[108] / 100f)));
                         // The integer division is avoided because 100f makes the whole factor
                         // float; range 300 with buff 20 becomes 360.
                         cs.range = GameItemCs.castFloatToInt(cs.range * (1 + fight.arrBuffKey[109] / 100f));
@@ -136,8 +135,7 @@ namespace AlvaTix
                             cs.damage_base += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
                         }
                         // Key 110 scales both damage and range for this weapon.
-                        int float_2 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[110] / 100f)));
-                        cs.damage_base = float_2;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[110] / 100f)));
                         cs.range = GameItemCs.castFloatToInt(cs.range * (1 + fight.arrBuffKey[110] / 100f));
                     }
                     else if (cs.iId == 5)
@@ -187,8 +185,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[1].valueList2[fight.arrExolveCs[1].iLv];
                         }
-                        int float_12 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[119] / 100f)));
-                        cs.damage_base = float_12;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[119] / 100f)));
                     }
                     else if (cs.iId == 25)
                     {
@@ -196,8 +193,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
                         }
-                        int float_3 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[123] / 100f)));
-                        cs.damage_base = float_3;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[123] / 100f)));
                     }
                     else if (cs.iId == 26)
                     {
@@ -205,8 +201,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
                         }
-                        int float_4 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[122] / 100f)));
-                        cs.damage_base = float_4;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[122] / 100f)));
                     }
                     else if (cs.iId == 27)
                     {
@@ -214,8 +209,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[0].valueList1[fight.arrExolveCs[0].iLv];
                         }
-                        int float_5 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[126] / 100f)));
-                        cs.damage_base = float_5;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[126] / 100f)));
                     }
                     else if (cs.iId == 9)
                     {
@@ -227,8 +221,7 @@ namespace AlvaTix
                                 cs.shotTimer = GameItemCs.castFloatToInt(cs.shotTimer * 0.7f);
                             }
                         }
-                        int float_6 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[127] / 100f)));
-                        cs.damage_base = float_6;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[127] / 100f)));
                     }
                     else if (cs.iId == 16)
                     {
@@ -236,8 +229,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[1].valueList1[fight.arrExolveCs[1].iLv];
                         }
-                        int float_7 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[131] / 100f)));
-                        cs.damage_base = float_7;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[131] / 100f)));
                     }
                     else if (cs.iId == 14)
                     {
@@ -246,8 +238,6 @@ namespace AlvaTix
                             cs.damage_base += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
                         }
                         // This branch adds the upgrade bonus only; damage gets no buff scaling.
-                        int float_8 = cs.damage_base;
-                        cs.damage_base = float_8;
                     }
                     else if (cs.iId == 12)
                     {
@@ -255,8 +245,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
                         }
-                        int float_9 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[135] / 100f)));
-                        cs.damage_base = float_9;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[135] / 100f)));
                     }
                     else if (cs.iId == 22)
                     {
@@ -270,12 +259,12 @@ namespace AlvaTix
                     {
                         // The awakened bonus is 30% of the unbuffed damage, added after the buff:
                         // base 100, buff 20 gives 120 + 30 = 150.
-                        int float_10 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[140] / 100f)));
+                        int damage = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[140] / 100f)));
                         if (fight.roleCs.iId == 9 && fight.arrExolveCs[1].bAwake)
                         {
-                            float_10 += GameItemCs.castFloatToInt((float)cs.damage_base * 0.3f);
+                            damage += GameItemCs.castFloatToInt(cs.damage_base * 0.3f);
                         }
-                        cs.damage_base = float_10;
+                        cs.damage_base = damage;
                     }
                     else if (cs.iId == 20)
                     {
@@ -283,8 +272,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[2].valueList2[fight.arrExolveCs[2].iLv];
                         }
-                        int float_11 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[141] / 100f)));
-                        cs.damage_base = float_11;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[141] / 100f)));
                     }
                     else if (cs.iId == 19)
                     {
@@ -302,13 +290,13 @@ namespace AlvaTix
                     {
                         // Same pattern as above: the extra 30% comes from the unbuffed damage, and
                         // range grows by 30% only when awakened.
-                        int float_13 = GameItemCs.castFloatToInt((float)cs.damage_base * (1f + (fight.arrBuffKey[153] / 100f)));
+                        int damage = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[153] / 100f)));
                         if (fight.roleCs.iId == 11 && fight.arrExolveCs[0].bAwake)
                         {
-                            float_13 += GameItemCs.castFloatToInt((float)cs.damage_base * 0.3f);
-                            cs.range = GameItemCs.castFloatToInt((float)cs.range * 1.3f);
+                            damage += GameItemCs.castFloatToInt(cs.damage_base * 0.3f);
+                            cs.range = GameItemCs.castFloatToInt(cs.range * 1.3f);
                         }
-                        cs.damage_base = float_13;
+                        cs.damage_base = damage;
                     }
                     else if (cs.iId == 7)
                     {
@@ -370,14 +358,12 @@ namespace AlvaTix
                         // speedXishu is set only for this weapon; every other copy keeps 0.
                         // Awakening raises it from 20000 to 30000.
                         cs.speedXishu = 20000;
-                        int float_14 = GameItemCs.castFloatToInt((float)cs.damage_base * (1f + (fight.arrBuffKey[154] / 100f)));
-                        cs.damage_base = float_14;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[154] / 100f)));
                         // Unlike the other branches, this awakening check does not test the hero
                         // id.
                         if (fight.arrExolveCs[2].bAwake)
                         {
-                            int float_15 = GameItemCs.castFloatToInt((float)cs.speedXishu * 1.5f);
-                            cs.speedXishu = float_15;
+                            cs.speedXishu = GameItemCs.castFloatToInt(cs.speedXishu * 1.5f);
                         }
                     }
                     else if (cs.iId == 32)
@@ -386,8 +372,7 @@ namespace AlvaTix
                         {
                             cs.damage_base += fight.arrExolveCs[2].valueList1[fight.arrExolveCs[2].iLv];
                         }
-                        int float_16 = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[155] / 100f)));
-                        cs.damage_base = float_16;
+                        cs.damage_base = GameItemCs.castFloatToInt(cs.damage_base * (1f + (fight.arrBuffKey[155] / 100f)));
                     }
                     else if (cs.iId == 33)
                     {
