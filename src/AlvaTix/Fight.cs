@@ -339,9 +339,9 @@ namespace AlvaTix
 			this.initBaseInfo();
 			// Evolve ids are laid out three per role: role 1 uses 1..3, role 2 uses 4..6, so role
 			// 4 gets 10, 11, 12. iRoleId is a byte, so a zero role id would give ids -2..0.
-			this.arrExolveCs[0] = EvolveCs.getEvolveCsByIdSelf((int)((iRoleId - 1) * 3 + 1));
-			this.arrExolveCs[1] = EvolveCs.getEvolveCsByIdSelf((int)((iRoleId - 1) * 3 + 2));
-			this.arrExolveCs[2] = EvolveCs.getEvolveCsByIdSelf((int)((iRoleId - 1) * 3 + 3));
+			this.arrExolveCs[0] = EvolveCs.getEvolveCsByIdSelf((iRoleId - 1) * 3 + 1);
+			this.arrExolveCs[1] = EvolveCs.getEvolveCsByIdSelf((iRoleId - 1) * 3 + 2);
+			this.arrExolveCs[2] = EvolveCs.getEvolveCsByIdSelf((iRoleId - 1) * 3 + 3);
 			// arrTran must hold at least three bytes, one level per evolve slot, in the same order
 			// as the ids above.
 			this.arrExolveCs[0].iLv = (int)arrTran[0];
@@ -362,7 +362,7 @@ namespace AlvaTix
 			}
 			this.iSkinSort = (int)iPet;
 			this.roleCs = RoleCs.getRoleCsById((int)iRoleId);
-			this.moveSp = (int)this.roleCs.speed * 10;
+			this.moveSp = this.roleCs.speed * 10;
 			this.manWeapon = Weapon.getWeaponById(this.roleCs.weapon_id, this);
 			this.weaponCs = this.manWeapon;
 			this.iPlayerId = iPlayerId;
@@ -375,10 +375,10 @@ namespace AlvaTix
 			this.iSkinAttack = skinCsByIdSelf.attack;
 			// Every hp field is seeded from the role's base hp first. iHp is then raised to
 			// getMaxHp(), which can read the skin hp bonus stored just above.
-			this.iHp = (int)this.roleCs.hp;
-			this.iHpPro = (int)this.roleCs.hp;
-			this.iMaxHp = (int)this.roleCs.hp;
-			this.iOldHp = (int)this.roleCs.hp;
+			this.iHp = this.roleCs.hp;
+			this.iHpPro = this.roleCs.hp;
+			this.iMaxHp = this.roleCs.hp;
+			this.iOldHp = this.roleCs.hp;
 			this.iHp = this.getMaxHp();
 			this.bPlayer = bPlayer;
 			this.iTruePlayerId = iTruePlayerId;
@@ -405,16 +405,16 @@ namespace AlvaTix
 			// shown only for the local team.
 			if (this.iPlayerTeam != this.mainGameManger.iMyTeam)
 			{
-				int num = 1;
+				int enemyTeam = 1;
 				if (this.mainGameManger.iMyTeam == 1)
 				{
-					num = 2;
+					enemyTeam = 2;
 				}
 				else
 				{
-					num = 1;
+					enemyTeam = 1;
 				}
-				if (this.iPlayerTeam == num)
+				if (this.iPlayerTeam == enemyTeam)
 				{
 					this.playerUi.Find("Hp").GetComponent<Image>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
 					this.playerUi.Find("name").GetComponent<Text>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
@@ -442,7 +442,7 @@ namespace AlvaTix
 			this.initManInfo();
 			this.chgHpShow();
 			this.updateHealth(false);
-			this.mySkill = SkillItem.getSkillItem((int)this.roleCs.arrSkill[0]);
+			this.mySkill = SkillItem.getSkillItem(this.roleCs.arrSkill[0]);
 			// The skill must be set before initShapInfo and doUpdateBuild run, since they come
 			// after it in this order.
 			this.initShapInfo(0, 250, 0);
@@ -478,9 +478,9 @@ namespace AlvaTix
 				{
 					// Starting the distance at 9999999 means the first AI point always wins the
 					// first comparison.
-					int num = 9999999;
-					List<BuildCs> list = new List<BuildCs>();
-					List<BuildCs> list2 = new List<BuildCs>();
+					int minDistance = 9999999;
+					List<BuildCs> freshBuilds = new List<BuildCs>();
+					List<BuildCs> attackedBuilds = new List<BuildCs>();
 					// Candidate team buildings are gathered only on first birth. On later respawns
 					// both lists stay empty and a random AI point is used. Buildings with zero
 					// iBeforAttackTimes come first, and the others are used only if none qualify.
@@ -489,80 +489,80 @@ namespace AlvaTix
 						this.mainGameManger.getCanCheckBuild(this.iPosX, this.iPosY);
 						for (int i = 0; i < this.mainGameManger.arrMoreBuild.Count; i++)
 						{
-							List<BuildCs> list3 = this.mainGameManger.arrMoreBuild[i];
-							for (int j = 0; j < list3.Count; j++)
+							List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[i];
+							for (int j = 0; j < buildGroup.Count; j++)
 							{
-								BuildCs buildCs = list3[j];
+								BuildCs buildCs = buildGroup[j];
 								if (!(buildCs.belongFight == null) && buildCs.belongFight.iPlayerTeam == this.iPlayerTeam)
 								{
 									if (buildCs.iBeforAttackTimes == 0)
 									{
-										list.Add(buildCs);
+										freshBuilds.Add(buildCs);
 									}
 									else
 									{
-										list2.Add(buildCs);
+										attackedBuilds.Add(buildCs);
 									}
 								}
 							}
 						}
 					}
-					if (list.Count > 0)
+					if (freshBuilds.Count > 0)
 					{
 						// Picks a random team building, then spawns at the AI point nearest to it.
 						// If two points are the same distance, the earlier one wins.
-						int index = (int)(this.mainGameManger.resoureManager.random.Next() % list.Count);
-						BuildCs buildCs2 = list[index];
+						int buildIndex = this.mainGameManger.resoureManager.random.Next() % freshBuilds.Count;
+						BuildCs targetBuild = freshBuilds[buildIndex];
 						for (int k = 0; k < this.mainGameManger.arrAi1Point.Count; k++)
 						{
-							int num2 = this.mainGameManger.arrAi1Point[k].iPosX;
-							int num3 = this.mainGameManger.arrAi1Point[k].iPosY;
-							int num4 = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)num2, (float)num3), new Vector2((float)buildCs2.iPosX, (float)buildCs2.iPosY)));
-							if (num4 < num)
+							int pointX = this.mainGameManger.arrAi1Point[k].iPosX;
+							int pointY = this.mainGameManger.arrAi1Point[k].iPosY;
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)pointX, (float)pointY), new Vector2((float)targetBuild.iPosX, (float)targetBuild.iPosY)));
+							if (distance < minDistance)
 							{
-								this.iPosX = num2;
-								this.iPosY = num3;
+								this.iPosX = pointX;
+								this.iPosY = pointY;
 								this.bTopOrDown = 1;
-								num = num4;
+								minDistance = distance;
 							}
 						}
 					}
-					else if (list2.Count > 0)
+					else if (attackedBuilds.Count > 0)
 					{
-						int index2 = (int)(this.mainGameManger.resoureManager.random.Next() % list2.Count);
-						BuildCs buildCs3 = list2[index2];
+						int buildIndex = this.mainGameManger.resoureManager.random.Next() % attackedBuilds.Count;
+						BuildCs targetBuild = attackedBuilds[buildIndex];
 						for (int l = 0; l < this.mainGameManger.arrAi1Point.Count; l++)
 						{
-							int num5 = this.mainGameManger.arrAi1Point[l].iPosX;
-							int num6 = this.mainGameManger.arrAi1Point[l].iPosY;
-							int num7 = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)num5, (float)num6), new Vector2((float)buildCs3.iPosX, (float)buildCs3.iPosY)));
-							if (num7 < num)
+							int pointX = this.mainGameManger.arrAi1Point[l].iPosX;
+							int pointY = this.mainGameManger.arrAi1Point[l].iPosY;
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)pointX, (float)pointY), new Vector2((float)targetBuild.iPosX, (float)targetBuild.iPosY)));
+							if (distance < minDistance)
 							{
-								this.iPosX = num5;
-								this.iPosY = num6;
+								this.iPosX = pointX;
+								this.iPosY = pointY;
 								this.bTopOrDown = 1;
-								num = num7;
+								minDistance = distance;
 							}
 						}
 					}
 					else
 					{
-						// num8 is drawn but never read. It still advances the shared random
+						// unusedRoll is drawn but never read. It still advances the shared random
 						// stream, which changes every later roll. arrAi1Point must not be empty,
 						// or the modulo divides by zero.
-						int num8 = (int)(this.mainGameManger.resoureManager.random.Next() % 2);
-						int index3 = (int)(this.mainGameManger.resoureManager.random.Next() % this.mainGameManger.arrAi1Point.Count);
-						int iPosX = this.mainGameManger.arrAi1Point[index3].iPosX;
-						int iPosY = this.mainGameManger.arrAi1Point[index3].iPosY;
+						int unusedRoll = this.mainGameManger.resoureManager.random.Next() % 2;
+						int pointIndex = this.mainGameManger.resoureManager.random.Next() % this.mainGameManger.arrAi1Point.Count;
+						int iPosX = this.mainGameManger.arrAi1Point[pointIndex].iPosX;
+						int iPosY = this.mainGameManger.arrAi1Point[pointIndex].iPosY;
 						this.bTopOrDown = 1;
 						this.iPosX = iPosX;
 						this.iPosY = iPosY;
 					}
-					list.Clear();
-					list2.Clear();
+					freshBuilds.Clear();
+					attackedBuilds.Clear();
 					// Only map 1 sets the transform here. Map 0 sets just iPos, and map 2 sets it
 					// for each id.
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 				}
 				else if (this.mainGameManger.iNowMapSort == 2)
 				{
@@ -572,32 +572,32 @@ namespace AlvaTix
 					{
 						this.iPosX = -120000;
 						this.iPosY = 10000;
-						this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 						Debug.LogError("进入了这里" + this.iPosX);
 					}
 					else if (this.iPlayerId == 2)
 					{
 						this.iPosX = -60000;
 						this.iPosY = 15000;
-						this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 					}
 					else if (this.iPlayerId == 3)
 					{
 						this.iPosX = 45000;
 						this.iPosY = 1750;
-						this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 					}
 					else if (this.iPlayerId == 4)
 					{
 						this.iPosX = 45000;
 						this.iPosY = 1750;
-						this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 					}
 				}
 			}
 			// The authoritative position is always refreshed from iPos, even when the transform
 			// was not moved.
-			this.iRealPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+			this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 		}
 		/// <summary>
 		/// Movement stops while the loading screen is up. A shown position more than 2 units from
@@ -640,15 +640,15 @@ namespace AlvaTix
 			// Layers 0 and 1 play the same Stand and Walk clips. When their normalized times drift
 			// apart by more than 0.1, layer 0 is snapped to layer 1 so the two halves stay in
 			// step.
-			AnimatorStateInfo currentAnimatorStateInfo = this.man_ani.GetCurrentAnimatorStateInfo(1);
-			AnimatorStateInfo currentAnimatorStateInfo2 = this.man_ani.GetCurrentAnimatorStateInfo(0);
-			if (currentAnimatorStateInfo2.IsName("Stand") && currentAnimatorStateInfo.IsName("Stand") && Mathf.Abs(currentAnimatorStateInfo2.normalizedTime - currentAnimatorStateInfo.normalizedTime) > 0.1f)
+			AnimatorStateInfo layer1State = this.man_ani.GetCurrentAnimatorStateInfo(1);
+			AnimatorStateInfo layer0State = this.man_ani.GetCurrentAnimatorStateInfo(0);
+			if (layer0State.IsName("Stand") && layer1State.IsName("Stand") && Mathf.Abs(layer0State.normalizedTime - layer1State.normalizedTime) > 0.1f)
 			{
-				this.man_ani.Play("Stand", 0, currentAnimatorStateInfo.normalizedTime);
+				this.man_ani.Play("Stand", 0, layer1State.normalizedTime);
 			}
-			if (currentAnimatorStateInfo2.IsName("Walk") && currentAnimatorStateInfo.IsName("Walk") && Mathf.Abs(currentAnimatorStateInfo2.normalizedTime - currentAnimatorStateInfo.normalizedTime) > 0.1f)
+			if (layer0State.IsName("Walk") && layer1State.IsName("Walk") && Mathf.Abs(layer0State.normalizedTime - layer1State.normalizedTime) > 0.1f)
 			{
-				this.man_ani.Play("Walk", 0, currentAnimatorStateInfo.normalizedTime);
+				this.man_ani.Play("Walk", 0, layer1State.normalizedTime);
 			}
 			this.updateHealth(false);
 		}
