@@ -18,65 +18,65 @@ namespace AlvaTix
 			#endregion
 			for (int i = 0; i < this.arrNowBuild.Length - 1; i++)
 			{
-				Transform transform = this.mainGameManger.uiPanel.Find("Skill" + (i + 1));
-				bool flag = true;
+				Transform skillSlot = this.mainGameManger.uiPanel.Find("Skill" + (i + 1));
+				bool canUse = true;
 				BuildInfo buildInfoByIdCopy = BuildInfo.getBuildInfoByIdCopy(this.arrNowBuild[i], this);
-				int num = this.arrAllReadyBuild[buildInfoByIdCopy.iId];
+				int ownedCount = this.arrAllReadyBuild[buildInfoByIdCopy.iId];
 				if (buildInfoByIdCopy.woodCost != 0)
 				{
-					GameObject gameObject = transform.Find("woodBar").gameObject;
+					GameObject woodBar = skillSlot.Find("woodBar").gameObject;
 					// This cost formula also appears in costBuildRes and checkSkillCan, so change
 					// all three together or the button colour will disagree with what is charged.
 					// Each copy already owned adds costAdd percent, and arrBuffKey[150] takes off
 					// a flat percent: woodCost 100, two owned, costAdd 10 and buff 20 gives 100 *
 					// (1 + 0.2 - 0.2) = 100.
-					int num2 = GameItemCs.castFloatToInt((float)buildInfoByIdCopy.woodCost * (1f + (float)num * (float)buildInfoByIdCopy.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
-					if (this.iWoodNum < num2)
+					int woodCost = GameItemCs.castFloatToInt(buildInfoByIdCopy.woodCost * (1f + (float)ownedCount * buildInfoByIdCopy.costAdd / 100f - this.arrBuffKey[150] / 100f));
+					if (this.iWoodNum < woodCost)
 					{
-						flag = false;
-						gameObject.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
+						canUse = false;
+						woodBar.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
 					}
 					else
 					{
-						gameObject.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
+						woodBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					gameObject.transform.Find("num1").GetComponent<Text>().text = string.Concat(num2);
+					woodBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(woodCost);
 				}
 				if (buildInfoByIdCopy.stoneCost != 0)
 				{
-					GameObject gameObject2 = transform.Find("stoneBar").gameObject;
-					int num3 = GameItemCs.castFloatToInt((float)buildInfoByIdCopy.stoneCost * (1f + (float)num * (float)buildInfoByIdCopy.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
-					if (this.iStoneNum < num3)
+					GameObject stoneBar = skillSlot.Find("stoneBar").gameObject;
+					int stoneCost = GameItemCs.castFloatToInt(buildInfoByIdCopy.stoneCost * (1f + (float)ownedCount * buildInfoByIdCopy.costAdd / 100f - this.arrBuffKey[150] / 100f));
+					if (this.iStoneNum < stoneCost)
 					{
-						flag = false;
-						gameObject2.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
+						canUse = false;
+						stoneBar.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
 					}
 					else
 					{
-						gameObject2.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
+						stoneBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					gameObject2.transform.Find("num1").GetComponent<Text>().text = string.Concat(num3);
+					stoneBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(stoneCost);
 				}
 				if (buildInfoByIdCopy.meatCost != 0)
 				{
-					GameObject gameObject3 = transform.Find("meatBar").gameObject;
-					int num4 = GameItemCs.castFloatToInt((float)buildInfoByIdCopy.meatCost * (1f + (float)num * (float)buildInfoByIdCopy.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
-					if (this.iMeatNum < num4)
+					GameObject meatBar = skillSlot.Find("meatBar").gameObject;
+					int meatCost = GameItemCs.castFloatToInt(buildInfoByIdCopy.meatCost * (1f + (float)ownedCount * buildInfoByIdCopy.costAdd / 100f - this.arrBuffKey[150] / 100f));
+					if (this.iMeatNum < meatCost)
 					{
-						flag = false;
-						gameObject3.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
+						canUse = false;
+						meatBar.transform.Find("num1").GetComponent<Text>().color = Contans.redColor;
 					}
 					else
 					{
-						gameObject3.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
+						meatBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					gameObject3.transform.Find("num1").GetComponent<Text>().text = string.Concat(num4);
+					meatBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(meatCost);
 				}
 				// Build 62 needs a finished dragon nest nearby, which checkCanBuildSuperSkill
 				// reports through bCanXiaoLong.
 				if (buildInfoByIdCopy.iId == 62 && !this.bCanXiaoLong)
 				{
-					flag = false;
+					canUse = false;
 				}
 				// Entries with add1 == 6 stay locked unless the current transformed build is 55.
 				// checkSkillCan applies the same rule.
@@ -84,10 +84,10 @@ namespace AlvaTix
 				{
 					if (buildInfoByIdCopy.add1 == 6)
 					{
-						flag = false;
+						canUse = false;
 					}
 				}
-				if (!flag)
+				if (!canUse)
 				{
 					this.mainGameManger.uiPanel.Find(string.Concat(new object[]
 					{
@@ -131,18 +131,18 @@ namespace AlvaTix
 			#endregion
 			// The count of this build already owned raises the price, so the charge must be taken
 			// before that count goes up. It also has to match the figure updateSkillIcon showed.
-			int num = this.arrAllReadyBuild[buildInfo.iId];
+			int ownedCount = this.arrAllReadyBuild[buildInfo.iId];
 			if (buildInfo.woodCost != 0)
 			{
-				this.iWoodNum -= GameItemCs.castFloatToInt((float)buildInfo.woodCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
+				this.iWoodNum -= GameItemCs.castFloatToInt(buildInfo.woodCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f));
 			}
 			if (buildInfo.stoneCost != 0)
 			{
-				this.iStoneNum -= GameItemCs.castFloatToInt((float)buildInfo.stoneCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
+				this.iStoneNum -= GameItemCs.castFloatToInt(buildInfo.stoneCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f));
 			}
 			if (buildInfo.meatCost != 0)
 			{
-				this.iMeatNum -= GameItemCs.castFloatToInt((float)buildInfo.meatCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f));
+				this.iMeatNum -= GameItemCs.castFloatToInt(buildInfo.meatCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f));
 			}
 			// Only the local player has a resource panel, so AI-controlled fighters skip the
 			// refresh.
@@ -177,17 +177,17 @@ namespace AlvaTix
 			}
 			// Each resource is checked on its own, and any shortfall fails the whole skill. A zero
 			// cost is never checked.
-			int num = this.arrAllReadyBuild[buildInfo.iId];
+			int ownedCount = this.arrAllReadyBuild[buildInfo.iId];
 			bool result = true;
-			if (buildInfo.woodCost != 0 && this.iWoodNum < GameItemCs.castFloatToInt((float)buildInfo.woodCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f)))
+			if (buildInfo.woodCost != 0 && this.iWoodNum < GameItemCs.castFloatToInt(buildInfo.woodCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f)))
 			{
 				result = false;
 			}
-			if (buildInfo.stoneCost != 0 && this.iStoneNum < GameItemCs.castFloatToInt((float)buildInfo.stoneCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f)))
+			if (buildInfo.stoneCost != 0 && this.iStoneNum < GameItemCs.castFloatToInt(buildInfo.stoneCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f)))
 			{
 				result = false;
 			}
-			if (buildInfo.meatCost != 0 && this.iMeatNum < GameItemCs.castFloatToInt((float)buildInfo.meatCost * (1f + (float)num * (float)buildInfo.costAdd / 100f - (float)this.arrBuffKey[150] / 100f)))
+			if (buildInfo.meatCost != 0 && this.iMeatNum < GameItemCs.castFloatToInt(buildInfo.meatCost * (1f + (float)ownedCount * buildInfo.costAdd / 100f - this.arrBuffKey[150] / 100f)))
 			{
 				result = false;
 			}
@@ -211,14 +211,14 @@ namespace AlvaTix
 			if (this.mountInfo != null && this.mount != null)
 			{
 				// The refund fraction runs from 30% for a mount at 0 HP to 70% at full HP. For
-				// example, stoneCost 200 at half HP gives d = 0.5 and a refund of 100.
-				float d = (30f + 40f * (float)this.iMountHp * 1f / (float)this.getMaxMountHp()) / 100f;
-				int num = GameItemCs.castFloatToInt((float)this.mountInfo.stoneCost * d);
-				int num2 = GameItemCs.castFloatToInt((float)this.mountInfo.woodCost * d);
-				int num3 = GameItemCs.castFloatToInt((float)this.mountInfo.meatCost * d);
-				this.iStoneNum += num;
-				this.iWoodNum += num2;
-				this.iMeatNum += num3;
+				// example, stoneCost 200 at half HP gives refundRate = 0.5 and a refund of 100.
+				float refundRate = (30f + 40f * this.iMountHp * 1f / this.getMaxMountHp()) / 100f;
+				int stoneRefund = GameItemCs.castFloatToInt(this.mountInfo.stoneCost * refundRate);
+				int woodRefund = GameItemCs.castFloatToInt(this.mountInfo.woodCost * refundRate);
+				int meatRefund = GameItemCs.castFloatToInt(this.mountInfo.meatCost * refundRate);
+				this.iStoneNum += stoneRefund;
+				this.iWoodNum += woodRefund;
+				this.iMeatNum += meatRefund;
 				// The mount is removed only after the refund is worked out, because the formula
 				// reads iMountHp and mountInfo.
 				this.chgMount(false);
@@ -237,38 +237,38 @@ namespace AlvaTix
                 return WrappersManagerImpl.GetPatch(396).__Gen_Wrap_64(this, gameItem);
             }
 			#endregion
-			int num = 0;
-			int num2 = 0;
+			int posX = 0;
+			int posY = 0;
 			if (gameItem != null)
 			{
-				num = gameItem.iPosX;
-				num2 = gameItem.iPosY;
+				posX = gameItem.iPosX;
+				posY = gameItem.iPosY;
 			}
 			else
 			{
-				num = this.iPosX;
-				num2 = this.iPosY;
+				posX = this.iPosX;
+				posY = this.iPosY;
 			}
 			// Only buildings in the grid cells near the position are scanned, not every building
 			// on the map.
-			List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(num, num2);
+			List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(posX, posY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < buildGroup.Count; j++)
 				{
-					int num3;
+					int distance;
 					if (gameItem != null)
 					{
-						num3 = GameItemCs.getDistanceByVe2(gameItem, list[j]);
+						distance = GameItemCs.getDistanceByVe2(gameItem, buildGroup[j]);
 					}
 					else
 					{
-						num3 = GameItemCs.getDistanceByVe2(this, list[j]);
+						distance = GameItemCs.getDistanceByVe2(this, buildGroup[j]);
 					}
 					// Placement is refused if any building flagged bZhandi lies within 7000
 					// position units.
-					if (num3 < 7000 && list[j].bZhandi)
+					if (distance < 7000 && buildGroup[j].bZhandi)
 					{
 						return false;
 					}
@@ -316,7 +316,7 @@ namespace AlvaTix
 			#endregion
 			if (iPercen > 0)
 			{
-				this.chgHealthInfo(GameItemCs.castFloatToInt((float)this.iMaxHp * (float)iPercen / 100f));
+				this.chgHealthInfo(GameItemCs.castFloatToInt((float)this.iMaxHp * iPercen / 100f));
 			}
 			this.playerUiCs.initHpUi(this.getMaxHp());
 			this.updateHealth(false);
@@ -337,7 +337,7 @@ namespace AlvaTix
 			{
 				// The heal is a percent of the mount type's base hp. A value of zero or less only
 				// refreshes the bar.
-				this.iMountHp += GameItemCs.castFloatToInt((float)this.mountInfo.hp * (float)iPercen / 100f);
+				this.iMountHp += GameItemCs.castFloatToInt((float)this.mountInfo.hp * iPercen / 100f);
 			}
 			this.playerUiCs.initHpUi(this.getMaxMountHp());
 			this.updateMountHp();
@@ -360,23 +360,23 @@ namespace AlvaTix
 			{
 				if (this.playerUi != null)
 				{
-					GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Num/BjNum", this.playerUi.parent);
+					GameObject numObj = AppFacade.panelMgr.InitUIPrefebByName("Num/BjNum", this.playerUi.parent);
 					// Moving it to first sibling draws the number behind the existing UI under the
 					// same parent.
-					gameObject.transform.SetAsFirstSibling();
-					gameObject.transform.localPosition = this.playerUi.localPosition - new Vector3(0f, 100f, 0f);
-					gameObject.GetComponent<NumCtr>().updateNum(iNum);
-					gameObject.GetComponent<NumCtr>().doBegin();
+					numObj.transform.SetAsFirstSibling();
+					numObj.transform.localPosition = this.playerUi.localPosition - new Vector3(0f, 100f, 0f);
+					numObj.GetComponent<NumCtr>().updateNum(iNum);
+					numObj.GetComponent<NumCtr>().doBegin();
 					return;
 				}
 			}
 			else if (this.playerUi != null)
 			{
-				GameObject gameObject2 = AppFacade.panelMgr.InitUIPrefebByName("Num/PgNum", this.playerUi.parent);
-				gameObject2.transform.SetAsFirstSibling();
-				gameObject2.transform.localPosition = this.playerUi.localPosition;
-				gameObject2.GetComponent<NumCtr>().updateNum(iNum);
-				gameObject2.GetComponent<NumCtr>().doBegin();
+				GameObject numObj = AppFacade.panelMgr.InitUIPrefebByName("Num/PgNum", this.playerUi.parent);
+				numObj.transform.SetAsFirstSibling();
+				numObj.transform.localPosition = this.playerUi.localPosition;
+				numObj.GetComponent<NumCtr>().updateNum(iNum);
+				numObj.GetComponent<NumCtr>().doBegin();
 			}
 		}
 		public void addAiTemp()
@@ -501,30 +501,30 @@ namespace AlvaTix
 			{
 				if (this.roleCs.iId == 6)
 				{
-					int num = 0;
-					int num2 = 0;
+					int minDistance = 0;
+					int targetIndex = 0;
 					int iBeAttackDis = 0;
-					// The search starts from a large sentinel. num2 stores index + 1, so 0 means
+					// The search starts from a large sentinel. targetIndex stores index + 1, so 0 means
 					// no target was found within the cutoff of 50 (5 world units).
-					num = 65535;
+					minDistance = 65535;
 					List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(this.iPosX, this.iPosY);
 					for (int i = 0; i < canCheckBuild.Count; i++)
 					{
-						List<BuildCs> list = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
-						for (int j = 0; j < list.Count; j++)
+						List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
+						for (int j = 0; j < buildGroup.Count; j++)
 						{
-							BuildCs buildCs = list[j];
+							BuildCs buildCs = buildGroup[j];
 							if (buildCs.bInShadow == 1)
 							{
 								if (buildCs.bNeedBuild)
 								{
 									if (!(buildCs.belongFight != null) || buildCs.belongFight.iPlayerTeam != this.iPlayerTeam)
 									{
-										int num3 = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 10f);
-										if (num3 < num && num3 < 50)
+										int distance = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 10f);
+										if (distance < minDistance && distance < 50)
 										{
-											num = num3;
-											num2 = j + 1;
+											minDistance = distance;
+											targetIndex = j + 1;
 											iBeAttackDis = buildCs.iBeAttackDis;
 										}
 									}
@@ -541,20 +541,20 @@ namespace AlvaTix
 							{
 								for (int l = 0; l < fight.pets.Count; l++)
 								{
-									int num4 = GameItemCs.castFloatToInt(Vector3.Distance(fight.pets[l].iRealPosition, this.iRealPosition) * 10f);
-									if (num4 < num && num4 < 50)
+									int petDistance = GameItemCs.castFloatToInt(Vector3.Distance(fight.pets[l].iRealPosition, this.iRealPosition) * 10f);
+									if (petDistance < minDistance && petDistance < 50)
 									{
-										num = num4;
-										num2 = k + 1;
+										minDistance = petDistance;
+										targetIndex = k + 1;
 										iBeAttackDis = fight.iBeAttackDis;
 									}
 								}
 							}
-							int num5 = GameItemCs.castFloatToInt(Vector3.Distance(fight.iRealPosition, this.iRealPosition) * 10f);
-							if (num5 < num && num5 < 50)
+							int distance = GameItemCs.castFloatToInt(Vector3.Distance(fight.iRealPosition, this.iRealPosition) * 10f);
+							if (distance < minDistance && distance < 50)
 							{
-								num = num5;
-								num2 = k + 1;
+								minDistance = distance;
+								targetIndex = k + 1;
 								iBeAttackDis = fight.iBeAttackDis;
 							}
 						}
@@ -564,18 +564,18 @@ namespace AlvaTix
 						BossManager bossManager = this.mainGameManger.arrBoss[m];
 						if (bossManager.bWasBorn)
 						{
-							int num6 = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 10f);
-							if (num6 < num && num6 < 50)
+							int distance = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 10f);
+							if (distance < minDistance && distance < 50)
 							{
-								num = num6;
-								num2 = m + 1;
+								minDistance = distance;
+								targetIndex = m + 1;
 								iBeAttackDis = bossManager.iBeAttackDis;
 							}
 						}
 					}
 					// With no target nearby, the stashed build is put back and any temporary build
 					// 17 is dropped.
-					if (num2 == 0)
+					if (targetIndex == 0)
 					{
 						if (this.oldHandBuild != null)
 						{
@@ -592,7 +592,7 @@ namespace AlvaTix
 							}
 						}
 					}
-					else if (num < Contans.Jinzhan_X + iBeAttackDis)
+					else if (minDistance < Contans.Jinzhan_X + iBeAttackDis)
 					{
 						if (this.handBuild == null)
 						{
@@ -658,7 +658,7 @@ namespace AlvaTix
 				this.iMountAttackCdTimes--;
 				return;
 			}
-			bool flag = false;
+			bool attacked = false;
 			Weapon weaponById = Weapon.getWeaponById(20, this);
 			// A target value of 1 skips buildings, and 2 skips fighters and bosses. Any other
 			// value hits both.
@@ -667,10 +667,10 @@ namespace AlvaTix
 				List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(this.iPosX, this.iPosY);
 				for (int i = 0; i < canCheckBuild.Count; i++)
 				{
-					List<BuildCs> list = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
-					for (int j = 0; j < list.Count; j++)
+					List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
+					for (int j = 0; j < buildGroup.Count; j++)
 					{
-						BuildCs buildCs = list[j];
+						BuildCs buildCs = buildGroup[j];
 						if (buildCs.bInShadow == 1)
 						{
 							if (buildCs.bNeedBuild)
@@ -681,32 +681,32 @@ namespace AlvaTix
 									// (Jinzhan_X + iBeAttackDis) * 1000.
 									if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + buildCs.iBeAttackDis) * 1000)
 									{
-										Vector3 vector = buildCs.iRealPosition - this.iRealPosition;
-										vector = vector.normalized;
+										Vector3 targetDir = buildCs.iRealPosition - this.iRealPosition;
+										targetDir = targetDir.normalized;
 										// Direction components are rounded to 1/10000 before the
 										// angle test, so the hit decision does not depend on tiny
 										// float differences.
-										vector = new Vector3((float)GameItemCs.castFloatToInt(vector.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector.y * 10000f) / 10000f, vector.z);
-										Vector2 to = new Vector2(vector.x, vector.y);
-										Vector3 vector2 = new Vector3(0f, 1f, 0f);
+										targetDir = new Vector3(GameItemCs.castFloatToInt(targetDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(targetDir.y * 10000f) / 10000f, targetDir.z);
+										Vector2 targetDirXY = new Vector2(targetDir.x, targetDir.y);
+										Vector3 facing = new Vector3(0f, 1f, 0f);
 										// The facing vector is (0, 1) turned by iMountAngle about
 										// -Z, with y flipped to match the map axis. A hit needs
 										// the target within 60 degrees of this facing, which gives
 										// a 120 degree cone.
-										vector2 = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * vector2;
-										vector2.y *= -1f;
-										vector2 = new Vector3((float)GameItemCs.castFloatToInt(vector2.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector2.y * 10000f) / 10000f, vector2.z);
-										if (GameItemCs.castFloatToInt(Vector2.Angle(to, new Vector2(vector2.x, vector2.y))) <= 60)
+										facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+										facing.y *= -1f;
+										facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+										if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
 										{
-											int num = weaponById.damage_base;
+											int damage = weaponById.damage_base;
 											// The arrBuffKey[125] bonus applies only to buildings,
 											// never to fighters or bosses.
 											if (buildCs.bNeedBuild && this.arrBuffKey[125] != 0)
 											{
-												num = GameItemCs.castFloatToInt((float)num * (1f + (float)this.arrBuffKey[125] / 100f));
+												damage = GameItemCs.castFloatToInt(damage * (1f + this.arrBuffKey[125] / 100f));
 											}
-											buildCs.beAttackByBuild(num, this, true, 0);
-											flag = true;
+											buildCs.beAttackByBuild(damage, this, true, 0);
+											attacked = true;
 										}
 									}
 								}
@@ -726,19 +726,18 @@ namespace AlvaTix
 						{
 							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + fight.iBeAttackDis) * 1000)
 							{
-								Vector3 vector3 = fight.iRealPosition - this.iRealPosition;
-								vector3 = vector3.normalized;
-								vector3 = new Vector3((float)GameItemCs.castFloatToInt(vector3.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector3.y * 10000f) / 10000f, vector3.z);
-								Vector2 to2 = new Vector2(vector3.x, vector3.y);
-								Vector3 vector4 = new Vector3(0f, 1f, 0f);
-								vector4 = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * vector4;
-								vector4.y *= -1f;
-								vector4 = new Vector3((float)GameItemCs.castFloatToInt(vector4.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector4.y * 10000f) / 10000f, vector4.z);
-								if (GameItemCs.castFloatToInt(Vector2.Angle(to2, new Vector2(vector4.x, vector4.y))) <= 60)
+								Vector3 targetDir = fight.iRealPosition - this.iRealPosition;
+								targetDir = targetDir.normalized;
+								targetDir = new Vector3(GameItemCs.castFloatToInt(targetDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(targetDir.y * 10000f) / 10000f, targetDir.z);
+								Vector2 targetDirXY = new Vector2(targetDir.x, targetDir.y);
+								Vector3 facing = new Vector3(0f, 1f, 0f);
+								facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+								facing.y *= -1f;
+								facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+								if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
 								{
-									int num2 = weaponById.damage_base;
-									fight.beAttackByBuild(num2, this, true, 0);
-									flag = true;
+									fight.beAttackByBuild(weaponById.damage_base, this, true, 0);
+									attacked = true;
 								}
 							}
 						}
@@ -751,30 +750,29 @@ namespace AlvaTix
 					{
 						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + bossManager.iBeAttackDis) * 1000)
 						{
-							Vector3 vector5 = bossManager.iRealPosition - this.iRealPosition;
-							vector5 = vector5.normalized;
-							vector5 = new Vector3((float)GameItemCs.castFloatToInt(vector5.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector5.y * 10000f) / 10000f, vector5.z);
-							Vector2 to3 = new Vector2(vector5.x, vector5.y);
-							Vector3 vector6 = new Vector3(0f, 1f, 0f);
-							vector6 = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * vector6;
-							vector6.y *= -1f;
-							vector6 = new Vector3((float)GameItemCs.castFloatToInt(vector6.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector6.y * 10000f) / 10000f, vector6.z);
-							if (GameItemCs.castFloatToInt(Vector2.Angle(to3, new Vector2(vector6.x, vector6.y))) <= 60)
+							Vector3 targetDir = bossManager.iRealPosition - this.iRealPosition;
+							targetDir = targetDir.normalized;
+							targetDir = new Vector3(GameItemCs.castFloatToInt(targetDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(targetDir.y * 10000f) / 10000f, targetDir.z);
+							Vector2 targetDirXY = new Vector2(targetDir.x, targetDir.y);
+							Vector3 facing = new Vector3(0f, 1f, 0f);
+							facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+							facing.y *= -1f;
+							facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+							if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
 							{
-								int num3 = weaponById.damage_base;
-								bossManager.beAttackByBuild(num3, this, true, 0);
-								flag = true;
+								bossManager.beAttackByBuild(weaponById.damage_base, this, true, 0);
+								attacked = true;
 							}
 						}
 					}
 				}
 			}
-			if (flag)
+			if (attacked)
 			{
 				// Ticks are 0.02 s. For example, shotTimer 10 with attackSpeed 1 gives 1 / 0.02 =
 				// 50 ticks of cooldown, and total 500 gives 0.5 / 0.02 = 25 animation ticks.
-				this.iMountAttackCdTimes = GameItemCs.castFloatToInt((float)weaponById.shotTimer / 10f * this.attackSpeed / 0.02f);
-				this.iMountAttackTimes = GameItemCs.castFloatToInt((float)weaponById.total / 1000f / 0.02f);
+				this.iMountAttackCdTimes = GameItemCs.castFloatToInt(weaponById.shotTimer / 10f * this.attackSpeed / 0.02f);
+				this.iMountAttackTimes = GameItemCs.castFloatToInt(weaponById.total / 1000f / 0.02f);
 				this.mount_anim.SetBool("attack", true);
 				this.addEffect("Effect/P_Langzhua_2");
 			}
@@ -796,10 +794,10 @@ namespace AlvaTix
 			List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < buildGroup.Count; j++)
 				{
-					BuildCs buildCs = list[j];
+					BuildCs buildCs = buildGroup[j];
 					if (buildCs.belongFight != null)
 					{
 						if (buildCs.belongFight == this)
@@ -818,10 +816,10 @@ namespace AlvaTix
 										{
 											if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)this.iPosX, (float)this.iPosY), new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY))) < 2000)
 											{
-												Vector3 vector = buildCs.iRealPosition - this.iRealPosition;
-												vector = vector.normalized;
-												vector = new Vector3((float)GameItemCs.castFloatToInt(vector.x * 10000f) / 10000f, (float)GameItemCs.castFloatToInt(vector.y * 10000f) / 10000f, vector.z);
-												if (GameItemCs.castFloatToInt(Vector2.Angle(new Vector2(vector.x, vector.y), new Vector2(this.vec_move.x, this.vec_move.y))) < 20)
+												Vector3 towerDir = buildCs.iRealPosition - this.iRealPosition;
+												towerDir = towerDir.normalized;
+												towerDir = new Vector3(GameItemCs.castFloatToInt(towerDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(towerDir.y * 10000f) / 10000f, towerDir.z);
+												if (GameItemCs.castFloatToInt(Vector2.Angle(new Vector2(towerDir.x, towerDir.y), new Vector2(this.vec_move.x, this.vec_move.y))) < 20)
 												{
 													this.chgOnTower(true, buildCs);
 													return;
@@ -897,29 +895,29 @@ namespace AlvaTix
 			{
 				return;
 			}
-			int num = 9999999;
+			int minDistance = 9999999;
 			// The previous state is cleared before the search, so the flag is true only if a nest
 			// was found on this call.
 			this.longxue = null;
-			bool flag = this.bCanXiaoLong;
+			bool oldCanXiaoLong = this.bCanXiaoLong;
 			this.bCanXiaoLong = false;
 			List<int> canCheckBuild = this.mainGameManger.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> buildGroup = this.mainGameManger.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < buildGroup.Count; j++)
 				{
-					BuildCs buildCs = list[j];
+					BuildCs buildCs = buildGroup[j];
 					if (buildCs.buildInfo != null)
 					{
 						// A valid nest is build 61 of the same team, fully built and with no pet
 						// yet. The closest one under 10000 units is chosen.
 						if (buildCs.buildInfo.iId == 61 && buildCs.belongFight != null && buildCs.belongFight.iPlayerTeam == this.iPlayerTeam && buildCs.iBuildTime == 0 && buildCs.pet == null)
 						{
-							int num2 = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)this.iPosX, (float)this.iPosY), new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY)));
-							if (num2 < 10000 && num2 < num)
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)this.iPosX, (float)this.iPosY), new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY)));
+							if (distance < 10000 && distance < minDistance)
 							{
-								num = num2;
+								minDistance = distance;
 								this.bCanXiaoLong = true;
 								this.longxue = buildCs;
 							}
@@ -929,7 +927,7 @@ namespace AlvaTix
 			}
 			// The skill icons are refreshed only when availability changes, which avoids a full UI
 			// refresh on every call.
-			if (this.bPlayer && flag != this.bCanXiaoLong)
+			if (this.bPlayer && oldCanXiaoLong != this.bCanXiaoLong)
 			{
 				this.updateSkillIcon();
 			}
