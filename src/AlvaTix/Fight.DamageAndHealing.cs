@@ -884,28 +884,28 @@ namespace AlvaTix
         //获取技能发射方向
         private Vector3 getSkillDir()
         {
-            Vector3 vec1 = Vector3.zero;
+            Vector3 skillDir = Vector3.zero;
             // The first call while not moving takes its direction from the facing angle and sets
             // the move flags. The branch that checks move is never reached here.
             if (!move)
             {
-                Vector3 vec = new Vector3(0, 1, 0);
+                Vector3 up = new Vector3(0, 1, 0);
                 if (mountInfo != null)
                 {
-                    vec1 = Quaternion.AngleAxis(iMountAngle, new Vector3(0, 0, -1)) * vec;
+                    skillDir = Quaternion.AngleAxis(iMountAngle, new Vector3(0, 0, -1)) * up;
                 }
                 else if (move)
                 {
-                    vec1 = vec_move;
+                    skillDir = vec_move;
                 }
                 else
                 {
-                    vec1 = Quaternion.AngleAxis(iManAngle, new Vector3(0, 0, -1)) * vec;
+                    skillDir = Quaternion.AngleAxis(iManAngle, new Vector3(0, 0, -1)) * up;
                 }
                 // The Y axis is flipped and both axes are rounded to four decimals, so direction
                 // values stay repeatable.
-                vec1.y *= (-1);
-                vec1 = new Vector3(castFloatToInt(vec1.x * 10000) / 10000.0f, castFloatToInt(vec1.y * 10000) / 10000.0f, vec1.z);
+                skillDir.y *= (-1);
+                skillDir = new Vector3(castFloatToInt(skillDir.x * 10000) / 10000.0f, castFloatToInt(skillDir.y * 10000) / 10000.0f, skillDir.z);
                 move = true;
                 bShowMove = true;
                 bStop = true;
@@ -914,14 +914,14 @@ namespace AlvaTix
             {
                 if (bHaveNextDir)
                 {
-                    vec1 = bNextDir;
+                    skillDir = bNextDir;
                 }
                 else
                 {
-                    vec1 = vec_move;
+                    skillDir = vec_move;
                 }
             }
-            return vec1;
+            return skillDir;
         }
 
     }
