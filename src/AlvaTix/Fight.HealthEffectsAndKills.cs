@@ -703,18 +703,18 @@ namespace AlvaTix
             {
                 // Effects attach to the mount when there is one, otherwise to the man. An existing
                 // instance with the same name is reused instead of being duplicated.
-                Transform ttemp = GameUtils.getChInTrans(mount, iSort);
-                if (ttemp != null)
+                Transform effectTrans = GameUtils.getChInTrans(mount, iSort);
+                if (effectTrans != null)
                 {
-                    eObj = ttemp.gameObject;
+                    eObj = effectTrans.gameObject;
                 }
             }
             else
             {
-                Transform ttemp = GameUtils.getChInTrans(man, iSort);
-                if (ttemp != null)
+                Transform effectTrans = GameUtils.getChInTrans(man, iSort);
+                if (effectTrans != null)
                 {
-                    eObj = ttemp.gameObject;
+                    eObj = effectTrans.gameObject;
                 }
             }
             if (eObj == null)
@@ -755,18 +755,18 @@ namespace AlvaTix
             GameObject eObj = null;
             if (mount != null)
             {
-                Transform ttemp1 = GameUtils.getChInTrans(mount, iSort);
-                if (ttemp1 != null)
+                Transform effectTrans = GameUtils.getChInTrans(mount, iSort);
+                if (effectTrans != null)
                 {
-                    eObj = ttemp1.gameObject;
+                    eObj = effectTrans.gameObject;
                 }
             }
             if (eObj == null)
             {
-                Transform ttemp2 = GameUtils.getChInTrans(man, iSort);
-                if (ttemp2 != null)
+                Transform effectTrans = GameUtils.getChInTrans(man, iSort);
+                if (effectTrans != null)
                 {
-                    eObj = ttemp2.gameObject;
+                    eObj = effectTrans.gameObject;
                 }
             }
             if (eObj == null)
