@@ -142,14 +142,14 @@ namespace AlvaTix
 		}
 
 		public void doWuyiAddHp () {
-			bool bFlag = arrExolveCs [2].bAwake;
+			bool bThirdAwake = arrExolveCs [2].bAwake;
 			for (int i = 0; i < mainGameManger.arrPlayerController.Count; i++) {
 				Fight fight = mainGameManger.arrPlayerController [i];
 				if (!fight.bDead && fight.iPlayerTeam == this.iPlayerTeam) {
 					int length = castFloatToInt (Vector3.Distance (fight.iRealPosition, this.iRealPosition) * 10);
 					// Allies beyond weapon range are healed only with the third evolve awake, and
 					// then at half strength.
-					if (length < weaponCs.range || bFlag) {
+					if (length < weaponCs.range || bThirdAwake) {
 						int iAddHp = 0;
 						if (mountSkill != null) {
 							iAddHp = mountSkill.buffValue1;
@@ -269,7 +269,7 @@ namespace AlvaTix
 				// while iLv is at most 5.
 				while (arrChoseSkill.Count < 3) {
 					int iRandomId = UnityEngine.Random.Range (0, tmpSkill.Count);
-					int indexId = (int)(tmpSkill [iRandomId]);
+					int indexId = tmpSkill [iRandomId];
 					if (!arrChoseSkill.Contains (indexId)) {
 						arrChoseSkill.Add (indexId);
 					}
