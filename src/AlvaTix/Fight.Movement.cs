@@ -482,7 +482,7 @@ namespace AlvaTix
         {
             if (iBeAttackTimes == 0 && iBeToolTimes == 0 && iBeBdTimes == 0)
             {
-                Vector3 vc2 = Vector3.zero;
+                Vector3 targetDir = Vector3.zero;
                 if (attackTarget != null && (mountInfo.iId == 60 || mountInfo.iId == 72))
                 {
                     GameItemCs targetCs = attackTarget.GetComponent<GameItemCs>();
@@ -490,7 +490,7 @@ namespace AlvaTix
                     {
                         // Target offsets are rounded to 1/10000 so rotation stays deterministic
                         // across clients.
-                        vc2 = new Vector3(castFloatToInt((targetCs.iRealPosition - iRealPosition).x * 10000) / 10000f,
+                        targetDir = new Vector3(castFloatToInt((targetCs.iRealPosition - iRealPosition).x * 10000) / 10000f,
             castFloatToInt((targetCs.iRealPosition - iRealPosition).y * 10000) / 10000f, 0);
                     }
                 }
@@ -499,7 +499,7 @@ namespace AlvaTix
 
                     if (move)
                     {
-                        vc2 = vec_move;
+                        targetDir = vec_move;
                     }
                     else
                     {
@@ -507,16 +507,16 @@ namespace AlvaTix
                     }
                 }
 
-                Vector3 v1 = new Vector3(0, 1, 0);
+                Vector3 up = new Vector3(0, 1, 0);
                 Quaternion q = Quaternion.AngleAxis(iMountAngle, new Vector3(0, 0, -1));
-                Vector3 v2 = q * v1;
+                Vector3 facing = q * up;
 
                 // Flipping y matches the facing vector to the map's y-down orientation before the
                 // angle is measured.
-                v2.y = v2.y * -1;
+                facing.y = facing.y * -1;
 
-                float angle = Vector3.Angle(v2, vc2);
-                float cross = Vector3.Cross(v2, vc2).z;
+                float angle = Vector3.Angle(facing, targetDir);
+                float cross = Vector3.Cross(facing, targetDir).z;
                 int idir = 1;
                 if (cross < 0)
                 {
@@ -576,17 +576,17 @@ namespace AlvaTix
 
             if (iBeAttackTimes == 0 && iBeToolTimes == 0 && iBeBdTimes == 0)
             {
-                Vector3 vc2 = Vector3.zero;
+                Vector3 targetDir = Vector3.zero;
                 if (attackTarget == null && move || (iQuickTimes > 0))
                 {
-                    vc2 = vec_move;
+                    targetDir = vec_move;
                 }
                 else if (attackTarget != null)
                 {
                     GameItemCs targetCs = attackTarget.GetComponent<GameItemCs>();
                     if (targetCs != null)
                     {
-                        vc2 = new Vector3(castFloatToInt((targetCs.iRealPosition - iRealPosition).x * 10000) / 10000f,
+                        targetDir = new Vector3(castFloatToInt((targetCs.iRealPosition - iRealPosition).x * 10000) / 10000f,
                             castFloatToInt((targetCs.iRealPosition - iRealPosition).y * 10000) / 10000f, 0);
                     }
                 }
@@ -598,19 +598,19 @@ namespace AlvaTix
                     {
                         return;
                     }
-                    vc2 = oldVc3;
+                    targetDir = oldVc3;
                 }
-                oldVc3 = vc2;
+                oldVc3 = targetDir;
                 bOldVc3 = true;
 
-                Vector3 v1 = new Vector3(0, 1, 0);
+                Vector3 up = new Vector3(0, 1, 0);
                 Quaternion q = Quaternion.AngleAxis(iManAngle, new Vector3(0, 0, -1));
-                Vector3 v2 = q * v1;
+                Vector3 facing = q * up;
 
-                v2.y = v2.y * -1;
+                facing.y = facing.y * -1;
 
-                float angle = Vector3.Angle(v2, vc2);
-                float cross = Vector3.Cross(v2, vc2).z;
+                float angle = Vector3.Angle(facing, targetDir);
+                float cross = Vector3.Cross(facing, targetDir).z;
                 int idir = 1;
                 if (cross < 0)
                 {
