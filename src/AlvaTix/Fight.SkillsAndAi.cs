@@ -514,9 +514,7 @@ namespace AlvaTix
                     }
                     else//取消
                     {
-                        int x = iPosX;
-                        int y = iPosY;
-                        if (checkStaticStaticColPoint(x, y))
+                        if (checkStaticStaticColPoint(iPosX, iPosY))
                         {
                             return false;
                         }
