@@ -329,18 +329,18 @@ namespace AlvaTix {
             // With a follower present, the first one in pets is ordered to hold its place. With
             // none, the nearest owned unit within 100 is ordered to follow.
             if (pets != null && pets.Count != 0) {
-                BuildCs b = pets[0];
+                BuildCs follower = pets[0];
                 // If the follower cannot be placed here, the order fails. iSkillCd is reset to 0
                 // so a failed order costs no cooldown.
-                if (!checkBuildCan(b)) {
+                if (!checkBuildCan(follower)) {
                     if (bPlayer) {
                         mainGameManger.uiPanel.Find("UI/Info_Remind").GetComponent<InfoRemind>().doShowInfo("当前位置放置随从冲突");
                     }
                     iSkillCd = 0;
                     return false;
                 }
-                b.doAnchorSet();
-                GameObject flagEff = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Flag", b.transform);
+                follower.doAnchorSet();
+                GameObject flagEff = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Flag", follower.transform);
                 flagEff.transform.localPosition = Vector3.zero;
                 flagEff.transform.localEulerAngles = Vector3.zero;
                 flagEff.transform.Find("lingqi1").GetComponent<Animator>().Play("FlagPut");
