@@ -123,7 +123,7 @@ namespace AlvaTix
                 //敌方Fight
                 for (int i = 0; i < mainGameManger.arrPlayerController.Count; i++)
                 {
-                    Fight fg = (Fight)mainGameManger.arrPlayerController[i];
+                    Fight fg = mainGameManger.arrPlayerController[i];
                     // Enemy fighters must be visible, alive, not this fighter and on another team.
                     if (fg.bInShadow != 1 || fg.bDead)
                     {
@@ -194,11 +194,11 @@ namespace AlvaTix
                         }
                     }
 
-                    int iTmpDis1 = GameItemCs.castFloatToInt(Vector3.Distance(fg.iRealPosition, iRealPosition) * 10f);
+                    int iFightDis = GameItemCs.castFloatToInt(Vector3.Distance(fg.iRealPosition, iRealPosition) * 10f);
                     // A fighter is considered only if it is already nearer than the current best.
                     // A farther marked fighter therefore cannot replace a nearer unmarked target
                     // here.
-                    if (iTmpDis1 < iDis && iTmpDis1 < (weaponCs.range + iAttackDisAdd))
+                    if (iFightDis < iDis && iFightDis < (weaponCs.range + iAttackDisAdd))
                     {
                         // A fighter riding a tower is never chosen as a target.
                         if (fg.rideTower != null)
@@ -218,19 +218,19 @@ namespace AlvaTix
                             }
                             else
                             {
-                                if (iTmpDis1 < iDis)
+                                if (iFightDis < iDis)
                                 {
                                     change = true;
                                 }
                             }
                         }
-                        else if (iTmpDis1 < iDis)
+                        else if (iFightDis < iDis)
                         {
                             change = true;
                         }
                         if (change)
                         {
-                            iDis = iTmpDis1;
+                            iDis = iFightDis;
                             iIndex = i + 1;
                             if (attackTarget != null)
                             {
@@ -696,17 +696,17 @@ namespace AlvaTix
                     {
                         mount.Find("Trail").gameObject.SetActive(true);
                         man.Find("Trail").gameObject.SetActive(false);
-                        Transform ty1 = mount.Find("Car/tire1");
-                        Transform ty2 = mount.Find("Car/tire2");
-                        if (ty1 != null)
+                        Transform tire1 = mount.Find("Car/tire1");
+                        Transform tire2 = mount.Find("Car/tire2");
+                        if (tire1 != null)
                         {
                             // Turns the wheels by moveSp / 2 divided by radius 0.15, converted
                             // from radians to degrees.
-                            ty1.Rotate(Vector3.forward, -moveSp / 2 * 180 / 0.15f / 3.1415927f, Space.Self);
+                            tire1.Rotate(Vector3.forward, -moveSp / 2 * 180 / 0.15f / 3.1415927f, Space.Self);
                         }
-                        if (ty2 != null)
+                        if (tire2 != null)
                         {
-                            ty2.Rotate(Vector3.forward, -moveSp / 2 * 180 / 0.15f / 3.1415927f, Space.Self);
+                            tire2.Rotate(Vector3.forward, -moveSp / 2 * 180 / 0.15f / 3.1415927f, Space.Self);
                         }
                     }
                     else
@@ -911,7 +911,7 @@ namespace AlvaTix
                     {
                         for (int i = 0; i < mainGameManger.arrPlayerController.Count; i++)
                         {
-                            Fight fg = (Fight)mainGameManger.arrPlayerController[i];
+                            Fight fg = mainGameManger.arrPlayerController[i];
                             if (fg != this && !fg.bDead && fg.iPlayerTeam != iPlayerTeam)
                             {
                                 int iDis = getDistanceByVe2(fg, this);
@@ -988,7 +988,7 @@ namespace AlvaTix
                             iFindRes++;
                             for (int j = 0; j < mgf.arrResList.Count; j++)
                             {
-                                Res res = (Res)mgf.arrResList[j];
+                                Res res = mgf.arrResList[j];
                                 if (res.canEat)
                                 {
                                     int iDis = castFloatToInt(Vector2.Distance(new Vector2(iPosX, iPosY), new Vector2(res.iResPosX, res.iResPosY)));
