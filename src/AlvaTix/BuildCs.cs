@@ -89,11 +89,11 @@ namespace AlvaTix
 						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.addToFight.iPosX, this.addToFight.iPosY);
 						for (int i = 0; i < canCheckBuild.Count; i++)
 						{
-							List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-							for (int j = 0; j < list.Count; j++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+							for (int j = 0; j < cellBuilds.Count; j++)
 							{
-								BuildCs buildCs = list[j];
-								if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+								BuildCs buildCs = cellBuilds[j];
+								if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 								{
 									buildCs.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 								}
@@ -105,17 +105,17 @@ namespace AlvaTix
 						for (int k = 0; k < this.mainGameManager.arrPlayerController.Count; k++)
 						{
 							Fight fight = this.mainGameManager.arrPlayerController[k];
-							if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+							if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 							{
 								fight.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 							}
 						}
 						for (int l = 0; l < this.mainGameManager.arrOtherBuild.Count; l++)
 						{
-							BuildCs buildCs2 = this.mainGameManager.arrOtherBuild[l];
-							if ((buildCs2.belongFight == null || buildCs2.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs2.iPosX, (float)buildCs2.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+							BuildCs otherBuild = this.mainGameManager.arrOtherBuild[l];
+							if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)otherBuild.iPosX, (float)otherBuild.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 							{
-								buildCs2.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
+								otherBuild.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 							}
 						}
 					}
@@ -157,7 +157,7 @@ namespace AlvaTix
 			}
 			// iLongxue* keep the spawn spot as the home point that doGoBackToHome and the leash
 			// range in checkPetAction measure from.
-			this.iRealPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+			this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 			this.iLongxueRealPos = this.iRealPosition;
 			this.iLongxuePosX = this.iPosX;
 			this.iLongxuePosY = this.iPosY;
@@ -228,11 +228,11 @@ namespace AlvaTix
 				this.m_trans.Find("juma/fruit").gameObject.SetActive(false);
 				this.bHaveFruit = false;
 			}
-			Transform transform = mainGameManager.uiPanel.Find("Map");
+			Transform mapPanel = mainGameManager.uiPanel.Find("Map");
 			if (buildSort == BuildSort.Public)
 			{
 				this.publicSort = publicSort;
-				this.buildIcon = AppFacade.panelMgr.InitUIPrefebByName("Building/buildIconPc", transform, new Vector3(0f, 0f, 0f), -1);
+				this.buildIcon = AppFacade.panelMgr.InitUIPrefebByName("Building/buildIconPc", mapPanel, new Vector3(0f, 0f, 0f), -1);
 				// The minimap uses a scale of 8 minimap units per local unit.
 				this.buildIcon.transform.localPosition = this.iRealPosition * 8f;
 				this.updateMapIconPc();
@@ -296,7 +296,7 @@ namespace AlvaTix
 
                     // Build time in frames = total cost / 20 * 50 / 2. A cost of 200 gives
                     // 200/20*50/2 = 250 frames.
-                    iBuildTime = castFloatToInt((float) (buildInfo.meatCost + buildInfo.woodCost + buildInfo.stoneCost) / 20f * 50f / 2f);
+                    iBuildTime = castFloatToInt((buildInfo.meatCost + buildInfo.woodCost + buildInfo.stoneCost) / 20f * 50f / 2f);
 					this.iAllBuildTime = this.iBuildTime;
 					if (!this.mainGameManager.loading.gameObject.activeSelf)
 					{
@@ -308,21 +308,21 @@ namespace AlvaTix
 					}
 					if (buildInfo.iId == 58)
 					{
-						this.m_trans.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 					}
 					else
 					{
-						this.m_trans.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, (float) buildInfo.high / 1000f);
+						this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, buildInfo.high / 1000f);
 					}
 					// Starts at half HP. iHpAdd is added every 5th frame, so over iBuildTime
 					// frames it adds iHpAdd * iBuildTime/5, which is about iHp: 500 HP over 250
 					// frames gives iHpAdd 10, added 50 times. On completion iHp is overwritten
 					// with max minus the damage taken in the meantime.
 					this.iHp = this.getMaxHp() / 2;
-                    iHpAdd = castFloatToInt((float) iHp * 5 / (float) iBuildTime);
+                    iHpAdd = castFloatToInt((float) iHp * 5 / iBuildTime);
 					if (belongFight.iPlayerTeam == this.mainGameManager.iMyTeam)
 					{
-						this.buildIcon = AppFacade.panelMgr.InitUIPrefebByName("Building/buildIcon", transform, new Vector3(0f, 0f, 0f), -1);
+						this.buildIcon = AppFacade.panelMgr.InitUIPrefebByName("Building/buildIcon", mapPanel, new Vector3(0f, 0f, 0f), -1);
 						this.buildIcon.transform.localPosition = this.iRealPosition * 8f;
 						this.buildIcon.transform.SetAsFirstSibling();
 						this.buildIcon.transform.Find("waring").gameObject.SetActive(false);
@@ -335,10 +335,10 @@ namespace AlvaTix
 					this.iHp = this.getMaxHp();
 					if (!this.mainGameManager.loading.gameObject.activeSelf)
 					{
-						GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
-						gameObject.transform.localPosition = this.m_trans.localPosition;
-						gameObject.transform.localEulerAngles = this.m_trans.localEulerAngles;
-						gameObject.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
+						GameObject finishEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
+						finishEffect.transform.localPosition = this.m_trans.localPosition;
+						finishEffect.transform.localEulerAngles = this.m_trans.localEulerAngles;
+						finishEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
 					}
 					this.bDead = false;
 				}
@@ -352,7 +352,7 @@ namespace AlvaTix
 					{
                         // Id 4 range is raised by buff 109 as a percentage. Range 20 with a 50%
                         // buff gives 30.
-                        weapon.range = castFloatToInt((float) weapon.range * (1f + (belongFight.arrBuffKey[109] / 100f)));
+                        weapon.range = castFloatToInt(weapon.range * (1f + (belongFight.arrBuffKey[109] / 100f)));
 					}
 					// Cooldown frames = shotTimer * 5.
 					this.iCdTimes = this.weapon.shotTimer * 5;
@@ -453,21 +453,21 @@ namespace AlvaTix
 				this.playerUi.Find("Hp").GetComponent<Image>().color = Color.green;
 				// The shared random is drawn here even when the value goes unused. This keeps the
 				// sequence aligned across clients.
-				int num = mainGameManager.random.Next();
+				int randomValue = mainGameManager.random.Next();
 				if (belongFight.iPlayerTeam != this.mainGameManager.iMyTeam)
 				{
 					// Works out which opposing team gets red; the other gets magenta. Teams are
 					// assumed to be numbered from 1.
-					int num2 = 1;
+					int redTeam = 1;
 					if (this.mainGameManager.iMyTeam == 1)
 					{
-						num2 = 2;
+						redTeam = 2;
 					}
 					else
 					{
-						num2 = 1;
+						redTeam = 1;
 					}
-					if (belongFight.iPlayerTeam == num2)
+					if (belongFight.iPlayerTeam == redTeam)
 					{
 						this.playerUi.Find("Hp").GetComponent<Image>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
 						this.playerUi.Find("name").GetComponent<Text>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
@@ -490,8 +490,8 @@ namespace AlvaTix
 					this.playerUi.Find("Hp").GetComponent<Image>().color = Color.green;
 					this.playerUi.Find("name").GetComponent<Text>().color = Color.green;
 					// Own buildings sink by 0 to 0.0095 at random, in steps of 0.0005.
-					float num3 = (float)(num % 20) * 0.0005f;
-					this.iDiCiFix = -1f * num3;
+					float sinkDepth = (randomValue % 20) * 0.0005f;
+					this.iDiCiFix = -1f * sinkDepth;
 				}
 				if (buildInfo.iId == 7)
 				{
@@ -549,16 +549,16 @@ namespace AlvaTix
 			{
 				this.bUiPosInit = true;
 				Canvas canvas = this._canvas;
-				float num = 0f;
+				float hpOffset = 0f;
 				if (this.buildInfo != null)
 				{
-					num = (float)this.buildInfo.hpPosFix / 100f;
+					hpOffset = this.buildInfo.hpPosFix / 100f;
 				}
-				Vector2 vector;
+				Vector2 localPoint;
 				// Z is flattened to 0 before projecting, so the model's height does not push the
 				// bar upward.
-				RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), Camera.main.WorldToScreenPoint(new Vector3(this.m_trans.position.x, this.m_trans.position.y, 0f)), canvas.worldCamera, out vector);
-				(this.playerUi as RectTransform).anchoredPosition = vector + new Vector2(0f, 57f + num);
+				RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), Camera.main.WorldToScreenPoint(new Vector3(this.m_trans.position.x, this.m_trans.position.y, 0f)), canvas.worldCamera, out localPoint);
+				(this.playerUi as RectTransform).anchoredPosition = localPoint + new Vector2(0f, 57f + hpOffset);
 			}
 			if (this.iWaringTime != 0)
 			{
@@ -567,7 +567,7 @@ namespace AlvaTix
 				{
 					// The warning icon scale repeats every 20 frames, from 0.3 up to 0.3 +
 					// 0.033*19 ≈ 0.93.
-					this.buildIcon.transform.Find("waring").transform.localScale = new Vector3(0.3f + 0.033f * (float)((100 - this.iWaringTime) % 20), 0.3f + 0.033f * (float)((100 - this.iWaringTime) % 20), 1f);
+					this.buildIcon.transform.Find("waring").transform.localScale = new Vector3(0.3f + 0.033f * ((100 - this.iWaringTime) % 20), 0.3f + 0.033f * ((100 - this.iWaringTime) % 20), 1f);
 				}
 				if (this.buildIcon != null && this.iWaringTime == 0)
 				{
@@ -600,52 +600,52 @@ namespace AlvaTix
 			{
 				return;
 			}
-			int num = bulletCs.damage;
+			int damage = bulletCs.damage;
 			// Buff 125 adds percent damage against player-built or public targets. A 100 hit with
 			// a 50 buff becomes 150.
 			if ((this.bNeedBuild || this.buildSort == BuildSort.Public) && bulletCs.bByPlayer && bulletCs.belongFight.arrBuffKey[125] != 0)
 			{
-                num += castFloatToInt((float) (bulletCs.damage * (bulletCs.belongFight.arrBuffKey[125] / 100f)));
+                damage += castFloatToInt(bulletCs.damage * (bulletCs.belongFight.arrBuffKey[125] / 100f));
 			}
 			if (this.buildInfo != null && this.buildInfo.iId == 9 && this.belongFight != null && bulletCs.weapon != null && bulletCs.weapon.lockTarget == 0)
 			{
-                num += castFloatToInt((float) (bulletCs.damage * -this.belongFight.arrBuffKey[120] / 100f));
+                damage += castFloatToInt(bulletCs.damage * -this.belongFight.arrBuffKey[120] / 100f);
 			}
 			// Id 20 caps each hit at 40 only while it is off cooldown, and at 10 with role 7
 			// awakened.
 			if (this.buildInfo != null && this.buildInfo.iId == 20 && this.iCdTimes == 0)
 			{
-				if (num > 40)
+				if (damage > 40)
 				{
-					num = 40;
+					damage = 40;
 				}
-				if (this.belongFight != null && this.belongFight.roleCs.iId == 7 && this.belongFight.arrExolveCs[0].bAwake && num > 10)
+				if (this.belongFight != null && this.belongFight.roleCs.iId == 7 && this.belongFight.arrExolveCs[0].bAwake && damage > 10)
 				{
-					num = 10;
+					damage = 10;
 				}
 			}
 			if (this.buildInfo != null && this.buildInfo.iId == 75 && this.belongFight != null)
 			{
-				int num2 = this.belongFight.arrBuffKey[159];
+				int blockChance = this.belongFight.arrBuffKey[159];
 				// Block chance = buff 159 percent. A blocked hit still shows a 0 damage number.
-				if (this.mainGameManager.random.Next() % 100 < num2)
+				if (this.mainGameManager.random.Next() % 100 < blockChance)
 				{
-					num = 0;
-					this.addHitNum(num, false);
+					damage = 0;
+					this.addHitNum(damage, false);
 				}
 			}
 			if (this.bBiaojiSuper)
 			{
-                num = castFloatToInt((float) num * 1.3f);
+                damage = castFloatToInt(damage * 1.3f);
 			}
 			// During tutorials only player id 1 can do damage.
 			if (this.mainGameManager.iHelpNum != 0 && bulletCs.belongFight != null && bulletCs.belongFight.iPlayerId != 1)
 			{
-				num = 0;
+				damage = 0;
 			}
 			if (bulletCs.bByPlayer && bulletCs.belongFight == this.mainGameManager.m_fight)
 			{
-				this.addHitNum(num, false);
+				this.addHitNum(damage, false);
 			}
 			// Lifesteal heals half the damage scaled by buff 103. 100 damage with a 40 buff heals
 			// 20. Weapon 25 bullets heal the owner's first pet instead.
@@ -653,12 +653,12 @@ namespace AlvaTix
 			{
 				if (bulletCs.bByPlayer)
 				{
-                    int num3 = castFloatToInt((float) ((float) num * 0.5f * (bulletCs.belongFight.arrBuffKey[103] / 100f)));
-					bulletCs.belongFight.doHealthChg(num3);
+                    int healHp = castFloatToInt(damage * 0.5f * (bulletCs.belongFight.arrBuffKey[103] / 100f));
+					bulletCs.belongFight.doHealthChg(healHp);
 				}
 				else if (bulletCs.weapon != null && bulletCs.weapon.iId == 25)
 				{
-                    int delta = castFloatToInt((float) ((float) num * 0.5f * (bulletCs.belongFight.arrBuffKey[103] / 100f)));
+                    int delta = castFloatToInt(damage * 0.5f * (bulletCs.belongFight.arrBuffKey[103] / 100f));
 					if (bulletCs.belongFight.pets.Count != 0)
 					{
 						bulletCs.belongFight.pets[0].iHp += delta;
@@ -667,7 +667,7 @@ namespace AlvaTix
 				}
 			}
 			// iBeAttackTimes 200 stops passive regen for 200 frames.
-			this.iHp -= num;
+			this.iHp -= damage;
 			this.iBeAttackTimes = 200;
 			this.iBeforAttackTimes = 120;
 			if (this.belongFight != null && this.belongFight.iPlayerTeam == this.mainGameManager.iMyTeam)
@@ -680,7 +680,7 @@ namespace AlvaTix
 			}
 			if (this.iBuildTime > 0)
 			{
-				this.iBeforeHit += num;
+				this.iBeforeHit += damage;
 			}
 			// Revive is checked before the death branch, so a successful 50% roll restores HP and
 			// the building survives.
@@ -771,16 +771,16 @@ namespace AlvaTix
 						}
 						if (this.belongFight != null && this.belongFight.iPlayerTeam != this.mainGameManager.iMyTeam)
 						{
-							int num4 = 1;
+							int redTeam = 1;
 							if (this.mainGameManager.iMyTeam == 1)
 							{
-								num4 = 2;
+								redTeam = 2;
 							}
 							else
 							{
-								num4 = 1;
+								redTeam = 1;
 							}
-							if (this.belongFight.iPlayerTeam == num4)
+							if (this.belongFight.iPlayerTeam == redTeam)
 							{
 								this.playerUi.Find("Hp").GetComponent<Image>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
 								this.playerUi.Find("name").GetComponent<Text>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
@@ -906,8 +906,8 @@ namespace AlvaTix
 			}
 			if (this.buildInfo != null && this.buildInfo.iId == 75 && this.belongFight != null)
 			{
-				int num = this.belongFight.arrBuffKey[159];
-				if (this.mainGameManager.random.Next() % 100 < num)
+				int blockChance = this.belongFight.arrBuffKey[159];
+				if (this.mainGameManager.random.Next() % 100 < blockChance)
 				{
 					damage = 0;
 					Debug.LogError("格挡");
@@ -917,17 +917,17 @@ namespace AlvaTix
 				{
                     // Buff 120 reduces damage to id 75 by a percentage. With 20, a 100 hit becomes
                     // 80.
-                    damage += castFloatToInt((float) (damage * -this.belongFight.arrBuffKey[120] / 100f));
+                    damage += castFloatToInt(damage * -this.belongFight.arrBuffKey[120] / 100f);
 				}
 			}
 			if (this.bBiaojiSuper)
 			{
-                damage = castFloatToInt((float) damage * 1.3f);
+                damage = castFloatToInt(damage * 1.3f);
 			}
 			if (this.buildInfo != null && this.buildInfo.iId == 9 && this.belongFight != null && bByPlayer)
 			{
                 // Id 9 takes player hits scaled by (100 - buff 120)%.
-                damage = castFloatToInt((float) (damage * (100 - this.belongFight.arrBuffKey[120]) / 100f));
+                damage = castFloatToInt(damage * (100 - this.belongFight.arrBuffKey[120]) / 100f);
 			}
 			if (bByPlayer && attackFight != null && attackFight == this.mainGameManager.m_fight)
 			{
@@ -950,8 +950,8 @@ namespace AlvaTix
 			}
 			if (bByPlayer && attackFight != null && attackFight.arrBuffKey[103] != 0)
 			{
-                int num2 = castFloatToInt((float) damage * 0.5f * (attackFight.arrBuffKey[103] / 100f));
-				attackFight.doHealthChg(num2);
+                int healHp = castFloatToInt(damage * 0.5f * (attackFight.arrBuffKey[103] / 100f));
+				attackFight.doHealthChg(healHp);
 			}
 			if (this.buildInfo != null && this.buildInfo.iId == 75 && this.belongFight != null && this.belongFight.arrExolveCs[1].bAwake && this.iHp <= 0 && this.mainGameManager.random.Next() % 100 < 50)
 			{
@@ -1037,16 +1037,16 @@ namespace AlvaTix
 						}
 						if (this.belongFight != null && this.belongFight.iPlayerTeam != this.mainGameManager.iMyTeam)
 						{
-							int num3 = 1;
+							int redTeam = 1;
 							if (this.mainGameManager.iMyTeam == 1)
 							{
-								num3 = 2;
+								redTeam = 2;
 							}
 							else
 							{
-								num3 = 1;
+								redTeam = 1;
 							}
-							if (this.belongFight.iPlayerTeam == num3)
+							if (this.belongFight.iPlayerTeam == redTeam)
 							{
 								this.playerUi.Find("Hp").GetComponent<Image>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
 								this.playerUi.Find("name").GetComponent<Text>().color = new Color(1f, 0.16862746f, 0.22745098f, 1f);
@@ -1127,15 +1127,15 @@ namespace AlvaTix
 				return;
 			}
 			this.animator.SetFloat("speed", 0.02f);
-			Vector3 a = (this.bCanAttackTarget.GetComponent<GameItemCs>().iRealPosition - this.iRealPosition).normalized;
+			Vector3 direction = (this.bCanAttackTarget.GetComponent<GameItemCs>().iRealPosition - this.iRealPosition).normalized;
             // Truncating to 4 decimals keeps the result the same across machines.
-            a = new Vector3((float) castFloatToInt(a.x * 10000f) / 10000f, (float) castFloatToInt(a.y * 10000f) / 10000f, a.z);
-            int num = castFloatToInt(a.x * (float) this.buildInfo.speed * 10f);
-			int num2 = castFloatToInt(a.y * (float) this.buildInfo.speed * 10f);
-			this.iPosX += num;
-			this.iPosY += num2;
-			this.iRealPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
-			this.m_trans.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
+            direction = new Vector3(castFloatToInt(direction.x * 10000f) / 10000f, castFloatToInt(direction.y * 10000f) / 10000f, direction.z);
+            int stepX = castFloatToInt(direction.x * this.buildInfo.speed * 10f);
+			int stepY = castFloatToInt(direction.y * this.buildInfo.speed * 10f);
+			this.iPosX += stepX;
+			this.iPosY += stepY;
+			this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+			this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 			this.doRot(true);
 		}
 
@@ -1148,14 +1148,14 @@ namespace AlvaTix
 			this.animator.SetInteger("state", 0);
 			this.animator.SetFloat("speed", 0.02f);
 			this.petModel.localPosition = new Vector3(0f, 0.15f, 0f);
-			Vector3 a = (this.iLongxueRealPos - this.iRealPosition).normalized;
-            a = new Vector3((float) castFloatToInt(a.x * 10000f) / 10000f, (float) castFloatToInt(a.y * 10000f) / 10000f, a.z);
-            int num = castFloatToInt(a.x * (float) this.buildInfo.speed * 10f);
-			int num2 = castFloatToInt(a.y * (float) this.buildInfo.speed * 10f);
-			this.iPosX += num;
-			this.iPosY += num2;
-			this.iRealPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
-			this.m_trans.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
+			Vector3 direction = (this.iLongxueRealPos - this.iRealPosition).normalized;
+            direction = new Vector3(castFloatToInt(direction.x * 10000f) / 10000f, castFloatToInt(direction.y * 10000f) / 10000f, direction.z);
+            int stepX = castFloatToInt(direction.x * this.buildInfo.speed * 10f);
+			int stepY = castFloatToInt(direction.y * this.buildInfo.speed * 10f);
+			this.iPosX += stepX;
+			this.iPosY += stepY;
+			this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+			this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 			this.doRot(true);
 		}
 
@@ -1210,18 +1210,18 @@ namespace AlvaTix
 					this.iHp += this.iHpAdd;
 					if (this.playerUi != null)
 					{
-						this.playerUi.Find("Hp").GetComponent<Image>().fillAmount = (float)this.iHp * 1f / (float)this.buildInfo.hp;
+						this.playerUi.Find("Hp").GetComponent<Image>().fillAmount = this.iHp * 1f / this.buildInfo.hp;
 					}
 				}
 				if (this.buildInfo.iId == 7)
 				{
 					// The model rises from below as the build goes on. Height = high/1000 *
 					// remaining/total, reaching 0 when done.
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, (float)this.buildInfo.high / 1000f * (float)this.iBuildTime / (float)this.iAllBuildTime + this.iDiCiFix);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, this.buildInfo.high / 1000f * this.iBuildTime / this.iAllBuildTime + this.iDiCiFix);
 				}
 				else if (this.buildInfo.iId != 58)
 				{
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, (float)this.buildInfo.high / 1000f * (float)this.iBuildTime / (float)this.iAllBuildTime);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, this.buildInfo.high / 1000f * this.iBuildTime / this.iAllBuildTime);
 				}
 				if (this.iBuildTime == 0)
 				{
@@ -1231,10 +1231,10 @@ namespace AlvaTix
 						this.jianzaoEffect = null;
 						if (!this.mainGameManager.loading.gameObject.activeSelf)
 						{
-							GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
-							gameObject.transform.localPosition = this.m_trans.localPosition;
-							gameObject.transform.localEulerAngles = this.m_trans.localEulerAngles;
-							gameObject.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
+							GameObject finishEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
+							finishEffect.transform.localPosition = this.m_trans.localPosition;
+							finishEffect.transform.localEulerAngles = this.m_trans.localEulerAngles;
+							finishEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
 						}
 					}
 					if (this.animator != null)
@@ -1243,7 +1243,7 @@ namespace AlvaTix
 					}
 					// Completion sets HP to max minus the damage taken during the build.
 					this.iHp = this.getMaxHp() - this.iBeforeHit;
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f + this.iDiCiFix);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f + this.iDiCiFix);
 					this.chgHealthInfo(0);
 					if (this.buildSkill != null)
 					{
@@ -1279,7 +1279,7 @@ namespace AlvaTix
 				// frames gives 5 hits.
 				if (this.iDuTimes % 150 == 1)
 				{
-                    beAttackByBuild(castFloatToInt((float) (this.getMaxHp() * 0.1f)), this.iBeDuFight, false, 0);
+                    beAttackByBuild(castFloatToInt(this.getMaxHp() * 0.1f), this.iBeDuFight, false, 0);
 				}
 				this.iDuTimes--;
 				if (this.iDuTimes == 0 && this.duEffect != null)
@@ -1330,39 +1330,39 @@ namespace AlvaTix
 				}
 				if (this.iDuCd == 0)
 				{
-					bool flag = false;
-					Fight fight = null;
-					Fight fight2 = null;
+					bool acted = false;
+					Fight enemy = null;
+					Fight ally = null;
 					for (int i = 0; i < this.mainGameManager.arrPlayerController.Count; i++)
 					{
-						Fight fight3 = this.mainGameManager.arrPlayerController[i];
-						if (!fight3.bDead && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight3.iRealPosition) * 100f) < 300f)
+						Fight player = this.mainGameManager.arrPlayerController[i];
+						if (!player.bDead && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, player.iRealPosition) * 100f) < 300f)
 						{
-							if (fight3.iPlayerTeam != this.belongFight.iPlayerTeam)
+							if (player.iPlayerTeam != this.belongFight.iPlayerTeam)
 							{
-								if (fight == null)
+								if (enemy == null)
 								{
-									fight = fight3;
+									enemy = player;
 								}
 							}
-							else if (!(fight != null) && fight2 == null)
+							else if (!(enemy != null) && ally == null)
 							{
-								fight2 = fight3;
+								ally = player;
 							}
 						}
 					}
-					if (fight != null)
+					if (enemy != null)
 					{
-						if (fight.doShangdu(this.belongFight))
+						if (enemy.doShangdu(this.belongFight))
 						{
-							flag = true;
+							acted = true;
 						}
 					}
-					else if (fight2 != null && fight2.AddDuWeapong())
+					else if (ally != null && ally.AddDuWeapong())
 					{
-						flag = true;
+						acted = true;
 					}
-					if (flag && !this.mainGameManager.loading.gameObject.activeSelf && this.m_trans.Find("effect") != null)
+					if (acted && !this.mainGameManager.loading.gameObject.activeSelf && this.m_trans.Find("effect") != null)
 					{
 						this.m_trans.Find("effect").GetComponent<ParticleSystem>().Simulate(0.1f);
 						this.m_trans.Find("effect").GetComponent<ParticleSystem>().Play();
@@ -1384,7 +1384,7 @@ namespace AlvaTix
 							{
 								// Attack length in frames = total ms / 20 ms per frame. Total 1200
 								// gives 60.
-								this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+								this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 								this.iCdTimes = this.weapon.shotTimer * 5;
 								this.animator.SetInteger("state", 1);
 							}
@@ -1398,88 +1398,88 @@ namespace AlvaTix
 					{
 						// Id 68 switches mode: heal when an ally in range 100 is hurt, shoot when
 						// an enemy is in range, otherwise idle.
-						bool flag2 = false;
-						bool flag3 = false;
+						bool allyHurt = false;
+						bool enemyInRange = false;
 						for (int j = 0; j < this.mainGameManager.arrPlayerController.Count; j++)
 						{
-							Fight fight4 = this.mainGameManager.arrPlayerController[j];
-							if (!fight4.bDead)
+							Fight player = this.mainGameManager.arrPlayerController[j];
+							if (!player.bDead)
 							{
-								int num = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight4.iRealPosition) * 100f);
-								if ((float)num < 100f && fight4.iPlayerTeam == this.belongFight.iPlayerTeam)
+								int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, player.iRealPosition) * 100f);
+								if (distance < 100f && player.iPlayerTeam == this.belongFight.iPlayerTeam)
 								{
-									if (fight4.bNotFullHp())
+									if (player.bNotFullHp())
 									{
-										if (this.iCdTimes == 0 && fight4.iGouhuoAddHpTimes == 0)
+										if (this.iCdTimes == 0 && player.iGouhuoAddHpTimes == 0)
 										{
                                             // The heal multiplies 50 by the integer-truncated
                                             // factor, so iHuiXueXishu 150 gives 50 and under 100
                                             // gives 0.
-                                            fight4.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                            player.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 										}
-										flag2 = true;
+										allyHurt = true;
 									}
-									if (fight4.pets.Count != 0)
+									if (player.pets.Count != 0)
 									{
-										for (int k = 0; k < fight4.pets.Count; k++)
+										for (int k = 0; k < player.pets.Count; k++)
 										{
-											BuildCs buildCs = fight4.pets[k];
-											if (buildCs.bNotFullHp())
+											BuildCs allyPet = player.pets[k];
+											if (allyPet.bNotFullHp())
 											{
-												if (this.iCdTimes == 0 && buildCs.iGouhuoAddHpTimes == 0)
+												if (this.iCdTimes == 0 && allyPet.iGouhuoAddHpTimes == 0)
 												{
-                                                    buildCs.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                                    allyPet.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 												}
-												flag2 = true;
+												allyHurt = true;
 											}
 										}
 									}
 								}
-								else if ((float)num < (float)this.weapon.range * 10f && fight4.iPlayerTeam != this.belongFight.iPlayerTeam)
+								else if (distance < this.weapon.range * 10f && player.iPlayerTeam != this.belongFight.iPlayerTeam)
 								{
-									flag3 = true;
+									enemyInRange = true;
 								}
 							}
 						}
 						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 						for (int l = 0; l < canCheckBuild.Count; l++)
 						{
-							List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[l]];
-							for (int m = 0; m < list.Count; m++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[l]];
+							for (int m = 0; m < cellBuilds.Count; m++)
 							{
-								BuildCs buildCs2 = list[m];
-								if ((buildCs2.belongFight == null || buildCs2.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs2.bInShadow == 1 && !buildCs2.bDead && GameItemCs.castFloatToInt(Vector3.Distance(buildCs2.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10)
+								BuildCs cellBuild = cellBuilds[m];
+								if ((cellBuild.belongFight == null || cellBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && cellBuild.bInShadow == 1 && !cellBuild.bDead && GameItemCs.castFloatToInt(Vector3.Distance(cellBuild.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10)
 								{
-									flag3 = true;
+									enemyInRange = true;
 								}
-								if (buildCs2.buildInfo != null && (buildCs2.buildInfo.iId == 74 || buildCs2.buildInfo.iId == 75 || buildCs2.buildInfo.iId == 76) && buildCs2.belongFight != null && buildCs2.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && buildCs2.iBuildTime == 0 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs2.iRealPosition) * 100f) < 100f && buildCs2.bNotFullHp())
+								if (cellBuild.buildInfo != null && (cellBuild.buildInfo.iId == 74 || cellBuild.buildInfo.iId == 75 || cellBuild.buildInfo.iId == 76) && cellBuild.belongFight != null && cellBuild.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && cellBuild.iBuildTime == 0 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, cellBuild.iRealPosition) * 100f) < 100f && cellBuild.bNotFullHp())
 								{
-									if (this.iCdTimes == 0 && buildCs2.iGouhuoAddHpTimes == 0)
+									if (this.iCdTimes == 0 && cellBuild.iGouhuoAddHpTimes == 0)
 									{
-                                        buildCs2.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                        cellBuild.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 									}
-									flag2 = true;
+									allyHurt = true;
 								}
 							}
 						}
 						for (int n = 0; n < this.mainGameManager.arrBoss.Count; n++)
 						{
 							BossManager bossManager = this.mainGameManager.arrBoss[n];
-							if (bossManager.bWasBorn && (float)GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f) < (float)this.weapon.range * 10f)
+							if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10f)
 							{
-								flag3 = true;
+								enemyInRange = true;
 							}
 						}
-						if (flag2)
+						if (allyHurt)
 						{
 							this.playAnimByState(1);
 						}
-						else if (flag3)
+						else if (enemyInRange)
 						{
 							int attackTarget = this.getAttackTarget();
 							// 65535 from getAttackTarget means no target.
-							int num2 = 65535;
-							if (attackTarget < num2)
+							int noTarget = 65535;
+							if (attackTarget < noTarget)
 							{
 								this.playAnimByState(2);
 								this.doRot(false);
@@ -1505,7 +1505,7 @@ namespace AlvaTix
 						{
 							if (this.doPasterAddHp())
 							{
-								this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+								this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 								this.iCdTimes = this.weapon.shotTimer * 5;
 							}
 						}
@@ -1519,9 +1519,9 @@ namespace AlvaTix
 						// Id 9 attacks only while visible.
 						if (this.buildInfo.iId != 9 || this.bInShadow == 1)
 						{
-							int attackTarget2 = this.getAttackTarget();
-							int num3 = 65535;
-							if (attackTarget2 < num3)
+							int attackTarget = this.getAttackTarget();
+							int noTarget = 65535;
+							if (attackTarget < noTarget)
 							{
 								if (this.buildInfo.add1 == 1)
 								{
@@ -1561,13 +1561,13 @@ namespace AlvaTix
 											this.petModel.Find("effect2").GetComponent<ParticleSystem>().Play();
 										}
 									}
-									this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+									this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 								}
 								else if (this.buildInfo.add1 == 10)
 								{
 									this.animator.SetInteger("state", 1);
 									this.doRot(false);
-									this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+									this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 								}
 								else
 								{
@@ -1585,11 +1585,11 @@ namespace AlvaTix
 									}
 									if (this.buildInfo.iId == 58)
 									{
-										this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+										this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 									}
 									else
 									{
-										this.iAttackTimes = GameItemCs.castFloatToInt((float)(this.weapon.shotTimer * 5 - 10));
+										this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.shotTimer * 5 - 10);
 									}
 								}
 								this.iCdTimes = this.weapon.shotTimer * 5;
@@ -1621,38 +1621,38 @@ namespace AlvaTix
 					// Campfire heals allies and their pets within 100, every 50 frames.
 					if (this.iCdTimes == 0)
 					{
-						for (int num4 = 0; num4 < this.mainGameManager.arrPlayerController.Count; num4++)
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight5 = this.mainGameManager.arrPlayerController[num4];
-							if (!fight5.bDead && fight5.iPlayerTeam == this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight5.iRealPosition) * 100f) < 100f)
+							Fight ally = this.mainGameManager.arrPlayerController[playerIndex];
+							if (!ally.bDead && ally.iPlayerTeam == this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, ally.iRealPosition) * 100f) < 100f)
 							{
-								if (fight5.iGouhuoAddHpTimes == 0 && fight5.bNotFullHp())
+								if (ally.iGouhuoAddHpTimes == 0 && ally.bNotFullHp())
 								{
-                                    fight5.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                    ally.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 								}
-								if (fight5.pets.Count != 0)
+								if (ally.pets.Count != 0)
 								{
-									for (int num5 = 0; num5 < fight5.pets.Count; num5++)
+									for (int petIndex = 0; petIndex < ally.pets.Count; petIndex++)
 									{
-										BuildCs buildCs3 = fight5.pets[num5];
-										if (buildCs3.iGouhuoAddHpTimes == 0 && buildCs3.bNotFullHp())
+										BuildCs allyPet = ally.pets[petIndex];
+										if (allyPet.iGouhuoAddHpTimes == 0 && allyPet.bNotFullHp())
 										{
-                                            buildCs3.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                            allyPet.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 										}
 									}
 								}
 							}
 						}
-						List<int> canCheckBuild2 = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
-						for (int num6 = 0; num6 < canCheckBuild2.Count; num6++)
+						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
+						for (int cellIndex = 0; cellIndex < canCheckBuild.Count; cellIndex++)
 						{
-							List<BuildCs> list2 = this.mainGameManager.arrMoreBuild[canCheckBuild2[num6]];
-							for (int num7 = 0; num7 < list2.Count; num7++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[cellIndex]];
+							for (int buildIndex = 0; buildIndex < cellBuilds.Count; buildIndex++)
 							{
-								BuildCs buildCs4 = list2[num7];
-								if (buildCs4.buildInfo != null && (buildCs4.buildInfo.iId == 74 || buildCs4.buildInfo.iId == 75 || buildCs4.buildInfo.iId == 76) && buildCs4.belongFight != null && buildCs4.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && buildCs4.iBuildTime == 0 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs4.iRealPosition) * 100f) < 100f && buildCs4.iGouhuoAddHpTimes == 0 && buildCs4.bNotFullHp())
+								BuildCs cellBuild = cellBuilds[buildIndex];
+								if (cellBuild.buildInfo != null && (cellBuild.buildInfo.iId == 74 || cellBuild.buildInfo.iId == 75 || cellBuild.buildInfo.iId == 76) && cellBuild.belongFight != null && cellBuild.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && cellBuild.iBuildTime == 0 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, cellBuild.iRealPosition) * 100f) < 100f && cellBuild.iGouhuoAddHpTimes == 0 && cellBuild.bNotFullHp())
 								{
-                                    buildCs4.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt((float) ((float) this.buildInfo.iHuiXueXishu / 100f)));
+                                    cellBuild.checkGouHuoHuixue(50 * GameItemCs.castFloatToInt(this.buildInfo.iHuiXueXishu / 100f));
 								}
 							}
 						}
@@ -1669,39 +1669,39 @@ namespace AlvaTix
 					// something was hit.
 					if (this.iCdTimes == 0)
 					{
-						int num8 = this.buildInfo.add1;
-						for (int num9 = 0; num9 < this.mainGameManager.arrPlayerController.Count; num9++)
+						int damage = this.buildInfo.add1;
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight6 = this.mainGameManager.arrPlayerController[num9];
-							if (!fight6.bDead && fight6.iPlayerTeam != this.belongFight.iPlayerTeam && fight6.bInShadow == 1 && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight6.iRealPosition) * 100f) < 100f)
+							Fight enemy = this.mainGameManager.arrPlayerController[playerIndex];
+							if (!enemy.bDead && enemy.iPlayerTeam != this.belongFight.iPlayerTeam && enemy.bInShadow == 1 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, enemy.iRealPosition) * 100f) < 100f)
 							{
 								this.animator.Play("Attack");
-								fight6.beAttackByBuild(num8, this.belongFight, false, this.buildInfo.iId);
+								enemy.beAttackByBuild(damage, this.belongFight, false, this.buildInfo.iId);
 								this.iCdTimes = 50;
 							}
 						}
-						List<int> canCheckBuild3 = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
-						for (int num10 = 0; num10 < canCheckBuild3.Count; num10++)
+						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
+						for (int cellIndex = 0; cellIndex < canCheckBuild.Count; cellIndex++)
 						{
-							List<BuildCs> list3 = this.mainGameManager.arrMoreBuild[canCheckBuild3[num10]];
-							for (int num11 = 0; num11 < list3.Count; num11++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[cellIndex]];
+							for (int buildIndex = 0; buildIndex < cellBuilds.Count; buildIndex++)
 							{
-								BuildCs buildCs5 = list3[num11];
-								if ((buildCs5.belongFight == null || buildCs5.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs5.bInShadow == 1 && (float)GameItemCs.castFloatToInt(Vector3.Distance(buildCs5.iRealPosition, this.iRealPosition) * 100f) < 100f)
+								BuildCs cellBuild = cellBuilds[buildIndex];
+								if ((cellBuild.belongFight == null || cellBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && cellBuild.bInShadow == 1 && GameItemCs.castFloatToInt(Vector3.Distance(cellBuild.iRealPosition, this.iRealPosition) * 100f) < 100f)
 								{
 									this.animator.Play("Attack");
-									buildCs5.beAttackByBuild(num8, this.belongFight, false, 0);
+									cellBuild.beAttackByBuild(damage, this.belongFight, false, 0);
 									this.iCdTimes = 50;
 								}
 							}
 						}
-						for (int num12 = 0; num12 < this.mainGameManager.arrOtherBuild.Count; num12++)
+						for (int otherIndex = 0; otherIndex < this.mainGameManager.arrOtherBuild.Count; otherIndex++)
 						{
-							BuildCs buildCs6 = this.mainGameManager.arrOtherBuild[num12];
-							if ((buildCs6.belongFight == null || buildCs6.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs6.bInShadow == 1 && (float)GameItemCs.castFloatToInt(Vector3.Distance(buildCs6.iRealPosition, this.iRealPosition) * 100f) < 100f)
+							BuildCs otherBuild = this.mainGameManager.arrOtherBuild[otherIndex];
+							if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && otherBuild.bInShadow == 1 && GameItemCs.castFloatToInt(Vector3.Distance(otherBuild.iRealPosition, this.iRealPosition) * 100f) < 100f)
 							{
 								this.animator.Play("Attack");
-								buildCs6.beAttackByBuild(num8, this.belongFight, false, 0);
+								otherBuild.beAttackByBuild(damage, this.belongFight, false, 0);
 								this.iCdTimes = 50;
 							}
 						}
@@ -1723,53 +1723,53 @@ namespace AlvaTix
 				{
 					if (this.iCdTimes == 0)
 					{
-						int num13 = this.buildInfo.add1;
-						bool flag4 = false;
-						for (int num14 = 0; num14 < this.mainGameManager.arrPlayerController.Count; num14++)
+						int damage = this.buildInfo.add1;
+						bool hitAny = false;
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight7 = this.mainGameManager.arrPlayerController[num14];
+							Fight enemy = this.mainGameManager.arrPlayerController[playerIndex];
 							// A spike hits within 45. Each frame it hits anything, it loses 20 HP
 							// of its own.
-							if (!fight7.bDead && fight7.iPlayerTeam != this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight7.iRealPosition) * 100f) < 45f)
+							if (!enemy.bDead && enemy.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, enemy.iRealPosition) * 100f) < 45f)
 							{
 								this.animator.Play("Attack");
-								fight7.beAttackByBuild(num13, this.belongFight, false, this.buildInfo.iId);
+								enemy.beAttackByBuild(damage, this.belongFight, false, this.buildInfo.iId);
 								if (this.belongFight != null && this.belongFight.arrExolveCs[0].bAwake)
 								{
-									fight7.doInTrapByDiCi();
+									enemy.doInTrapByDiCi();
 								}
 								this.iCdTimes = 20;
-								flag4 = true;
+								hitAny = true;
 							}
 						}
-						List<int> canCheckBuild4 = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
-						for (int num15 = 0; num15 < canCheckBuild4.Count; num15++)
+						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
+						for (int cellIndex = 0; cellIndex < canCheckBuild.Count; cellIndex++)
 						{
-							List<BuildCs> list4 = this.mainGameManager.arrMoreBuild[canCheckBuild4[num15]];
-							for (int num16 = 0; num16 < list4.Count; num16++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[cellIndex]];
+							for (int buildIndex = 0; buildIndex < cellBuilds.Count; buildIndex++)
 							{
-								BuildCs buildCs7 = list4[num16];
-								if (buildCs7.bInShadow == 1 && !buildCs7.bNeedBuild && buildCs7.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs7.iRealPosition) * 100f) < 45f)
+								BuildCs cellBuild = cellBuilds[buildIndex];
+								if (cellBuild.bInShadow == 1 && !cellBuild.bNeedBuild && cellBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, cellBuild.iRealPosition) * 100f) < 45f)
 								{
 									this.animator.Play("Attack");
-									buildCs7.beAttackByBuild(num13, this.belongFight, false, 0);
+									cellBuild.beAttackByBuild(damage, this.belongFight, false, 0);
 									this.iCdTimes = 20;
-									flag4 = true;
+									hitAny = true;
 								}
 							}
 						}
-						for (int num17 = 0; num17 < this.mainGameManager.arrOtherBuild.Count; num17++)
+						for (int otherIndex = 0; otherIndex < this.mainGameManager.arrOtherBuild.Count; otherIndex++)
 						{
-							BuildCs buildCs8 = this.mainGameManager.arrOtherBuild[num17];
-							if (buildCs8.bInShadow == 1 && !buildCs8.bNeedBuild && buildCs8.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs8.iRealPosition) * 100f) < 45f)
+							BuildCs otherBuild = this.mainGameManager.arrOtherBuild[otherIndex];
+							if (otherBuild.bInShadow == 1 && !otherBuild.bNeedBuild && otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, otherBuild.iRealPosition) * 100f) < 45f)
 							{
 								this.animator.Play("Attack");
-								buildCs8.beAttackByBuild(num13, this.belongFight, false, 0);
+								otherBuild.beAttackByBuild(damage, this.belongFight, false, 0);
 								this.iCdTimes = 20;
-								flag4 = true;
+								hitAny = true;
 							}
 						}
-						if (flag4)
+						if (hitAny)
 						{
 							this.beAttackByBuild(20, null, false, 0);
 						}
@@ -1813,16 +1813,16 @@ namespace AlvaTix
 					}
 					else
 					{
-						for (int num18 = 0; num18 < this.mainGameManager.arrPlayerController.Count; num18++)
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight8 = this.mainGameManager.arrPlayerController[num18];
-							if (!fight8.bDead && fight8.iPlayerTeam == this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight8.iRealPosition) * 100f) < 45f)
+							Fight ally = this.mainGameManager.arrPlayerController[playerIndex];
+							if (!ally.bDead && ally.iPlayerTeam == this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, ally.iRealPosition) * 100f) < 45f)
 							{
-								if (this.buildInfo.iId == 12 && fight8.iHp < fight8.getMaxHp())
+								if (this.buildInfo.iId == 12 && ally.iHp < ally.getMaxHp())
 								{
-									fight8.addEffect("Effect/P_huixue");
-									fight8.iHealthTimesTool = 30;
-									fight8.doHealthChg(200);
+									ally.addEffect("Effect/P_huixue");
+									ally.iHealthTimesTool = 30;
+									ally.doHealthChg(200);
 									this.m_trans.Find("juma/fruit").gameObject.SetActive(false);
 									this.bHaveFruit = false;
 									this.iCdTimes = 500;
@@ -1832,10 +1832,10 @@ namespace AlvaTix
 									}
                                     // Buff 136 cuts the fruit regrow time. 500 frames with a 20
                                     // buff gives 400.
-                                    iCdTimes = castFloatToInt((float) (this.iCdTimes * (1f - (this.belongFight.arrBuffKey[136] / 100f))));
+                                    iCdTimes = castFloatToInt(this.iCdTimes * (1f - (this.belongFight.arrBuffKey[136] / 100f)));
 									break;
 								}
-								else if ((this.buildInfo.iId == 13 || this.buildInfo.iId == 14) && fight8.doAddSkill(24 + this.buildInfo.iId - 13))
+								else if ((this.buildInfo.iId == 13 || this.buildInfo.iId == 14) && ally.doAddSkill(24 + this.buildInfo.iId - 13))
 								{
 									this.bHaveFruit = false;
 									// Fruit cooldown id 13: 15*50 = 750 frames; id 14: 20*50 =
@@ -1846,7 +1846,7 @@ namespace AlvaTix
 									{
 										break;
 									}
-									fight8.doAddSkill(25);
+									ally.doAddSkill(25);
 									break;
 								}
 							}
@@ -1875,12 +1875,12 @@ namespace AlvaTix
 					}
 					if (this.iHaveMeat > 0)
 					{
-						for (int num19 = 0; num19 < this.mainGameManager.arrPlayerController.Count; num19++)
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight9 = this.mainGameManager.arrPlayerController[num19];
-							if (!fight9.bDead && fight9.iPlayerTeam == this.belongFight.iPlayerTeam && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight9.iRealPosition) * 100f) < 45f)
+							Fight ally = this.mainGameManager.arrPlayerController[playerIndex];
+							if (!ally.bDead && ally.iPlayerTeam == this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, ally.iRealPosition) * 100f) < 45f)
 							{
-								fight9.doAddRes(3, this.iHaveMeat);
+								ally.doAddRes(3, this.iHaveMeat);
 								this.iHaveMeat = 0;
 								if (!(this.playerUi != null))
 								{
@@ -1894,18 +1894,18 @@ namespace AlvaTix
 				}
 				else if (this.buildInfo.iId == 59)
 				{
-					bool flag5 = false;
-					for (int num20 = 0; num20 < this.mainGameManager.arrPlayerController.Count; num20++)
+					bool allyInRange = false;
+					for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 					{
-						Fight fight10 = this.mainGameManager.arrPlayerController[num20];
+						Fight ally = this.mainGameManager.arrPlayerController[playerIndex];
 						// Meat station heals allies with more than 5 meat for 5 meat each, every
 						// 50 frames.
-						if (!fight10.bDead && fight10.iPlayerTeam == this.belongFight.iPlayerTeam && fight10.iMeatNum > 5 && fight10.bNotFullHp() && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight10.iRealPosition) * 100f) < 100f)
+						if (!ally.bDead && ally.iPlayerTeam == this.belongFight.iPlayerTeam && ally.iMeatNum > 5 && ally.bNotFullHp() && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, ally.iRealPosition) * 100f) < 100f)
 						{
-							flag5 = true;
+							allyInRange = true;
 						}
 					}
-					if (flag5)
+					if (allyInRange)
 					{
 						this.iHideTimes = 0;
 						this.rou.gameObject.SetActive(true);
@@ -1916,22 +1916,22 @@ namespace AlvaTix
 					}
 					if (this.iCdTimes == 0)
 					{
-						for (int num21 = 0; num21 < this.mainGameManager.arrPlayerController.Count; num21++)
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							Fight fight11 = this.mainGameManager.arrPlayerController[num21];
-							if (!fight11.bDead && fight11.iPlayerTeam == this.belongFight.iPlayerTeam && fight11.iMeatNum > 5 && fight11.bNotFullHp() && (float)GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight11.iRealPosition) * 100f) < 100f)
+							Fight ally = this.mainGameManager.arrPlayerController[playerIndex];
+							if (!ally.bDead && ally.iPlayerTeam == this.belongFight.iPlayerTeam && ally.iMeatNum > 5 && ally.bNotFullHp() && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, ally.iRealPosition) * 100f) < 100f)
 							{
-								bool flag6 = true;
-								if (fight11.iGouhuoAddHpTimes == 0)
+								bool takeMeat = true;
+								if (ally.iGouhuoAddHpTimes == 0)
 								{
                                     // Buff 143 scales the 100 HP heal by a percentage.
-                                    int iAddHp = castFloatToInt((float) (100f * (1f + (this.belongFight.arrBuffKey[143] / 100f))));
-									fight11.checkGouHuoHuixue(iAddHp);
-									flag6 = true;
+                                    int iAddHp = castFloatToInt(100f * (1f + (this.belongFight.arrBuffKey[143] / 100f)));
+									ally.checkGouHuoHuixue(iAddHp);
+									takeMeat = true;
 								}
-								if (flag6)
+								if (takeMeat)
 								{
-									fight11.doAddRes(3, -5);
+									ally.doAddRes(3, -5);
 								}
 							}
 						}
@@ -1948,55 +1948,55 @@ namespace AlvaTix
 					// damaged player building within 200.
 					if (this.iCdTimes == 0)
 					{
-						bool flag7 = false;
-						int num22 = 2147483647;
-						int num23 = 2147483647;
-						BuildCs buildCs9 = null;
-						BuildCs buildCs10 = null;
-						List<int> canCheckBuild5 = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
-						for (int num24 = 0; num24 < canCheckBuild5.Count; num24++)
+						bool found = false;
+						int nearestDis = 2147483647;
+						int secondDis = 2147483647;
+						BuildCs nearestBuild = null;
+						BuildCs secondBuild = null;
+						List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
+						for (int cellIndex = 0; cellIndex < canCheckBuild.Count; cellIndex++)
 						{
-							List<BuildCs> list5 = this.mainGameManager.arrMoreBuild[canCheckBuild5[num24]];
-							for (int num25 = 0; num25 < list5.Count; num25++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[cellIndex]];
+							for (int buildIndex = 0; buildIndex < cellBuilds.Count; buildIndex++)
 							{
-								BuildCs buildCs11 = list5[num25];
-								if (buildCs11.bNeedBuild && buildCs11.iBuildTime == 0 && !buildCs11.bDead && buildCs11.belongFight != null && buildCs11.belongFight.iPlayerTeam == this.anchorTrans.iPlayerTeam && buildCs11.bNotFullHp() && (buildCs11.buildInfo == null || buildCs11.buildInfo.iId != 73))
+								BuildCs cellBuild = cellBuilds[buildIndex];
+								if (cellBuild.bNeedBuild && cellBuild.iBuildTime == 0 && !cellBuild.bDead && cellBuild.belongFight != null && cellBuild.belongFight.iPlayerTeam == this.anchorTrans.iPlayerTeam && cellBuild.bNotFullHp() && (cellBuild.buildInfo == null || cellBuild.buildInfo.iId != 73))
 								{
-									int num26 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs11.iRealPosition) * 100f);
-									if ((float)num26 < 200f)
+									int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, cellBuild.iRealPosition) * 100f);
+									if (distance < 200f)
 									{
-										if (num26 < num22)
+										if (distance < nearestDis)
 										{
-											buildCs10 = buildCs9;
-											buildCs9 = buildCs11;
-											num23 = num22;
-											num22 = num26;
+											secondBuild = nearestBuild;
+											nearestBuild = cellBuild;
+											secondDis = nearestDis;
+											nearestDis = distance;
 										}
-										else if (num26 < num23)
+										else if (distance < secondDis)
 										{
-											buildCs10 = buildCs11;
-											num23 = num26;
+											secondBuild = cellBuild;
+											secondDis = distance;
 										}
-										flag7 = true;
+										found = true;
 									}
 								}
 							}
 						}
-						if (flag7)
+						if (found)
 						{
 							this.animator.SetInteger("state", 1);
-							int num27 = GameItemCs.castFloatToInt(50f * (1f + (this.belongFight.arrBuffKey[152] / 100f)));
-							if (buildCs9 != null)
+							int repairHp = GameItemCs.castFloatToInt(50f * (1f + (this.belongFight.arrBuffKey[152] / 100f)));
+							if (nearestBuild != null)
 							{
-								buildCs9.addBuildHp(num27);
+								nearestBuild.addBuildHp(repairHp);
 							}
-							if (buildCs10 != null && this.belongFight != null && this.belongFight.roleCs.iId == 11 && this.belongFight.arrExolveCs[1].bAwake)
+							if (secondBuild != null && this.belongFight != null && this.belongFight.roleCs.iId == 11 && this.belongFight.arrExolveCs[1].bAwake)
 							{
-								buildCs10.addBuildHp(num27);
+								secondBuild.addBuildHp(repairHp);
 							}
 							this.iCdTimes = 50;
 						}
-						else if (!flag7)
+						else if (!found)
 						{
 							this.animator.SetInteger("state", 0);
 						}
@@ -2015,33 +2015,33 @@ namespace AlvaTix
 					// random enemy building from any list.
 					if (this.attackFight == null || this.attackFight.GetComponent<BuildCs>().bDead || (this.attackFight.GetComponent<BuildCs>().belongFight != null && this.attackFight.GetComponent<BuildCs>().belongFight.iPlayerTeam == this.belongFight.iPlayerTeam))
 					{
-						List<GameItemCs> list6 = new List<GameItemCs>();
+						List<GameItemCs> targets = new List<GameItemCs>();
 						this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
-						for (int num28 = 0; num28 < this.mainGameManager.arrMoreBuild.Count; num28++)
+						for (int cellIndex = 0; cellIndex < this.mainGameManager.arrMoreBuild.Count; cellIndex++)
 						{
-							List<BuildCs> list7 = this.mainGameManager.arrMoreBuild[num28];
-							for (int num29 = 0; num29 < list7.Count; num29++)
+							List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[cellIndex];
+							for (int buildIndex = 0; buildIndex < cellBuilds.Count; buildIndex++)
 							{
-								BuildCs buildCs12 = list7[num29];
-								if (buildCs12.belongFight != null && buildCs12.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && buildCs12.bInShadow == 1 && !buildCs12.bDead)
+								BuildCs cellBuild = cellBuilds[buildIndex];
+								if (cellBuild.belongFight != null && cellBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam && cellBuild.bInShadow == 1 && !cellBuild.bDead)
 								{
-									list6.Add(buildCs12);
+									targets.Add(cellBuild);
 								}
 							}
 						}
-						if (list6.Count == 0)
+						if (targets.Count == 0)
 						{
 							this.attackFight = null;
 						}
 						else
 						{
-							int index = this.mainGameManager.random.Next() % list6.Count;
-							this.attackFight = list6[index].transform;
+							int index = this.mainGameManager.random.Next() % targets.Count;
+							this.attackFight = targets[index].transform;
 						}
 					}
 					if (this.attackFight != null)
 					{
-						this.iAttackTimes = GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f);
+						this.iAttackTimes = GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f);
 						this.iCdTimes = this.weapon.shotTimer * 5;
 						this.animator.Play("Attack");
 					}
@@ -2065,14 +2065,14 @@ namespace AlvaTix
 				{
 					if (this.iCdTimes == 1 && this.belongFight != null)
 					{
-						for (int num30 = 0; num30 < this.mainGameManager.arrPlayerController.Count; num30++)
+						for (int playerIndex = 0; playerIndex < this.mainGameManager.arrPlayerController.Count; playerIndex++)
 						{
-							if (this.mainGameManager.arrPlayerController[num30].iPlayerTeam == this.belongFight.iPlayerTeam)
+							if (this.mainGameManager.arrPlayerController[playerIndex].iPlayerTeam == this.belongFight.iPlayerTeam)
 							{
-								this.mainGameManager.arrPlayerController[num30].doAddRes(this.publicSort, 15);
+								this.mainGameManager.arrPlayerController[playerIndex].doAddRes(this.publicSort, 15);
 								if (this.publicSort == 2)
 								{
-									this.mainGameManager.arrPlayerController[num30].doAddRes(3, 8);
+									this.mainGameManager.arrPlayerController[playerIndex].doAddRes(3, 8);
 								}
 							}
 						}
@@ -2111,7 +2111,7 @@ namespace AlvaTix
 					this.iAddHpTimes++;
 					if (this.iAddHpTimes % 60 == 59)
 					{
-						this.iHp += GameItemCs.castFloatToInt((float)this.getMaxHp() * 0.03f);
+						this.iHp += GameItemCs.castFloatToInt(this.getMaxHp() * 0.03f);
 						this.updateHealth();
 					}
 				}
@@ -2133,7 +2133,7 @@ namespace AlvaTix
 					}
 					// The shot fires at the release fraction. total 1200 and release 3 give 60 -
 					// 42 = 18 frames left.
-					if (this.iAttackTimes == GameItemCs.castFloatToInt((float)this.weapon.total / 1000f / 0.02f * (1f - (float)this.weapon.release / 10f)))
+					if (this.iAttackTimes == GameItemCs.castFloatToInt(this.weapon.total / 1000f / 0.02f * (1f - this.weapon.release / 10f)))
 					{
 						if (this.buildInfo.iId == 70)
 						{
@@ -2195,17 +2195,17 @@ namespace AlvaTix
 		/// </summary>
 		public void getRandomAttack()
 		{
-			List<GameItemCs> list = new List<GameItemCs>();
+			List<GameItemCs> targets = new List<GameItemCs>();
 			List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list2 = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list2.Count; j++)
+				List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < cellBuilds.Count; j++)
 				{
-					BuildCs buildCs = list2[j];
+					BuildCs buildCs = cellBuilds[j];
 					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs.bInShadow == 1 && !buildCs.bDead && GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10)
 					{
-						list.Add(buildCs);
+						targets.Add(buildCs);
 					}
 				}
 			}
@@ -2216,34 +2216,34 @@ namespace AlvaTix
 				{
 					for (int l = 0; l < fight.pets.Count; l++)
 					{
-						BuildCs buildCs2 = fight.pets[l];
+						BuildCs enemyPet = fight.pets[l];
 						// Pets are range-checked at their owner's position.
-						if (buildCs2.bInShadow == 1 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f) < this.weapon.range * 10)
+						if (enemyPet.bInShadow == 1 && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f) < this.weapon.range * 10)
 						{
-							list.Add(buildCs2);
+							targets.Add(enemyPet);
 						}
 					}
 				}
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.bInShadow == 1 && fight.rideTower == null && GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f) < this.weapon.range * 10)
 				{
-					list.Add(fight);
+					targets.Add(fight);
 				}
 			}
 			for (int m = 0; m < this.mainGameManager.arrOtherBuild.Count; m++)
 			{
-				BuildCs buildCs3 = this.mainGameManager.arrOtherBuild[m];
-				if ((buildCs3.belongFight == null || buildCs3.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs3.bInShadow == 1 && !buildCs3.bDead && GameItemCs.castFloatToInt(Vector3.Distance(buildCs3.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10)
+				BuildCs otherBuild = this.mainGameManager.arrOtherBuild[m];
+				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && otherBuild.bInShadow == 1 && !otherBuild.bDead && GameItemCs.castFloatToInt(Vector3.Distance(otherBuild.iRealPosition, this.iRealPosition) * 100f) < this.weapon.range * 10)
 				{
-					list.Add(buildCs3);
+					targets.Add(otherBuild);
 				}
 			}
-			if (list.Count == 0)
+			if (targets.Count == 0)
 			{
 				this.attackFight = null;
 				return;
 			}
-			int index = this.mainGameManager.random.Next() % list.Count;
-			this.attackFight = list[index].transform;
+			int index = this.mainGameManager.random.Next() % targets.Count;
+			this.attackFight = targets[index].transform;
 		}
 
 		/// <summary>
@@ -2260,7 +2260,7 @@ namespace AlvaTix
 			}
 			this.attackFight = null;
 			this.attackFight1 = null;
-			GameItemCs gameItemCs = null;
+			GameItemCs bestTarget = null;
 			if (this.buildInfo != null && this.buildInfo.iId == 62 && this.bCanAttackTarget == null)
 			{
 				return result;
@@ -2268,47 +2268,47 @@ namespace AlvaTix
 			List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < cellBuilds.Count; j++)
 				{
-					BuildCs buildCs = list[j];
+					BuildCs buildCs = cellBuilds[j];
 					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs.bInShadow == 1 && !buildCs.bDead)
 					{
-						int num = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 100f);
-						if (num < this.weapon.range * 10)
+						int distance = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 100f);
+						if (distance < this.weapon.range * 10)
 						{
-							bool flag = false;
+							bool better = false;
 							if (this.attackFight != null)
 							{
-								if (buildCs.bBiaojiTimes != 0 && gameItemCs.bBiaojiTimes == 0)
+								if (buildCs.bBiaojiTimes != 0 && bestTarget.bBiaojiTimes == 0)
 								{
-									flag = true;
+									better = true;
 								}
 								else
 								{
-									if (buildCs.bBiaojiTimes == 0 && gameItemCs.bBiaojiTimes != 0)
+									if (buildCs.bBiaojiTimes == 0 && bestTarget.bBiaojiTimes != 0)
 									{
 										continue;
 									}
-									if (num < result)
+									if (distance < result)
 									{
-										flag = true;
+										better = true;
 									}
 								}
 							}
-							else if (num < result)
+							else if (distance < result)
 							{
-								flag = true;
+								better = true;
 							}
-							if (flag)
+							if (better)
 							{
-								result = num;
+								result = distance;
 								if (this.attackFight != null)
 								{
 									this.attackFight1 = this.attackFight;
 								}
 								this.attackFight = buildCs.m_trans;
-								gameItemCs = buildCs;
+								bestTarget = buildCs;
 							}
 						}
 					}
@@ -2319,129 +2319,129 @@ namespace AlvaTix
 				Fight fight = this.mainGameManager.arrPlayerController[k];
 				if (fight.pets.Count != 0 && fight.iPlayerTeam != this.belongFight.iPlayerTeam)
 				{
-					int num2 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
+					int ownerDistance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
 					for (int l = 0; l < fight.pets.Count; l++)
 					{
-						BuildCs buildCs2 = fight.pets[l];
-						if (buildCs2.bInShadow == 1 && num2 < this.weapon.range * 10)
+						BuildCs enemyPet = fight.pets[l];
+						if (enemyPet.bInShadow == 1 && ownerDistance < this.weapon.range * 10)
 						{
-							bool flag2 = false;
+							bool better = false;
 							if (this.attackFight != null)
 							{
-								if (buildCs2.bBiaojiTimes != 0 && gameItemCs.bBiaojiTimes == 0)
+								if (enemyPet.bBiaojiTimes != 0 && bestTarget.bBiaojiTimes == 0)
 								{
-									flag2 = true;
+									better = true;
 								}
 								else
 								{
-									if (buildCs2.bBiaojiTimes == 0 && gameItemCs.bBiaojiTimes != 0)
+									if (enemyPet.bBiaojiTimes == 0 && bestTarget.bBiaojiTimes != 0)
 									{
 										continue;
 									}
-									if (num2 < result)
+									if (ownerDistance < result)
 									{
-										flag2 = true;
+										better = true;
 									}
 								}
 							}
-							else if (num2 < result)
+							else if (ownerDistance < result)
 							{
-								flag2 = true;
+								better = true;
 							}
-							if (flag2)
+							if (better)
 							{
-								result = num2;
+								result = ownerDistance;
 								if (this.attackFight != null)
 								{
 									this.attackFight1 = this.attackFight;
 								}
-								this.attackFight = buildCs2.m_trans;
-								gameItemCs = buildCs2;
+								this.attackFight = enemyPet.m_trans;
+								bestTarget = enemyPet;
 							}
 						}
 					}
 				}
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.bInShadow == 1 && fight.rideTower == null)
 				{
-					int num3 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
-					if (num3 < this.weapon.range * 10)
+					int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
+					if (distance < this.weapon.range * 10)
 					{
-						bool flag3 = false;
+						bool better = false;
 						if (this.attackFight != null)
 						{
-							if (fight.bBiaojiTimes != 0 && gameItemCs.bBiaojiTimes == 0)
+							if (fight.bBiaojiTimes != 0 && bestTarget.bBiaojiTimes == 0)
 							{
-								flag3 = true;
+								better = true;
 							}
 							else
 							{
-								if (fight.bBiaojiTimes == 0 && gameItemCs.bBiaojiTimes != 0)
+								if (fight.bBiaojiTimes == 0 && bestTarget.bBiaojiTimes != 0)
 								{
 									continue;
 								}
-								if (num3 < result)
+								if (distance < result)
 								{
-									flag3 = true;
+									better = true;
 								}
 							}
 						}
-						else if (num3 < result)
+						else if (distance < result)
 						{
-							flag3 = true;
+							better = true;
 						}
-						if (flag3)
+						if (better)
 						{
-							result = num3;
+							result = distance;
 							if (this.attackFight != null)
 							{
 								this.attackFight1 = this.attackFight;
 							}
 							this.attackFight = fight.m_trans;
-							gameItemCs = fight;
+							bestTarget = fight;
 						}
 					}
 				}
 			}
 			for (int m = 0; m < this.mainGameManager.arrOtherBuild.Count; m++)
 			{
-				BuildCs buildCs3 = this.mainGameManager.arrOtherBuild[m];
-				if ((buildCs3.belongFight == null || buildCs3.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs3.bInShadow == 1 && !buildCs3.bDead)
+				BuildCs otherBuild = this.mainGameManager.arrOtherBuild[m];
+				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && otherBuild.bInShadow == 1 && !otherBuild.bDead)
 				{
-					int num4 = GameItemCs.castFloatToInt(Vector3.Distance(buildCs3.iRealPosition, this.iRealPosition) * 100f);
-					if (num4 < this.weapon.range * 10)
+					int distance = GameItemCs.castFloatToInt(Vector3.Distance(otherBuild.iRealPosition, this.iRealPosition) * 100f);
+					if (distance < this.weapon.range * 10)
 					{
-						bool flag4 = false;
+						bool better = false;
 						if (this.attackFight != null)
 						{
-							if (buildCs3.bBiaojiTimes != 0 && gameItemCs.bBiaojiTimes == 0)
+							if (otherBuild.bBiaojiTimes != 0 && bestTarget.bBiaojiTimes == 0)
 							{
-								flag4 = true;
+								better = true;
 							}
 							else
 							{
-								if (buildCs3.bBiaojiTimes == 0 && gameItemCs.bBiaojiTimes != 0)
+								if (otherBuild.bBiaojiTimes == 0 && bestTarget.bBiaojiTimes != 0)
 								{
 									continue;
 								}
-								if (num4 < result)
+								if (distance < result)
 								{
-									flag4 = true;
+									better = true;
 								}
 							}
 						}
-						else if (num4 < result)
+						else if (distance < result)
 						{
-							flag4 = true;
+							better = true;
 						}
-						if (flag4)
+						if (better)
 						{
-							result = num4;
+							result = distance;
 							if (this.attackFight != null)
 							{
 								this.attackFight1 = this.attackFight;
 							}
-							this.attackFight = buildCs3.m_trans;
-							gameItemCs = buildCs3;
+							this.attackFight = otherBuild.m_trans;
+							bestTarget = otherBuild;
 						}
 					}
 				}
@@ -2451,41 +2451,41 @@ namespace AlvaTix
 				BossManager bossManager = this.mainGameManager.arrBoss[n];
 				if (bossManager.bWasBorn)
 				{
-					int num5 = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f);
-					if (num5 < this.weapon.range * 10)
+					int distance = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f);
+					if (distance < this.weapon.range * 10)
 					{
-						bool flag5 = false;
+						bool better = false;
 						if (this.attackFight != null)
 						{
-							if (bossManager.bBiaojiTimes != 0 && gameItemCs.bBiaojiTimes == 0)
+							if (bossManager.bBiaojiTimes != 0 && bestTarget.bBiaojiTimes == 0)
 							{
-								flag5 = true;
+								better = true;
 							}
 							else
 							{
-								if (bossManager.bBiaojiTimes == 0 && gameItemCs.bBiaojiTimes != 0)
+								if (bossManager.bBiaojiTimes == 0 && bestTarget.bBiaojiTimes != 0)
 								{
 									continue;
 								}
-								if (num5 < result)
+								if (distance < result)
 								{
-									flag5 = true;
+									better = true;
 								}
 							}
 						}
-						else if (num5 < result)
+						else if (distance < result)
 						{
-							flag5 = true;
+							better = true;
 						}
-						if (flag5)
+						if (better)
 						{
-							result = num5;
+							result = distance;
 							if (this.attackFight != null)
 							{
 								this.attackFight1 = this.attackFight;
 							}
 							this.attackFight = bossManager.m_trans;
-							gameItemCs = bossManager;
+							bestTarget = bossManager;
 						}
 					}
 				}
@@ -2502,14 +2502,14 @@ namespace AlvaTix
 			{
 				return;
 			}
-			GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
+			GameObject bullet = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
 			int iPosX = this.attackFight.GetComponent<GameItemCs>().iPosX;
 			int iPosY = this.attackFight.GetComponent<GameItemCs>().iPosY;
-			Vector3 one = Vector3.zero;
+			Vector3 moveVc = Vector3.zero;
 			int damage = this.weapon.damage_base;
-			gameObject.transform.localPosition = new Vector3((float) iPosX / 10000f, (float) iPosY / 10000f, 0f);
-			gameObject.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, one, this.weapon, this.attackFight, this.belongFight, damage, iPosX, iPosY, false, 0, false, this.buildInfo.iId);
-			this.mainGameManager.arrBullet.Add(gameObject.GetComponent<BulletCs>());
+			bullet.transform.localPosition = new Vector3(iPosX / 10000f, iPosY / 10000f, 0f);
+			bullet.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, moveVc, this.weapon, this.attackFight, this.belongFight, damage, iPosX, iPosY, false, 0, false, this.buildInfo.iId);
+			this.mainGameManager.arrBullet.Add(bullet.GetComponent<BulletCs>());
 		}
 
 		public void doDapaoShot()
@@ -2518,14 +2518,14 @@ namespace AlvaTix
 			{
 				return;
 			}
-			GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
+			GameObject bullet = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
 			int iPosX = this.attackFight.GetComponent<GameItemCs>().iPosX;
 			int iPosY = this.attackFight.GetComponent<GameItemCs>().iPosY;
-			Vector3 one = Vector3.zero;
+			Vector3 moveVc = Vector3.zero;
 			int damage = this.weapon.damage_base;
-			gameObject.transform.localPosition = new Vector3((float) iPosX / 10000f, (float) iPosY / 10000f, 0f);
-			gameObject.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, one, this.weapon, this.attackFight, this.belongFight, damage, iPosX, iPosY, false, 0, false, 0);
-			this.mainGameManager.arrBullet.Add(gameObject.GetComponent<BulletCs>());
+			bullet.transform.localPosition = new Vector3(iPosX / 10000f, iPosY / 10000f, 0f);
+			bullet.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, moveVc, this.weapon, this.attackFight, this.belongFight, damage, iPosX, iPosY, false, 0, false, 0);
+			this.mainGameManager.arrBullet.Add(bullet.GetComponent<BulletCs>());
 		}
 
 		/// <summary>
@@ -2548,113 +2548,113 @@ namespace AlvaTix
 			}
 			int targetX = 0;
 			int targetY = 0;
-			int num = this.weapon.damage_base;
+			int damage = this.weapon.damage_base;
 			if (this.buildInfo != null && this.buildInfo.iId == 9 && this.belongFight != null && this.belongFight.arrBuffKey[121] != 0)
 			{
-                num = castFloatToInt((float) (this.weapon.damage_base * (1f - (this.belongFight.arrBuffKey[121] / 100f))));
+                damage = castFloatToInt(this.weapon.damage_base * (1f - (this.belongFight.arrBuffKey[121] / 100f)));
 			}
 			if (this.bSuperAttack)
 			{
-                num += castFloatToInt((float) (this.weapon.damage_base * 0.3f));
+                damage += castFloatToInt(this.weapon.damage_base * 0.3f);
 			}
 			// Each weapon id has its own muzzle offset and angle.
 			if (this.weapon.range > 14)
 			{
-				GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
-				Vector3 vector9;
+				GameObject bullet = AppFacade.panelMgr.InitUIPrefebByName(this.weapon.path, base.transform.parent);
+				Vector3 direction;
 				if (this.weapon.iId == 25 || this.weapon.iId == 26)
 				{
-					Vector3 to = new Vector3(0f, 1f, 0f);
-					Vector3 vector = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * to;
-					vector.y *= -1f;
-					vector = vector.normalized;
-                    vector = new Vector3((float) castFloatToInt(vector.x * 10000f) / 10000f, (float) castFloatToInt(vector.y * 10000f) / 10000f, 0f);
-					vector9 = vector;
-					float d = 0.25f;
-					Vector3 vector2 = this.iRealPosition + vector * d;
-					gameObject.transform.localPosition = vector2;
-                    targetX = castFloatToInt(vector2.x * 10000f);
-                    targetY = castFloatToInt(vector2.y * 10000f);
+					Vector3 up = new Vector3(0f, 1f, 0f);
+					Vector3 muzzleDir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+					muzzleDir.y *= -1f;
+					muzzleDir = muzzleDir.normalized;
+                    muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
+					direction = muzzleDir;
+					float muzzleDis = 0.25f;
+					Vector3 muzzlePos = this.iRealPosition + muzzleDir * muzzleDis;
+					bullet.transform.localPosition = muzzlePos;
+                    targetX = castFloatToInt(muzzlePos.x * 10000f);
+                    targetY = castFloatToInt(muzzlePos.y * 10000f);
 				}
 				else if (this.weapon.iId == 19)
 				{
-					Vector3 to2 = new Vector3(0f, 1f, 0f);
-					Vector3 vector3 = Quaternion.AngleAxis((float)(this.iManAngle - 30), new Vector3(0f, 0f, -1f)) * to2;
-					vector3.y *= -1f;
-					vector3 = vector3.normalized;
-                    vector3 = new Vector3((float) castFloatToInt(vector3.x * 10000f) / 10000f, (float) castFloatToInt(vector3.y * 10000f) / 10000f, 0f);
-					vector9 = vector3;
-					float d2 = 0.25f;
-					Vector3 position = this.iRealPosition + vector3 * d2;
-					gameObject.transform.localPosition = position;
-                    targetX = castFloatToInt(position.x * 10000f);
-                    targetY = castFloatToInt(position.y * 10000f);
+					Vector3 up = new Vector3(0f, 1f, 0f);
+					Vector3 muzzleDir = Quaternion.AngleAxis((float)(this.iManAngle - 30), new Vector3(0f, 0f, -1f)) * up;
+					muzzleDir.y *= -1f;
+					muzzleDir = muzzleDir.normalized;
+                    muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
+					direction = muzzleDir;
+					float muzzleDis = 0.25f;
+					Vector3 muzzlePos = this.iRealPosition + muzzleDir * muzzleDis;
+					bullet.transform.localPosition = muzzlePos;
+                    targetX = castFloatToInt(muzzlePos.x * 10000f);
+                    targetY = castFloatToInt(muzzlePos.y * 10000f);
 				}
 				else if (this.weapon.iId == 23)
 				{
-					Vector3 to3 = new Vector3(0f, 1f, 0f);
-					Vector3 vector4 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to3;
-					vector4.y *= -1f;
-					vector4 = vector4.normalized;
-                    vector4 = new Vector3((float) castFloatToInt(vector4.x * 10000f) / 10000f, (float) castFloatToInt(vector4.y * 10000f) / 10000f, 0f);
-					vector9 = vector4;
-					float d3 = 0.35000002f;
-					Vector3 vector5 = this.iRealPosition + vector4 * d3;
-					gameObject.transform.localPosition = vector5;
-                    targetX = castFloatToInt(vector5.x * 10000f);
-                    targetY = castFloatToInt(vector5.y * 10000f);
+					Vector3 up = new Vector3(0f, 1f, 0f);
+					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					muzzleDir.y *= -1f;
+					muzzleDir = muzzleDir.normalized;
+                    muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
+					direction = muzzleDir;
+					float muzzleDis = 0.35000002f;
+					Vector3 muzzlePos = this.iRealPosition + muzzleDir * muzzleDis;
+					bullet.transform.localPosition = muzzlePos;
+                    targetX = castFloatToInt(muzzlePos.x * 10000f);
+                    targetY = castFloatToInt(muzzlePos.y * 10000f);
 				}
 				else if (this.weapon.iId == 31)
 				{
-					Vector3 to4 = new Vector3(0f, 1f, 0f);
-					Vector3 vector6 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to4;
-					vector6.y *= -1f;
-					vector6 = vector6.normalized;
-                    vector6 = new Vector3((float) castFloatToInt(vector6.x * 10000f) / 10000f, (float) castFloatToInt(vector6.y * 10000f) / 10000f, 0f);
-					vector9 = vector6;
-					float d4 = 0.45000002f;
-					Vector3 vector7 = this.iRealPosition + vector6 * d4;
-					gameObject.transform.localPosition = vector7;
-                    targetX = castFloatToInt(vector7.x * 10000f);
-                    targetY = castFloatToInt(vector7.y * 10000f);
+					Vector3 up = new Vector3(0f, 1f, 0f);
+					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					muzzleDir.y *= -1f;
+					muzzleDir = muzzleDir.normalized;
+                    muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
+					direction = muzzleDir;
+					float muzzleDis = 0.45000002f;
+					Vector3 muzzlePos = this.iRealPosition + muzzleDir * muzzleDis;
+					bullet.transform.localPosition = muzzlePos;
+                    targetX = castFloatToInt(muzzlePos.x * 10000f);
+                    targetY = castFloatToInt(muzzlePos.y * 10000f);
 				}
 				else if (this.weapon.iId == 42)
 				{
-					Vector3 to5 = new Vector3(0f, 1f, 0f);
-					Vector3 vector8 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to5;
-					vector8.y *= -1f;
-					vector8 = vector8.normalized;
-                    vector8 = new Vector3((float) castFloatToInt(vector8.x * 10000f) / 10000f, (float) castFloatToInt(vector8.y * 10000f) / 10000f, 0f);
-					vector9 = vector8;
-					float d5 = 0.35000002f;
-					Vector3 position2 = this.iRealPosition + vector8 * d5;
-					gameObject.transform.localPosition = position2;
-                    targetX = castFloatToInt(position2.x * 10000f);
-                    targetY = castFloatToInt(position2.y * 10000f);
+					Vector3 up = new Vector3(0f, 1f, 0f);
+					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					muzzleDir.y *= -1f;
+					muzzleDir = muzzleDir.normalized;
+                    muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
+					direction = muzzleDir;
+					float muzzleDis = 0.35000002f;
+					Vector3 muzzlePos = this.iRealPosition + muzzleDir * muzzleDis;
+					bullet.transform.localPosition = muzzlePos;
+                    targetX = castFloatToInt(muzzlePos.x * 10000f);
+                    targetY = castFloatToInt(muzzlePos.y * 10000f);
 				}
 				else
 				{
-					vector9 = this.attackFight.GetComponent<GameItemCs>().iRealPosition - this.iRealPosition;
-					vector9 = new Vector3((float) castFloatToInt(vector9.x * 10000f) / 10000f, (float) castFloatToInt(vector9.y * 10000f) / 10000f, 0f);
-					gameObject.transform.localPosition = this.iRealPosition;
+					direction = this.attackFight.GetComponent<GameItemCs>().iRealPosition - this.iRealPosition;
+					direction = new Vector3(castFloatToInt(direction.x * 10000f) / 10000f, castFloatToInt(direction.y * 10000f) / 10000f, 0f);
+					bullet.transform.localPosition = this.iRealPosition;
 					targetX = this.iPosX;
 					targetY = this.iPosY;
-					gameObject.transform.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+					bullet.transform.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 				}
-				int num2 = 0;
+				int buildId = 0;
 				if (this.buildInfo != null)
 				{
-					num2 = this.buildInfo.iId;
+					buildId = this.buildInfo.iId;
 				}
 				if (this.weapon.lockTarget == 0)
 				{
-					gameObject.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, vector9, this.weapon, this.attackFight, this.belongFight, num, targetX, targetY, false, 0, false, num2);
+					bullet.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, direction, this.weapon, this.attackFight, this.belongFight, damage, targetX, targetY, false, 0, false, buildId);
 				}
 				else
 				{
-					gameObject.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, vector9, this.weapon, this.attackFight, this.belongFight, num, targetX, targetY, false, 0, false, num2);
+					bullet.GetComponent<BulletCs>().initBulletInfo(this.belongFight.iPlayerId, this.belongFight.iPlayerTeam, direction, this.weapon, this.attackFight, this.belongFight, damage, targetX, targetY, false, 0, false, buildId);
 				}
-				this.mainGameManager.arrBullet.Add(gameObject.GetComponent<BulletCs>());
+				this.mainGameManager.arrBullet.Add(bullet.GetComponent<BulletCs>());
 				if (this.weapon.weaponImg != null)
 				{
 					this.weapon.weaponImg.gameObject.SetActive(false);
@@ -2676,28 +2676,28 @@ namespace AlvaTix
 				List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 				for (int i = 0; i < canCheckBuild.Count; i++)
 				{
-					List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-					for (int j = 0; j < list.Count; j++)
+					List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+					for (int j = 0; j < cellBuilds.Count; j++)
 					{
-						BuildCs buildCs = list[j];
+						BuildCs buildCs = cellBuilds[j];
 						if (buildCs.bInShadow == 1 && buildCs.bNeedBuild && (buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + buildCs.iBeAttackDis) * 1000)
 						{
-							Vector3 from = buildCs.iRealPosition - this.iRealPosition;
-							from = from.normalized;
-                            from = new Vector3((float) castFloatToInt(from.x * 10000f) / 10000f, (float) castFloatToInt(from.y * 10000f) / 10000f, from.z);
-							Vector2 vector = new Vector2(from.x, from.y);
-							Vector3 to2 = new Vector3(0f, 1f, 0f);
-							Vector3 vector2 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to2;
-							vector2.y *= -1f;
-                            vector2 = new Vector3((float) castFloatToInt(vector2.x * 10000f) / 10000f, (float) castFloatToInt(vector2.y * 10000f) / 10000f, vector2.z);
-							if (GameItemCs.castFloatToInt(Vector2.Angle(vector, new Vector2(vector2.x, vector2.y))) <= 60)
+							Vector3 toTarget = buildCs.iRealPosition - this.iRealPosition;
+							toTarget = toTarget.normalized;
+                            toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
+							Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
+							Vector3 up = new Vector3(0f, 1f, 0f);
+							Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+							facing.y *= -1f;
+                            facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+							if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
 							{
-								num = this.weapon.damage_base;
+								damage = this.weapon.damage_base;
 								if (buildCs.bNeedBuild && this.belongFight.arrBuffKey[125] != 0)
 								{
-                                    num = castFloatToInt((float) (num * (1f + (this.belongFight.arrBuffKey[125] / 100f))));
+                                    damage = castFloatToInt(damage * (1f + (this.belongFight.arrBuffKey[125] / 100f)));
 								}
-								buildCs.beAttackByBuild(num, this.belongFight, true, 0);
+								buildCs.beAttackByBuild(damage, this.belongFight, true, 0);
 							}
 						}
 					}
@@ -2712,39 +2712,39 @@ namespace AlvaTix
 					{
 						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float) fight.iPosX, (float) fight.iPosY), new Vector2((float) this.iPosX, (float) this.iPosY))) <= (this.weapon.range + (float) fight.iBeAttackDis) * 1000f)
 						{
-							Vector3 from2 = fight.iRealPosition - this.iRealPosition;
-							from2 = from2.normalized;
-                            from2 = new Vector3((float) castFloatToInt(from2.x * 10000f) / 10000f, (float) castFloatToInt(from2.y * 10000f) / 10000f, from2.z);
-							Vector2 vector3 = new Vector2(from2.x, from2.y);
-							Vector3 to3 = new Vector3(0f, 1f, 0f);
-							Vector3 vector4 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to3;
-							vector4.y *= -1f;
-                            vector4 = new Vector3((float) castFloatToInt(vector4.x * 10000f) / 10000f, (float) castFloatToInt(vector4.y * 10000f) / 10000f, vector4.z);
-							if (GameItemCs.castFloatToInt(Vector2.Angle(vector3, new Vector2(vector4.x, vector4.y))) <= 60)
+							Vector3 toTarget = fight.iRealPosition - this.iRealPosition;
+							toTarget = toTarget.normalized;
+                            toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
+							Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
+							Vector3 up = new Vector3(0f, 1f, 0f);
+							Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+							facing.y *= -1f;
+                            facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+							if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
 							{
-								num = this.weapon.damage_base;
-								fight.beAttackByBuild(num, this.belongFight, true, 0);
+								damage = this.weapon.damage_base;
+								fight.beAttackByBuild(damage, this.belongFight, true, 0);
 							}
 						}
 						if (fight.pets.Count != 0)
 						{
 							for (int l = 0; l < fight.pets.Count; l++)
 							{
-								BuildCs buildCs2 = fight.pets[l];
-								if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs2.iPosX, (float)buildCs2.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + buildCs2.iBeAttackDis) * 1000)
+								BuildCs enemyPet = fight.pets[l];
+								if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)enemyPet.iPosX, (float)enemyPet.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + enemyPet.iBeAttackDis) * 1000)
 								{
-									Vector3 from3 = buildCs2.iRealPosition - this.iRealPosition;
-									from3 = from3.normalized;
-                                    from3 = new Vector3((float) castFloatToInt(from3.x * 10000f) / 10000f, (float) castFloatToInt(from3.y * 10000f) / 10000f, from3.z);
-									Vector2 vector5 = new Vector2(from3.x, from3.y);
-									Vector3 to4 = new Vector3(0f, 1f, 0f);
-									Vector3 vector6 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to4;
-									vector6.y *= -1f;
-                                    vector6 = new Vector3((float) castFloatToInt(vector6.x * 10000f) / 10000f, (float) castFloatToInt(vector6.y * 10000f) / 10000f, vector6.z);
-									if (GameItemCs.castFloatToInt(Vector2.Angle(vector5, new Vector2(vector6.x, vector6.y))) <= 60)
+									Vector3 toTarget = enemyPet.iRealPosition - this.iRealPosition;
+									toTarget = toTarget.normalized;
+                                    toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
+									Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
+									Vector3 up = new Vector3(0f, 1f, 0f);
+									Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+									facing.y *= -1f;
+                                    facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+									if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
 									{
-										num = this.weapon.damage_base;
-										buildCs2.beAttackByBuild(num, this.belongFight, true, 0);
+										damage = this.weapon.damage_base;
+										enemyPet.beAttackByBuild(damage, this.belongFight, true, 0);
 									}
 								}
 							}
@@ -2756,18 +2756,18 @@ namespace AlvaTix
 					BossManager bossManager = this.mainGameManager.arrBoss[m];
 					if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + bossManager.iBeAttackDis) * 1000)
 					{
-						Vector3 from4 = bossManager.iRealPosition - this.iRealPosition;
-						from4 = from4.normalized;
-                        from4 = new Vector3((float) castFloatToInt(from4.x * 10000f) / 10000f, (float) castFloatToInt(from4.y * 10000f) / 10000f, from4.z);
-						Vector2 vector7 = new Vector2(from4.x, from4.y);
-						Vector3 to5 = new Vector3(0f, 1f, 0f);
-						Vector3 vector8 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to5;
-						vector8.y *= -1f;
-                        vector8 = new Vector3((float) castFloatToInt(vector8.x * 10000f) / 10000f, (float) castFloatToInt(vector8.y * 10000f) / 10000f, vector8.z);
-						if (GameItemCs.castFloatToInt(Vector2.Angle(vector7, new Vector2(vector8.x, vector8.y))) <= 60)
+						Vector3 toTarget = bossManager.iRealPosition - this.iRealPosition;
+						toTarget = toTarget.normalized;
+                        toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
+						Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
+						Vector3 up = new Vector3(0f, 1f, 0f);
+						Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+						facing.y *= -1f;
+                        facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
+						if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
 						{
-							num = this.weapon.damage_base;
-							bossManager.beAttackByBuild(num, this.belongFight, true, 0);
+							damage = this.weapon.damage_base;
+							bossManager.beAttackByBuild(damage, this.belongFight, true, 0);
 						}
 					}
 				}
@@ -2849,36 +2849,36 @@ namespace AlvaTix
 			{
 			}
 			this.animator.SetFloat("speed", speed);
-			bool flag = false;
-			int num = GameItemCs.castFloatToInt(Vector3.Distance(this.iRealPosition, this.anchorTrans.iRealPosition) * 100f);
-			if (num >= this.iFollowDis)
+			bool bMove = false;
+			int distance = GameItemCs.castFloatToInt(Vector3.Distance(this.iRealPosition, this.anchorTrans.iRealPosition) * 100f);
+			if (distance >= this.iFollowDis)
 			{
 				// If the anchor is more than 250 away, the pet jumps almost onto it instead of
 				// walking.
-				if (num > 250)
+				if (distance > 250)
 				{
-					Vector3 vector = (this.anchorTrans.iRealPosition - this.iRealPosition).normalized;
-                    vector = new Vector3((float) castFloatToInt(vector.x * 10000f) / 10000f, (float) castFloatToInt(vector.y * 10000f) / 10000f, vector.z);
-					int num2 = castFloatToInt(vector.x * (float)(num - 0.5f) * 100f);
-					int num3 = castFloatToInt(vector.y * (float)(num - 0.5f) * 100f);
-					this.iPosX += num2;
-					this.iPosY += num3;
-					this.iRealPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+					Vector3 direction = (this.anchorTrans.iRealPosition - this.iRealPosition).normalized;
+                    direction = new Vector3(castFloatToInt(direction.x * 10000f) / 10000f, castFloatToInt(direction.y * 10000f) / 10000f, direction.z);
+					int stepX = castFloatToInt(direction.x * (distance - 0.5f) * 100f);
+					int stepY = castFloatToInt(direction.y * (distance - 0.5f) * 100f);
+					this.iPosX += stepX;
+					this.iPosY += stepY;
+					this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 				}
 				else
 				{
-					Vector3 vector2 = (this.anchorTrans.iRealPosition - this.iRealPosition).normalized;
-                    vector2 = new Vector3((float) castFloatToInt(vector2.x * 10000f) / 10000f, (float) castFloatToInt(vector2.y * 10000f) / 10000f, vector2.z);
-                    int num4 = castFloatToInt(vector2.x * this.anchorTrans.getMoveSp());
-					int num5 = castFloatToInt(vector2.y * this.anchorTrans.getMoveSp());
-					this.iPosX += num4;
-					this.iPosY += num5;
-					this.iRealPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
-					this.m_trans.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
+					Vector3 direction = (this.anchorTrans.iRealPosition - this.iRealPosition).normalized;
+                    direction = new Vector3(castFloatToInt(direction.x * 10000f) / 10000f, castFloatToInt(direction.y * 10000f) / 10000f, direction.z);
+                    int stepX = castFloatToInt(direction.x * this.anchorTrans.getMoveSp());
+					int stepY = castFloatToInt(direction.y * this.anchorTrans.getMoveSp());
+					this.iPosX += stepX;
+					this.iPosY += stepY;
+					this.iRealPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+					this.m_trans.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 				}
 			}
-			this.doRot(flag);
+			this.doRot(bMove);
 		}
 
 		/// <summary>
@@ -2887,41 +2887,41 @@ namespace AlvaTix
 		/// </summary>
 		public void doRot(bool bMove)
 		{
-			Vector3 vector = Vector3.zero;
+			Vector3 toTarget = Vector3.zero;
 			if (this.attackFight == null || this.attackFight == base.transform)
 			{
 				if (this.bCanAttackTarget != null)
 				{
-					GameItemCs component = this.bCanAttackTarget.GetComponent<GameItemCs>();
-					vector = new Vector3((float) castFloatToInt((component.iRealPosition - this.iRealPosition).x * 10000f) / 10000f, (float) castFloatToInt((component.iRealPosition - this.iRealPosition).y * 10000f) / 10000f, 0f);
+					GameItemCs targetItem = this.bCanAttackTarget.GetComponent<GameItemCs>();
+					toTarget = new Vector3(castFloatToInt((targetItem.iRealPosition - this.iRealPosition).x * 10000f) / 10000f, castFloatToInt((targetItem.iRealPosition - this.iRealPosition).y * 10000f) / 10000f, 0f);
 				}
 				else if (this.anchorTrans != null)
 				{
-					vector = new Vector3((float) castFloatToInt((this.anchorTrans.iRealPosition - this.iRealPosition).x * 10000f) / 10000f, (float) castFloatToInt((this.anchorTrans.iRealPosition - this.iRealPosition).y * 10000f) / 10000f, 0f);
+					toTarget = new Vector3(castFloatToInt((this.anchorTrans.iRealPosition - this.iRealPosition).x * 10000f) / 10000f, castFloatToInt((this.anchorTrans.iRealPosition - this.iRealPosition).y * 10000f) / 10000f, 0f);
 				}
 				else
 				{
-					vector = new Vector3((float) castFloatToInt((this.iLongxueRealPos - this.iRealPosition).x * 10000f) / 10000f, (float) castFloatToInt((this.iLongxueRealPos - this.iRealPosition).y * 10000f) / 10000f, 0f);
+					toTarget = new Vector3(castFloatToInt((this.iLongxueRealPos - this.iRealPosition).x * 10000f) / 10000f, castFloatToInt((this.iLongxueRealPos - this.iRealPosition).y * 10000f) / 10000f, 0f);
 				}
 			}
 			else if (this.attackFight != null)
 			{
-				GameItemCs component2 = this.attackFight.GetComponent<GameItemCs>();
-				vector = new Vector3((component2.iRealPosition - this.iRealPosition).x, (component2.iRealPosition - this.iRealPosition).y, 0f);
+				GameItemCs targetItem = this.attackFight.GetComponent<GameItemCs>();
+				toTarget = new Vector3((targetItem.iRealPosition - this.iRealPosition).x, (targetItem.iRealPosition - this.iRealPosition).y, 0f);
 			}
-			Vector3 to = new Vector3(0f, 1f, 0f);
-			Vector3 vector2 = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * to;
-			vector2.y *= -1f;
-			float num = Vector3.Angle(vector2, vector);
-			float z = Vector3.Cross(vector2, vector).z;
-			int num2 = 1;
+			Vector3 up = new Vector3(0f, 1f, 0f);
+			Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+			facing.y *= -1f;
+			float angle = Vector3.Angle(facing, toTarget);
+			float z = Vector3.Cross(facing, toTarget).z;
+			int sign = 1;
 			if (z < 0f)
 			{
-				num2 = -1;
+				sign = -1;
 			}
-            int num3 = castFloatToInt( (float)(num2 * num));
-			this.iManAngle += num3;
-            this.petModel.Rotate(Vector3.forward, (float)num3, Space.World);
+            int turn = castFloatToInt(sign * angle);
+			this.iManAngle += turn;
+            this.petModel.Rotate(Vector3.forward, (float)turn, Space.World);
 		}
 
 		/// <summary>
@@ -2930,44 +2930,44 @@ namespace AlvaTix
 		/// </summary>
 		public void doBoomSelf(Fight attackFight)
 		{
-			int num = this.buildInfo.stoneCost;
-			int num2 = this.buildInfo.woodCost;
-			int num3 = this.buildInfo.meatCost;
+			int stoneCost = this.buildInfo.stoneCost;
+			int woodCost = this.buildInfo.woodCost;
+			int meatCost = this.buildInfo.meatCost;
 			if (attackFight != null)
 			{
-                num = castFloatToInt((float) (num * (1f + (attackFight.arrBuffKey[128] / 100f))));
-                num2 = castFloatToInt((float) (num2 * (1f + (attackFight.arrBuffKey[128] / 100f))));
-                num3 = castFloatToInt((float) (num3 * (1f + (attackFight.arrBuffKey[128] / 100f))));
+                stoneCost = castFloatToInt(stoneCost * (1f + (attackFight.arrBuffKey[128] / 100f)));
+                woodCost = castFloatToInt(woodCost * (1f + (attackFight.arrBuffKey[128] / 100f)));
+                meatCost = castFloatToInt(meatCost * (1f + (attackFight.arrBuffKey[128] / 100f)));
 			}
 			else
 			{
-                num = castFloatToInt((float) num);
-                num2 = castFloatToInt((float) num2);
-                num3 = castFloatToInt((float) num3);
+                stoneCost = castFloatToInt(stoneCost);
+                woodCost = castFloatToInt(woodCost);
+                meatCost = castFloatToInt(meatCost);
 			}
-			int[] array = new int[3];
+			int[] drops = new int[3];
 			if (this.buildInfo.stoneCost != 0)
 			{
-                array[0] = Mathf.Max(castFloatToInt((float) (this.buildInfo.stoneCost * 0.2f / 10f)), 1);
+                drops[0] = Mathf.Max(castFloatToInt(this.buildInfo.stoneCost * 0.2f / 10f), 1);
 			}
 			if (this.buildInfo.woodCost != 0)
 			{
-                array[1] = Mathf.Max(castFloatToInt((float) (this.buildInfo.woodCost * 0.2f / 10f)), 1);
+                drops[1] = Mathf.Max(castFloatToInt(this.buildInfo.woodCost * 0.2f / 10f), 1);
 			}
 			if (this.buildInfo.meatCost != 0)
 			{
-                array[2] = Mathf.Max(castFloatToInt((float) (this.buildInfo.meatCost * 0.2f / 10f)), 1);
+                drops[2] = Mathf.Max(castFloatToInt(this.buildInfo.meatCost * 0.2f / 10f), 1);
 			}
-			this.mainGameManager.resoureManager.doBoomMeat(this.iRealPosition, array, Vector3.zero, false);
+			this.mainGameManager.resoureManager.doBoomMeat(this.iRealPosition, drops, Vector3.zero, false);
 			if (this.buildInfo != null && (this.buildInfo.iId == 4 || this.buildInfo.iId == 5 || this.buildInfo.iId == 6 || this.buildInfo.iId == 16 || this.buildInfo.iId == 19))
 			{
 				if (!this.mainGameManager.loading.gameObject.activeSelf)
 				{
-					Transform transform = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Explode", base.transform.parent).transform;
-					transform.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
-					ParticleSystem component = transform.GetComponent<ParticleSystem>();
-					component.Simulate(0.01f);
-					component.Play();
+					Transform explodeEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Explode", base.transform.parent).transform;
+					explodeEffect.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+					ParticleSystem particle = explodeEffect.GetComponent<ParticleSystem>();
+					particle.Simulate(0.01f);
+					particle.Play();
 				}
 			}
 		}
@@ -3005,27 +3005,27 @@ namespace AlvaTix
 			}
 			if (!this.mainGameManager.loading.gameObject.activeSelf)
 			{
-				Transform transform = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_YuansuBoom", base.transform.parent).transform;
-				transform.localPosition = new Vector3((float)this.iPosX / 10000f, (float)this.iPosY / 10000f, 0f);
-				ParticleSystem component = transform.GetComponent<ParticleSystem>();
-				component.Simulate(0.01f);
-				component.Play();
+				Transform boomEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_YuansuBoom", base.transform.parent).transform;
+				boomEffect.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
+				ParticleSystem particle = boomEffect.GetComponent<ParticleSystem>();
+				particle.Simulate(0.01f);
+				particle.Play();
 				if (AppFacade.musicMgr.KEY_2 == 1 && !this.mainGameManager.loading.gameObject.activeSelf)
 				{
-					transform.GetComponent<AudioSource>().volume = 0.3f;
-					transform.GetComponent<AudioSource>().minDistance = 0.5f;
-					transform.GetComponent<AudioSource>().maxDistance = 5f;
-					transform.GetComponent<AudioSource>().Play();
+					boomEffect.GetComponent<AudioSource>().volume = 0.3f;
+					boomEffect.GetComponent<AudioSource>().minDistance = 0.5f;
+					boomEffect.GetComponent<AudioSource>().maxDistance = 5f;
+					boomEffect.GetComponent<AudioSource>().Play();
 				}
 			}
 			List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < cellBuilds.Count; j++)
 				{
-					BuildCs buildCs = list[j];
-					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+					BuildCs buildCs = cellBuilds[j];
+					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
 					{
 						buildCs.beAttackByBuild(500, this.belongFight, false, 0);
 					}
@@ -3036,7 +3036,7 @@ namespace AlvaTix
 				Fight fight = this.mainGameManager.arrPlayerController[k];
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.rideTower == null)
 				{
-					if ((float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+					if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
 					{
 						fight.beAttackByBuild(500, this.belongFight, false, 0);
 					}
@@ -3044,10 +3044,10 @@ namespace AlvaTix
 					{
 						for (int l = 0; l < fight.pets.Count; l++)
 						{
-							BuildCs buildCs2 = fight.pets[l];
-							if ((float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs2.iPosX, (float)buildCs2.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+							BuildCs enemyPet = fight.pets[l];
+							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)enemyPet.iPosX, (float)enemyPet.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
 							{
-								buildCs2.beAttackByBuild(500, this.belongFight, false, 0);
+								enemyPet.beAttackByBuild(500, this.belongFight, false, 0);
 							}
 						}
 					}
@@ -3056,17 +3056,17 @@ namespace AlvaTix
 			for (int m = 0; m < this.mainGameManager.arrBoss.Count; m++)
 			{
 				BossManager bossManager = this.mainGameManager.arrBoss[m];
-				if (bossManager.bWasBorn && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+				if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
 				{
 					bossManager.beAttackByBuild(500, this.belongFight, false, 0);
 				}
 			}
 			for (int n = 0; n < this.mainGameManager.arrOtherBuild.Count; n++)
 			{
-				BuildCs buildCs3 = this.mainGameManager.arrOtherBuild[n];
-				if ((buildCs3.belongFight == null || buildCs3.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && (float)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs3.iPosX, (float)buildCs3.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+				BuildCs otherBuild = this.mainGameManager.arrOtherBuild[n];
+				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)otherBuild.iPosX, (float)otherBuild.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
 				{
-					buildCs3.beAttackByBuild(500, this.belongFight, false, 0);
+					otherBuild.beAttackByBuild(500, this.belongFight, false, 0);
 				}
 			}
 		}
@@ -3138,7 +3138,7 @@ namespace AlvaTix
 			if (attackFight != null && AppFacade.musicMgr.KEY_2 == 1 && !this.mainGameManager.loading.gameObject.activeSelf)
 			{
 				Transform p = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Sounds", base.transform.parent).transform;
-				p.localPosition = new Vector3((float) this.iPosX / 10000f, (float) this.iPosY / 10000f, 0f);
+				p.localPosition = new Vector3(this.iPosX / 10000f, this.iPosY / 10000f, 0f);
 				p.GetComponent<AudioSource>().clip = AppFacade.musicMgr.LoadAudioClip(this.buildInfo.sound2);
 				p.GetComponent<AudioSource>().volume = 0.3f;
 				p.GetComponent<AudioSource>().minDistance = 0.5f;
@@ -3286,7 +3286,7 @@ namespace AlvaTix
 			}
 			if (this.playerUi != null)
 			{
-				this.playerUi.Find("Hp").GetComponent<Image>().fillAmount = (float)this.iHp * 1f / (float)this.getMaxHp();
+				this.playerUi.Find("Hp").GetComponent<Image>().fillAmount = this.iHp * 1f / this.getMaxHp();
 			}
 		}
 
@@ -3298,7 +3298,7 @@ namespace AlvaTix
 			}
 			if (iPercen > 0)
 			{
-                this.iHp += castFloatToInt((float) this.buildInfo.hp * (float)iPercen / 100f);
+                this.iHp += castFloatToInt((float) this.buildInfo.hp * iPercen / 100f);
 			}
 			this.playerUiCs.initHpUi(this.getMaxHp());
 			this.updateHealth();
@@ -3320,19 +3320,19 @@ namespace AlvaTix
 			}
 			if (bBaoji)
 			{
-				GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Num/BjNum", this.playerUi.parent);
-				gameObject.transform.SetAsFirstSibling();
-				gameObject.transform.localPosition = this.playerUi.localPosition - new Vector3(0f, 100f, 0f);
-				gameObject.GetComponent<NumCtr>().updateNum(iNum);
-				gameObject.GetComponent<NumCtr>().doBegin();
+				GameObject numObj = AppFacade.panelMgr.InitUIPrefebByName("Num/BjNum", this.playerUi.parent);
+				numObj.transform.SetAsFirstSibling();
+				numObj.transform.localPosition = this.playerUi.localPosition - new Vector3(0f, 100f, 0f);
+				numObj.GetComponent<NumCtr>().updateNum(iNum);
+				numObj.GetComponent<NumCtr>().doBegin();
 			}
 			else
 			{
-				GameObject gameObject2 = AppFacade.panelMgr.InitUIPrefebByName("Num/PgNum", this.playerUi.parent);
-				gameObject2.transform.SetAsFirstSibling();
-				gameObject2.transform.localPosition = this.playerUi.localPosition;
-				gameObject2.GetComponent<NumCtr>().updateNum(iNum);
-				gameObject2.GetComponent<NumCtr>().doBegin();
+				GameObject numObj = AppFacade.panelMgr.InitUIPrefebByName("Num/PgNum", this.playerUi.parent);
+				numObj.transform.SetAsFirstSibling();
+				numObj.transform.localPosition = this.playerUi.localPosition;
+				numObj.GetComponent<NumCtr>().updateNum(iNum);
+				numObj.GetComponent<NumCtr>().doBegin();
 			}
 		}
 
@@ -3358,18 +3358,18 @@ namespace AlvaTix
 			List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int i = 0; i < canCheckBuild.Count; i++)
 			{
-				List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
-				for (int j = 0; j < list.Count; j++)
+				List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[i]];
+				for (int j = 0; j < cellBuilds.Count; j++)
 				{
-					BuildCs buildCs = list[j];
+					BuildCs buildCs = cellBuilds[j];
 					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs.bInShadow == 1 && !buildCs.bDead)
 					{
-						int num = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iLongxueRealPos) * 100f);
-						int num2 = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 100f);
-						if (num < 300 && num2 < result)
+						int homeDistance = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iLongxueRealPos) * 100f);
+						int distance = GameItemCs.castFloatToInt(Vector3.Distance(buildCs.iRealPosition, this.iRealPosition) * 100f);
+						if (homeDistance < 300 && distance < result)
 						{
 							this.bCanAttackTarget = buildCs.m_trans;
-							result = num2;
+							result = distance;
 						}
 					}
 				}
@@ -3379,43 +3379,43 @@ namespace AlvaTix
 				Fight fight = this.mainGameManager.arrPlayerController[k];
 				if (fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.pets.Count != 0)
 				{
-					int num3 = GameItemCs.castFloatToInt(Vector2.Distance(this.iLongxueRealPos, fight.iRealPosition) * 100f);
+					int ownerHomeDistance = GameItemCs.castFloatToInt(Vector2.Distance(this.iLongxueRealPos, fight.iRealPosition) * 100f);
 					for (int l = 0; l < fight.pets.Count; l++)
 					{
-						BuildCs buildCs2 = fight.pets[l];
-						if (buildCs2.bInShadow == 1)
+						BuildCs enemyPet = fight.pets[l];
+						if (enemyPet.bInShadow == 1)
 						{
-							int num4 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
-							if (num3 < 300 && num4 < result)
+							int ownerDistance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
+							if (ownerHomeDistance < 300 && ownerDistance < result)
 							{
-								this.bCanAttackTarget = buildCs2.m_trans;
-								result = num4;
+								this.bCanAttackTarget = enemyPet.m_trans;
+								result = ownerDistance;
 							}
 						}
 					}
 				}
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.bInShadow == 1)
 				{
-					int num5 = GameItemCs.castFloatToInt(Vector2.Distance(this.iLongxueRealPos, fight.iRealPosition) * 100f);
-					int num6 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
-					if (num5 < 300 && num6 < result)
+					int homeDistance = GameItemCs.castFloatToInt(Vector2.Distance(this.iLongxueRealPos, fight.iRealPosition) * 100f);
+					int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
+					if (homeDistance < 300 && distance < result)
 					{
 						this.bCanAttackTarget = fight.m_trans;
-						result = num6;
+						result = distance;
 					}
 				}
 			}
 			for (int m = 0; m < this.mainGameManager.arrOtherBuild.Count; m++)
 			{
-				BuildCs buildCs3 = this.mainGameManager.arrOtherBuild[m];
-				if ((buildCs3.belongFight == null || buildCs3.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && buildCs3.bInShadow == 1 && !buildCs3.bDead)
+				BuildCs otherBuild = this.mainGameManager.arrOtherBuild[m];
+				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && otherBuild.bInShadow == 1 && !otherBuild.bDead)
 				{
-					int num7 = GameItemCs.castFloatToInt(Vector3.Distance(buildCs3.iRealPosition, this.iLongxueRealPos) * 100f);
-					int num8 = GameItemCs.castFloatToInt(Vector3.Distance(buildCs3.iRealPosition, this.iRealPosition) * 100f);
-					if (num7 < 300 && num8 < result)
+					int homeDistance = GameItemCs.castFloatToInt(Vector3.Distance(otherBuild.iRealPosition, this.iLongxueRealPos) * 100f);
+					int distance = GameItemCs.castFloatToInt(Vector3.Distance(otherBuild.iRealPosition, this.iRealPosition) * 100f);
+					if (homeDistance < 300 && distance < result)
 					{
-						this.bCanAttackTarget = buildCs3.m_trans;
-						result = num8;
+						this.bCanAttackTarget = otherBuild.m_trans;
+						result = distance;
 					}
 				}
 			}
@@ -3424,12 +3424,12 @@ namespace AlvaTix
 				BossManager bossManager = this.mainGameManager.arrBoss[n];
 				if (bossManager.bWasBorn)
 				{
-					int num9 = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iLongxueRealPos) * 100f);
-					int num10 = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f);
-					if (num9 < 300 && num10 < result)
+					int homeDistance = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iLongxueRealPos) * 100f);
+					int distance = GameItemCs.castFloatToInt(Vector3.Distance(bossManager.iRealPosition, this.iRealPosition) * 100f);
+					if (homeDistance < 300 && distance < result)
 					{
 						this.bCanAttackTarget = bossManager.m_trans;
-						result = num10;
+						result = distance;
 					}
 				}
 			}
@@ -3465,10 +3465,10 @@ namespace AlvaTix
 		{
 			if (!this.mainGameManager.loading.gameObject.activeSelf)
 			{
-				Transform transform = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
-				transform.localPosition = Vector3.zero;
-				transform.localEulerAngles = Vector3.zero;
-				transform.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
+				Transform healEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
+				healEffect.localPosition = Vector3.zero;
+				healEffect.localEulerAngles = Vector3.zero;
+				healEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
 			}
 			this.iHp += 50;
 			this.updateHealth();
@@ -3488,43 +3488,43 @@ namespace AlvaTix
 					}
 				}
 				// Icon color: 1 neutral, 2 own team, 3 red enemy, 4 other enemy.
-				int num = 1;
+				int iconColor = 1;
 				if (this.belongFight == null)
 				{
-					num = 1;
+					iconColor = 1;
 				}
 				else if (this.belongFight.iPlayerTeam == this.mainGameManager.iMyTeam)
 				{
-					num = 2;
+					iconColor = 2;
 				}
 				else
 				{
-					int num2 = 1;
+					int redTeam = 1;
 					if (this.mainGameManager.iMyTeam == 1)
 					{
-						num2 = 2;
+						redTeam = 2;
 					}
 					else
 					{
-						num2 = 1;
+						redTeam = 1;
 					}
-					if (this.belongFight.iPlayerTeam == num2)
+					if (this.belongFight.iPlayerTeam == redTeam)
 					{
-						num = 3;
+						iconColor = 3;
 					}
 					else
 					{
-						num = 4;
+						iconColor = 4;
 					}
 				}
-				string name = string.Concat(new object[]
+				string iconName = string.Concat(new object[]
 				{
 					"img_",
 					this.publicSort,
 					"_",
-					num
+					iconColor
 				});
-				this.buildIcon.transform.Find(name).gameObject.SetActive(true);
+				this.buildIcon.transform.Find(iconName).gameObject.SetActive(true);
 			}
 		}
 
@@ -3551,10 +3551,10 @@ namespace AlvaTix
 			this.updateHealth();
 			if (!this.mainGameManager.loading.gameObject.activeSelf)
 			{
-				Transform transform = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
-				transform.localPosition = Vector3.zero;
-				transform.localEulerAngles = Vector3.zero;
-				transform.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
+				Transform healEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
+				healEffect.localPosition = Vector3.zero;
+				healEffect.localEulerAngles = Vector3.zero;
+				healEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
 			}
 		}
 
@@ -3564,10 +3564,10 @@ namespace AlvaTix
 			this.updateHealth();
 			if (!this.mainGameManager.loading.gameObject.activeSelf)
 			{
-				Transform transform = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
-				transform.localPosition = Vector3.zero;
-				transform.localEulerAngles = Vector3.zero;
-				transform.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
+				Transform healEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_huixue", base.transform).transform;
+				healEffect.localPosition = Vector3.zero;
+				healEffect.localEulerAngles = Vector3.zero;
+				healEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_huixue", true, 60);
 			}
 		}
 
@@ -3583,7 +3583,7 @@ namespace AlvaTix
 			this.iDuTimes = 750;
 			if (fight != null)
 			{
-                this.iDuTimes = castFloatToInt((float) this.iDuTimes * (1f + fight.arrBuffKey[147] / 100f));
+                this.iDuTimes = castFloatToInt(this.iDuTimes * (1f + fight.arrBuffKey[147] / 100f));
 			}
 			this.iBeDuFight = fight;
 			if (this.duEffect == null && !this.mainGameManager.loading.gameObject.activeSelf)
@@ -3600,20 +3600,20 @@ namespace AlvaTix
 		/// </summary>
 		public void playAnimByState(int idoAnimState)
 		{
-			bool flag = false;
+			bool switched = false;
 			if (idoAnimState == 1)
 			{
 				if (this.iAnimState == 2)
 				{
 					this.animator.Play("jiqiangVzhangpeng");
 					this.iCdTimes = 60;
-					flag = true;
+					switched = true;
 				}
 				else if (this.iAnimState == 0)
 				{
 					this.animator.Play("chilunVzhangpeng");
 					this.iCdTimes = 60;
-					flag = true;
+					switched = true;
 				}
 			}
 			else if (idoAnimState == 2)
@@ -3622,13 +3622,13 @@ namespace AlvaTix
 				{
 					this.animator.Play("zhangpengVjiqiang");
 					this.iCdTimes = 60;
-					flag = true;
+					switched = true;
 				}
 				else if (this.iAnimState == 0)
 				{
 					this.animator.Play("chilunVjiqiang");
 					this.iCdTimes = 60;
-					flag = true;
+					switched = true;
 				}
 			}
 			else if (idoAnimState == 0)
@@ -3636,20 +3636,20 @@ namespace AlvaTix
 				if (this.iAnimState == 1)
 				{
 					this.animator.Play("zhangpengVchilun");
-					flag = true;
+					switched = true;
 				}
 				else if (this.iAnimState == 2)
 				{
 					this.animator.Play("jiqiangVchilun");
-					flag = true;
+					switched = true;
 				}
 			}
-			if (!this.mainGameManager.loading.gameObject.activeSelf && flag)
+			if (!this.mainGameManager.loading.gameObject.activeSelf && switched)
 			{
-				GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
-				gameObject.transform.localPosition = this.m_trans.localPosition;
-				gameObject.transform.localEulerAngles = this.m_trans.localEulerAngles;
-				gameObject.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
+				GameObject switchEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_Jianzao1", base.transform.parent);
+				switchEffect.transform.localPosition = this.m_trans.localPosition;
+				switchEffect.transform.localEulerAngles = this.m_trans.localEulerAngles;
+				switchEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_Jianzao1", false, 60);
 			}
 			this.iAnimState = idoAnimState;
 		}
@@ -3658,10 +3658,10 @@ namespace AlvaTix
 		{
 			if (!this.mainGameManager.loading.gameObject.activeSelf)
 			{
-				GameObject gameObject = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_BuildAddHp", base.transform);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localEulerAngles = Vector3.zero;
-				gameObject.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_BuildAddHp", true, 60);
+				GameObject healEffect = AppFacade.panelMgr.InitUIPrefebByName("Effect/P_BuildAddHp", base.transform);
+				healEffect.transform.localPosition = Vector3.zero;
+				healEffect.transform.localEulerAngles = Vector3.zero;
+				healEffect.GetComponent<EffectCtr>().doPlayByFight(null, "Effect/P_BuildAddHp", true, 60);
 			}
 			this.iHp += iadd;
 			this.updateHealth();
@@ -3679,16 +3679,16 @@ namespace AlvaTix
 
 		public void checkYinshen()
 		{
-			bool flag = true;
+			bool noEnemyNear = true;
 			for (int i = 0; i < this.mainGameManager.arrPlayerController.Count; i++)
 			{
 				Fight fight = this.mainGameManager.arrPlayerController[i];
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 20000)
 				{
-					flag = false;
+					noEnemyNear = false;
 				}
 			}
-			if (flag && this.bInShadow == 1)
+			if (noEnemyNear && this.bInShadow == 1)
 			{
 				if (this.belongFight.iPlayerTeam == this.mainGameManager.iMyTeam)
 				{
@@ -3698,7 +3698,7 @@ namespace AlvaTix
 				this.setHide(0);
 				return;
 			}
-			else if (!flag && this.bInShadow != 1)
+			else if (!noEnemyNear && this.bInShadow != 1)
 			{
 				this.setHide(1);
 			}
@@ -3711,10 +3711,10 @@ namespace AlvaTix
 		public bool doPasterAddHp()
 		{
 			bool result = false;
-			Transform transform = null;
-			Transform transform2 = null;
-			int num = this.weapon.range * 10;
-			int num2 = this.weapon.range * 10;
+			Transform nearlyTrans = null;
+			Transform nearlyTrans2 = null;
+			int nearlyDis = this.weapon.range * 10;
+			int nearlyDis2 = this.weapon.range * 10;
 			bool bRole = false;
 			bool bRole2 = false;
 			for (int i = 0; i < this.mainGameManager.arrPlayerController.Count; i++)
@@ -3722,24 +3722,24 @@ namespace AlvaTix
 				Fight fight = this.mainGameManager.arrPlayerController[i];
 				if (!fight.bDead && fight.iPlayerTeam == this.belongFight.iPlayerTeam && fight.bInShadow == 1 && fight.rideTower == null && fight.bNotFullHp())
 				{
-					int num3 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
-					if (num3 < num)
+					int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, fight.iRealPosition) * 100f);
+					if (distance < nearlyDis)
 					{
 						result = true;
-						if (transform != null)
+						if (nearlyTrans != null)
 						{
-							num2 = num;
-							transform2 = transform;
+							nearlyDis2 = nearlyDis;
+							nearlyTrans2 = nearlyTrans;
 							bRole2 = bRole;
 						}
-						num = num3;
-						transform = fight.m_trans;
+						nearlyDis = distance;
+						nearlyTrans = fight.m_trans;
 						bRole = true;
 					}
-					else if (num3 < num2)
+					else if (distance < nearlyDis2)
 					{
-						num2 = num3;
-						transform2 = fight.m_trans;
+						nearlyDis2 = distance;
+						nearlyTrans2 = fight.m_trans;
 						bRole2 = true;
 					}
 				}
@@ -3747,27 +3747,27 @@ namespace AlvaTix
 				{
 					for (int j = 0; j < fight.pets.Count; j++)
 					{
-						BuildCs buildCs = fight.pets[j];
-						if (!(buildCs == this) && buildCs.bNotFullHp())
+						BuildCs allyPet = fight.pets[j];
+						if (!(allyPet == this) && allyPet.bNotFullHp())
 						{
-							int num4 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs.iRealPosition) * 100f);
-							if (num4 < num)
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, allyPet.iRealPosition) * 100f);
+							if (distance < nearlyDis)
 							{
 								result = true;
-								if (transform != null)
+								if (nearlyTrans != null)
 								{
-									num2 = num;
-									transform2 = transform;
+									nearlyDis2 = nearlyDis;
+									nearlyTrans2 = nearlyTrans;
 									bRole2 = bRole;
 								}
-								num = num4;
-								transform = buildCs.m_trans;
+								nearlyDis = distance;
+								nearlyTrans = allyPet.m_trans;
 								bRole = false;
 							}
-							else if (num4 < num2)
+							else if (distance < nearlyDis2)
 							{
-								num2 = num4;
-								transform2 = buildCs.m_trans;
+								nearlyDis2 = distance;
+								nearlyTrans2 = allyPet.m_trans;
 								bRole2 = false;
 							}
 						}
@@ -3777,36 +3777,36 @@ namespace AlvaTix
 			List<int> canCheckBuild = this.mainGameManager.getCanCheckBuild(this.iPosX, this.iPosY);
 			for (int k = 0; k < canCheckBuild.Count; k++)
 			{
-				List<BuildCs> list = this.mainGameManager.arrMoreBuild[canCheckBuild[k]];
-				for (int l = 0; l < list.Count; l++)
+				List<BuildCs> cellBuilds = this.mainGameManager.arrMoreBuild[canCheckBuild[k]];
+				for (int l = 0; l < cellBuilds.Count; l++)
 				{
-					BuildCs buildCs2 = list[l];
-					if (!(buildCs2 == this))
+					BuildCs cellBuild = cellBuilds[l];
+					if (!(cellBuild == this))
 					{
-						if (!(buildCs2.belongFight == null))
+						if (!(cellBuild.belongFight == null))
 						{
-							if (buildCs2.buildInfo != null)
+							if (cellBuild.buildInfo != null)
 							{
-								if ((buildCs2.buildInfo.iId == 74 || buildCs2.buildInfo.iId == 75 || buildCs2.buildInfo.iId == 76) && buildCs2.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && buildCs2.bNotFullHp() && buildCs2.iBuildTime == 0)
+								if ((cellBuild.buildInfo.iId == 74 || cellBuild.buildInfo.iId == 75 || cellBuild.buildInfo.iId == 76) && cellBuild.belongFight.iPlayerTeam == this.belongFight.iPlayerTeam && cellBuild.bNotFullHp() && cellBuild.iBuildTime == 0)
 								{
-									int num5 = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, buildCs2.iRealPosition) * 100f);
-									if (num5 < num)
+									int distance = GameItemCs.castFloatToInt(Vector2.Distance(this.iRealPosition, cellBuild.iRealPosition) * 100f);
+									if (distance < nearlyDis)
 									{
 										result = true;
-										if (transform != null)
+										if (nearlyTrans != null)
 										{
-											num2 = num;
-											transform2 = transform;
+											nearlyDis2 = nearlyDis;
+											nearlyTrans2 = nearlyTrans;
 											bRole2 = bRole;
 										}
-										num = num5;
-										transform = buildCs2.m_trans;
+										nearlyDis = distance;
+										nearlyTrans = cellBuild.m_trans;
 										bRole = false;
 									}
-									else if (num5 < num2)
+									else if (distance < nearlyDis2)
 									{
-										num2 = num5;
-										transform2 = buildCs2.m_trans;
+										nearlyDis2 = distance;
+										nearlyTrans2 = cellBuild.m_trans;
 										bRole2 = false;
 									}
 								}
@@ -3815,34 +3815,34 @@ namespace AlvaTix
 					}
 				}
 			}
-			if (transform == null)
+			if (nearlyTrans == null)
 			{
 				if (this.bNotFullHp())
 				{
 					result = true;
-					transform = this.m_trans;
+					nearlyTrans = this.m_trans;
 					bRole = false;
 				}
 			}
-			else if (transform2 == null && this.bNotFullHp())
+			else if (nearlyTrans2 == null && this.bNotFullHp())
 			{
 				result = true;
-				transform2 = this.m_trans;
+				nearlyTrans2 = this.m_trans;
 				bRole2 = false;
 			}
 			if (this.belongFight != null && !this.belongFight.arrExolveCs[2].bAwake)
 			{
-				transform2 = null;
+				nearlyTrans2 = null;
 			}
 			int iAddHp = this.weapon.damage_base;
 			if (result)
 			{
-				this.attackFight = transform;
+				this.attackFight = nearlyTrans;
 				if (this.anchorTrans == null)
 				{
 					this.doRot(false);
 				}
-				this.doPasterAddHpCheck(iAddHp, transform, transform2, bRole, bRole2);
+				this.doPasterAddHpCheck(iAddHp, nearlyTrans, nearlyTrans2, bRole, bRole2);
 				this.iCdTimes = this.weapon.shotTimer * 5;
 				this.animator.SetInteger("state", 1);
 			}
@@ -3897,22 +3897,22 @@ namespace AlvaTix
 			{
 				return;
 			}
-			GameObject gameObject = null;
+			GameObject existingEffect = null;
 			Transform chInTrans = GameUtils.getChInTrans(base.transform, path);
 			if (chInTrans != null)
 			{
-				gameObject = chInTrans.gameObject;
+				existingEffect = chInTrans.gameObject;
 			}
-			if (gameObject != null)
+			if (existingEffect != null)
 			{
 				return;
 			}
 			try
 			{
-				GameObject gameObject2 = AppFacade.panelMgr.InitUIPrefebByName(path, base.transform);
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localEulerAngles = Vector3.zero;
-				gameObject2.GetComponent<EffectCtr>().doPlayByFight(null, path, true, 60);
+				GameObject effect = AppFacade.panelMgr.InitUIPrefebByName(path, base.transform);
+				effect.transform.localPosition = Vector3.zero;
+				effect.transform.localEulerAngles = Vector3.zero;
+				effect.GetComponent<EffectCtr>().doPlayByFight(null, path, true, 60);
 			}
 			catch (Exception)
 			{
