@@ -109,10 +109,10 @@ namespace AlvaTix
 					}
 		            GameObject tehuiPanel = AppFacade.Instance.GetManager<PanelManager>(
 		                "PanelManager").InitUIPrefebByName("Panel_TehuiPanel", transform.parent);
-		            int c = transform.parent.childCount;
+		            int childCount = transform.parent.childCount;
 		            // Places the new panel four positions from the end of the siblings, which sets
 		            // its draw order relative to the panels on top.
-		            tehuiPanel.transform.SetSiblingIndex(c - 4);
+		            tehuiPanel.transform.SetSiblingIndex(childCount - 4);
 		            tehuiPanel.name = "TehuiPanel";
 		            manager.pushPanel(tehuiPanel);
 		            // Push the new panel before popping this one so the stack never becomes empty
