@@ -100,37 +100,37 @@ namespace AlvaTix
             }
             else if (go.name.Equals("goCard_btn"))
             {
-                var obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
-                int num = this.transform.parent.childCount;
+                var cardPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
+                int childCount = this.transform.parent.childCount;
                 // The new panel is placed four slots from the end of the parent's children. This
                 // keeps it below the last three siblings, which are presumably overlay panels.
-                obj.transform.SetSiblingIndex(num - 4);
-                obj.name = "GetCardPanel";
-                obj.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
-                manager.pushPanel(obj);
+                cardPanel.transform.SetSiblingIndex(childCount - 4);
+                cardPanel.name = "GetCardPanel";
+                cardPanel.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
+                manager.pushPanel(cardPanel);
                 // The upgrade panel is destroyed after the replacement is pushed. Its OnDestroy
                 // then unregisters the network delegate.
                 Destroy(this.gameObject);
             }
             else if (go.name.Equals("card_btn"))
             {
-                var obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
-                int num = this.transform.parent.childCount;
-                obj.transform.SetSiblingIndex(num - 4);
-                obj.name = "GetCardPanel";
-                obj.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
-                manager.pushPanel(obj);
+                var cardPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_GetCardPanel", this.transform.parent);
+                int childCount = this.transform.parent.childCount;
+                cardPanel.transform.SetSiblingIndex(childCount - 4);
+                cardPanel.name = "GetCardPanel";
+                cardPanel.GetComponent<GetCardManager>().UpdateMoneyAndDiamond();
+                manager.pushPanel(cardPanel);
                 Destroy(this.gameObject);
             }
             else if (go.name.Equals("money_btn"))
             {
-                var obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
-                int num = this.transform.parent.childCount;
-                obj.transform.SetSiblingIndex(num - 4);
-                obj.name = "StorePanel";
-                obj.GetComponent<StoreManager>().InitStoreInfo();
-                obj.GetComponent<StoreManager>().Change(2);
-                manager.pushPanel(obj);
+                var storePanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
+                int childCount = this.transform.parent.childCount;
+                storePanel.transform.SetSiblingIndex(childCount - 4);
+                storePanel.name = "StorePanel";
+                storePanel.GetComponent<StoreManager>().InitStoreInfo();
+                storePanel.GetComponent<StoreManager>().Change(2);
+                manager.pushPanel(storePanel);
                 Destroy(this.gameObject);
             }
         }
