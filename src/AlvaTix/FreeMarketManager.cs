@@ -146,24 +146,24 @@ namespace AlvaTix
             }
             else if (go.name.Equals("diamond_btn"))
             {
-                GameObject obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
+                GameObject storePanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
                 int all = this.transform.parent.childCount;
                 // Inserts the store four places below the top of the parent, keeping the top three
                 // siblings above it.
-                obj.transform.SetSiblingIndex(all - 4);
-                obj.name = "StorePanel";
-                obj.GetComponent<StoreManager>().InitStoreInfo();
-                manager.pushPanel(obj);
+                storePanel.transform.SetSiblingIndex(all - 4);
+                storePanel.name = "StorePanel";
+                storePanel.GetComponent<StoreManager>().InitStoreInfo();
+                manager.pushPanel(storePanel);
             }
             else if (go.name.Equals("money_btn"))
             {
-                GameObject obj = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
+                GameObject storePanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_StorePanel", this.transform.parent);
                 int all = this.transform.parent.childCount;
-                obj.transform.SetSiblingIndex(all - 4);
-                obj.name = "StorePanel";
-                obj.GetComponent<StoreManager>().InitStoreInfo();
-                obj.GetComponent<StoreManager>().Change(2);
-                manager.pushPanel(obj);
+                storePanel.transform.SetSiblingIndex(all - 4);
+                storePanel.name = "StorePanel";
+                storePanel.GetComponent<StoreManager>().InitStoreInfo();
+                storePanel.GetComponent<StoreManager>().Change(2);
+                manager.pushPanel(storePanel);
             }
             else if (go.name.Contains("get_btn"))
             {
@@ -195,14 +195,14 @@ namespace AlvaTix
                 // becomes 6000 steps.
                 arrFrameTime[i] = 50u * AppDelegate.sharedApplication().homeManager.roleInfo.arrCDTime[i];
 
-                Transform obj = transform.Find("Layer/Image" + i);
-                obj.Find("TextCount").GetComponent<Text>().text = "（" + AppDelegate.sharedApplication().homeManager.roleInfo.arrFinishCount[i] + "/" + arrMaxLookCount[i] + "）";
+                Transform slotImage = transform.Find("Layer/Image" + i);
+                slotImage.Find("TextCount").GetComponent<Text>().text = "（" + AppDelegate.sharedApplication().homeManager.roleInfo.arrFinishCount[i] + "/" + arrMaxLookCount[i] + "）";
 
                 // Hides both the cooldown overlay and the button first, so exactly one state is
                 // shown afterwards.
-                obj.Find("lengque").gameObject.SetActive(false);
+                slotImage.Find("lengque").gameObject.SetActive(false);
 
-                obj.Find("get_btn" + i).gameObject.SetActive(false);
+                slotImage.Find("get_btn" + i).gameObject.SetActive(false);
 
 
                 // Equality only. A finish count that goes above the maximum falls through to the
@@ -210,8 +210,8 @@ namespace AlvaTix
                 if (AppDelegate.sharedApplication().homeManager.roleInfo.arrFinishCount[i] == arrMaxLookCount[i])
                 {
                     //已用尽
-                    obj.Find("lengque/lengqueText").GetComponent<Text>().text = "本日次数已用尽";
-                    obj.Find("lengque").gameObject.SetActive(true);
+                    slotImage.Find("lengque/lengqueText").GetComponent<Text>().text = "本日次数已用尽";
+                    slotImage.Find("lengque").gameObject.SetActive(true);
                 }
                 else
                 {
@@ -219,12 +219,12 @@ namespace AlvaTix
                     {
                         //可点击
                         arrIsCD[i] = false;
-                        obj.Find("get_btn" + i).gameObject.SetActive(true);
+                        slotImage.Find("get_btn" + i).gameObject.SetActive(true);
                     }
                     else
                     {
                         arrIsCD[i] = true;
-                        obj.Find("lengque").gameObject.SetActive(true);
+                        slotImage.Find("lengque").gameObject.SetActive(true);
                     }
                 }
             }
@@ -253,7 +253,7 @@ namespace AlvaTix
                 
                 if (arrIsCD[i])
                 {
-                    Transform obj = transform.Find("Layer/Image" + i);
+                    Transform slotImage = transform.Find("Layer/Image" + i);
 
                     // Whole seconds left, rounded down. For example, 6049 steps gives 120 s, which
                     // displays as 02:00.
@@ -274,7 +274,7 @@ namespace AlvaTix
                     }
 
 
-                    obj.Find("lengque/lengqueText").GetComponent<Text>().text = System.String.Format("冷却中 {0:D2}:{1:D2}", min, second);
+                    slotImage.Find("lengque/lengqueText").GetComponent<Text>().text = System.String.Format("冷却中 {0:D2}:{1:D2}", min, second);
                     // When the counter reaches 0, role info is requested again. The flag is
                     // cleared so the request is sent only once per cooldown.
                     if(arrFrameTime[i] == 0)
