@@ -321,18 +321,18 @@ namespace AlvaTix {
 
 			} else if (go.name.Equals ("press1")) {
 				transform.Find ("Mode2/Details/build_detail1").gameObject.SetActive (true);
-				BuildInfo b1 = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [0]);
-				transform.Find ("Mode2/Details/build_detail1/des").GetComponent<Text> ().text = b1.effectDes;
+				BuildInfo buildInfo = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [0]);
+				transform.Find ("Mode2/Details/build_detail1/des").GetComponent<Text> ().text = buildInfo.effectDes;
 
 
 			} else if (go.name.Equals ("press2")) {
 				transform.Find ("Mode2/Details/build_detail2").gameObject.SetActive (true);
-				BuildInfo b1 = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [1]);
-				transform.Find ("Mode2/Details/build_detail2/des").GetComponent<Text> ().text = b1.effectDes;
+				BuildInfo buildInfo = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [1]);
+				transform.Find ("Mode2/Details/build_detail2/des").GetComponent<Text> ().text = buildInfo.effectDes;
 			} else if (go.name.Equals ("press3")) {
 				transform.Find ("Mode2/Details/build_detail3").gameObject.SetActive (true);
-				BuildInfo b1 = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [2]);
-				transform.Find ("Mode2/Details/build_detail3/des").GetComponent<Text> ().text = b1.effectDes;
+				BuildInfo buildInfo = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [2]);
+				transform.Find ("Mode2/Details/build_detail3/des").GetComponent<Text> ().text = buildInfo.effectDes;
 			}
 		}
 		/// <summary>
@@ -610,11 +610,11 @@ namespace AlvaTix {
 				tf_buildNew.transform.Find ("build_upgrade/Image").GetComponent<Image> ().sprite = sprite;
 				tf_buildNew.transform.Find ("build_upgrade/num").GetComponent<Text> ().text = cardNum.ToString ();
 				//roleInfo中build名字相关，左侧 png加载
-				BuildInfo b = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [build]);
-				tf_build.transform.Find ("Img/Text").GetComponent<Text> ().text = b.name + "lv." + lv.ToString ();
-				tf_buildNew.transform.Find ("Img/Text").GetComponent<Text> ().text = b.name + "lv." + lv.ToString ();
-				tf_buildNew.transform.Find ("Img/des").GetComponent<Text> ().text = b.effectDes;
-				Sprite buildBg = Resources.Load ("images/build_icon_" + b.iId, typeof(Sprite)) as Sprite;
+				BuildInfo buildInfo = BuildInfo.getBuildInfoByIdSelf (r.arrBuild [build]);
+				tf_build.transform.Find ("Img/Text").GetComponent<Text> ().text = buildInfo.name + "lv." + lv.ToString ();
+				tf_buildNew.transform.Find ("Img/Text").GetComponent<Text> ().text = buildInfo.name + "lv." + lv.ToString ();
+				tf_buildNew.transform.Find ("Img/des").GetComponent<Text> ().text = buildInfo.effectDes;
+				Sprite buildBg = Resources.Load ("images/build_icon_" + buildInfo.iId, typeof(Sprite)) as Sprite;
 				tf_build.transform.Find ("Img/icon").GetComponent<Image> ().sprite = buildBg;
 				tf_buildNew.transform.Find ("Img/icon").GetComponent<Image> ().sprite = buildBg;
 
@@ -622,35 +622,35 @@ namespace AlvaTix {
 				// stone always takes slot two, overwriting wood if both meat and wood are also
 				// set.
 				Sprite sprite1 =null, sprite2 = null;
-				int num1 = 0, num2 = 0 , num=0;
+				int cost1 = 0, cost2 = 0 , costCount=0;
 
-				if(b.meatCost != 0){
+				if(buildInfo.meatCost != 0){
 					sprite1 = Resources.Load("images/roukuai",typeof(Sprite))as Sprite;
-					num1 = b.meatCost;
-					num++;
+					cost1 = buildInfo.meatCost;
+					costCount++;
 				}
-				if(b.woodCost != 0){
-					if(num == 0){
+				if(buildInfo.woodCost != 0){
+					if(costCount == 0){
 						sprite1 = Resources.Load("images/mucai",typeof(Sprite))as Sprite;
-						num1 = b.woodCost;
+						cost1 = buildInfo.woodCost;
 					}else {
 						sprite2 = Resources.Load("images/mucai",typeof(Sprite))as Sprite;
-						num2 = b.woodCost;
+						cost2 = buildInfo.woodCost;
 					}
-					num++;
+					costCount++;
 				}
-				if(b.stoneCost != 0){
+				if(buildInfo.stoneCost != 0){
 					sprite2 = Resources.Load("images/shikuai",typeof(Sprite))as Sprite;
-					num2 = b.stoneCost;
+					cost2 = buildInfo.stoneCost;
 				}
 				tf_build.transform.Find ("cost/icon1").GetComponent<Image> ().sprite = sprite1;
 				tf_build.transform.Find ("cost/icon2").GetComponent<Image> ().sprite = sprite2;
-				tf_build.transform.Find ("cost/num1").GetComponent<Text> ().text = "x" + num1;
-				tf_build.transform.Find ("cost/num2").GetComponent<Text> ().text = "x" + num2;
+				tf_build.transform.Find ("cost/num1").GetComponent<Text> ().text = "x" + cost1;
+				tf_build.transform.Find ("cost/num2").GetComponent<Text> ().text = "x" + cost2;
 				tf_buildNew.transform.Find ("cost/icon1").GetComponent<Image> ().sprite = sprite1;
 				tf_buildNew.transform.Find ("cost/icon2").GetComponent<Image> ().sprite = sprite2;
-				tf_buildNew.transform.Find ("cost/num1").GetComponent<Text> ().text = "x" + num1;
-				tf_buildNew.transform.Find ("cost/num2").GetComponent<Text> ().text = "x" + num2;
+				tf_buildNew.transform.Find ("cost/num1").GetComponent<Text> ().text = "x" + cost1;
+				tf_buildNew.transform.Find ("cost/num2").GetComponent<Text> ().text = "x" + cost2;
 				if (bByStartGame) {
 					tf_build.gameObject.SetActive (true);
 					tf_buildNew.gameObject.SetActive (false);
@@ -679,15 +679,15 @@ namespace AlvaTix {
 			// All ten slots are reset first, then refilled for this hero's skins. Slots past the
 			// hero's skin count are hidden below.
 			for (int i = 0; i < 10; i++) {
-				GameObject toggle2 = transform.Find ("Mode2/sc/Viewport/Content/Toggle/Toggle" + (i + 1)).gameObject;
-				toggle2.SetActive (true);
-				toggle2.transform.Find ("unlock").gameObject.SetActive (true);
-				toggle2.GetComponent<Toggle> ().isOn = false;
+				GameObject skinToggle = transform.Find ("Mode2/sc/Viewport/Content/Toggle/Toggle" + (i + 1)).gameObject;
+				skinToggle.SetActive (true);
+				skinToggle.transform.Find ("unlock").gameObject.SetActive (true);
+				skinToggle.GetComponent<Toggle> ().isOn = false;
 				// Setting isOn fires doSkinToggleButton. The saved slot is re-selected here, so
 				// the skin detail is refreshed as a side effect.
 				byte lastSkin = GetLastSkinNum ();
 				if (i + 1 == lastSkin) {
-					toggle2.GetComponent<Toggle> ().isOn = true;
+					skinToggle.GetComponent<Toggle> ().isOn = true;
 				}
 
 			}
