@@ -260,7 +260,7 @@ namespace AlvaTix
             else
             {
                 NetBitStream bitStream = new NetBitStream();
-                bitStream.BeginWrite(60005);
+                bitStream.BeginWrite((ushort)MsgID.EN_X_LOGIN_C2S_REQ);
                 bitStream.WriteByte((byte)UpdateTools.APP_VERSION_CONTROL);
                 bitStream.WriteString(PlayerPrefs.GetString("USEERNAME"));
                 bitStream.WriteString(PlayerPrefs.GetString("PASSWORD"));
@@ -307,11 +307,11 @@ namespace AlvaTix
             // later launches reuse it.
             if (sLocalName == null || sLocalName.Equals(""))
             {
-                System.Random r = new System.Random();
+                System.Random random = new System.Random();
                 // The random default name never picks the last entry of arrName, because the
                 // modulus is Length - 1. The array needs at least two names, or the modulus is
                 // zero and throws.
-                sLocalName = RandomName.arrName[r.Next() % (RandomName.arrName.Length - 1)];
+                sLocalName = RandomName.arrName[random.Next() % (RandomName.arrName.Length - 1)];
                 PlayerPrefs.SetString("NAME", sLocalName);
             }
             userSName = sLocalName;
@@ -329,7 +329,7 @@ namespace AlvaTix
             {
                 switch (bitStream.MsgId)
                 {
-                    case 10000:
+                    case MessageIdentifiers.MessageHeader.ROLE_INFO:
                         {
                             // Field order below is the role-info wire layout. New fields are
                             // appended after currentSeason, and the reads here must follow that
@@ -431,69 +431,69 @@ namespace AlvaTix
                             }
                             break;
                         }
-                    case 41000:
+                    case MessageIdentifiers.MessageHeader.CREATE_TEAM:
                         {
                             manager.doDeLoading();
-                            byte b = bitStream.ReadByte();
-                            if (b == 0)
+                            byte bResult = bitStream.ReadByte();
+                            if (bResult == 0)
                             {
                                 // Reply 0 to a room request opens the team panel at sibling index
                                 // 1. Replies 1 to 3 instead offer a reconnect, report a match
                                 // still settling, or report maintenance. Any other value only
                                 // clears the loading overlay.
-                                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_TeamGamePanelNew", transform.Find("Canvas"));
-                                tmp.transform.SetSiblingIndex(1);
-                                tmp.name = "TeamGamePanel";
-                                manager.pushPanel(tmp);
+                                GameObject teamPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_TeamGamePanelNew", transform.Find("Canvas"));
+                                teamPanel.transform.SetSiblingIndex(1);
+                                teamPanel.name = "TeamGamePanel";
+                                manager.pushPanel(teamPanel);
                             }
-                            else if (b == 1)
+                            else if (bResult == 1)
                             {
                                 manager.openAgreeDialog("是否重连会上一局?", doSendToGetSerInfo);
                             }
-                            else if (b == 2)
+                            else if (bResult == 2)
                             {
                                 manager.addRemindDialog("上一局比赛正在结算,请稍等");
                             }
-                            else if (b == 3)
+                            else if (bResult == 3)
                             {
                                 manager.addRemindDialog("服务器正在维护中,请稍后再试");
                             }
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 41013:
+                    case MessageIdentifiers.MessageHeader.CHECK_IN_GAME:
                         {
                             manager.doDeLoading();
-                            byte b = bitStream.ReadByte();
-                            if (b == 0)
+                            byte bResult = bitStream.ReadByte();
+                            if (bResult == 0)
                             {
-                                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_HeroPanel", transform.Find("Canvas"));
+                                GameObject heroPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_HeroPanel", transform.Find("Canvas"));
                                 int iSibling = transform.Find("Canvas").childCount;
                                 // Inserting at childCount - 4 keeps the last four children of the
                                 // Canvas drawn above this panel. The Canvas must already hold at
                                 // least four children besides the new panel, or the index goes
                                 // negative and Unity throws.
-                                tmp.transform.SetSiblingIndex(iSibling - 4);
-                                tmp.name = "HeroPanel";
-                                tmp.GetComponent<HeroManager>().initByStartGame();
-                                manager.pushPanel(tmp);
+                                heroPanel.transform.SetSiblingIndex(iSibling - 4);
+                                heroPanel.name = "HeroPanel";
+                                heroPanel.GetComponent<HeroManager>().initByStartGame();
+                                manager.pushPanel(heroPanel);
                             }
-                            else if (b == 1)
+                            else if (bResult == 1)
                             {
                                 manager.openAgreeDialog("是否重连会上一局?", doSendToGetSerInfo);
                             }
-                            else if (b == 2)
+                            else if (bResult == 2)
                             {
                                 manager.addRemindDialog("上一局比赛正在结算,请稍等");
                             }
-                            else if (b == 3)
+                            else if (bResult == 3)
                             {
                                 manager.addRemindDialog("服务器正在维护中,请稍后再试");
                             }
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 41011:
+                    case MessageIdentifiers.MessageHeader.WAR_SER_INFO:
                         {
                             Debug.LogError("收到了战报服务器消息");
                             manager.doDeLoading();
@@ -511,7 +511,7 @@ namespace AlvaTix
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 41009:
+                    case MessageIdentifiers.MessageHeader.TEAM_GAME_BEGIN:
                         {
                             // The byte is consumed and otherwise ignored. Only the pop matters
                             // here.
@@ -519,7 +519,7 @@ namespace AlvaTix
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 10003:
+                    case SendType.SELECT_ROLE:
                         {
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             manager.doDeLoading();
@@ -537,15 +537,15 @@ namespace AlvaTix
                             }
                             break;
                         }
-                    case 46009:
+                    case MessageIdentifiers.MessageHeader.RECONNECT_GAME:
                         {
                             topPanel.Find("JoinGame").gameObject.SetActive(false);
                             manager.doDeLoading();
                             // 46009 arrives on the war connection, so it is popped there and not
                             // on AppFacade.netMgr.
                             warNetWorkManager.popMsg(bitStream.MsgId);
-                            byte b = bitStream.ReadByte();
-                            Debug.LogError("收到了重连" + b);
+                            byte bResult = bitStream.ReadByte();
+                            Debug.LogError("收到了重连" + bResult);
 
                             // Any open hero, team or relax panel is closed before either rejoining
                             // or reporting failure. This way no lobby panel stays on top of the
@@ -562,7 +562,7 @@ namespace AlvaTix
                             {
                                 manager.popPanel(transform.Find("Canvas/RelaxModePanel").gameObject);
                             }
-                            if (b == 0)
+                            if (bResult == 0)
                             {
                                 iGameSort = bitStream.ReadByte();
                                 iRandomKey = bitStream.ReadUShort();
@@ -635,8 +635,8 @@ namespace AlvaTix
                         {
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             manager.doDeLoading();
-                            byte b = bitStream.ReadByte();
-                            Debug.Log("兑换码结果" + b);
+                            byte bResult = bitStream.ReadByte();
+                            Debug.Log("兑换码结果" + bResult);
                             byte bType = bitStream.ReadByte();
                             Debug.Log("兑换码类型" + bType);
                             UInt32 uid = bitStream.ReadUInt();
@@ -644,7 +644,7 @@ namespace AlvaTix
                             // The result byte indexes this table directly, so valid results are 0
                             // to 3.
                             String[] resultInfo = { "兑换成功", "兑换码错误", "已使用此类兑换码", "兑换码已失效" };
-                            if (b == 0)
+                            if (bResult == 0)
                             {
                                 // The meaning of uid depends on bType: 1 is a 1-based hero id, 2
                                 // is a gold amount, 3 is a diamond amount, 6 is an evolve-card id
@@ -656,56 +656,56 @@ namespace AlvaTix
                                     // hero 4 is arrHeroList[3]. heroInfo must already be loaded,
                                     // or this throws.
                                     heroInfo.arrHeroList[(int)(uid - 1)].iHeroUnlock = 1;
-                                    HeroInfoItem _heroT = heroInfo.arrHeroList[(int)(uid - 1)];
-                                    manager.addRemindDialog(resultInfo[b] + ",成功解锁" + RoleCs.getRoleCsById((int)uid).name);
-                                    UnlockCs _unlockT= UnlockCs.GetUnlockCsByIdSelf((int)uid);
-                                    for (int j = 0; j <_unlockT.arrSkins.Length; j++)
+                                    HeroInfoItem heroItem = heroInfo.arrHeroList[(int)(uid - 1)];
+                                    manager.addRemindDialog(resultInfo[bResult] + ",成功解锁" + RoleCs.getRoleCsById((int)uid).name);
+                                    UnlockCs unlockCs= UnlockCs.GetUnlockCsByIdSelf((int)uid);
+                                    for (int j = 0; j <unlockCs.arrSkins.Length; j++)
                                     {
-                                        SkinItem _t = new SkinItem();
-                                        _t.iSkinId = UInt16.Parse(_unlockT.arrSkins[j]);
+                                        SkinItem skinItem = new SkinItem();
+                                        skinItem.iSkinId = UInt16.Parse(unlockCs.arrSkins[j]);
                                         // For a newly unlocked hero, only the first skin in its
                                         // unlock row is marked owned. The other skins are added
                                         // locked.
                                         if (j == 0)
                                         {
-                                            _t.iSkinUnlock = 1;
+                                            skinItem.iSkinUnlock = 1;
                                         }
                                         else
                                         {
-                                            _t.iSkinUnlock = 0;
+                                            skinItem.iSkinUnlock = 0;
                                         }
-                                        _heroT.arrSkinList.Add(_t);
+                                        heroItem.arrSkinList.Add(skinItem);
                                     }
                                 }
                                 else if (bType == 2)
                                 {
                                     roleInfo.money += uid;//解锁成功
-                                    manager.addRemindDialog(resultInfo[b] + ",获得金币" + uid);
+                                    manager.addRemindDialog(resultInfo[bResult] + ",获得金币" + uid);
                                     updateRoleInfo();
                                 }
                                 else if (bType == 3)
                                 {
                                     roleInfo.diamond += uid;//解锁成功
-                                    manager.addRemindDialog(resultInfo[b] + ",获得钻石" + uid);
+                                    manager.addRemindDialog(resultInfo[bResult] + ",获得钻石" + uid);
                                     updateRoleInfo();
                                 }
                                 else if (bType == 6)
                                 {
-                                    EvolveCs tmp = EvolveCs.getEvolveCsByIdSelf((int)uid);
-                                    manager.addRemindDialog(resultInfo[b] + ",获得" + tmp.buildName + "×3");
+                                    EvolveCs evolveCs = EvolveCs.getEvolveCsByIdSelf((int)uid);
+                                    manager.addRemindDialog(resultInfo[bResult] + ",获得" + evolveCs.buildName + "×3");
                                     SendGetHeroInfo();
                                 }
                                 else if (bType == 7)
                                 {
-                                    SkinCs tmp = SkinCs.GetSkinCsByIdSelf((int)uid);
-                                    manager.addRemindDialog(resultInfo[b] + ",获得" + tmp.name);
+                                    SkinCs skinCs = SkinCs.GetSkinCsByIdSelf((int)uid);
+                                    manager.addRemindDialog(resultInfo[bResult] + ",获得" + skinCs.name);
                                     SendGetHeroInfo();
                                 }
 
                             }
                             else
                             {
-                                manager.addRemindDialog(resultInfo[b]);//解锁失败
+                                manager.addRemindDialog(resultInfo[bResult]);//解锁失败
                             }
                             // The gift-code dialog closes whether or not the code was accepted.
                             transform.Find("Canvas/main/Jihuoma").gameObject.SetActive(false);
@@ -717,9 +717,9 @@ namespace AlvaTix
                             if (transform.Find("Canvas/main/result_team") != null)
                             {
                                 TeamResult teamResult = transform.Find("Canvas/main/result_team").GetComponent<TeamResult>();
-                                byte b = bitStream.ReadByte();
-                                Debug.LogError("当前人数" + b);
-                                for (int i = 0; i < b; i++)
+                                byte playerCount = bitStream.ReadByte();
+                                Debug.LogError("当前人数" + playerCount);
+                                for (int i = 0; i < playerCount; i++)
                                 {
                                     UInt32 playid = bitStream.ReadUInt();
                                     byte iresult = bitStream.ReadByte();
@@ -742,16 +742,16 @@ namespace AlvaTix
                         }
                     case 46012:
                         {
-                            GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_LevelUpPanel", transform.Find("Canvas"));
+                            GameObject levelUpPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_LevelUpPanel", transform.Find("Canvas"));
                             int iSibling = transform.Find("Canvas").childCount;
-                            tmp.transform.SetSiblingIndex(iSibling - 4);
-                            tmp.name = "LevelUpPanel";
-                            tmp.GetComponent<LevelUpPanel>().showAdd(bitStream);
-                            manager.pushPanel(tmp);
+                            levelUpPanel.transform.SetSiblingIndex(iSibling - 4);
+                            levelUpPanel.name = "LevelUpPanel";
+                            levelUpPanel.GetComponent<LevelUpPanel>().showAdd(bitStream);
+                            manager.pushPanel(levelUpPanel);
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 50007:
+                    case MessageIdentifiers.MessageHeader.IOS_RECHANGE:
                         {
                             manager.doDeLoading();
                             if (bitStream.ReadByte() == 0)
@@ -772,10 +772,10 @@ namespace AlvaTix
                         }
                     case 60001:
                         {
-                            byte b = bitStream.ReadByte();
+                            byte bResult = bitStream.ReadByte();
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             manager.doDeLoading();
-                            if (b == 0)
+                            if (bResult == 0)
                             {
                                 // On the first login, only the flag is set. On a later login, all
                                 // pushed panels are closed before fresh role info is requested.
@@ -795,7 +795,7 @@ namespace AlvaTix
                                 // A failed login stores its code and sends the player back to the
                                 // login scene.
                                 AppDelegate.sharedApplication().beBugLogin = true;
-                                AppDelegate.sharedApplication().beBugLoginNum = b;
+                                AppDelegate.sharedApplication().beBugLoginNum = bResult;
                                 AppDelegate.sharedApplication().m_levelMgr.LoadTargetLevelAsync(LevelIdx.SCENE_LOGIN, null);
                             }
                             break;
@@ -807,7 +807,7 @@ namespace AlvaTix
                             warNetWorkManager.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 60011:
+                    case MessageIdentifiers.MessageHeader.WAR_SER_LOGIN:
                         {
                             bitStream.ReadByte();
                             Debug.LogError("战报服务器连接登陆成功了");
@@ -815,7 +815,7 @@ namespace AlvaTix
                             warNetWorkManager.popMsg(bitStream.MsgId);
                             break;
                         }
-                    case 60000:
+                    case MessageIdentifiers.MessageHeader.GONGAO:
                         {
                             AppFacade.netMgr.popMsg(bitStream.MsgId);
                             string sInfo = bitStream.ReadString();
@@ -826,7 +826,7 @@ namespace AlvaTix
                             bGonggaoShow = true;
                             break;
                         }
-                    case 10004:
+                    case MessageIdentifiers.MessageHeader.CHG_NAME:
                         {
                             // The name reply of doSubName: result 0 takes the name sent, 1 and 2 are refusals.
                             manager.doDeLoading();
@@ -918,11 +918,11 @@ namespace AlvaTix
                     }
                     else
                     {
-                        GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_HeroPanel", transform.Find("Canvas"));
-                        tmp.transform.SetSiblingIndex(1);
-                        tmp.name = "HeroPanel";
-                        tmp.GetComponent<HeroManager>().initByStartGame();
-                        manager.pushPanel(tmp);
+                        GameObject heroPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_HeroPanel", transform.Find("Canvas"));
+                        heroPanel.transform.SetSiblingIndex(1);
+                        heroPanel.name = "HeroPanel";
+                        heroPanel.GetComponent<HeroManager>().initByStartGame();
+                        manager.pushPanel(heroPanel);
                     }
                 }
             }
@@ -936,10 +936,10 @@ namespace AlvaTix
                 }
                 else
                 {
-                    GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RelaxModePanel", transform.Find("Canvas"));
-                    tmp.transform.SetSiblingIndex(1);
-                    tmp.name = "RelaxModePanel";
-                    manager.pushPanel(tmp);
+                    GameObject relaxPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RelaxModePanel", transform.Find("Canvas"));
+                    relaxPanel.transform.SetSiblingIndex(1);
+                    relaxPanel.name = "RelaxModePanel";
+                    manager.pushPanel(relaxPanel);
                 }
             }
             else if (go.name.Equals("friend_btn"))
@@ -970,14 +970,14 @@ namespace AlvaTix
             }
             else if (go.name.Equals("jihuoSure"))
             {
-                string sStr = transform.Find("Canvas/main/Jihuoma/xx/xx").GetComponent<InputField>().text;
-                if (sStr.Equals(""))
+                string sCode = transform.Find("Canvas/main/Jihuoma/xx/xx").GetComponent<InputField>().text;
+                if (sCode.Equals(""))
                 {
                     manager.addRemindDialog("请输入激活码");
                 }
                 else
                 {
-                    doSubJihuoma(sStr);
+                    doSubJihuoma(sCode);
                 }
             }
 
@@ -1011,9 +1011,9 @@ namespace AlvaTix
                 // top four children, not created again.
                 if (GameObject.Find("StorePanel"))
                 {
-                    GameObject tmp = GameObject.Find("StorePanel");
+                    GameObject storePanel = GameObject.Find("StorePanel");
                     int childCount = transform.Find("Canvas").childCount;
-                    tmp.transform.SetSiblingIndex(childCount - 4);
+                    storePanel.transform.SetSiblingIndex(childCount - 4);
                 }
                 else
                 {
@@ -1045,9 +1045,9 @@ namespace AlvaTix
             {
                 if (GameObject.Find("StorePanel"))
                 {
-                    GameObject tmp = GameObject.Find("StorePanel");
+                    GameObject storePanel = GameObject.Find("StorePanel");
                     int childCount = transform.Find("Canvas").childCount;
-                    tmp.transform.SetSiblingIndex(childCount - 4);
+                    storePanel.transform.SetSiblingIndex(childCount - 4);
                 }
                 else
                 {
@@ -1066,9 +1066,9 @@ namespace AlvaTix
             {
                 if (GameObject.Find("StorePanel"))
                 {
-                    GameObject tmp = GameObject.Find("StorePanel");
+                    GameObject storePanel = GameObject.Find("StorePanel");
                     int childCount = transform.Find("Canvas").childCount;
-                    tmp.transform.SetSiblingIndex(childCount - 4);
+                    storePanel.transform.SetSiblingIndex(childCount - 4);
                 }
                 else
                 {
@@ -1115,57 +1115,57 @@ namespace AlvaTix
             }
             else if (go.name.Equals("rank_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RankPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.name = "RankPanel";
-                manager.pushPanel(tmp);
+                GameObject rankPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RankPanel", transform.Find("Canvas"));
+                rankPanel.transform.SetSiblingIndex(1);
+                rankPanel.name = "RankPanel";
+                manager.pushPanel(rankPanel);
             }
             else if (go.name.Equals("mission_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_MissionPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.name = "MissionPanel";
-                manager.pushPanel(tmp);
+                GameObject missionPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_MissionPanel", transform.Find("Canvas"));
+                missionPanel.transform.SetSiblingIndex(1);
+                missionPanel.name = "MissionPanel";
+                manager.pushPanel(missionPanel);
             }
             else if (go.name.Equals("tehui_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_TehuiPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.name = "TehuiPanel";
-                manager.pushPanel(tmp);
+                GameObject tehuiPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_TehuiPanel", transform.Find("Canvas"));
+                tehuiPanel.transform.SetSiblingIndex(1);
+                tehuiPanel.name = "TehuiPanel";
+                manager.pushPanel(tehuiPanel);
                 // With a weekly or monthly card active, the offers panel opens on toggle 1.
                 // Otherwise it opens on toggle 2.
                 if (roleInfo.iYueka == 1 || roleInfo.iZhouka == 1)
                 {
-                    tmp.GetComponent<TehuiPanelManager>().ChangeToggle(1);
+                    tehuiPanel.GetComponent<TehuiPanelManager>().ChangeToggle(1);
                 }
                 else
                 {
-                    tmp.GetComponent<TehuiPanelManager>().ChangeToggle(2);
+                    tehuiPanel.GetComponent<TehuiPanelManager>().ChangeToggle(2);
                 }
             }
             else if (go.name.Equals("qiandao_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_QianDaoPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.GetComponent<QianDaoPanel>().initByQiandao();
-                tmp.name = "QianDaoPanel";
-                manager.pushPanel(tmp);
+                GameObject qiandaoPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_QianDaoPanel", transform.Find("Canvas"));
+                qiandaoPanel.transform.SetSiblingIndex(1);
+                qiandaoPanel.GetComponent<QianDaoPanel>().initByQiandao();
+                qiandaoPanel.name = "QianDaoPanel";
+                manager.pushPanel(qiandaoPanel);
             }
             else if (go.name.Equals("xinshou_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_QianDaoPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.name = "QianDaoPanel";
-                tmp.GetComponent<QianDaoPanel>().initByLibao();
-                manager.pushPanel(tmp);
+                GameObject qiandaoPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_QianDaoPanel", transform.Find("Canvas"));
+                qiandaoPanel.transform.SetSiblingIndex(1);
+                qiandaoPanel.name = "QianDaoPanel";
+                qiandaoPanel.GetComponent<QianDaoPanel>().initByLibao();
+                manager.pushPanel(qiandaoPanel);
             }
             else if (go.name.Equals("newhero_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_NewHeroPanel", transform.Find("Canvas"));
-                tmp.transform.SetSiblingIndex(1);
-                tmp.name = "NewHeroPanel";
-                manager.pushPanel(tmp);
+                GameObject newHeroPanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_NewHeroPanel", transform.Find("Canvas"));
+                newHeroPanel.transform.SetSiblingIndex(1);
+                newHeroPanel.name = "NewHeroPanel";
+                manager.pushPanel(newHeroPanel);
             }
             else if (go.name.Equals("dui_btn"))
             {
@@ -1177,11 +1177,11 @@ namespace AlvaTix
             }
             else if (go.name.Equals("rotate_btn"))
             {
-                GameObject tmp = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RotatePanel", transform.Find("Canvas"));
+                GameObject rotatePanel = AppFacade.Instance.GetManager<PanelManager>("PanelManager").InitUIPrefebByName("Panel_RotatePanel", transform.Find("Canvas"));
                 int childCount = transform.Find("Canvas").childCount;
-                tmp.transform.SetSiblingIndex(childCount - 4);
-                tmp.name = "RotatePanel";
-                manager.pushPanel(tmp);
+                rotatePanel.transform.SetSiblingIndex(childCount - 4);
+                rotatePanel.name = "RotatePanel";
+                manager.pushPanel(rotatePanel);
             }
             else if (go.name.Equals("getCard_btn"))
             {
@@ -1219,13 +1219,13 @@ namespace AlvaTix
             bitStream.BeginWrite(30012);
             AppFacade.netMgr.Send(bitStream);
         }
-        private void doSubJihuoma(String ss)
+        private void doSubJihuoma(String sCode)
         {
             Debug.LogError("发送了10006");
             manager.doAddLoading();
             NetBitStream bitStream = new NetBitStream();
             bitStream.BeginWrite(10006);
-            bitStream.WriteString(ss);
+            bitStream.WriteString(sCode);
             AppFacade.netMgr.Send(bitStream);
         }
 
@@ -1233,7 +1233,7 @@ namespace AlvaTix
         {
             manager.doAddLoading();
             NetBitStream bitStream = new NetBitStream();
-            bitStream.BeginWrite(10004);
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.CHG_NAME);
             bitStream.WriteString(name);
             // The name sent is kept until the reply (10004) confirms it.
             userSName = name;
@@ -1244,7 +1244,7 @@ namespace AlvaTix
         {
             manager.doAddLoading();
             NetBitStream bitStream = new NetBitStream();
-            bitStream.BeginWrite(41000);
+            bitStream.BeginWrite(MessageIdentifiers.MessageHeader.CREATE_TEAM);
             AppFacade.netMgr.Send(bitStream);
         }
 
@@ -1302,7 +1302,7 @@ namespace AlvaTix
             NetBitStream bitStream = new NetBitStream();
             bitStream.BeginWrite(MessageIdentifiers.MessageHeader.TEAM_GAME_BEGIN);
             Debug.LogError("进入了这里当前哪个模式" + AppDelegate.sharedApplication().gametype);
-            bitStream.WriteByte((byte)AppDelegate.sharedApplication().gametype);
+            bitStream.WriteByte(AppDelegate.sharedApplication().gametype);
             AppFacade._netWorkManager.Send(bitStream);
         }
 
@@ -1403,10 +1403,10 @@ namespace AlvaTix
             {
                 iRoleLv = 7;
             }
-            Sprite _tempSpLv = (Sprite)Resources.Load("images/duan_" + iRoleLv, typeof(Sprite)) as Sprite;
-            transform.Find("Canvas/main/name/lv").GetComponent<Image>().sprite = _tempSpLv;
-            Sprite _tempSpHead = (Sprite)Resources.Load("images/head_" + roleInfo.headId, typeof(Sprite)) as Sprite;
-            transform.Find("Canvas/main/name/head").GetComponent<Image>().sprite = _tempSpHead;
+            Sprite lvSprite = (Sprite)Resources.Load("images/duan_" + iRoleLv, typeof(Sprite)) as Sprite;
+            transform.Find("Canvas/main/name/lv").GetComponent<Image>().sprite = lvSprite;
+            Sprite headSprite = (Sprite)Resources.Load("images/head_" + roleInfo.headId, typeof(Sprite)) as Sprite;
+            transform.Find("Canvas/main/name/head").GetComponent<Image>().sprite = headSprite;
             transform.Find("Canvas/main/name/string").GetComponent<Text>().text = (roleInfo.name != null ? roleInfo.name : "");
             transform.Find("Canvas/main/diamond/num").GetComponent<Text>().text = roleInfo.diamond + "";
             transform.Find("Canvas/main/money/num").GetComponent<Text>().text = roleInfo.money + "";
