@@ -525,10 +525,10 @@ namespace AlvaTix
             cameFollow.follow = m_fight.transform;
             cameFollow.doSetFollow();
 
-            Fight music = transform.Find("Player2").GetComponent<Fight>();
-            arrPlayerController.Add(music);
-            music.initInfo(2, 2, false, "电脑1", 2, 1, 1, 0, new byte[6]);
-            music.doReLive(0);
+            Fight aiFight = transform.Find("Player2").GetComponent<Fight>();
+            arrPlayerController.Add(aiFight);
+            aiFight.initInfo(2, 2, false, "电脑1", 2, 1, 1, 0, new byte[6]);
+            aiFight.doReLive(0);
 
             // arrRank holds indexes into arrPlayerController and must be rebuilt whenever a
             // controller is added, or updateRank reads past the list.
@@ -906,13 +906,13 @@ namespace AlvaTix
                         list.Analysis(bitStream);//解析操作
                         // Re-sent frames replace the stored copy, so a frame may arrive more than
                         // once safely.
-                        if (!arrFrameInfo.ContainsKey((uint)list.iFrameNum))
+                        if (!arrFrameInfo.ContainsKey(list.iFrameNum))
                         {
-                            arrFrameInfo.Add((uint)list.iFrameNum, list);
+                            arrFrameInfo.Add(list.iFrameNum, list);
                         }
                         else
                         {
-                            arrFrameInfo[(uint)list.iFrameNum] = list;
+                            arrFrameInfo[list.iFrameNum] = list;
                         }
 
 
@@ -926,7 +926,7 @@ namespace AlvaTix
                             iSerFrameMax = list.iFrameNum;
                             iSerFrame = list.iFrameNum;//当前服务器的帧数
                         }
-                        else if (list.iFrameNum + 500 < (long)iSerFrameMax)
+                        else if (list.iFrameNum + 500 < iSerFrameMax)
                         {
                             iSerFrame = list.iFrameNum;
                         }
@@ -960,13 +960,13 @@ namespace AlvaTix
                             }
 
                             iReconnectFrame = list.iFrameNum;
-                            if (!arrFrameInfo.ContainsKey((uint)list.iFrameNum))
+                            if (!arrFrameInfo.ContainsKey(list.iFrameNum))
                             {
-                                arrFrameInfo.Add((uint)list.iFrameNum, list);
+                                arrFrameInfo.Add(list.iFrameNum, list);
                             }
                             else
                             {
-                                arrFrameInfo[(uint)list.iFrameNum] = list;
+                                arrFrameInfo[list.iFrameNum] = list;
                             }
                         }
                         iFrameCheckTimes = 0;
@@ -1234,8 +1234,8 @@ namespace AlvaTix
                 // 120 steps of fade, rising 0.5 units per step; alpha goes from 1 to 0 over that
                 // time.
                 iSelectedSkillAnim--;
-                float x1 = uiPanel.Find("SkillSelected/remind").transform.localPosition.y;
-                uiPanel.Find("SkillSelected/remind").transform.localPosition = new Vector3(2, x1 + 0.5f, 0);
+                float remindY = uiPanel.Find("SkillSelected/remind").transform.localPosition.y;
+                uiPanel.Find("SkillSelected/remind").transform.localPosition = new Vector3(2, remindY + 0.5f, 0);
                 uiPanel.Find("SkillSelected/remind").GetComponent<Text>().color = new Color(1, 1, 1, iSelectedSkillAnim * 1.0f / 120);
                 if (iSelectedSkillAnim == 0)
                 {
@@ -1339,7 +1339,7 @@ namespace AlvaTix
                     {
                         list.arrActionItem[i] = arrLocalActionItem[i];
                     }
-                    arrFrameInfo.Add((uint)iNowFrame, list);
+                    arrFrameInfo.Add(iNowFrame, list);
                     arrLocalActionItem.Clear();
                     iSerFrame = iNowFrame;
                 }
@@ -1358,7 +1358,7 @@ namespace AlvaTix
                     needCatchFrame = iNeedAdd;
                 }
 
-                long testNum = iNeedAdd;
+                long iNeedAddAll = iNeedAdd;
 
                 // At most 50 steps per FixedUpdate, so a long backlog spreads over several calls
                 // instead of freezing the app.
@@ -1377,7 +1377,7 @@ namespace AlvaTix
                     // Loading bar goes from 0.3 to 1.0 as the backlog shrinks. Example: a backlog
                     // of 200 with 50 left gives 0.3 + 0.7×150/200 = 0.825. It never moves
                     // backwards.
-                    float toPro = 0.3f + 0.7f * ((needCatchFrame - testNum) * 1.0f / needCatchFrame);
+                    float toPro = 0.3f + 0.7f * ((needCatchFrame - iNeedAddAll) * 1.0f / needCatchFrame);
                     if (toPro > iOldPro)
                     {
                         iOldPro = toPro;
@@ -1428,18 +1428,18 @@ namespace AlvaTix
             // Newlines, tabs and carriage returns are removed and spaces become underscores before
             // the request is built.
             _url = _url.Replace("\n", "").Replace(" ", "_").Replace("\t", "").Replace("\r", "");
-            WWW w = new WWW(_url);
+            WWW www = new WWW(_url);
 
 
             Debug.LogError("当前url----" + _url);
-            yield return w;
-            if (w.error != null)
+            yield return www;
+            if (www.error != null)
             {
-                Debug.LogError("发送失败" + w.error);
+                Debug.LogError("发送失败" + www.error);
             }
             else
             {
-                Debug.LogError("发送成功" + w.text);
+                Debug.LogError("发送成功" + www.text);
             }
         }
 
@@ -1506,7 +1506,7 @@ namespace AlvaTix
                 {
                     list.arrActionItem[i] = arrLocalActionItem[i];
                 }
-                arrFrameInfo.Add((uint)iNowFrame, list);
+                arrFrameInfo.Add(iNowFrame, list);
                 arrLocalActionItem.Clear();
                 iSerFrame = iNowFrame;
             }
@@ -1542,12 +1542,12 @@ namespace AlvaTix
                     }
                 }
             }
-            else if (arrFrameInfo.ContainsKey((uint)iNowFrame) && iUseFrame < iNowFrame)
+            else if (arrFrameInfo.ContainsKey(iNowFrame) && iUseFrame < iNowFrame)
             {
                 iUseFrame = iNowFrame;
-                updateActionList(arrFrameInfo[(uint)iNowFrame]);
+                updateActionList(arrFrameInfo[iNowFrame]);
             }
-            else if (!arrFrameInfo.ContainsKey((uint)iNowFrame) && iUseFrame < iNowFrame)//运行完了操作的时候，检测这个的时候判断是否有结束字段
+            else if (!arrFrameInfo.ContainsKey(iNowFrame) && iUseFrame < iNowFrame)//运行完了操作的时候，检测这个的时候判断是否有结束字段
             {
                 if (bSerEnd)
                 {
@@ -2088,7 +2088,7 @@ namespace AlvaTix
                 }
             }
 
-            if (iTime - 1 >= (int)((float)iEndFrame * (0.02f * I_COM_FRAMENUM)) - 10 && iTime - 1 != iEndTimes)
+            if (iTime - 1 >= (int)(iEndFrame * (0.02f * I_COM_FRAMENUM)) - 10 && iTime - 1 != iEndTimes)
             {
                 iEndTimes = iTime - 1;
             }
@@ -2117,9 +2117,9 @@ namespace AlvaTix
                         Fight f2 = arrPlayerController[arrRank[j + 1]];
                         if (f1.iScore > f2.iScore)//角色取得是积分
                         {
-                            int ot = arrRank[j];
+                            int swap = arrRank[j];
                             arrRank[j] = arrRank[j + 1];
-                            arrRank[j + 1] = ot;
+                            arrRank[j + 1] = swap;
                         }
                     }
                 }
@@ -2149,16 +2149,16 @@ namespace AlvaTix
                 }
                 if (m_fight != null)
                 {
-                    int num = 0;
+                    int myRank = 0;
                     for (int i = 0; i < arrRank.Length; i++)
                     {
                         if (arrPlayerController[arrRank[arrRank.Length - 1 - i]] == m_fight)
                         {
-                            num = i + 1;
+                            myRank = i + 1;
                         }
                     }
                     Transform paiming = uiPanel.Find("UI/paihang/paihang_bg/paiming" + 6);
-                    paiming.GetComponent<Text>().text = "" + num;
+                    paiming.GetComponent<Text>().text = "" + myRank;
                     paiming.Find("name").GetComponent<Text>().text = m_fight.playerName;
                     paiming.Find("num").GetComponent<Text>().text = "" + m_fight.iScore;
                 }
@@ -2204,7 +2204,7 @@ namespace AlvaTix
             }
 
             GameObject player = AppFacade.panelMgr.InitUIPrefebByName("Role/SmlPlayer", this.transform, new Vector3(7.5f + arrPlayerController.Count, 3, 0), -1);
-            Fight music = player.GetComponent<Fight>();
+            Fight aiFight = player.GetComponent<Fight>();
 
 
             // Uses aiRandom, so every client must call this at the same step for names to match.
@@ -2226,7 +2226,7 @@ namespace AlvaTix
                     }
                     // Bot ids are 2100000000 plus position, above the bot threshold used in
                     // initGameWithPlayer.
-                    music.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, (byte)iTeamOne, (ushort)iHasSkin, new byte[6]);
+                    aiFight.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, (byte)iTeamOne, (ushort)iHasSkin, new byte[6]);
                 }
                 else
                 {
@@ -2238,16 +2238,16 @@ namespace AlvaTix
                         iHasSkin = aiRandom.Next() % UnlockCs.arrUnlockCs[iTeamOne].arrSkins.Length;
 
                     }
-                    music.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, (byte)iTeamOne, (ushort)iHasSkin, new byte[6]);
+                    aiFight.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, (byte)iTeamOne, (ushort)iHasSkin, new byte[6]);
                 }
             }
             else
             {
-                music.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, (byte)iAnchor, 0, new byte[6]);
+                aiFight.initInfo(arrPlayerController.Count + 1, iTrueTeam, false, name, (uint)(2100000000 + arrPlayerController.Count + 1), 0, iAnchor, 0, new byte[6]);
             }
-            music.iMyPos = arrPlayerController.Count;
-            music.doReLive(0);
-            arrPlayerController.Add(music);
+            aiFight.iMyPos = arrPlayerController.Count;
+            aiFight.doReLive(0);
+            arrPlayerController.Add(aiFight);
             arrTeamNum[iTrueTeam - 1]++;
             // arrRank is rebuilt in index order, then resorted.
             arrRank = new int[arrPlayerController.Count];
@@ -2258,12 +2258,12 @@ namespace AlvaTix
             updateRank();
             if (bAddAi)
             {
-                music.setAi();
+                aiFight.setAi();
             }
             else
             {
-                music.bFirstBorn = true;
-                music.createMan();
+                aiFight.bFirstBorn = true;
+                aiFight.createMan();
             }
         }
 
@@ -2386,9 +2386,9 @@ namespace AlvaTix
                 {
                     if (arrWinScore[arrTeamRank[j]] > arrWinScore[arrTeamRank[j + 1]])
                     {
-                        int ot = arrTeamRank[j];
+                        int swap = arrTeamRank[j];
                         arrTeamRank[j] = arrTeamRank[j + 1];
-                        arrTeamRank[j + 1] = ot;
+                        arrTeamRank[j + 1] = swap;
                     }
                 }
             }
@@ -2525,12 +2525,12 @@ namespace AlvaTix
                                 
                             }
                             else {
-                                string teamResultName1 = UnlockCs.GetUnlockCsByIdSelf(fightOne.roleCs.iId).arrSkins[fightOne.iSkinSort - 1];
-                                Sprite sprTeam1 = (Sprite)Resources.Load("images/UI/SkinAndHead/skin" + teamResultName1, typeof(Sprite)) as Sprite;
+                                string teamResultName = UnlockCs.GetUnlockCsByIdSelf(fightOne.roleCs.iId).arrSkins[fightOne.iSkinSort - 1];
+                                Sprite sprTeam = (Sprite)Resources.Load("images/UI/SkinAndHead/skin" + teamResultName, typeof(Sprite)) as Sprite;
                                 // On the first-place team, non-MVP players fill podium images 2
                                 // and 3 in turn through iH.
                                 otherPanel.Find("bg/Image" + (i * 3 + 2 + iH) + "/Text").GetComponent<Text>().text = fightOne.playerName;
-                                otherPanel.Find("bg/Image" + (i * 3 + 2 + iH)).GetComponent<Image>().sprite = sprTeam1;
+                                otherPanel.Find("bg/Image" + (i * 3 + 2 + iH)).GetComponent<Image>().sprite = sprTeam;
                                 if (fightOne == m_fight)
                                 {
                                     otherPanel.Find("bg/Image" + (i * 3 + 2 + iH) + "/Text").GetComponent<Text>().color = Color.yellow;
@@ -2568,23 +2568,23 @@ namespace AlvaTix
                     }
                 }
             }
-            ScrollRect sc = end.transform.Find("ScrollView").GetComponent<ScrollRect>();
+            ScrollRect scrollRect = end.transform.Find("ScrollView").GetComponent<ScrollRect>();
             // Scrolls so this player's team is visible in a three-team list. With fewer teams, the
             // third row is hidden.
             if (iAllTeamNum == 3)
             {
                 if (iTeamSortNum == 1)
                 {
-                    sc.content.localPosition = new Vector3(78, 191, 0);
+                    scrollRect.content.localPosition = new Vector3(78, 191, 0);
                 }
                 else if (iTeamSortNum == 2)
                 {
-                    sc.content.localPosition = new Vector3(78, 274, 0);
+                    scrollRect.content.localPosition = new Vector3(78, 274, 0);
                 }
             }
             else
             {
-                sc.content.Find("Item3").gameObject.SetActive(false);
+                scrollRect.content.Find("Item3").gameObject.SetActive(false);
             }
             if (mvpMark != null)
             {
@@ -2630,7 +2630,7 @@ namespace AlvaTix
                 NetBitStream bitMsg = new NetBitStream();
                 bitMsg.BeginWrite(MessageIdentifiers.MessageHeader.SOLO_GAME_RESULT);
                 bitMsg.WriteByte((byte)m_fight.roleCs.iId);
-                bitMsg.WriteByte((byte)m_fight.teamRank);
+                bitMsg.WriteByte(m_fight.teamRank);
                 bitMsg.WriteUShort((ushort)m_fight.iKillNum);
                 bitMsg.WriteUShort((ushort)m_fight.iAssets);
                 bitMsg.WriteUShort((ushort)m_fight.iDeadNum);
@@ -2658,7 +2658,7 @@ namespace AlvaTix
                     if (fight.ai == null)
                     {
                         bitMsg.WriteUInt(fight.iTruePlayerId);
-                        bitMsg.WriteByte((byte)fight.teamRank);
+                        bitMsg.WriteByte(fight.teamRank);
                         bitMsg.WriteUShort((ushort)fight.iKillNum);
                         bitMsg.WriteUShort((ushort)fight.iAssets);
                         bitMsg.WriteUShort((ushort)fight.iDeadNum);
@@ -2822,27 +2822,27 @@ namespace AlvaTix
 
                 tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(-3.3f, 3.14f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(437f, 90, -90);
-                BossManager boss1 = tempBuild.GetComponent<BossManager>();
-                boss1.init(this, 2, -33000, 31400);
-                arrBoss.Add(boss1);
+                BossManager mutouren1 = tempBuild.GetComponent<BossManager>();
+                mutouren1.init(this, 2, -33000, 31400);
+                arrBoss.Add(mutouren1);
 
                 tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(3.3f, -3.14f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(120f, 90, -90);
-                BossManager boss2 = tempBuild.GetComponent<BossManager>();
-                boss2.init(this, 2, 33000, -31400);
-                arrBoss.Add(boss2);
+                BossManager mutouren2 = tempBuild.GetComponent<BossManager>();
+                mutouren2.init(this, 2, 33000, -31400);
+                arrBoss.Add(mutouren2);
 
                 tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(-2.55f, 0.06f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(100f, 90, -90);
-                BossManager boss3 = tempBuild.GetComponent<BossManager>();
-                boss3.init(this, 1, -25500, 600);
-                arrBoss.Add(boss3);
+                BossManager shitouren1 = tempBuild.GetComponent<BossManager>();
+                shitouren1.init(this, 1, -25500, 600);
+                arrBoss.Add(shitouren1);
 
                 tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(2.55f, -0.06f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(100f, 90, -90);
-                BossManager boss4 = tempBuild.GetComponent<BossManager>();
-                boss4.init(this, 1, 25500, -600);
-                arrBoss.Add(boss4);
+                BossManager shitouren2 = tempBuild.GetComponent<BossManager>();
+                shitouren2.init(this, 1, 25500, -600);
+                arrBoss.Add(shitouren2);
             }
             else if (iNowMapSort == 1)
             {
@@ -2878,27 +2878,27 @@ namespace AlvaTix
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(-10.2f, 1.7f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss11 = tempBuild.GetComponent<BossManager>();
-                    boss11.init(this, 1, -102000, 17000);
-                    arrBoss.Add(boss11);
+                    BossManager shitouren1 = tempBuild.GetComponent<BossManager>();
+                    shitouren1.init(this, 1, -102000, 17000);
+                    arrBoss.Add(shitouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(10.2f, -1.7f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss22 = tempBuild.GetComponent<BossManager>();
-                    boss22.init(this, 1, 102000, -17000);
-                    arrBoss.Add(boss22);
+                    BossManager shitouren2 = tempBuild.GetComponent<BossManager>();
+                    shitouren2.init(this, 1, 102000, -17000);
+                    arrBoss.Add(shitouren2);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(1.2f, 10f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss33 = tempBuild.GetComponent<BossManager>();
-                    boss33.init(this, 2, 12000, 100000);
-                    arrBoss.Add(boss33);
+                    BossManager mutouren1 = tempBuild.GetComponent<BossManager>();
+                    mutouren1.init(this, 2, 12000, 100000);
+                    arrBoss.Add(mutouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(-1.2f, -10f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss44 = tempBuild.GetComponent<BossManager>();
-                    boss44.init(this, 2, -12000, -100000);
-                    arrBoss.Add(boss44);
+                    BossManager mutouren2 = tempBuild.GetComponent<BossManager>();
+                    mutouren2.init(this, 2, -12000, -100000);
+                    arrBoss.Add(mutouren2);
                 }
                 else if (iNowMapNum == 1)
                 {
@@ -2932,27 +2932,27 @@ namespace AlvaTix
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(-10.36f, -5.21f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss11 = tempBuild.GetComponent<BossManager>();
-                    boss11.init(this, 1, -103600, -52100);
-                    arrBoss.Add(boss11);
+                    BossManager shitouren1 = tempBuild.GetComponent<BossManager>();
+                    shitouren1.init(this, 1, -103600, -52100);
+                    arrBoss.Add(shitouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(10.36f, 5.21f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss22 = tempBuild.GetComponent<BossManager>();
-                    boss22.init(this, 1, 103600, 52100);
-                    arrBoss.Add(boss22);
+                    BossManager shitouren2 = tempBuild.GetComponent<BossManager>();
+                    shitouren2.init(this, 1, 103600, 52100);
+                    arrBoss.Add(shitouren2);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(-8.5f, 1f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss33 = tempBuild.GetComponent<BossManager>();
-                    boss33.init(this, 2, -85000, 10000);
-                    arrBoss.Add(boss33);
+                    BossManager mutouren1 = tempBuild.GetComponent<BossManager>();
+                    mutouren1.init(this, 2, -85000, 10000);
+                    arrBoss.Add(mutouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(8.5f, -1f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss44 = tempBuild.GetComponent<BossManager>();
-                    boss44.init(this, 2, 85000, -10000);
-                    arrBoss.Add(boss44);
+                    BossManager mutouren2 = tempBuild.GetComponent<BossManager>();
+                    mutouren2.init(this, 2, 85000, -10000);
+                    arrBoss.Add(mutouren2);
 
                     createHaigui();
                 }
@@ -2988,51 +2988,51 @@ namespace AlvaTix
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(-10.8f, 8.44f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss11 = tempBuild.GetComponent<BossManager>();
-                    boss11.init(this, 1, -108000, 84400);
-                    arrBoss.Add(boss11);
+                    BossManager shitouren1 = tempBuild.GetComponent<BossManager>();
+                    shitouren1.init(this, 1, -108000, 84400);
+                    arrBoss.Add(shitouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(10.8f, -8.44f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss22 = tempBuild.GetComponent<BossManager>();
-                    boss22.init(this, 1, 108000, -84400);
-                    arrBoss.Add(boss22);
+                    BossManager shitouren2 = tempBuild.GetComponent<BossManager>();
+                    shitouren2.init(this, 1, 108000, -84400);
+                    arrBoss.Add(shitouren2);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(0, 3.5f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss33 = tempBuild.GetComponent<BossManager>();
-                    boss33.init(this, 1, 0, 35000);
-                    arrBoss.Add(boss33);
+                    BossManager shitouren3 = tempBuild.GetComponent<BossManager>();
+                    shitouren3.init(this, 1, 0, 35000);
+                    arrBoss.Add(shitouren3);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(0, -3.5f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss44 = tempBuild.GetComponent<BossManager>();
-                    boss44.init(this, 1, 0, -35000);
-                    arrBoss.Add(boss44);
+                    BossManager shitouren4 = tempBuild.GetComponent<BossManager>();
+                    shitouren4.init(this, 1, 0, -35000);
+                    arrBoss.Add(shitouren4);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(-8.36f, 10.39f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss55 = tempBuild.GetComponent<BossManager>();
-                    boss55.init(this, 2, -83600, 103900);
-                    arrBoss.Add(boss55);
+                    BossManager mutouren1 = tempBuild.GetComponent<BossManager>();
+                    mutouren1.init(this, 2, -83600, 103900);
+                    arrBoss.Add(mutouren1);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(8.36f, -10.39f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss66 = tempBuild.GetComponent<BossManager>();
-                    boss66.init(this, 2, 83600, -103900);
-                    arrBoss.Add(boss66);
+                    BossManager mutouren2 = tempBuild.GetComponent<BossManager>();
+                    mutouren2.init(this, 2, 83600, -103900);
+                    arrBoss.Add(mutouren2);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(7.47f, -2.9f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss77 = tempBuild.GetComponent<BossManager>();
-                    boss77.init(this, 2, 74700, -29000);
-                    arrBoss.Add(boss77);
+                    BossManager mutouren3 = tempBuild.GetComponent<BossManager>();
+                    mutouren3.init(this, 2, 74700, -29000);
+                    arrBoss.Add(mutouren3);
 
                     tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Mutouren", this.transform, new Vector3(-7.47f, 2.9f, 0), -1);
                     tempBuild.transform.localEulerAngles = new Vector3(-90, 90, -90);
-                    BossManager boss88 = tempBuild.GetComponent<BossManager>();
-                    boss88.init(this, 2, -74700, 29000);
-                    arrBoss.Add(boss88);
+                    BossManager mutouren4 = tempBuild.GetComponent<BossManager>();
+                    mutouren4.init(this, 2, -74700, 29000);
+                    arrBoss.Add(mutouren4);
 
                     // The special map-2 building is registered at the map centre (0,0), grid cell
                     // 7.
@@ -3071,10 +3071,10 @@ namespace AlvaTix
 
                 tempBuild = AppFacade.panelMgr.InitUIPrefebByName("Building/Shitouren", this.transform, new Vector3(2.3f, 1.92f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(514f, 90, -90);
-                BossManager boss33 = tempBuild.GetComponent<BossManager>();
-                boss33.init(this, 1, 23000, 19200);
-                boss33.wasBronByHelp();
-                arrBoss.Add(boss33);
+                BossManager shitouren = tempBuild.GetComponent<BossManager>();
+                shitouren.init(this, 1, 23000, 19200);
+                shitouren.wasBronByHelp();
+                arrBoss.Add(shitouren);
             }
 
         }
@@ -3105,10 +3105,10 @@ namespace AlvaTix
                     buildTrans.Find("Icon").gameObject.name = "123";
                     Destroy(buildTrans.Find("123").gameObject);
                 }
-                GameObject tempGo = AppFacade.panelMgr.InitUIPrefebByName("UI/Conbar/" + buildId, uiPanel.Find("Skill" + (i + 1)), new Vector3(3, -0.5f, 0), -1);
-                tempGo.name = "Icon";
-                tempGo.transform.localPosition = Vector3.zero;
-                tempGo.transform.Find("Text").GetComponent<Text>().text = build.name;
+                GameObject buildIcon = AppFacade.panelMgr.InitUIPrefebByName("UI/Conbar/" + buildId, uiPanel.Find("Skill" + (i + 1)), new Vector3(3, -0.5f, 0), -1);
+                buildIcon.name = "Icon";
+                buildIcon.transform.localPosition = Vector3.zero;
+                buildIcon.transform.Find("Text").GetComponent<Text>().text = build.name;
 
                 // Costs fill the two slots in ARR_SKILL_COST_POS in order wood, stone, meat,
                 // skipping any zero cost.
@@ -3171,8 +3171,8 @@ namespace AlvaTix
             {
                 uiPanel.Find("Skill").gameObject.SetActive(true);
                 uiPanel.Find("SkillNo").gameObject.SetActive(false);
-                Sprite spTemp = (Sprite)Resources.Load("images/skill_icon" + iId, typeof(Sprite)) as Sprite;
-                uiPanel.Find("Skill/Image").GetComponent<Image>().sprite = spTemp;
+                Sprite skillSprite = (Sprite)Resources.Load("images/skill_icon" + iId, typeof(Sprite)) as Sprite;
+                uiPanel.Find("Skill/Image").GetComponent<Image>().sprite = skillSprite;
             }
             else
             {
@@ -3198,13 +3198,13 @@ namespace AlvaTix
                         aiOne.playerIcon = AppFacade.panelMgr.InitUIPrefebByName("Building/playerIcon", map, new Vector3(0, 0, 0), -1).transform;
                         if (aiOne == m_fight)
                         {
-                            Sprite soTemp = PanelManager.arrSprite[(aiOne.roleCs.iId - 1) * 2 + 1];
-                            aiOne.playerIcon.GetComponent<Image>().sprite = soTemp;
+                            Sprite iconSprite = PanelManager.arrSprite[(aiOne.roleCs.iId - 1) * 2 + 1];
+                            aiOne.playerIcon.GetComponent<Image>().sprite = iconSprite;
                         }
                         else
                         {
-                            Sprite soTemp = PanelManager.arrSprite[(aiOne.roleCs.iId - 1) * 2];
-                            aiOne.playerIcon.GetComponent<Image>().sprite = soTemp;
+                            Sprite iconSprite = PanelManager.arrSprite[(aiOne.roleCs.iId - 1) * 2];
+                            aiOne.playerIcon.GetComponent<Image>().sprite = iconSprite;
                         }
 
                     }
@@ -3299,15 +3299,15 @@ namespace AlvaTix
         {
 
             doGameEnd();
-            GameObject tempGo = AppFacade.panelMgr.InitUIPrefebByName("UI/solo_team", AppDelegate.sharedApplication().homeManager.transform.Find("Canvas/main"), new Vector3(0, 0, 0), -1);
+            GameObject resultPanel = AppFacade.panelMgr.InitUIPrefebByName("UI/solo_team", AppDelegate.sharedApplication().homeManager.transform.Find("Canvas/main"), new Vector3(0, 0, 0), -1);
             Fight fightOne = m_fight;
             Sprite spTeam = (Sprite)Resources.Load("images/UI/ren_" + fightOne.roleCs.iId, typeof(Sprite)) as Sprite;
 
 
-            tempGo.transform.Find("lose").gameObject.SetActive(true);
-            tempGo.transform.Find("win").gameObject.SetActive(false);
+            resultPanel.transform.Find("lose").gameObject.SetActive(true);
+            resultPanel.transform.Find("win").gameObject.SetActive(false);
 
-            Transform childTeam = tempGo.transform.Find("lose/bg");
+            Transform childTeam = resultPanel.transform.Find("lose/bg");
             int teamSortNum = 0;
             childTeam.Find("item" + (teamSortNum + 1) + "/head/Image").GetComponent<Image>().sprite = spTeam;
 
@@ -3322,7 +3322,7 @@ namespace AlvaTix
         {
             doGameEnd();
             AppDelegate.sharedApplication().homeManager.updateRoleInfo();
-            GameObject tempGo = AppFacade.panelMgr.InitUIPrefebByName("UI/solo_team", AppDelegate.sharedApplication().homeManager.transform.Find("Canvas/main"), new Vector3(0, 0, 0), -1);
+            GameObject resultPanel = AppFacade.panelMgr.InitUIPrefebByName("UI/solo_team", AppDelegate.sharedApplication().homeManager.transform.Find("Canvas/main"), new Vector3(0, 0, 0), -1);
             int teamSortNum = 0;//按照顺序布局，但是为自己的队伍增加方框
             for (int i = 0; i < arrPlayerController.Count; i++)
             {
@@ -3338,8 +3338,8 @@ namespace AlvaTix
                 }
             }
 
-            tempGo.transform.Find("lose").gameObject.SetActive(false);
-            tempGo.transform.Find("win").gameObject.SetActive(true);
+            resultPanel.transform.Find("lose").gameObject.SetActive(false);
+            resultPanel.transform.Find("win").gameObject.SetActive(true);
 
             int iBotNum = 3 - arrTeamPlayerNum[iMyTeam - 1];
             int printInfoNum = 0;
@@ -3359,7 +3359,7 @@ namespace AlvaTix
                     }
                     if (printInfoNum < 3)
                     {
-                        Transform childTeam = tempGo.transform.Find("win/bg");
+                        Transform childTeam = resultPanel.transform.Find("win/bg");
                         Sprite spTeam = (Sprite)Resources.Load("images/UI/ren_" + fightOne.roleCs.iId, typeof(Sprite)) as Sprite;
                         childTeam.Find("item" + (printInfoNum + 1) + "/head/Image").GetComponent<Image>().sprite = spTeam;
 
@@ -3483,12 +3483,12 @@ namespace AlvaTix
                 // index 1 near the second mine.
                 checkAddAi(2, true, 5);
                 kuang2.beAttackByBuild(10000, arrPlayerController[1], false, 0);
-                BuildInfo infoTemp = BuildInfo.getBuildInfoByIdCopy(4, null);
-                GameObject tempBuild = AppFacade.panelMgr.InitUIPrefebByName(infoTemp.path, this.transform, new Vector3(6.26f, 0.55f, 0), -1);
+                BuildInfo buildInfo = BuildInfo.getBuildInfoByIdCopy(4, null);
+                GameObject tempBuild = AppFacade.panelMgr.InitUIPrefebByName(buildInfo.path, this.transform, new Vector3(6.26f, 0.55f, 0), -1);
                 tempBuild.transform.localEulerAngles = new Vector3(0f, -90, 90);
                 BuildCs build = tempBuild.GetComponent<BuildCs>();
                 int iPosition = getInputBuildNum(62600, 5500);
-                build.initInfo(BuildSort.Private, infoTemp, this, 62600, 5500, iPosition, arrPlayerController[1], 1, true);
+                build.initInfo(BuildSort.Private, buildInfo, this, 62600, 5500, iPosition, arrPlayerController[1], 1, true);
                 arrMoreBuild[iPosition].Add(build);
                 helpCs.gameObject.SetActive(false);
                 helpCs.hideFinger();
@@ -3644,9 +3644,9 @@ namespace AlvaTix
         **/
         private void doSendEndHelp()
         {
-            NetBitStream BitMsg = new NetBitStream();
-            BitMsg.BeginWrite(MessageIdentifiers.MessageHeader.MSG_ENDHELP);
-            AppFacade.netMgr.Send(BitMsg);
+            NetBitStream bitMsg = new NetBitStream();
+            bitMsg.BeginWrite(MessageIdentifiers.MessageHeader.MSG_ENDHELP);
+            AppFacade.netMgr.Send(bitMsg);
         }
 
         //新手引导按钮特效测试
@@ -3750,20 +3750,20 @@ namespace AlvaTix
             else {
                 other = 1;
             }
-            int[] arrT = new int[3];
+            int[] arrKuangScore = new int[3];
             for (int i = 0; i < 3; i++)
             {
                 if (i + 1 == iMyTeam)
                 {
-                    arrT[0] = arrWinScore[i];
+                    arrKuangScore[0] = arrWinScore[i];
                 }
                 else if (i + 1 == other)
                 {
-                    arrT[1] = arrWinScore[i];
+                    arrKuangScore[1] = arrWinScore[i];
                 }
                 else
                 {
-                    arrT[2] = arrWinScore[i];
+                    arrKuangScore[2] = arrWinScore[i];
                 }
             }
             if (tranScore1 == null)
@@ -3827,33 +3827,33 @@ namespace AlvaTix
                 }
             }
             // The "over 500" broadcast plays once per match, for whichever team reaches it first.
-            if (arrT[0] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
+            if (arrKuangScore[0] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
             {
                 arrBobaoRemind[0] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(1);
             }
-            if (arrT[1] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
+            if (arrKuangScore[1] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
             {
                 arrBobaoRemind[1] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(2);
             }
-            if (arrT[2] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
+            if (arrKuangScore[2] > 500 && arrBobaoRemind[0] == 0 && arrBobaoRemind[1] == 0 && arrBobaoRemind[2] == 0)
             {
                 arrBobaoRemind[2] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(3);
             }
 
-            if (arrT[0] > 900 && arrBobaoRemind[3] == 0)
+            if (arrKuangScore[0] > 900 && arrBobaoRemind[3] == 0)
             {
                 arrBobaoRemind[3] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(4);
             }
-            if (arrT[1] > 900 && arrBobaoRemind[4] == 0)
+            if (arrKuangScore[1] > 900 && arrBobaoRemind[4] == 0)
             {
                 arrBobaoRemind[4] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(5);
             }
-            if (arrT[2] > 900 && arrBobaoRemind[5] == 0)
+            if (arrKuangScore[2] > 900 && arrBobaoRemind[5] == 0)
             {
                 arrBobaoRemind[5] = 1;
                 uiPanel.transform.Find("Bobao").GetComponent<BobaoCs>().doShow(6);
@@ -3863,25 +3863,25 @@ namespace AlvaTix
 
 
 
-            int[] num = new int[] { 0, 1, 2 };
+            int[] arrKuangOrder = new int[] { 0, 1, 2 };
             for (int i = 0; i < 3; i++)
             {
                 for (int j = 0; j < 3 - i - 1; j++)
                 {
-                    if (arrT[num[j]] > arrT[num[j + 1]])
+                    if (arrKuangScore[arrKuangOrder[j]] > arrKuangScore[arrKuangOrder[j + 1]])
                     {
-                        int ot = num[j];
-                        num[j] = num[j + 1];
-                        num[j + 1] = ot;
+                        int swap = arrKuangOrder[j];
+                        arrKuangOrder[j] = arrKuangOrder[j + 1];
+                        arrKuangOrder[j + 1] = swap;
                     }
                 }
             }
 
             // Frames slide to -60, 0 or 60 by rank. The lowest score goes to -60.
             arrToPos = new int[3];
-            arrToPos[num[0]] = -60;
-            arrToPos[num[1]] = 0;
-            arrToPos[num[2]] = 60;
+            arrToPos[arrKuangOrder[0]] = -60;
+            arrToPos[arrKuangOrder[1]] = 0;
+            arrToPos[arrKuangOrder[2]] = 60;
             tranScore1.doAnimTo(arrToPos[0], true);
             tranScore2.doAnimTo(arrToPos[1], false);
             tranScore3.doAnimTo(arrToPos[2], false);
@@ -4077,7 +4077,7 @@ namespace AlvaTix
                     truePlayerNum++;
                 }
             }
-            bitMsg.WriteByte((byte)truePlayerNum);
+            bitMsg.WriteByte(truePlayerNum);
             for (int i = 0; i < arrPlayerController.Count; i++)
             {
                 Fight fight = arrPlayerController[arrRank[i]];
@@ -4125,39 +4125,39 @@ namespace AlvaTix
             }
             // Head colour variant: 1 for own team, 2 for the other of teams 1 and 2, 3 for the
             // rest.
-            int iTemp1 = 0;
+            int iHeadColor1 = 0;
             if (fight1.iPlayerTeam == iMyTeam)
             {
-                iTemp1 = 1;
+                iHeadColor1 = 1;
             }
             else if (fight1.iPlayerTeam == iTeamLocalNum)
             {
-                iTemp1 = 2;
+                iHeadColor1 = 2;
             }
             else
             {
-                iTemp1 = 3;
+                iHeadColor1 = 3;
             }
-            int iTemp2 = 0;
+            int iHeadColor2 = 0;
             if (fight2.iPlayerTeam == iMyTeam)
             {
-                iTemp2 = 1;
+                iHeadColor2 = 1;
             }
             else if (fight2.iPlayerTeam == iTeamLocalNum)
             {
-                iTemp2 = 2;
+                iHeadColor2 = 2;
             }
             else
             {
-                iTemp2 = 3;
+                iHeadColor2 = 3;
             }
-            Sprite spTemp1 = (Sprite)Resources.Load("images/newUi/sml_head_" + fight1.roleCs.iId + "_" + iTemp1, typeof(Sprite)) as Sprite;
-            Sprite spTemp2 = (Sprite)Resources.Load("images/newUi/sml_head_" + fight2.roleCs.iId + "_" + iTemp2, typeof(Sprite)) as Sprite;
+            Sprite spHead1 = (Sprite)Resources.Load("images/newUi/sml_head_" + fight1.roleCs.iId + "_" + iHeadColor1, typeof(Sprite)) as Sprite;
+            Sprite spHead2 = (Sprite)Resources.Load("images/newUi/sml_head_" + fight2.roleCs.iId + "_" + iHeadColor2, typeof(Sprite)) as Sprite;
 
-            Sprite spTempSort = (Sprite)Resources.Load("images/newUi/kill_by_" + iSort1, typeof(Sprite)) as Sprite;
-            uiPanel.Find("Liansha/icon1").GetComponent<Image>().sprite = spTemp1;
-            uiPanel.Find("Liansha/icon2").GetComponent<Image>().sprite = spTemp2;
-            uiPanel.Find("Liansha/sort").GetComponent<Image>().sprite = spTempSort;
+            Sprite spKillSort = (Sprite)Resources.Load("images/newUi/kill_by_" + iSort1, typeof(Sprite)) as Sprite;
+            uiPanel.Find("Liansha/icon1").GetComponent<Image>().sprite = spHead1;
+            uiPanel.Find("Liansha/icon2").GetComponent<Image>().sprite = spHead2;
+            uiPanel.Find("Liansha/sort").GetComponent<Image>().sprite = spKillSort;
             uiPanel.Find("Liansha/name1").GetComponent<Text>().text = fight1.playerName;
             uiPanel.Find("Liansha/name2").GetComponent<Text>().text = fight2.playerName;
             uiPanel.Find("Liansha/name").GetComponent<Text>().text = iSort + "连杀";
@@ -4193,37 +4193,37 @@ namespace AlvaTix
         **/
         public void createMogu(Fight fight)
         {
-            int random1 = this.random.Next() % 3;
+            int moguType = this.random.Next() % 3;
             string moguName = "";
-            if (random1 == 0)
+            if (moguType == 0)
             {
                 moguName = "Mogu/MouguHong";
             }
-            else if (random1 == 1)
+            else if (moguType == 1)
             {
                 moguName = "Mogu/MouguLv";
             }
-            else if (random1 == 2)
+            else if (moguType == 2)
             {
                 moguName = "Mogu/MouguHuang";
             }
-            int iTempMin = 65535;
+            int iMinDistance = 65535;
             AiMapCs map = null;
             for (int i = 0; i < arrAi1Point.Count; i++)
             {
-                AiMapCs temp1 = arrAi1Point[i];
-                int iDistance = (int)GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(temp1.iPosX, temp1.iPosY), new Vector2(fight.iPosX, fight.iPosY)));
-                if (iDistance < iTempMin)
+                AiMapCs point = arrAi1Point[i];
+                int iDistance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(point.iPosX, point.iPosY), new Vector2(fight.iPosX, fight.iPosY)));
+                if (iDistance < iMinDistance)
                 {
-                    iTempMin = iDistance;
-                    map = temp1;
+                    iMinDistance = iDistance;
+                    map = point;
                 }
             }
 
             int x = this.random.Next()%5000;
             int y = this.random.Next()%5000;
             Transform moguNow = AppFacade.panelMgr.InitUIPrefebByName(moguName, this.transform, new Vector3((float)(map.iPosX + x) / 10000, (float)(map.iPosY + y) / 10000, 0), -1).transform;
-            moguNow.GetComponent<MoguCs>().doBirth(map.iPosX + x, map.iPosY + y, random1+1);
+            moguNow.GetComponent<MoguCs>().doBirth(map.iPosX + x, map.iPosY + y, moguType+1);
             arrMoguCs.Add(moguNow.GetComponent<MoguCs>());
         }
 
@@ -4232,101 +4232,101 @@ namespace AlvaTix
         **/
         public void checkAddMoGu()
         {
-            int random1 = this.random.Next() % 3;
+            int moguType = this.random.Next() % 3;
             string moguName = "";
-            if (random1 == 0)
+            if (moguType == 0)
             {
                 moguName = "Mogu/MouguHong";
             }
-            else if (random1 == 1)
+            else if (moguType == 1)
             {
                 moguName = "Mogu/MouguLv";
             }
-            else if (random1 == 2)
+            else if (moguType == 2)
             {
                 moguName = "Mogu/MouguHuang";
             }
-            int[] arrTempInt = null;
+            int[] arrMoguPos = null;
 
             if (iNowMapNum == 2)
             {
-                arrTempInt = arrMoguPos3;
+                arrMoguPos = arrMoguPos3;
             }
             else if (iNowMapNum == 1)
             {
-                arrTempInt = arrMoguPos2;
+                arrMoguPos = arrMoguPos2;
             }
             else
             {
-                arrTempInt = arrMoguPos1;
+                arrMoguPos = arrMoguPos1;
             }
             
 
-            int iPos = this.random.Next() % (arrTempInt.Length);
-            AiMapCs map = arrAi1Point[arrTempInt[iPos] - 1];
+            int iPos = this.random.Next() % (arrMoguPos.Length);
+            AiMapCs map = arrAi1Point[arrMoguPos[iPos] - 1];
 
             int x = this.random.Next() % 5000;
             int y = this.random.Next() % 5000;
             Transform moguNow = AppFacade.panelMgr.InitUIPrefebByName(moguName, this.transform, new Vector3((float)(map.iPosX + x) / 10000, (float)(map.iPosY + y) / 10000, 0), -1).transform;
-            moguNow.GetComponent<MoguCs>().doBirth(map.iPosX + x, map.iPosY + y, random1+1);
+            moguNow.GetComponent<MoguCs>().doBirth(map.iPosX + x, map.iPosY + y, moguType+1);
             arrMoguCs.Add(moguNow.GetComponent<MoguCs>());
         }
 
         /**
         *显示队友发送的聊天提示
         **/
-        public void checkShowChatRemind(string sInfo,Fight xx) {
+        public void checkShowChatRemind(string sInfo,Fight sender) {
             if (loading.gameObject.activeSelf)
             {
                 return;
             }
-            if (xx != m_fight) {
-                Vector3 posDir = xx.iRealPosition - m_fight.iRealPosition;
-                Vector3 posDir1 = posDir.normalized;
+            if (sender != m_fight) {
+                Vector3 posDir = sender.iRealPosition - m_fight.iRealPosition;
+                Vector3 posDirNormal = posDir.normalized;
 
-                Transform tempGo = AppFacade.panelMgr.InitUIPrefebByName("chatMgr", this.uiPanel, 150 * posDir1, -1).transform;
+                Transform chatTip = AppFacade.panelMgr.InitUIPrefebByName("chatMgr", this.uiPanel, 150 * posDirNormal, -1).transform;
                 // An arrow is chosen by direction: up or down when the vertical part exceeds 0.6,
                 // otherwise left or right.
-                if (posDir1.y > 0.6f)
+                if (posDirNormal.y > 0.6f)
                 {
-                    tempGo.Find("dir1").gameObject.SetActive(false);
-                    tempGo.Find("dir2").gameObject.SetActive(true);
-                    tempGo.Find("dir3").gameObject.SetActive(false);
-                    tempGo.Find("dir4").gameObject.SetActive(false);
+                    chatTip.Find("dir1").gameObject.SetActive(false);
+                    chatTip.Find("dir2").gameObject.SetActive(true);
+                    chatTip.Find("dir3").gameObject.SetActive(false);
+                    chatTip.Find("dir4").gameObject.SetActive(false);
                 }
-                else if (posDir1.y < -0.6f)
+                else if (posDirNormal.y < -0.6f)
                 {
-                    tempGo.Find("dir1").gameObject.SetActive(false);
-                    tempGo.Find("dir2").gameObject.SetActive(false);
-                    tempGo.Find("dir3").gameObject.SetActive(true);
-                    tempGo.Find("dir4").gameObject.SetActive(false);
+                    chatTip.Find("dir1").gameObject.SetActive(false);
+                    chatTip.Find("dir2").gameObject.SetActive(false);
+                    chatTip.Find("dir3").gameObject.SetActive(true);
+                    chatTip.Find("dir4").gameObject.SetActive(false);
                 }
-                else if (posDir1.x > 0)
+                else if (posDirNormal.x > 0)
                 {
-                    tempGo.Find("dir1").gameObject.SetActive(true);
-                    tempGo.Find("dir2").gameObject.SetActive(false);
-                    tempGo.Find("dir3").gameObject.SetActive(false);
-                    tempGo.Find("dir4").gameObject.SetActive(false);
+                    chatTip.Find("dir1").gameObject.SetActive(true);
+                    chatTip.Find("dir2").gameObject.SetActive(false);
+                    chatTip.Find("dir3").gameObject.SetActive(false);
+                    chatTip.Find("dir4").gameObject.SetActive(false);
                 }
                 else
                 {
-                    tempGo.Find("dir1").gameObject.SetActive(false);
-                    tempGo.Find("dir2").gameObject.SetActive(false);
-                    tempGo.Find("dir3").gameObject.SetActive(false);
-                    tempGo.Find("dir4").gameObject.SetActive(true);
+                    chatTip.Find("dir1").gameObject.SetActive(false);
+                    chatTip.Find("dir2").gameObject.SetActive(false);
+                    chatTip.Find("dir3").gameObject.SetActive(false);
+                    chatTip.Find("dir4").gameObject.SetActive(true);
                 }
 
-                tempGo.GetComponent<ChatMgr>().addInfo(sInfo,xx);
+                chatTip.GetComponent<ChatMgr>().addInfo(sInfo,sender);
             }
             else {
                 if (m_fight != null)
                 {
-                    Transform tempGo = AppFacade.panelMgr.InitUIPrefebByName("chatMgr", this.uiPanel, 160 * new Vector3(0, 1, 0), -1).transform;
-                    tempGo.Find("dir1").gameObject.SetActive(false);
-                    tempGo.Find("dir2").gameObject.SetActive(false);
-                    tempGo.Find("dir3").gameObject.SetActive(false);
-                    tempGo.Find("dir4").gameObject.SetActive(false);
-                    tempGo.GetComponent<ChatMgr>().addInfo(sInfo,m_fight);
+                    Transform chatTip = AppFacade.panelMgr.InitUIPrefebByName("chatMgr", this.uiPanel, 160 * new Vector3(0, 1, 0), -1).transform;
+                    chatTip.Find("dir1").gameObject.SetActive(false);
+                    chatTip.Find("dir2").gameObject.SetActive(false);
+                    chatTip.Find("dir3").gameObject.SetActive(false);
+                    chatTip.Find("dir4").gameObject.SetActive(false);
+                    chatTip.GetComponent<ChatMgr>().addInfo(sInfo,m_fight);
                 }
             }
             
