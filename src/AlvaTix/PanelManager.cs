@@ -217,134 +217,134 @@ public class PanelManager : Manager
         }
 
         //玩家头像
-        List<GameObject> tmpls = new List<GameObject>();
+        List<GameObject> playerUiPool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/PlayerUI", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls.Add(go);
+            playerUiPool.Add(go);
         }
         // The fixed keys here and below use plain Add. None of them may equal a BuildInfo or
         // Weapon path, or initPool throws part way through.
-        arrPoolInfo.Add("Role/PlayerUI", tmpls);
+        arrPoolInfo.Add("Role/PlayerUI", playerUiPool);
 
         //光
-        List<GameObject> tmpls1 = new List<GameObject>();
+        List<GameObject> pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_qibaofu", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_qibaofu", tmpls1);
+        arrPoolInfo.Add("Effect/P_qibaofu", pool);
 
         //滚动火炮
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_fangun", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_fangun", tmpls1);
+        arrPoolInfo.Add("Effect/P_fangun", pool);
 
         //云
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_yun", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_yun", tmpls1);
+        arrPoolInfo.Add("Effect/P_yun", pool);
 
         //减速
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_jiansu", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_jiansu", tmpls1);
+        arrPoolInfo.Add("Effect/P_jiansu", pool);
 
         //回血
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_huixue", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_huixue", tmpls1);
+        arrPoolInfo.Add("Effect/P_huixue", pool);
 
         //钩子
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_Langzhua", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_Langzhua", tmpls1);
+        arrPoolInfo.Add("Effect/P_Langzhua", pool);
 
         //破坏火焰
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_Jianzao", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_Jianzao", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Effect/P_Jianzao", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_Jianzao1", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_Jianzao1", tmpls1);
+        arrPoolInfo.Add("Effect/P_Jianzao1", pool);
 
         //跳跃
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_Jump2", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_Jump2", tmpls1);
+        arrPoolInfo.Add("Effect/P_Jump2", pool);
 
         //狂暴
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_kuangbao", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_kuangbao", tmpls1);
+        arrPoolInfo.Add("Effect/P_kuangbao", pool);
 
         //盾牌
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_dun", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_dun", tmpls1);
+        arrPoolInfo.Add("Effect/P_dun", pool);
 
         //冲锋
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_chongci", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_chongci", tmpls1);
+        arrPoolInfo.Add("Effect/P_chongci", pool);
 
         // Weapon paths that a build info already pooled are skipped, so that shared path keeps its
         // build pool.
@@ -365,139 +365,139 @@ public class PanelManager : Manager
         }
 
         //炸弹警告符号
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/ExplodeWarning", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/ExplodeWarning", tmpls1);
+        arrPoolInfo.Add("Effect/ExplodeWarning", pool);
 
         //炸弹爆炸
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         for (int i = 0; i < 5; ++i)
         {
             GameObject go = InitUIPrefebByName("Effect/P_Explode", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Effect/P_Explode", tmpls1);
+        arrPoolInfo.Add("Effect/P_Explode", pool);
         //组队 领主
-        tmpls1 = new List<GameObject>();
+        pool = new List<GameObject>();
         // The team pool holds 10 objects, while each role below holds 3. When a pool runs dry,
         // callers get freshly created instances.
         for (int i = 0; i < 10; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/SmlPlayer", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/SmlPlayer", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/SmlPlayer", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Man", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Man", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Man", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Lucy", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Lucy", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Lucy", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Dodo", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Dodo", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Dodo", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/CowBoy", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/CowBoy", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/CowBoy", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Ninja", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Ninja", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Ninja", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Kong", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Kong", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Kong", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Farmer", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Farmer", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Farmer", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Lieshou", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Lieshou", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Lieshou", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Longqi", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Longqi", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Longqi", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Wuyi", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Wuyi", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Wuyi", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/GcShi", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/GcShi", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/GcShi", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Magic", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Magic", tmpls1);
-        tmpls1 = new List<GameObject>();
+        arrPoolInfo.Add("Role/Magic", pool);
+        pool = new List<GameObject>();
         for (int i = 0; i < 3; ++i)
         {
             GameObject go = InitUIPrefebByName("Role/Commander", parent);
             go.transform.position = new Vector3(-1000, -1000, 0);
-            tmpls1.Add(go);
+            pool.Add(go);
         }
-        arrPoolInfo.Add("Role/Commander", tmpls1);
+        arrPoolInfo.Add("Role/Commander", pool);
 
         // Pooled objects taken from here on are handed out by InitUIPrefebByName.
         bInitPool = false;
@@ -690,49 +690,49 @@ public class PanelManager : Manager
     {
         dicABNameAnd = new Dictionary<string, List<string>>();
 
-        List<string> arr = new List<string>();
-        arr.Add("Panel_AdAwardMoneyPanel");
-        arr.Add("Panel_BuildUpgradePanel");
-        arr.Add("Panel_CardsCollectPanel");
-        arr.Add("Panel_FreeMarketPanel");
-        arr.Add("Panel_FriendPanel");
-        arr.Add("Panel_GetCardPanel");
-        arr.Add("Panel_HeroPanel");
-        arr.Add("Panel_LevelUpPanel");
-        arr.Add("Panel_MailPanel");
-        arr.Add("Panel_MarketPanel");
-        arr.Add("Panel_MissionPanel");
-        arr.Add("Panel_NewHeroPanel");
-        arr.Add("Panel_PlayerInfoManager");
-        arr.Add("Panel_QianDaoPanel");
-        arr.Add("Panel_RankPanel");
-        arr.Add("Panel_RelaxModePanel");
-        arr.Add("Panel_RotatePanel");
-        arr.Add("Panel_SettingPanel");
-        arr.Add("Panel_StorePanel");
-        arr.Add("Panel_SumRechargePanel");
-        arr.Add("Panel_TeamGamePanelNew");
-        arr.Add("Panel_TehuiPanel");
-        arr.Add("Panel_RechargePanel");
-        arrPanelName = arr;
+        List<string> panelNames = new List<string>();
+        panelNames.Add("Panel_AdAwardMoneyPanel");
+        panelNames.Add("Panel_BuildUpgradePanel");
+        panelNames.Add("Panel_CardsCollectPanel");
+        panelNames.Add("Panel_FreeMarketPanel");
+        panelNames.Add("Panel_FriendPanel");
+        panelNames.Add("Panel_GetCardPanel");
+        panelNames.Add("Panel_HeroPanel");
+        panelNames.Add("Panel_LevelUpPanel");
+        panelNames.Add("Panel_MailPanel");
+        panelNames.Add("Panel_MarketPanel");
+        panelNames.Add("Panel_MissionPanel");
+        panelNames.Add("Panel_NewHeroPanel");
+        panelNames.Add("Panel_PlayerInfoManager");
+        panelNames.Add("Panel_QianDaoPanel");
+        panelNames.Add("Panel_RankPanel");
+        panelNames.Add("Panel_RelaxModePanel");
+        panelNames.Add("Panel_RotatePanel");
+        panelNames.Add("Panel_SettingPanel");
+        panelNames.Add("Panel_StorePanel");
+        panelNames.Add("Panel_SumRechargePanel");
+        panelNames.Add("Panel_TeamGamePanelNew");
+        panelNames.Add("Panel_TehuiPanel");
+        panelNames.Add("Panel_RechargePanel");
+        arrPanelName = panelNames;
         dicABNameAnd.Add("panel.mo", arrPanelName);
 
-        List<string> arr1 = new List<string>();
-        arr1.Add("Item_card_item");
-        arr1.Add("Item_friend_apply_item");
-        arr1.Add("Item_friend_item");
-        arr1.Add("Item_friend_search");
-        arr1.Add("Item_game_friend_item");
-        arr1.Add("Item_hero_toggle_item");
-        arr1.Add("Item_mail_card_item");
-        arr1.Add("Item_mail_hero_item");
-        arr1.Add("Item_mail_money_item");
-        arr1.Add("Item_mail_toggle_item");
-        arr1.Add("Item_Message_info");
-        arr1.Add("Item_mission_item");
-        arr1.Add("Item_pvp_his_item");
-        arr1.Add("Item_rank_item");
-        arrPanelItemName = arr1;
+        List<string> itemNames = new List<string>();
+        itemNames.Add("Item_card_item");
+        itemNames.Add("Item_friend_apply_item");
+        itemNames.Add("Item_friend_item");
+        itemNames.Add("Item_friend_search");
+        itemNames.Add("Item_game_friend_item");
+        itemNames.Add("Item_hero_toggle_item");
+        itemNames.Add("Item_mail_card_item");
+        itemNames.Add("Item_mail_hero_item");
+        itemNames.Add("Item_mail_money_item");
+        itemNames.Add("Item_mail_toggle_item");
+        itemNames.Add("Item_Message_info");
+        itemNames.Add("Item_mission_item");
+        itemNames.Add("Item_pvp_his_item");
+        itemNames.Add("Item_rank_item");
+        arrPanelItemName = itemNames;
         dicABNameAnd.Add("item.mo", arrPanelItemName);
     }
 
