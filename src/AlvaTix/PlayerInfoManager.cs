@@ -107,15 +107,15 @@ namespace AlvaTix
             }
             else
             {
-                string tempStr = transform.Find("chgName/xx/xx").GetComponent<InputField>().text;
+                string newName = transform.Find("chgName/xx/xx").GetComponent<InputField>().text;
                 // Only an empty string is rejected here; whitespace-only names are still sent to
                 // the server.
-                if (tempStr.Equals(""))
+                if (newName.Equals(""))
                 {
                     manager.addRemindDialog("请输入游戏名");
                     return;
                 }
-                doSendChgName(tempStr);
+                doSendChgName(newName);
             }
         }
         private void doSendChgHead(byte iNum)
@@ -147,14 +147,14 @@ namespace AlvaTix
                 {
                     // Name change reply. Result byte 0 is success, 1 and 2 index the matching
                     // message in the array below; any other value would fall outside it.
-                    case 10004:
+                    case MessageIdentifiers.MessageHeader.CHG_NAME:
                         manager.doDeLoading();
                         string[] arrYanzhengM = new string[] { "修改成功", "该玩家名已存在", "该玩家名存在屏蔽字" };
 
-                        byte bYC1 = bitStream.ReadByte();
-                        if (bYC1 == 0)
+                        byte bNameResult = bitStream.ReadByte();
+                        if (bNameResult == 0)
                         {
-                            Debug.LogError("手打了xxxx" + bYC1);
+                            Debug.LogError("手打了xxxx" + bNameResult);
                             // The new name is taken back from the input field rather than from the
                             // reply, so that field must not be edited between sending and this
                             // reply.
@@ -163,7 +163,7 @@ namespace AlvaTix
                             transform.Find("chgName").gameObject.SetActive(false);
                             transform.Find("Layer1/name").GetComponent<Text>().text = AppDelegate.sharedApplication().homeManager.roleInfo.name ?? "";
                         }
-                        manager.addRemindDialog(arrYanzhengM[bYC1]);
+                        manager.addRemindDialog(arrYanzhengM[bNameResult]);
                        
                         // Every handled message is popped after use so the network manager does
                         // not keep it queued.
@@ -171,11 +171,11 @@ namespace AlvaTix
                         break;
                     // Avatar change reply, using the same 0/1/2 result convention as the name
                     // reply.
-                    case 10002:
+                    case MessageIdentifiers.MessageHeader.CHG_HEAD:
                         manager.doDeLoading();
                         string[] arrYanzhengH = new string[] { "修改成功", "该玩家名已存在", "该玩家名存在屏蔽字" };
-                        byte bYC2 = bitStream.ReadByte();
-                        if (bYC2 == 0)
+                        byte bHeadResult = bitStream.ReadByte();
+                        if (bHeadResult == 0)
                         {
                             // Uses the currently selected toggle, which is assumed unchanged since
                             // the request was sent.
@@ -185,12 +185,12 @@ namespace AlvaTix
                             Sprite hero = Resources.Load("images/head_" + app.homeManager.roleInfo.headId, typeof(Sprite)) as Sprite;
                             transform.Find("Layer1/head/img").GetComponent<Image>().sprite = hero;
                         }
-                        manager.addRemindDialog(arrYanzhengH[bYC2]); 
+                        manager.addRemindDialog(arrYanzhengH[bHeadResult]); 
                         AppFacade.netMgr.popMsg(msgId);
                         break;
                         // Match history reply. The previous list is rebuilt from scratch in
                         // updateZhanji.
-                        case 13003:
+                        case MessageIdentifiers.MessageHeader.PVP_HISTORY:
                         manager.doDeLoading();
                         PvpHistory hisInfo = new PvpHistory();
                         hisInfo.analysis(bitStream);
@@ -538,9 +538,9 @@ namespace AlvaTix
 				go.transform.Find("dead").GetComponent<Text>().text = "死亡:" + item.iDead;
 				// Times is taken as seconds since the Unix epoch, converted from local midnight of
 				// 1970-01-01 using the device time zone.
-				DateTime dr = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-				double dou = item.Times;
-				go.transform.Find("time").GetComponent<Text>().text = "日期:" + dr.AddSeconds(dou).ToString("yyyy/MM/dd HH:mm:ss:ffff");
+				DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+				double seconds = item.Times;
+				go.transform.Find("time").GetComponent<Text>().text = "日期:" + epoch.AddSeconds(seconds).ToString("yyyy/MM/dd HH:mm:ss:ffff");
 
 				if (item.iMingci == 1)//1是获胜
 				{
@@ -590,8 +590,8 @@ namespace AlvaTix
 			if (lvNum >= 9)
 			{
 				Sprite skin = Resources.Load("images/UI/SkinAndHead/skinh" + seasonSkinId, typeof(Sprite)) as Sprite;
-                Image Sprite2 = transform.Find("Layer2/sc/Viewport/Content/item3/img").gameObject.GetComponent<Image>();
-                Sprite2.sprite = skin;
+                Image skinImage = transform.Find("Layer2/sc/Viewport/Content/item3/img").gameObject.GetComponent<Image>();
+                skinImage.sprite = skin;
                 transform.Find("Layer2/sc/Viewport/Content/item3").gameObject.SetActive(true);
 			}
 			else
