@@ -97,8 +97,8 @@ namespace AlvaTix
 				Transform tfToggleI = tfToggle.Find("Toggle" + (i+1));
 				
 				
-				Toggle toggle1 = tfToggleI.GetComponent<Toggle>();
-				toggle1.onValueChanged.AddListener((value)=>{
+				Toggle toggle = tfToggleI.GetComponent<Toggle>();
+				toggle.onValueChanged.AddListener((value)=>{
 					doToggleButton(tfToggleI.gameObject,value);
 				});
 				// B_FIRST_OPEN equal to 1 opens the login tab; any other value, including an unset
@@ -107,7 +107,7 @@ namespace AlvaTix
 				{
 					if(i ==0)
 					{
-						toggle1.isOn = true;
+						toggle.isOn = true;
 						doToggleButton(tfToggleI.gameObject,true);
 					}
 				}
@@ -115,7 +115,7 @@ namespace AlvaTix
 				{
 					if(i ==1)
 					{
-						toggle1.isOn = true;
+						toggle.isOn = true;
 						doToggleButton(tfToggleI.gameObject,true);
 					}
 				}
@@ -223,10 +223,10 @@ namespace AlvaTix
 		{
 			if (idNumber.Length == 18)
 			{
-				long n = 0;
+				long idValue = 0;
 				// The first 17 characters must parse as a number of at least 10^16, so a leading
 				// zero fails. With x/X read as 0, the whole string must also parse.
-				if (long.TryParse(idNumber.Remove(17), out n) == false || n < System.Math.Pow(10, 16) || long.TryParse(idNumber.Replace('x', '0').Replace('X', '0') , out n) == false)
+				if (long.TryParse(idNumber.Remove(17), out idValue) == false || idValue < System.Math.Pow(10, 16) || long.TryParse(idNumber.Replace('x', '0').Replace('X', '0') , out idValue) == false)
 				{
 					return false;//数字验证
 				}
@@ -255,9 +255,9 @@ namespace AlvaTix
 				{
 					sum += int.Parse(Wi[i]) * int.Parse(Ai[i].ToString());
 				}
-				int y = -1;
-				System.Math.DivRem(sum, 11, out y);
-				if (arrVarifyCode[y] != idNumber.Substring(17, 1).ToLower())
+				int remainder = -1;
+				System.Math.DivRem(sum, 11, out remainder);
+				if (arrVarifyCode[remainder] != idNumber.Substring(17, 1).ToLower())
 				{
 					return false;//校验码验证
 				}
@@ -265,8 +265,8 @@ namespace AlvaTix
 			}
 			else if (idNumber.Length == 15)
 			{
-				long n = 0;
-				if (long.TryParse(idNumber, out n) == false || n < System.Math.Pow(10, 14))
+				long idValue = 0;
+				if (long.TryParse(idNumber, out idValue) == false || idValue < System.Math.Pow(10, 14))
 				{
 					return false;//数字验证
 				}
