@@ -130,9 +130,9 @@ namespace AlvaTix
             }
             // There are 12 light positions, 30 degrees apart. Sin drives x and cos drives y, so 0
             // is at the top and the numbers run clockwise. For example, num 3 gives (r, 0).
-            float rus = 2 * Mathf.PI / 12 * num;
+            float angle = 2 * Mathf.PI / 12 * num;
             
-            return new Vector2(r * Mathf.Sin(rus), r * Mathf.Cos(rus));
+            return new Vector2(r * Mathf.Sin(angle), r * Mathf.Cos(angle));
         }
 
         void FixedUpdate()
@@ -264,11 +264,11 @@ namespace AlvaTix
         {
             if (bitStream != null)
             {
-                int status = bitStream.MsgId;
-                switch (status)
+                int msgId = bitStream.MsgId;
+                switch (msgId)
                 {
                     case 51007://领取奖品信息
-                        AppFacade.netMgr.popMsg(status);
+                        AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         // The payload is a count byte followed by that many gift ids, stored in
                         // arrGetGiftId, which has 10 entries. GetGiftId reads entries 0 to 6.
@@ -281,7 +281,7 @@ namespace AlvaTix
                         
                         break;
                     case 51008://领取奖品
-                        AppFacade.netMgr.popMsg(status);
+                        AppFacade.netMgr.popMsg(msgId);
                         manager.doDeLoading();
                         byte sendState = bitStream.ReadByte();
                         // The message text is chosen from upGiftType, the type actually sent,
@@ -508,10 +508,10 @@ namespace AlvaTix
             {
                 // Children are spaced evenly clockwise from the top. Each one is rotated to face
                 // outward, and its gift is given zero world rotation so it stays upright.
-                float rus = 2 * Mathf.PI / childCount;
-                rus = rus * i;
+                float angle = 2 * Mathf.PI / childCount;
+                angle = angle * i;
                 trans = parTrans.GetChild(i);
-                trans.localPosition = new Vector3(giftRadius * Mathf.Sin(rus), giftRadius * Mathf.Cos(rus), trans.localPosition.z);
+                trans.localPosition = new Vector3(giftRadius * Mathf.Sin(angle), giftRadius * Mathf.Cos(angle), trans.localPosition.z);
 
                 trans.rotation = Quaternion.Euler(0, 0, -360f / childCount * i);
                 trans.Find("gift").rotation = Quaternion.Euler(0, 0, 0);
