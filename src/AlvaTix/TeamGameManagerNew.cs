@@ -63,7 +63,7 @@ namespace AlvaTix {
 					toggle.isOn = true;
 				}
 			}
-			ToggleGroup toggleGroup_3 = transform.Find("Mode1/ScrollView/Viewport/Content/Toggle").GetComponent<ToggleGroup>();
+			ToggleGroup toggleGroup = transform.Find("Mode1/ScrollView/Viewport/Content/Toggle").GetComponent<ToggleGroup>();
 			for(int i = transform.Find("Mode1/ScrollView/Viewport/Content/Toggle").childCount - 1;i>=0;i--){
 				DestroyImmediate(this.transform.Find("Mode1/ScrollView/Viewport/Content/Toggle").GetChild(i).gameObject);
 			}
@@ -75,7 +75,7 @@ namespace AlvaTix {
 				Sprite spirit = Resources.Load("images/UI/SkinAndHead/skinh"+skinId,typeof(Sprite))as Sprite;
 				heroToggle.transform.Find ("Image").GetComponent<Image>().sprite = spirit;
 				heroToggle.transform.Find ("unlock/Image").GetComponent<Image>().sprite = spirit;
-				heroToggle.GetComponent<Toggle> ().group = toggleGroup_3;
+				heroToggle.GetComponent<Toggle> ().group = toggleGroup;
 				Toggle toggle = heroToggle.GetComponent<Toggle> ();
 				toggle.onValueChanged.AddListener((bool value) => {
 					doToggleButton(heroToggle,value);
@@ -109,9 +109,9 @@ namespace AlvaTix {
 			// Toggle names are "Toggle" followed by a 1-based number, so Substring(6) drops the
 			// six-letter prefix; "Toggle3" gives role 3. A name without a number after the prefix
 			// makes byte.Parse throw.
-			byte temp = byte.Parse(go.name.Substring(6));
+			byte roleId = byte.Parse(go.name.Substring(6));
 			if(value){
-				iSelectRole = temp;
+				iSelectRole = roleId;
 				UpdateSkinList();
 				// The remembered skin number is read only after UpdateSkinList has rebuilt the
 				// skin toggles for the new role, so it matches that role's skin slots.
@@ -121,9 +121,9 @@ namespace AlvaTix {
 		void doSkinToggleButton(GameObject go,bool value){
 			// Skin toggles follow the same "ToggleN" naming, so iSkinNum is a 1-based slot in the
 			// selected hero's skin list, not a skin id.
-			byte temp = byte.Parse (go.name.Substring (6));//根据 名字计算
+			byte skinNum = byte.Parse (go.name.Substring (6));//根据 名字计算
 			if (value) {
-				iSkinNum = temp;
+				iSkinNum = skinNum;
 				UpdateSkinInfo ();
 			}
 		}
@@ -260,7 +260,7 @@ namespace AlvaTix {
 				// reading, while the others do it after reading.
 				int iMsgId = bitStream.MsgId;
 				switch (iMsgId) {
-				case 20000:
+				case MessageIdentifiers.MessageHeader.FRIEND_LIST:
 					manager.doDeLoading ();
 					FriendList friendList = new FriendList ();
 					friendList.Analysis (bitStream);
@@ -269,13 +269,13 @@ namespace AlvaTix {
 					transform.Find ("Mode2/friendList").gameObject.SetActive (true);
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
-				case 41001:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_APPLY_SEND:
 					manager.doDeLoading ();
 					//进入房间
                     iTeamId = bitStream.ReadUInt();//iTeamId
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
-				case 41004:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_QUIT:
 					manager.doDeLoading ();
 					byte result = bitStream.ReadByte ();
 					if (result == 0) {//成功的话 
@@ -290,7 +290,7 @@ namespace AlvaTix {
 					}
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
-				case 41003:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_CHG_ROLE:
 					AppFacade.netMgr.popMsg (iMsgId);
 					manager.doDeLoading ();
 					//更新房间 
@@ -318,19 +318,19 @@ namespace AlvaTix {
 					// longer show an invite entry.
 					updateFriendList (this.friendList);
 					break;
-				case 41009:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_BEGIN:
 					manager.doDeLoading ();
-					byte ipos = bitStream.ReadByte ();
+					byte matchState = bitStream.ReadByte ();
 					// Matching starts on 0 and stops on 3. Any other value only clears the loading
 					// indicator.
-					if (ipos == 0) {
+					if (matchState == 0) {
 						Matching ();	
-					} else if (ipos == 3) {
+					} else if (matchState == 3) {
 						EndMatching ();
 					}
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
-				case 41006:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_MSG:
 					manager.doDeLoading ();
 					RoomMsgInfo msg = new RoomMsgInfo ();
 					msg.iPlayerId = bitStream.ReadUInt ();
@@ -340,7 +340,7 @@ namespace AlvaTix {
 					updateRoomMsgInfo ();
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
-				case 41005:
+				case MessageIdentifiers.MessageHeader.TEAM_GAME_EXPEL_TEAM_PLAYER:
 					manager.doDeLoading ();
 					uint playerId = bitStream.ReadUInt ();
 					// A removal notice for another player is ignored here. The panel closes only
@@ -351,7 +351,7 @@ namespace AlvaTix {
 					AppFacade.netMgr.popMsg (iMsgId);
 					break;
 				//解锁皮肤
-				case 10009:
+				case (int)MsgID.S2C_UNLOCK_SKIN:
 					RoleInfo roleInfo = AppDelegate.sharedApplication ().homeManager.roleInfo;
 					heroInfo = AppDelegate.sharedApplication ().homeManager.heroInfo;
 					// The slot is read before the reply is parsed, so it reflects whatever hero
@@ -359,7 +359,7 @@ namespace AlvaTix {
 					SkinItem skinItem = heroInfo.arrHeroList [iSelectRole - 1].arrSkinList [iSkinNum - 1];
 					AppFacade.netMgr.popMsg (iMsgId);
 					manager.doDeLoading ();
-					byte type = bitStream.ReadByte ();
+					byte unlockResult = bitStream.ReadByte ();
 					string[] status = new string[] {
 						"解锁成功",
 						"碎片不足",
@@ -367,7 +367,7 @@ namespace AlvaTix {
 						"钻石不足",
 						"数据异常"
 					};
-					if (type == 0) {
+					if (unlockResult == 0) {
 						skinItem.iSkinUnlock = 1;
 						// The local diamond count is reduced by the skin's table price and is not
 						// re-read from the server.
@@ -377,13 +377,13 @@ namespace AlvaTix {
 						// The slot is saved before UpdateSkinList, because that call switches
 						// slots to the remembered skin and changes iSkinNum. The saved slot is
 						// then switched back on.
-						byte se = iSkinNum;
+						byte skinNum = iSkinNum;
 						manager.ShowGetHeroOrSkin (iSelectSkin, 2);
 						UpdateSkinList ();
-						transform.Find ("Mode1/sc/Viewport/Content/Toggle/Toggle" + se).GetComponent<Toggle> ().isOn = true;
+						transform.Find ("Mode1/sc/Viewport/Content/Toggle/Toggle" + skinNum).GetComponent<Toggle> ().isOn = true;
 					}
 					// The result code indexes the status texts, so a code above 4 would throw.
-					manager.addRemindDialog (status [type]);
+					manager.addRemindDialog (status [unlockResult]);
 					break;
 				}
 			}
@@ -474,17 +474,17 @@ namespace AlvaTix {
 				SendUnlockSkin (1);
 			} else if (go.name.Equals ("diamond_btn")) {
 				GameObject gameShop = AppFacade.Instance.GetManager<PanelManager> ("PanelManager").InitUIPrefebByName ("Panel_StorePanel", transform.parent);
-				int num = transform.parent.childCount;
+				int childCount = transform.parent.childCount;
 				// The store is placed four positions below the top of the parent, so the four top
 				// siblings stay drawn above it.
-				gameShop.transform.SetSiblingIndex (num - 4);
+				gameShop.transform.SetSiblingIndex (childCount - 4);
 				gameShop.name = "StorePanel";
 				gameShop.GetComponent<StoreManager> ().InitStoreInfo ();
 				manager.pushPanel (gameShop);
 			} else if (go.name.Equals ("money_btn")) {
 				GameObject gameShop = AppFacade.Instance.GetManager<PanelManager> ("PanelManager").InitUIPrefebByName ("Panel_StorePanel", transform.parent);
-				int num = transform.parent.childCount;
-				gameShop.transform.SetSiblingIndex (num - 4);
+				int childCount = transform.parent.childCount;
+				gameShop.transform.SetSiblingIndex (childCount - 4);
 				gameShop.name = "StorePanel";
 				gameShop.GetComponent<StoreManager> ().InitStoreInfo ();
 				gameShop.GetComponent<StoreManager> ().Change (2);
@@ -801,7 +801,7 @@ namespace AlvaTix {
 		void SendUnlockSkin(byte type){//发送解锁皮肤
 			manager.doAddLoading ();
 			NetBitStream sendBitStream = new NetBitStream ();
-			sendBitStream.BeginWrite ((ushort)10009);
+			sendBitStream.BeginWrite (SendType.UNLOCK_SKIN);
 			Debug.LogError ("发送了10009");
 			Debug.Log(iSelectSkin);
 			// The skin id and the unlock type are each sent as one byte. The reply arrives as
