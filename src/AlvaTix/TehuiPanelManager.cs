@@ -401,8 +401,8 @@ namespace AlvaTix
                                 // the home screen to reload hero info.
                                 bChgCard = true;
                                 uint leftGoldCoin = bitStream.ReadUInt();
-                                ushort msgBytes = bitStream.ReadUShort();
-                                manager.ShowCard(msgBytes);
+                                ushort cardId = bitStream.ReadUShort();
+                                manager.ShowCard(cardId);
                                 // The server sends the remaining diamond balance after purchase,
                                 // which replaces the local value instead of subtracting the price.
                                 AppDelegate.sharedApplication().homeManager.roleInfo.diamond = leftGoldCoin;
@@ -458,77 +458,77 @@ namespace AlvaTix
                 arrNum[1] = bitStream.ReadByte();
                 arrNum[2] = bitStream.ReadByte();
                 RoleCs roleCs = RoleCs.getRoleCsById(huiHeroId);
-                Transform trsTemp = transform.Find("Kuang1/Item" + (i + 1));
+                Transform trsItem = transform.Find("Kuang1/Item" + (i + 1));
 
-                UnlockCs tempUnlockCs = UnlockCs.GetUnlockCsByIdSelf(huiHeroId);
+                UnlockCs unlockCs = UnlockCs.GetUnlockCsByIdSelf(huiHeroId);
                 // Only the first skin of the hero is shown; a hero with no skins would throw here.
-                string skinId = tempUnlockCs.arrSkins[0];
+                string skinId = unlockCs.arrSkins[0];
                 Sprite skinSprite = Resources.Load("images/UI/SkinAndHead/skin" + skinId, typeof(Sprite)) as Sprite;
 
-                trsTemp.Find("xingxiang").GetComponent<Image>().sprite = skinSprite;
-                trsTemp.Find("name").GetComponent<Text>().text = roleCs.name;
+                trsItem.Find("xingxiang").GetComponent<Image>().sprite = skinSprite;
+                trsItem.Find("name").GetComponent<Text>().text = roleCs.name;
 
                 Sprite sprite1 = Resources.Load("images/build_icon_" + roleCs.arrBuild[0], typeof(Sprite)) as Sprite;
                 Debug.LogError("当前建筑物" + roleCs.arrBuild[0]);
-                trsTemp.Find("Image1/Image").GetComponent<Image>().sprite = sprite1;
+                trsItem.Find("Image1/Image").GetComponent<Image>().sprite = sprite1;
                 BuildInfo buildInfo = BuildInfo.getBuildInfoByIdCopy(roleCs.arrBuild[0]);
-                trsTemp.Find("Image1/name").GetComponent<Text>().text = buildInfo.name != null ? buildInfo.name : "";
+                trsItem.Find("Image1/name").GetComponent<Text>().text = buildInfo.name != null ? buildInfo.name : "";
                 // Each card allows ten purchases; the server sends how many were bought, so 3
                 // bought shows "剩余7".
-                trsTemp.Find("Image1/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[0]);
+                trsItem.Find("Image1/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[0]);
                 // The price rises by 20 with each purchase from a base of 60, so 0 bought costs 60
                 // and 9 bought costs 240.
-                trsTemp.Find("Image1/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[0] * 20);
+                trsItem.Find("Image1/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[0] * 20);
                 // The click handler is set again on each refresh, which replaces rather than
                 // stacks it because onClick is assigned, not added to.
-                EventTriggerListener.Get(trsTemp.Find("Image1/Button").gameObject).onClick = doButton;
+                EventTriggerListener.Get(trsItem.Find("Image1/Button").gameObject).onClick = doButton;
                 // Only exactly ten hides the buy button; a count above ten would leave it shown
                 // with a negative remaining value.
                 if (arrNum[0] == 10)
                 {
-                    trsTemp.Find("Image1/Button").gameObject.SetActive(false);
-                    trsTemp.Find("Image1/End").gameObject.SetActive(true);
+                    trsItem.Find("Image1/Button").gameObject.SetActive(false);
+                    trsItem.Find("Image1/End").gameObject.SetActive(true);
                 }
                 else
                 {
-                    trsTemp.Find("Image1/Button").gameObject.SetActive(true);
-                    trsTemp.Find("Image1/End").gameObject.SetActive(false);
+                    trsItem.Find("Image1/Button").gameObject.SetActive(true);
+                    trsItem.Find("Image1/End").gameObject.SetActive(false);
                 }
 
                 Sprite sprite2 = Resources.Load("images/build_icon_" + roleCs.arrBuild[1], typeof(Sprite)) as Sprite;
-                trsTemp.Find("Image2/Image").GetComponent<Image>().sprite = sprite2;
+                trsItem.Find("Image2/Image").GetComponent<Image>().sprite = sprite2;
                 BuildInfo buildInfo2 = BuildInfo.getBuildInfoByIdCopy(roleCs.arrBuild[1]);
-                trsTemp.Find("Image2/name").GetComponent<Text>().text = buildInfo2.name != null ? buildInfo2.name : "";
-                trsTemp.Find("Image2/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[1]);
-                trsTemp.Find("Image2/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[1] * 20);
-                EventTriggerListener.Get(trsTemp.Find("Image2/Button").gameObject).onClick = doButton;
+                trsItem.Find("Image2/name").GetComponent<Text>().text = buildInfo2.name != null ? buildInfo2.name : "";
+                trsItem.Find("Image2/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[1]);
+                trsItem.Find("Image2/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[1] * 20);
+                EventTriggerListener.Get(trsItem.Find("Image2/Button").gameObject).onClick = doButton;
                 if (arrNum[1] == 10)
                 {
-                    trsTemp.Find("Image2/Button").gameObject.SetActive(false);
-                    trsTemp.Find("Image2/End").gameObject.SetActive(true);
+                    trsItem.Find("Image2/Button").gameObject.SetActive(false);
+                    trsItem.Find("Image2/End").gameObject.SetActive(true);
                 }
                 else
                 {
-                    trsTemp.Find("Image2/Button").gameObject.SetActive(true);
-                    trsTemp.Find("Image2/End").gameObject.SetActive(false);
+                    trsItem.Find("Image2/Button").gameObject.SetActive(true);
+                    trsItem.Find("Image2/End").gameObject.SetActive(false);
                 }
 
                 Sprite sprite3 = Resources.Load("images/build_icon_" + roleCs.arrBuild[2], typeof(Sprite)) as Sprite;
-                trsTemp.Find("Image3/Image").GetComponent<Image>().sprite = sprite3;
+                trsItem.Find("Image3/Image").GetComponent<Image>().sprite = sprite3;
                 BuildInfo buildInfo3 = BuildInfo.getBuildInfoByIdCopy(roleCs.arrBuild[2]);
-                trsTemp.Find("Image3/name").GetComponent<Text>().text = buildInfo3.name != null ? buildInfo3.name : "";
-                trsTemp.Find("Image3/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[2]);
-                trsTemp.Find("Image3/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[2] * 20);
-                EventTriggerListener.Get(trsTemp.Find("Image3/Button").gameObject).onClick = doButton;
+                trsItem.Find("Image3/name").GetComponent<Text>().text = buildInfo3.name != null ? buildInfo3.name : "";
+                trsItem.Find("Image3/num").GetComponent<Text>().text = "剩余" + (10 - arrNum[2]);
+                trsItem.Find("Image3/Button/Text").GetComponent<Text>().text = "" + (60 + arrNum[2] * 20);
+                EventTriggerListener.Get(trsItem.Find("Image3/Button").gameObject).onClick = doButton;
                 if (arrNum[2] == 10)
                 {
-                    trsTemp.Find("Image3/Button").gameObject.SetActive(false);
-                    trsTemp.Find("Image3/End").gameObject.SetActive(true);
+                    trsItem.Find("Image3/Button").gameObject.SetActive(false);
+                    trsItem.Find("Image3/End").gameObject.SetActive(true);
                 }
                 else
                 {
-                    trsTemp.Find("Image3/Button").gameObject.SetActive(true);
-                    trsTemp.Find("Image3/End").gameObject.SetActive(false);
+                    trsItem.Find("Image3/Button").gameObject.SetActive(true);
+                    trsItem.Find("Image3/End").gameObject.SetActive(false);
                 }
             }
         }
