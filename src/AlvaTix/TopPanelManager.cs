@@ -119,10 +119,10 @@ namespace AlvaTix
                 {
                     if (AppDelegate.sharedApplication().homeManager.roleInfo.iYears < 18 || AppDelegate.sharedApplication().homeManager.roleInfo.iBeBangDing == 0)
                     {
-                        NetBitStream bitStream1 = new NetBitStream();
-                        bitStream1.BeginWrite((ushort)10013);
-                        bitStream1.WriteUInt(iApplyTeamId);
-                        AppFacade.netMgr.Send(bitStream1);
+                        NetBitStream bitStream = new NetBitStream();
+                        bitStream.BeginWrite(10013);
+                        bitStream.WriteUInt(iApplyTeamId);
+                        AppFacade.netMgr.Send(bitStream);
                     }
                 }
             }
@@ -138,7 +138,7 @@ namespace AlvaTix
                 int iMesageId = bitStream.MsgId;
                 switch (iMesageId)
                 {
-                    case 41001:
+                    case MessageIdentifiers.MessageHeader.TEAM_GAME_APPLY_SEND:
 
                         //邀请比赛 
                         openGameApply(bitStream);
@@ -188,7 +188,7 @@ namespace AlvaTix
                         UpdateSumRechargeRedPoint();
                         break;
                     //请求广告
-                    case 11003:
+                    case MessageIdentifiers.MessageHeader.GET_AD_AWARD_MARKET:
 
                         AppDelegate.sharedApplication().bDoReChange = false;
                         doDeLoading();
@@ -224,7 +224,7 @@ namespace AlvaTix
                         }
                         else
                         {
-                            addRemindDialog(arrStr[(int)bStatus]);
+                            addRemindDialog(arrStr[bStatus]);
                         }
 
                         if (this.transform.parent.Find("FreeMarketPanel"))
@@ -235,15 +235,15 @@ namespace AlvaTix
 
 
                         break;
-                    case 11004:
+                    case MessageIdentifiers.MessageHeader.GET_AD_AWARD_AFTER_GAME:
 
                         AppDelegate.sharedApplication().bDoReChange = false;
                         doDeLoading();
                         AppFacade.netMgr.popMsg(iMesageId);
-                        Byte bStatus1 = bitStream.ReadByte();
-                        Debug.Log("结果" + bStatus1);
-                        String[] arrStr1 = new string[] { "获取成功", "已领取" };
-                        if (bStatus1 == 0)
+                        Byte bAfterGameStatus = bitStream.ReadByte();
+                        Debug.Log("结果" + bAfterGameStatus);
+                        String[] arrAfterGameStr = new string[] { "获取成功", "已领取" };
+                        if (bAfterGameStatus == 0)
                         {
                             uint iMoney = bitStream.ReadUInt();
                             addRemindDialog("额外获得金币" + (iMoney - AppDelegate.sharedApplication().homeManager.roleInfo.money));
@@ -253,7 +253,7 @@ namespace AlvaTix
                         }
                         else
                         {
-                            addRemindDialog(arrStr1[(int)bStatus1]);
+                            addRemindDialog(arrAfterGameStr[bAfterGameStatus]);
                         }
                         //关卡界面
 
@@ -283,7 +283,7 @@ namespace AlvaTix
                             }
                         }
                         break;
-                    case 10012:
+                    case (int)MsgID.EN_X_LOGIN_REGISTER_UPDATE_C2S_REQ:
 
                         doDeLoading();
 
@@ -490,7 +490,7 @@ namespace AlvaTix
 
             this.doAddLoading();
             NetBitStream bitStream = new NetBitStream();
-            bitStream.BeginWrite((ushort)41002);
+            bitStream.BeginWrite(41002);
             bitStream.WriteUInt(iApplyTeamId);
             AppFacade.netMgr.Send(bitStream);
 
@@ -647,11 +647,11 @@ namespace AlvaTix
                 bClick = true;
                 if (AppDelegate.sharedApplication().lookAdType == 1)
                 {
-                    upMultiple = (byte)Contans.missionAdMuitMore;
+                    upMultiple = Contans.missionAdMuitMore;
                 }
                 else if (AppDelegate.sharedApplication().lookAdType == 2)
                 {
-                    upMultiple = (byte)Contans.gameAdMuitMore;
+                    upMultiple = Contans.gameAdMuitMore;
                 }
                 doHtmlSign(3);
             }
@@ -744,11 +744,11 @@ namespace AlvaTix
             bClick = false;
             if (AppDelegate.sharedApplication().lookAdType == 1)
             {
-                upMultiple = (byte)Contans.missionAdMuit;
+                upMultiple = Contans.missionAdMuit;
             }
             else if (AppDelegate.sharedApplication().lookAdType == 2)
             {
-                upMultiple = (byte)Contans.gameAdMuit;
+                upMultiple = Contans.gameAdMuit;
             }
             else {
                 upMultiple = 1;
@@ -815,16 +815,16 @@ namespace AlvaTix
             {
                 EvolveCs evolveCs = EvolveCs.getEvolveCsByIdSelf(cardId);
                 HeroInfoItem heroInfoItem = AppDelegate.sharedApplication().homeManager.heroInfo.arrHeroList[evolveCs.roleId - 1];
-                int iTemp = evolveCs.iId % 3;
-                if (iTemp == 1)
+                int iBuildSlot = evolveCs.iId % 3;
+                if (iBuildSlot == 1)
                 {
                     heroInfoItem.iCardNum1++;
                 }
-                else if (iTemp == 2)
+                else if (iBuildSlot == 2)
                 {
                     heroInfoItem.iCardNum2++;
                 }
-                else if (iTemp == 0)
+                else if (iBuildSlot == 0)
                 {
                     heroInfoItem.iCardNum3++;
                 }
@@ -853,16 +853,16 @@ namespace AlvaTix
                 {
                     EvolveCs evolveCs = EvolveCs.getEvolveCsByIdSelf(cardId);
                     HeroInfoItem heroInfoItem = AppDelegate.sharedApplication().homeManager.heroInfo.arrHeroList[evolveCs.roleId - 1];
-                    int iTemp = evolveCs.iId % 3;
-                    if (iTemp == 1)
+                    int iBuildSlot = evolveCs.iId % 3;
+                    if (iBuildSlot == 1)
                     {
                         heroInfoItem.iCardNum1++;
                     }
-                    else if (iTemp == 2)
+                    else if (iBuildSlot == 2)
                     {
                         heroInfoItem.iCardNum2++;
                     }
-                    else if (iTemp == 0)
+                    else if (iBuildSlot == 0)
                     {
                         heroInfoItem.iCardNum3++;
                     }
@@ -896,16 +896,16 @@ namespace AlvaTix
                         this.transform.Find("QiaoDaoReward/ka_layer2/ka_" + (i + 1) + "/Image" + (i + 1)).GetComponent<Image>().sprite = commonCard;
                         EvolveCs evolveCs = EvolveCs.getEvolveCsByIdSelf(cardId);
                         HeroInfoItem heroInfoItem = AppDelegate.sharedApplication().homeManager.heroInfo.arrHeroList[evolveCs.roleId - 1];
-                        int iTemp = evolveCs.iId % 3;
-                        if (iTemp == 1)
+                        int iBuildSlot = evolveCs.iId % 3;
+                        if (iBuildSlot == 1)
                         {
                             heroInfoItem.iCardNum1++;
                         }
-                        else if (iTemp == 2)
+                        else if (iBuildSlot == 2)
                         {
                             heroInfoItem.iCardNum2++;
                         }
-                        else if (iTemp == 0)
+                        else if (iBuildSlot == 0)
                         {
                             heroInfoItem.iCardNum3++;
                         }
@@ -1046,21 +1046,21 @@ namespace AlvaTix
 
             RotaryCs rotaryCs = RotaryCs.GetRotaryCsByIdSelf(rotatyId);
             Sprite spr = null;
-            uint num = 0;
+            uint giftNum = 0;
             if (getType == 1)
             {
                 spr = GetGiftItemSprite((byte)rotaryCs.arrGift[0, 0], giftId, true);
-                num = rotaryCs.arrGift[0, 1];
+                giftNum = rotaryCs.arrGift[0, 1];
             }
             else if (getType == 2)
             {
                 spr = GetGiftItemSprite((byte)rotaryCs.arrGift[1, 0], giftId, true);
-                num = rotaryCs.arrGift[1, 1];
+                giftNum = rotaryCs.arrGift[1, 1];
             }
             else if (getType == 3)
             {
                 spr = GetGiftItemSprite((byte)rotaryCs.arrGift[2, 0], giftId, true);
-                num = rotaryCs.arrGift[2, 1];
+                giftNum = rotaryCs.arrGift[2, 1];
             }
             else
             {
@@ -1068,7 +1068,7 @@ namespace AlvaTix
             }
 
             transform.Find("GiftReward/ka_layer1/ka_1/ka").GetComponent<Image>().sprite = spr;
-            transform.Find("GiftReward/ka_layer1/ka_1/ka/num").GetComponent<Text>().text = (num * multple).ToString();
+            transform.Find("GiftReward/ka_layer1/ka_1/ka/num").GetComponent<Text>().text = (giftNum * multple).ToString();
 
             transform.Find("GiftReward/ka_layer1/ka_1/ka/Text").gameObject.SetActive(false);
             if (rotaryCs.arrGift[getType - 1, 0] == 5 || rotaryCs.arrGift[getType - 1, 0] == 6) // 皮肤碎片
