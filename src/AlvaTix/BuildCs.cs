@@ -31,7 +31,7 @@ namespace AlvaTix
 			if (this.rou != null && this.rou.gameObject.activeSelf)
 			{
 				this.xRouPos += 5;
-				this.rou.localEulerAngles = new Vector3((float)this.xRouPos, 42.4f, 0f);
+				this.rou.localEulerAngles = new Vector3(this.xRouPos, 42.4f, 0f);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace AlvaTix
 							for (int j = 0; j < cellBuilds.Count; j++)
 							{
 								BuildCs buildCs = cellBuilds[j];
-								if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+								if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(buildCs.iPosX, buildCs.iPosY), new Vector2(this.addToFight.iPosX, this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 								{
 									buildCs.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 								}
@@ -105,7 +105,7 @@ namespace AlvaTix
 						for (int k = 0; k < this.mainGameManager.arrPlayerController.Count; k++)
 						{
 							Fight fight = this.mainGameManager.arrPlayerController[k];
-							if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+							if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.addToFight.iPosX, this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 							{
 								fight.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 							}
@@ -113,7 +113,7 @@ namespace AlvaTix
 						for (int l = 0; l < this.mainGameManager.arrOtherBuild.Count; l++)
 						{
 							BuildCs otherBuild = this.mainGameManager.arrOtherBuild[l];
-							if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)otherBuild.iPosX, (float)otherBuild.iPosY), new Vector2((float)this.addToFight.iPosX, (float)this.addToFight.iPosY))) <= this.weapon.explode * 100f)
+							if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(otherBuild.iPosX, otherBuild.iPosY), new Vector2(this.addToFight.iPosX, this.addToFight.iPosY))) <= this.weapon.explode * 100f)
 							{
 								otherBuild.beAttackByBuild(this.weapon.damage_base, this.belongFight, false, 0);
 							}
@@ -2565,7 +2565,7 @@ namespace AlvaTix
 				if (this.weapon.iId == 25 || this.weapon.iId == 26)
 				{
 					Vector3 up = new Vector3(0f, 1f, 0f);
-					Vector3 muzzleDir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+					Vector3 muzzleDir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
 					muzzleDir.y *= -1f;
 					muzzleDir = muzzleDir.normalized;
                     muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
@@ -2579,7 +2579,7 @@ namespace AlvaTix
 				else if (this.weapon.iId == 19)
 				{
 					Vector3 up = new Vector3(0f, 1f, 0f);
-					Vector3 muzzleDir = Quaternion.AngleAxis((float)(this.iManAngle - 30), new Vector3(0f, 0f, -1f)) * up;
+					Vector3 muzzleDir = Quaternion.AngleAxis(this.iManAngle - 30, new Vector3(0f, 0f, -1f)) * up;
 					muzzleDir.y *= -1f;
 					muzzleDir = muzzleDir.normalized;
                     muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
@@ -2593,7 +2593,7 @@ namespace AlvaTix
 				else if (this.weapon.iId == 23)
 				{
 					Vector3 up = new Vector3(0f, 1f, 0f);
-					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					Vector3 muzzleDir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 					muzzleDir.y *= -1f;
 					muzzleDir = muzzleDir.normalized;
                     muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
@@ -2607,7 +2607,7 @@ namespace AlvaTix
 				else if (this.weapon.iId == 31)
 				{
 					Vector3 up = new Vector3(0f, 1f, 0f);
-					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					Vector3 muzzleDir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 					muzzleDir.y *= -1f;
 					muzzleDir = muzzleDir.normalized;
                     muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
@@ -2621,7 +2621,7 @@ namespace AlvaTix
 				else if (this.weapon.iId == 42)
 				{
 					Vector3 up = new Vector3(0f, 1f, 0f);
-					Vector3 muzzleDir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+					Vector3 muzzleDir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 					muzzleDir.y *= -1f;
 					muzzleDir = muzzleDir.normalized;
                     muzzleDir = new Vector3(castFloatToInt(muzzleDir.x * 10000f) / 10000f, castFloatToInt(muzzleDir.y * 10000f) / 10000f, 0f);
@@ -2680,14 +2680,14 @@ namespace AlvaTix
 					for (int j = 0; j < cellBuilds.Count; j++)
 					{
 						BuildCs buildCs = cellBuilds[j];
-						if (buildCs.bInShadow == 1 && buildCs.bNeedBuild && (buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + buildCs.iBeAttackDis) * 1000)
+						if (buildCs.bInShadow == 1 && buildCs.bNeedBuild && (buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(buildCs.iPosX, buildCs.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (this.weapon.range + buildCs.iBeAttackDis) * 1000)
 						{
 							Vector3 toTarget = buildCs.iRealPosition - this.iRealPosition;
 							toTarget = toTarget.normalized;
                             toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
 							Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
 							Vector3 up = new Vector3(0f, 1f, 0f);
-							Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+							Vector3 facing = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 							facing.y *= -1f;
                             facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 							if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
@@ -2710,14 +2710,14 @@ namespace AlvaTix
 					Fight fight = this.mainGameManager.arrPlayerController[k];
 					if (fight.bInShadow == 1 && fight != this && !fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam)
 					{
-						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float) fight.iPosX, (float) fight.iPosY), new Vector2((float) this.iPosX, (float) this.iPosY))) <= (this.weapon.range + (float) fight.iBeAttackDis) * 1000f)
+						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (this.weapon.range + (float) fight.iBeAttackDis) * 1000f)
 						{
 							Vector3 toTarget = fight.iRealPosition - this.iRealPosition;
 							toTarget = toTarget.normalized;
                             toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
 							Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
 							Vector3 up = new Vector3(0f, 1f, 0f);
-							Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+							Vector3 facing = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 							facing.y *= -1f;
                             facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 							if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
@@ -2731,14 +2731,14 @@ namespace AlvaTix
 							for (int l = 0; l < fight.pets.Count; l++)
 							{
 								BuildCs enemyPet = fight.pets[l];
-								if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)enemyPet.iPosX, (float)enemyPet.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + enemyPet.iBeAttackDis) * 1000)
+								if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(enemyPet.iPosX, enemyPet.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (this.weapon.range + enemyPet.iBeAttackDis) * 1000)
 								{
 									Vector3 toTarget = enemyPet.iRealPosition - this.iRealPosition;
 									toTarget = toTarget.normalized;
                                     toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
 									Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
 									Vector3 up = new Vector3(0f, 1f, 0f);
-									Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+									Vector3 facing = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 									facing.y *= -1f;
                                     facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 									if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
@@ -2754,14 +2754,14 @@ namespace AlvaTix
 				for (int m = 0; m < this.mainGameManager.arrBoss.Count; m++)
 				{
 					BossManager bossManager = this.mainGameManager.arrBoss[m];
-					if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (this.weapon.range + bossManager.iBeAttackDis) * 1000)
+					if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(bossManager.iPosX, bossManager.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (this.weapon.range + bossManager.iBeAttackDis) * 1000)
 					{
 						Vector3 toTarget = bossManager.iRealPosition - this.iRealPosition;
 						toTarget = toTarget.normalized;
                         toTarget = new Vector3(castFloatToInt(toTarget.x * 10000f) / 10000f, castFloatToInt(toTarget.y * 10000f) / 10000f, toTarget.z);
 						Vector2 toTarget2D = new Vector2(toTarget.x, toTarget.y);
 						Vector3 up = new Vector3(0f, 1f, 0f);
-						Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+						Vector3 facing = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 						facing.y *= -1f;
                         facing = new Vector3(castFloatToInt(facing.x * 10000f) / 10000f, castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 						if (GameItemCs.castFloatToInt(Vector2.Angle(toTarget2D, new Vector2(facing.x, facing.y))) <= 60)
@@ -2910,7 +2910,7 @@ namespace AlvaTix
 				toTarget = new Vector3((targetItem.iRealPosition - this.iRealPosition).x, (targetItem.iRealPosition - this.iRealPosition).y, 0f);
 			}
 			Vector3 up = new Vector3(0f, 1f, 0f);
-			Vector3 facing = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+			Vector3 facing = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
 			facing.y *= -1f;
 			float angle = Vector3.Angle(facing, toTarget);
 			float z = Vector3.Cross(facing, toTarget).z;
@@ -2921,7 +2921,7 @@ namespace AlvaTix
 			}
             int turn = castFloatToInt(sign * angle);
 			this.iManAngle += turn;
-            this.petModel.Rotate(Vector3.forward, (float)turn, Space.World);
+            this.petModel.Rotate(Vector3.forward, turn, Space.World);
 		}
 
 		/// <summary>
@@ -3025,7 +3025,7 @@ namespace AlvaTix
 				for (int j = 0; j < cellBuilds.Count; j++)
 				{
 					BuildCs buildCs = cellBuilds[j];
-					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+					if ((buildCs.belongFight == null || buildCs.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(buildCs.iPosX, buildCs.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 15000f)
 					{
 						buildCs.beAttackByBuild(500, this.belongFight, false, 0);
 					}
@@ -3036,7 +3036,7 @@ namespace AlvaTix
 				Fight fight = this.mainGameManager.arrPlayerController[k];
 				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && fight.rideTower == null)
 				{
-					if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+					if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 15000f)
 					{
 						fight.beAttackByBuild(500, this.belongFight, false, 0);
 					}
@@ -3045,7 +3045,7 @@ namespace AlvaTix
 						for (int l = 0; l < fight.pets.Count; l++)
 						{
 							BuildCs enemyPet = fight.pets[l];
-							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)enemyPet.iPosX, (float)enemyPet.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(enemyPet.iPosX, enemyPet.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 15000f)
 							{
 								enemyPet.beAttackByBuild(500, this.belongFight, false, 0);
 							}
@@ -3056,7 +3056,7 @@ namespace AlvaTix
 			for (int m = 0; m < this.mainGameManager.arrBoss.Count; m++)
 			{
 				BossManager bossManager = this.mainGameManager.arrBoss[m];
-				if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+				if (bossManager.bWasBorn && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(bossManager.iPosX, bossManager.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 15000f)
 				{
 					bossManager.beAttackByBuild(500, this.belongFight, false, 0);
 				}
@@ -3064,7 +3064,7 @@ namespace AlvaTix
 			for (int n = 0; n < this.mainGameManager.arrOtherBuild.Count; n++)
 			{
 				BuildCs otherBuild = this.mainGameManager.arrOtherBuild[n];
-				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)otherBuild.iPosX, (float)otherBuild.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 15000f)
+				if ((otherBuild.belongFight == null || otherBuild.belongFight.iPlayerTeam != this.belongFight.iPlayerTeam) && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(otherBuild.iPosX, otherBuild.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 15000f)
 				{
 					otherBuild.beAttackByBuild(500, this.belongFight, false, 0);
 				}
@@ -3683,7 +3683,7 @@ namespace AlvaTix
 			for (int i = 0; i < this.mainGameManager.arrPlayerController.Count; i++)
 			{
 				Fight fight = this.mainGameManager.arrPlayerController[i];
-				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= 20000)
+				if (!fight.bDead && fight.iPlayerTeam != this.belongFight.iPlayerTeam && GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.iPosX, this.iPosY))) <= 20000)
 				{
 					noEnemyNear = false;
 				}

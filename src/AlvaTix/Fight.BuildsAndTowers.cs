@@ -679,7 +679,7 @@ namespace AlvaTix
 								{
 									// Position units are 1000 per melee unit, so reach is
 									// (Jinzhan_X + iBeAttackDis) * 1000.
-									if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + buildCs.iBeAttackDis) * 1000)
+									if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(buildCs.iPosX, buildCs.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (Contans.Jinzhan_X + buildCs.iBeAttackDis) * 1000)
 									{
 										Vector3 targetDir = buildCs.iRealPosition - this.iRealPosition;
 										targetDir = targetDir.normalized;
@@ -693,7 +693,7 @@ namespace AlvaTix
 										// -Z, with y flipped to match the map axis. A hit needs
 										// the target within 60 degrees of this facing, which gives
 										// a 120 degree cone.
-										facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+										facing = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
 										facing.y *= -1f;
 										facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 										if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
@@ -724,14 +724,14 @@ namespace AlvaTix
 					{
 						if (fight.iPlayerTeam != this.iPlayerTeam)
 						{
-							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + fight.iBeAttackDis) * 1000)
+							if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (Contans.Jinzhan_X + fight.iBeAttackDis) * 1000)
 							{
 								Vector3 targetDir = fight.iRealPosition - this.iRealPosition;
 								targetDir = targetDir.normalized;
 								targetDir = new Vector3(GameItemCs.castFloatToInt(targetDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(targetDir.y * 10000f) / 10000f, targetDir.z);
 								Vector2 targetDirXY = new Vector2(targetDir.x, targetDir.y);
 								Vector3 facing = new Vector3(0f, 1f, 0f);
-								facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+								facing = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
 								facing.y *= -1f;
 								facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 								if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
@@ -748,14 +748,14 @@ namespace AlvaTix
 					BossManager bossManager = this.mainGameManger.arrBoss[l];
 					if (bossManager.bWasBorn)
 					{
-						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY))) <= (Contans.Jinzhan_X + bossManager.iBeAttackDis) * 1000)
+						if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(bossManager.iPosX, bossManager.iPosY), new Vector2(this.iPosX, this.iPosY))) <= (Contans.Jinzhan_X + bossManager.iBeAttackDis) * 1000)
 						{
 							Vector3 targetDir = bossManager.iRealPosition - this.iRealPosition;
 							targetDir = targetDir.normalized;
 							targetDir = new Vector3(GameItemCs.castFloatToInt(targetDir.x * 10000f) / 10000f, GameItemCs.castFloatToInt(targetDir.y * 10000f) / 10000f, targetDir.z);
 							Vector2 targetDirXY = new Vector2(targetDir.x, targetDir.y);
 							Vector3 facing = new Vector3(0f, 1f, 0f);
-							facing = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
+							facing = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * facing;
 							facing.y *= -1f;
 							facing = new Vector3(GameItemCs.castFloatToInt(facing.x * 10000f) / 10000f, GameItemCs.castFloatToInt(facing.y * 10000f) / 10000f, facing.z);
 							if (GameItemCs.castFloatToInt(Vector2.Angle(targetDirXY, new Vector2(facing.x, facing.y))) <= 60)
@@ -814,7 +814,7 @@ namespace AlvaTix
 									{
 										if (buildCs.iBuildTime == 0)
 										{
-											if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)this.iPosX, (float)this.iPosY), new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY))) < 2000)
+											if (GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(this.iPosX, this.iPosY), new Vector2(buildCs.iPosX, buildCs.iPosY))) < 2000)
 											{
 												Vector3 towerDir = buildCs.iRealPosition - this.iRealPosition;
 												towerDir = towerDir.normalized;
@@ -914,7 +914,7 @@ namespace AlvaTix
 						// yet. The closest one under 10000 units is chosen.
 						if (buildCs.buildInfo.iId == 61 && buildCs.belongFight != null && buildCs.belongFight.iPlayerTeam == this.iPlayerTeam && buildCs.iBuildTime == 0 && buildCs.pet == null)
 						{
-							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)this.iPosX, (float)this.iPosY), new Vector2((float)buildCs.iPosX, (float)buildCs.iPosY)));
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(this.iPosX, this.iPosY), new Vector2(buildCs.iPosX, buildCs.iPosY)));
 							if (distance < 10000 && distance < minDistance)
 							{
 								minDistance = distance;

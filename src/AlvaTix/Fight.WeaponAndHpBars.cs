@@ -89,7 +89,7 @@ namespace AlvaTix{
                     // angle about -Z, flip Y, normalise, then round each component to four
                     // decimals through castFloatToInt so every client derives the same direction
                     // from integer angles.
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -106,7 +106,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 4)
                 {
-                    dir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -120,7 +120,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 9 || this.weaponCs.iId == 27)
                 {
-                    dir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -132,7 +132,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 8)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -144,7 +144,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 11)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 35), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 35, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -156,7 +156,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 1 || this.weaponCs.iId == 41)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 20), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 20, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -168,7 +168,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 6)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -180,7 +180,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 12)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 20), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 20, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -192,7 +192,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 14)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 20), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 20, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -206,7 +206,7 @@ namespace AlvaTix{
                 {
                     // This weapon and those with ids 30 and 36 aim from iMountAngle instead of
                     // iManAngle, so their direction follows the mount's facing, not the rider's.
-                    dir = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -218,7 +218,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 24)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -230,7 +230,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 28)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -242,7 +242,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 29 || this.weaponCs.iId == 32)
                 {
-                    dir = Quaternion.AngleAxis((float)(this.iManAngle - 15), new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle - 15, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -254,7 +254,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 30)
                 {
-                    dir = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -269,7 +269,7 @@ namespace AlvaTix{
                 }
                 else if (this.weaponCs.iId == 36)
                 {
-                    dir = Quaternion.AngleAxis((float)this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iMountAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -284,7 +284,7 @@ namespace AlvaTix{
                     // Default branch for every ranged weapon without its own case: no angle skew
                     // and a 0.2 margin. Only this branch hides the weapon before the shared hide
                     // further down.
-                    dir = Quaternion.AngleAxis((float)this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
+                    dir = Quaternion.AngleAxis(this.iManAngle, new Vector3(0f, 0f, -1f)) * up;
                     dir.y *= -1f;
                     dir = dir.normalized;
                     dir = new Vector3(Fight.castFloatToInt(dir.x * 10000f) / 10000f, Fight.castFloatToInt(dir.y * 10000f) / 10000f, dir.z);
@@ -429,7 +429,7 @@ namespace AlvaTix{
                             BuildCs build = buildGroup[l];
                             if (build.belongFight == null || build.belongFight.iPlayerTeam != this.iPlayerTeam)
                             {
-                                float distance = Vector2.Distance(new Vector2((float)build.iPosX, (float)build.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY));
+                                float distance = Vector2.Distance(new Vector2(build.iPosX, build.iPosY), new Vector2(this.iPosX, this.iPosY));
                                 // Hit test: the rounded distance must be within (radius + the
                                 // victim's iBeAttackDis) * 1000. Unowned and enemy buildings are
                                 // hit; allied ones are skipped.
@@ -456,7 +456,7 @@ namespace AlvaTix{
                         Fight fight = this.mainGameManger.arrPlayerController[m];
                         if (!fight.bDead && fight.iPlayerTeam != this.iPlayerTeam)
                         {
-                            float distance = Vector2.Distance(new Vector2((float)fight.iPosX, (float)fight.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY));
+                            float distance = Vector2.Distance(new Vector2(fight.iPosX, fight.iPosY), new Vector2(this.iPosX, this.iPosY));
                             if (Fight.castFloatToInt(distance) <= (strikeRadius + fight.iBeAttackDis) * 1000)
                             {
                                 fight.beAttackByBuild(damage, this, true, 0);
@@ -469,7 +469,7 @@ namespace AlvaTix{
                             for (int n = 0; n < fight.pets.Count; n++)
                             {
                                 BuildCs pet = fight.pets[n];
-                                float distance = Vector2.Distance(new Vector2((float)pet.iPosX, (float)pet.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY));
+                                float distance = Vector2.Distance(new Vector2(pet.iPosX, pet.iPosY), new Vector2(this.iPosX, this.iPosY));
                                 if (Fight.castFloatToInt(distance) <= (strikeRadius + fight.iBeAttackDis) * 1000)
                                 {
                                     pet.beAttackByBuild(damage, this, true, 0);
@@ -483,7 +483,7 @@ namespace AlvaTix{
                         // Bosses that have not spawned yet (bWasBorn false) cannot be hit.
                         if (bossManager.bWasBorn)
                         {
-                            float distance = Vector2.Distance(new Vector2((float)bossManager.iPosX, (float)bossManager.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY));
+                            float distance = Vector2.Distance(new Vector2(bossManager.iPosX, bossManager.iPosY), new Vector2(this.iPosX, this.iPosY));
                             if (Fight.castFloatToInt(distance) <= (strikeRadius + bossManager.iBeAttackDis) * 1000)
                             {
                                 bossManager.beAttackByBuild(damage, this, true, 0);
@@ -495,7 +495,7 @@ namespace AlvaTix{
                         BuildCs build = this.mainGameManger.arrOtherBuild[buildIndex];
                         if (build.belongFight == null || build.belongFight.iPlayerTeam != this.iPlayerTeam)
                         {
-                            float distance = Vector2.Distance(new Vector2((float)build.iPosX, (float)build.iPosY), new Vector2((float)this.iPosX, (float)this.iPosY));
+                            float distance = Vector2.Distance(new Vector2(build.iPosX, build.iPosY), new Vector2(this.iPosX, this.iPosY));
                             if (Fight.castFloatToInt(distance) <= (strikeRadius + build.iBeAttackDis) * 1000)
                             {
                                 build.beAttackByBuild(damage, this, true, 0);

@@ -517,7 +517,7 @@ namespace AlvaTix
 						{
 							int pointX = this.mainGameManger.arrAi1Point[k].iPosX;
 							int pointY = this.mainGameManger.arrAi1Point[k].iPosY;
-							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)pointX, (float)pointY), new Vector2((float)targetBuild.iPosX, (float)targetBuild.iPosY)));
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(pointX, pointY), new Vector2(targetBuild.iPosX, targetBuild.iPosY)));
 							if (distance < minDistance)
 							{
 								this.iPosX = pointX;
@@ -535,7 +535,7 @@ namespace AlvaTix
 						{
 							int pointX = this.mainGameManger.arrAi1Point[l].iPosX;
 							int pointY = this.mainGameManger.arrAi1Point[l].iPosY;
-							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2((float)pointX, (float)pointY), new Vector2((float)targetBuild.iPosX, (float)targetBuild.iPosY)));
+							int distance = GameItemCs.castFloatToInt(Vector2.Distance(new Vector2(pointX, pointY), new Vector2(targetBuild.iPosX, targetBuild.iPosY)));
 							if (distance < minDistance)
 							{
 								this.iPosX = pointX;
