@@ -201,12 +201,12 @@ namespace AlvaTix
             tool = temp.gameObject;
             if (iToolSort == 7)
             {
-                tool.transform.localPosition = new Vector3((float)(0), (float)(0), (float)(0));
+                tool.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 // Non-crate pickups sit 0.1 deeper on z than the crate position.
-                tool.transform.localPosition = new Vector3((float)(0), (float)(0), (float)(0.1));
+                tool.transform.localPosition = new Vector3(0f, 0f, 0.1f);
             }
         }
 
