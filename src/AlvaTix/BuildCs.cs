@@ -3517,13 +3517,7 @@ namespace AlvaTix
 						iconColor = 4;
 					}
 				}
-				string iconName = string.Concat(new object[]
-				{
-					"img_",
-					this.publicSort,
-					"_",
-					iconColor
-				});
+				string iconName = "img_" + this.publicSort + "_" + iconColor;
 				this.buildIcon.transform.Find(iconName).gameObject.SetActive(true);
 			}
 		}

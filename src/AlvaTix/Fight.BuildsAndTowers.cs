@@ -40,7 +40,7 @@ namespace AlvaTix
 					{
 						woodBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					woodBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(woodCost);
+					woodBar.transform.Find("num1").GetComponent<Text>().text = "" + woodCost;
 				}
 				if (buildInfoByIdCopy.stoneCost != 0)
 				{
@@ -55,7 +55,7 @@ namespace AlvaTix
 					{
 						stoneBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					stoneBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(stoneCost);
+					stoneBar.transform.Find("num1").GetComponent<Text>().text = "" + stoneCost;
 				}
 				if (buildInfoByIdCopy.meatCost != 0)
 				{
@@ -70,7 +70,7 @@ namespace AlvaTix
 					{
 						meatBar.transform.Find("num1").GetComponent<Text>().color = Contans.greenColor;
 					}
-					meatBar.transform.Find("num1").GetComponent<Text>().text = string.Concat(meatCost);
+					meatBar.transform.Find("num1").GetComponent<Text>().text = "" + meatCost;
 				}
 				// Build 62 needs a finished dragon nest nearby, which checkCanBuildSuperSkill
 				// reports through bCanXiaoLong.
@@ -89,33 +89,18 @@ namespace AlvaTix
 				}
 				if (!canUse)
 				{
-					this.mainGameManger.uiPanel.Find(string.Concat(new object[]
-					{
-						"Skill",
-						i + 1,
-						"/Icon/grey"
-					})).gameObject.SetActive(true);
+					this.mainGameManger.uiPanel.Find("Skill" + (i + 1) + "/Icon/grey").gameObject.SetActive(true);
 					this.mainGameManger.uiPanel.Find("Skill" + (i + 1)).GetComponent<Button>().enabled = false;
 				}
 				else
 				{
-					this.mainGameManger.uiPanel.Find(string.Concat(new object[]
-					{
-						"Skill",
-						i + 1,
-						"/Icon/grey"
-					})).gameObject.SetActive(false);
+					this.mainGameManger.uiPanel.Find("Skill" + (i + 1) + "/Icon/grey").gameObject.SetActive(false);
 					// The effect plays only when a button goes from disabled to enabled, and not
 					// while the loading screen is up. This way it marks newly affordable skills
 					// instead of flashing every refresh.
 					if (!this.mainGameManger.uiPanel.Find("Skill" + (i + 1)).GetComponent<Button>().enabled && !this.mainGameManger.loading.gameObject.activeSelf)
 					{
-						this.mainGameManger.uiPanel.Find(string.Concat(new object[]
-						{
-							"Skill",
-							i + 1,
-							"/Effect"
-						})).GetComponent<ParticleSystem>().Play();
+						this.mainGameManger.uiPanel.Find("Skill" + (i + 1) + "/Effect").GetComponent<ParticleSystem>().Play();
 					}
 					this.mainGameManger.uiPanel.Find("Skill" + (i + 1)).GetComponent<Button>().enabled = true;
 				}

@@ -432,7 +432,7 @@ namespace AlvaTix
 				this.playerUi.Find("name").GetComponent<Text>().color = Color.green;
 				this.playerUi.Find("Lv").gameObject.SetActive(true);
 				this.playerUi.Find("Lv/expPro").GetComponent<Image>().fillAmount = 0f;
-				this.playerUi.Find("Lv/lv").GetComponent<Text>().text = string.Concat(0);
+				this.playerUi.Find("Lv/lv").GetComponent<Text>().text = "0";
 			}
 			// Putting the panel first among its siblings draws it behind the later UI under
 			// UIPanel.
