@@ -301,7 +301,7 @@ namespace AlvaTix
 			#endregion
 			if (iPercen > 0)
 			{
-				this.chgHealthInfo(GameItemCs.castFloatToInt((float)this.iMaxHp * iPercen / 100f));
+				this.iHp += GameItemCs.castFloatToInt((float)this.iMaxHp * iPercen / 100f);
 			}
 			this.playerUiCs.initHpUi(this.getMaxHp());
 			this.updateHealth(false);
