@@ -456,11 +456,12 @@ namespace AlvaTix
         private void doAutoToggleButton(GameObject go, bool value)
         {
             bAuto = value;
+            CancelInvoke("AutoGetAward");
             if (value)
             {
                 // The first automatic spin starts one second after the toggle is enabled. Turning
-                // the toggle off stops the loop, because AutoGetAward checks bAuto before doing
-                // anything.
+                // the toggle off stops the loop, and the spin it had waiting is dropped, so
+                // turning it on again soon after starts one loop, not two.
                 Invoke("AutoGetAward", 1);
                 
             }

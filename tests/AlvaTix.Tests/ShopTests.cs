@@ -310,11 +310,11 @@ namespace AlvaTix.Tests
 		}
 
 		// A free spin gives its prize and starts the cooldown; a coin spin costs 1000 coins and gives the prize
-		// the server drew, as the client shows it.
+		// the server drew, as the client shows it; auto spin turned off and on again runs one loop.
 		[Fact]
 		public void WheelSpinsPayAndGiveThePrize()
 		{
-			using (var g = Lobby(a => a.Gold = 5000))
+			using (var g = Lobby(a => a.Gold = 9000))
 			{
 				string wheel = Canvas + "/RotatePanel/";
 				Open(g, "rotate_btn", "RotatePanel");
@@ -341,6 +341,19 @@ namespace AlvaTix.Tests
 				g.Until(() => !g.Shown(Top + "/GiftReward"), 5, "the prize hidden");
 				g.Click(wheel + "autoToggle");
 				Assert.Equal(Server(g, a => a.Gold), Role.money);
+
+				// off and on again just after a spin: the next spin is a second later, and then six seconds on
+				int spins = 0;
+				LuaFramework.NetworkManager.ReceiveMessageDelegate count = b => { if (b.MsgId == 51008) spins++; };
+				AppFacade.netMgr.AddMessageDelegate(count);
+				Toggle(g, wheel + "autoToggle");
+				g.Until(() => spins == 1, 5, "an auto spin");
+				g.Click(wheel + "autoToggle");
+				Toggle(g, wheel + "autoToggle");
+				g.Wait(6.5);
+				AppFacade.netMgr.DelMessageDelegate(count);
+				g.Click(wheel + "autoToggle");
+				Assert.Equal(2, spins);
 				Done(g);
 			}
 		}
