@@ -800,13 +800,13 @@ namespace AlvaTix
 						{
 							this.mainGameManager.doChgHelp();
 						}
-						if (this.belongFight.bPlayer)
+						if (this.belongFight != null && this.belongFight.bPlayer)
 						{
 							this.belongFight.PlaySounds("zhanling");
 						}
 						// The first capture after frame 4000 spawns a reward, then waits 6000
 						// frames before it can spawn again.
-						if (this.mainGameManager.iNowFrame > 4000 && this.iZhanlingCd == 0)
+						if (this.mainGameManager.iNowFrame > 4000 && this.iZhanlingCd == 0 && this.belongFight != null)
 						{
 							this.iZhanlingCd = 6000;
 							this.mainGameManager.createMogu(this.belongFight);

@@ -427,7 +427,8 @@ namespace AlvaTix.Tests
 
 		// A public point taken belongs to the attacker's team, counts in its team's points, pays
 		// 15 of its resource to each team member every 400 steps and, after frame 1000, 10 trophies; 1000
-		// trophies end the match at once with the result.
+		// trophies end the match at once with the result. A free point emptied by a shot that no fighter
+		// owns (the boss's) stays free.
 		[Fact]
 		public void CapturedPointPaysItsTeamAndTrophiesEndTheMatch()
 		{
@@ -435,6 +436,19 @@ namespace AlvaTix.Tests
 			{
 				MainGameManager m = SoloMatch(g);
 				Fight me = Spawn(g, m);
+				BuildCs free = Buildings(m).First(b => b.buildInfo == null && Field<int>(b, "publicSort") == 2 && b.belongFight == null);
+				BossManager boss = m.arrBoss[0];
+				Vector3 home = boss.iRealPosition;
+				boss.iRealPosition = free.iRealPosition + new Vector3(0.5f, 0, 0);
+				free.iHp = 1;
+				typeof(BossManager).GetField("attackTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(boss, free.m_trans);
+				boss.doShot();
+				BulletCs shot = m.arrBullet.Last();
+				Run(() => !m.arrBullet.Contains(shot), 600, "the boss's shot");
+				boss.iRealPosition = home;
+				Assert.Equal(free.iMaxHp, free.iHp);
+				Assert.Null(free.belongFight);
+				Assert.Empty(Host.Exceptions);
 				Run(() => m.iNowFrame > 1000, 5000, "frame 1000");
 				BuildCs mine = Buildings(m).First(b => b.buildInfo == null && Field<int>(b, "publicSort") == 1 && (b.belongFight == null || b.belongFight.iPlayerTeam != me.iPlayerTeam));
 				int taken = m.arrShiPointNum[0];
