@@ -92,7 +92,7 @@ namespace AlvaTix.Tests
 		static void SetField(object o, string name, object value)
 		{
 			FieldInfo f = o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			f.SetValue(o, Convert.ChangeType(value, f.FieldType));
+			f.SetValue(o, value is IConvertible ? Convert.ChangeType(value, f.FieldType) : value);
 		}
 
 		static IEnumerable<BuildCs> Buildings(MainGameManager m)
@@ -441,7 +441,7 @@ namespace AlvaTix.Tests
 				Vector3 home = boss.iRealPosition;
 				boss.iRealPosition = free.iRealPosition + new Vector3(0.5f, 0, 0);
 				free.iHp = 1;
-				typeof(BossManager).GetField("attackTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(boss, free.m_trans);
+				SetField(boss, "attackTarget", free.m_trans);
 				boss.doShot();
 				BulletCs shot = m.arrBullet.Last();
 				Run(() => !m.arrBullet.Contains(shot), 600, "the boss's shot");
